@@ -1,0 +1,5 @@
+public class Explorer {
+	
+	public int watchpoint=0;
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GuiGuildPvpMockBattle : MonoBehaviour {
+    /*===========================================================================*/
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

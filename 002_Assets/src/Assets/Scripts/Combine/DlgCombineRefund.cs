@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class DlgCombineRefund : DlgComp {
+	
+	UILabel lbl_text;
+	UILabel lbl_msg;
+
+	EUIImageButton btn_cancel;
+	EUIImageButton btn_ok;
+	
+	public delegate void VoidFn ();
+	public delegate void Fn_factor (object ob);
+	public delegate void CancelFn ();
+	
+	private VoidFn ok_fn;
+	private CancelFn cancel_fn;
+	private Fn_factor ok_fn_fac;
+	private object obj;
+
+	private void Awake() {
+
+		btn_cancel.AddEvent (this, "btn_cancel", "OnBtnCancel");
+		btn_ok.AddEvent (this, "btn_ok", "OnBtnOk");
+
+		lbl_text = this.FGetComp<UILabel>("lbl_text");
+		lbl_msg = this.FGetComp<UILabel> ("lbl_msg");
+
+	}
+	
+	private void OnBtnOk() {
+		if (ok_fn != null)
+			ok_fn();
+		else if (ok_fn_fac != null)
+			ok_fn_fac (obj);
+	}
+	
+	private void OnBtnCancel() {
+		if (cancel_fn != null)
+			cancel_fn();
+		App.mdm.Pop ();
+	}
+	
+	public void Init(string content, string sub_content, VoidFn ok_fn, CancelFn cancel_fn = null) {
+		lbl_text.SetText(content);
+		lbl_msg.SetText(sub_content);
+		this.ok_fn = ok_fn;
+		this.cancel_fn = cancel_fn;
+	}
+
+	public void Init(string content, string sub_content, Fn_factor ok_fn, object ob, CancelFn cancel_fn = null) {
+		lbl_text.SetText(content);
+		lbl_msg.SetText(sub_content);
+		ok_fn_fac = ok_fn;
+		obj = ob;
+		this.cancel_fn = cancel_fn;
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Kakao
+{	
+	public bool is_kakao_special;
+}
