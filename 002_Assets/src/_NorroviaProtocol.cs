@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class NorroviaProtocol : HttpCaller
+public partial class NorroviaProtocol : HttpCaller
 {
 	private int CheckError(Dictionary<string, object> dic, DlgComp.VoidFn fun = null)
 	{

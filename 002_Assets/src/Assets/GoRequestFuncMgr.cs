@@ -1,5 +1,5 @@
 using UnityEngine;
-using Def;
+using static Def;
 
 /// <summary>
 /// GoRequestFuncMgrのホルダの役割をするのみ

@@ -1,5 +1,4 @@
 using System;
-using Boomlagoon.JSON;
 using MiniJSON;
 
 public class Clock

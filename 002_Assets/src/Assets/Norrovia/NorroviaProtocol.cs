@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization.Formatters.Binary;
-using LitJson;
 using System.Linq;
-using Porter;
-using SimpleJSON;
 
 
 public partial class NorroviaProtocol : HttpCaller

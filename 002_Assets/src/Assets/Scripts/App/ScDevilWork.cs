@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SharedJson;
 
 public class ScDevilWork : MonoBehaviour
 {

@@ -1,5 +1,4 @@
-using UnityEngine;using Dalvera.GAssets;using System.Collections.Generic;using Dalvera.Coroutine;using Dalvera.Database;using Dalvera.GoSystems;using Dalvera.GoSystems.GoBattle;using Dalvera.GoSystems.GoGui;using Dalvera.GoSystems.GoScene;using Dalvera.GoSystems.GoAnimation;
-using Dalvera.GoSystems.GoResource;using Dalvera.GoSystems.GoData;using Dalvera.GoSystems.GoModal;using Dalvera.GoSystems.GoTutorial;using Dalvera.GoSystems.GoAudio;using Dalvera.GoSystems.GoNetwork;using Dalvera.GoSystems.GoRequestFuncMgr;
+using UnityEngine;using System.Collections.Generic;
 public class GuiTutoArena : MonoBehaviour
 {
 		EUIImageButton m_btn_duel_start;	// 듀얼 버튼

@@ -1,4 +1,4 @@
-using Dalvera.GAssets;using System;using System.Collections.Generic;using UnityEngine;using Dalvera.Database;using Dalvera.GoSystems;using Dalvera.GoSystems.GoGui;using DalveRa.GoTask;using Dalvera.GoSystems.GoUnits;using Dalvera.Coroutine;
+using System;using System.Collections.Generic;using UnityEngine;
 public class GuiTutoArenaInfo : MonoBehaviour
 {
 		UILabel m_lbl_pp_now;						// 현재 행동력(PP)

@@ -1,4 +1,4 @@
-using UnityEngine;using Dalvera.GoSystems;using Dalvera.GoSystems.GoBattle;using Dalvera.GoSystems.GoData;using Dalvera.GoSystems.GoAnimation;using Dalvera.GoSystems.GoGui;using Dalvera.GoSystems.GoAudio;using Dalvera.GoSystems.GoResource;using Dalvera.GoSystems.GoRequestFuncMgr;
+using UnityEngine;
 public class GuiTutoBattleNormal : MonoBehaviour
 {
 		GoPlayBattleSequence m_play_battle_sequence;

@@ -1,4 +1,4 @@
-using UnityEngine;using System;using System.Collections;using Dalvera.Database;using Dalvera.GAssets;using Dalvera.Coroutine;using Dalvera.GoSystems;using Dalvera.GoSystems.GoUnits;using Dalvera.GoSystems.GoGui;using Dalvera.GoSystems.GoResource;using Dalvera.GoSystems.GoAnimation;using Dalvera.GoSystems.GoData;using Dalvera.GoSystems.GoAssets;using Dalvera.GoSystems.GoScene;using Dalvera.GoSystems.GoModal;using Dalvera.GoSystems.GoTutorial;using Dalvera.GoSystems.GoRequestFuncMgr;
+using UnityEngine;using System;using System.Collections;
 public class GuiTutoCardList4Swap : MonoBehaviour
 {
 		private GameObject eff;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityConstants;
 
 public class DlgSilverGacha : DlgComp 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityConstants;
 
 public class ItmGacha : NScrollItem
 {

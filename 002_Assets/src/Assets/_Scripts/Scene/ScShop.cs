@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using UnityConstants;
 using UnityEngine;
 using MiniJSON;
 

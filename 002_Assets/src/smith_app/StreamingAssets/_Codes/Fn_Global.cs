@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PalmpleSDK;
+using static NortatorSDK;
 using DUNGEON;
 
 public class Fn

@@ -1,4 +1,3 @@
-using Quest.Scenario;
 using System;
 using System.Collections.Generic;
 

@@ -8,8 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using Snappy.Sharp;
 using MiniJSON;
 using UnityEngine;
-using GS = GlobalSettings;
-using LOCALE_DB = LocaleDBFields;
 
 public class HttpCaller
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using PalmpleSDK;
+using static NortatorSDK;
 
 public class GoCardItemInfo : MonoBehaviour {
 	UILabel lbl_item_name;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using PalmpleSDK;
+using static NortatorSDK;
 
 public class GoFacebookInvite : MonoBehaviour
 {
