@@ -1,0 +1,4 @@
+// Stand-in for NGUI 2 (UISlicedSprite): a nine-sliced UISprite.
+public class UISlicedSprite : UISprite
+{
+}
