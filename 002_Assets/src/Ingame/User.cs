@@ -284,6 +284,11 @@ public class My : User
 		return deck_info.deck[deckIndex].Select(id => cardlist.Find(c => {return id == c.carduid;})).ToList();
 	}
 
+	public	int			Get_mileage()
+	{
+		return asset_info.Get_mileage();
+	}
+
 	public	int			GetMyLeaderCard()
 	{
 		List<Card>		list		= GetSelectedDeckCards();
@@ -513,8 +518,8 @@ public class My : User
 				int evt_coin = wallet.Get<int>(key);
 				if(wallet_info.Get_event_coin() < evt_coin)
 				{
-					int cnt = evt_coin - wallet_info.Get_event_coin();
-					wallet_info.Add_event_coin_max(cnt);
+					int add_cnt = evt_coin - wallet_info.Get_event_coin();
+					wallet_info.Add_event_coin_max(add_cnt);
 				}
 				wallet_info.Set_event_coin(evt_coin);
 				break;
@@ -725,6 +730,22 @@ public class DailyEvent
 	public int daily_wanted_devil_cnt_now	= 0;
 
 	public List<DailyEventReward> daily_evt_rewards	= new List<DailyEventReward>();
+
+	public List<DailyEventReward> GetLoginRewardList()
+	{
+		return daily_evt_rewards;
+	}
+
+	// sets this month's login rewards when the month changed (or none are set yet)
+	public void GetReward()
+	{
+		System.DateTime now = App.clock.GetServerLocalTime();
+		if (CheckNextMonth(now.Month) || daily_evt_rewards.Count == 0)
+		{
+			this_month = now.Month;
+			InitReward(now);
+		}
+	}
 
 	public int first_darkness				= 0;
 	public int first_gacha					= 0;

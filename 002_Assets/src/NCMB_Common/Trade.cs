@@ -89,11 +89,11 @@ public class DlgTrade : DlgComp
 		this.grp_user_trade_card = this.trade_usr_card.gameObject;
 		this.grp_user_trade_coin = this.trade_usr_coin.gameObject;
 
-		this.grp_token_me = GetGobj(pnl + "/grp_token_me");
-		this.grp_token_user = GetGobj(pnl + "/grp_token_user");
+		this.grp_token_me = this.GetGobj(pnl + "/grp_token_me");
+		this.grp_token_user = this.GetGobj(pnl + "/grp_token_user");
 
-		this.grp_left_cover = GetGobj(pnl+"/grp_left_cover");
-		this.grp_right_cover = GetGobj(pnl+"/grp_right_cover");
+		this.grp_left_cover = this.GetGobj(pnl+"/grp_left_cover");
+		this.grp_right_cover = this.GetGobj(pnl+"/grp_right_cover");
 		//Level & Name
 
 		pnl = "pnl_mid/grp_my_info/";
@@ -104,9 +104,9 @@ public class DlgTrade : DlgComp
 		lbl_user_level = this.FGetComp<UILabel>(pnl+"lbl_user_level");
 		lbl_user_name = this.FGetComp<UILabel>(pnl+"lbl_user_name");
 		lbl_msg = this.FGetComp<UILabel>("pnl_mid/grp_msg/lbl_msg");
-		grp_msg = GetGobj("pnl_mid/grp_msg");
+		grp_msg = this.GetGobj("pnl_mid/grp_msg");
 
-		SetActiveR(grp_msg, false);
+		Extensions.SetActiveR(grp_msg, false);
 	}
 
 	void InvalidateUI()
@@ -148,7 +148,7 @@ public class DlgTrade : DlgComp
 		if(m_token_me)
 		{
 			App.hom.Hide(grp_token_user);
-			SetActiveR(grp_msg, true);
+			Extensions.SetActiveR(grp_msg, true);
 			lbl_msg.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.TOKEN_ME_MSG));   
 			DebugEmptyLogger.Log("me");         
 		}
@@ -157,7 +157,7 @@ public class DlgTrade : DlgComp
 			App.hom.Hide(grp_token_me);
 			App.hom.Hide(btn_send.gameObject);
 			App.hom.Hide(btn_ok.gameObject);
-			SetActiveR(grp_msg, true);
+			Extensions.SetActiveR(grp_msg, true);
 			lbl_msg.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.TOKEN_USER_MSG));
 			DebugEmptyLogger.Log("user");
 		}
@@ -166,7 +166,7 @@ public class DlgTrade : DlgComp
 		{
 			App.hom.Hide(btn_ok.gameObject);
 			App.hom.Hide(btn_reject.gameObject);
-			SetActiveR(grp_msg, false);
+			Extensions.SetActiveR(grp_msg, false);
 			DebugEmptyLogger.Log("first");
 		}
 

@@ -9,9 +9,9 @@ public class DlgCashGacha : DlgComp
 
     void Start()
     {
-        dspr_item = FGetComp<UISprite>("dspr_item");
-        lbl_item_name = FGetComp<UILabel>("lbl_item_name");
-        lbl_item_mount = FGetComp<UILabel>("lbl_num");
+        dspr_item = this.FGetComp<UISprite>("dspr_item");
+        lbl_item_name = this.FGetComp<UILabel>("lbl_item_name");
+        lbl_item_mount = this.FGetComp<UILabel>("lbl_num");
 
         var ctx = App.mdm.PeekCTX();
         if (ctx == null || ctx.Count == 0)

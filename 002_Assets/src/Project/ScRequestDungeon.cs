@@ -55,8 +55,8 @@ public class ScRequestDungeon : MonoBehaviour
         {
             req_background_id = App.sm.PeekComp<ScRequest>().background_id;
 
-            UISprite grp_bg_1 = FGetComp<UISprite>("pnl_mid/grp_bg/dspr_bg_dungeon_1");
-            UISprite grp_bg_2 = FGetComp<UISprite>("pnl_mid/grp_bg/dspr_bg_dungeon_2");
+            UISprite grp_bg_1 = this.FGetComp<UISprite>("pnl_mid/grp_bg/dspr_bg_dungeon_1");
+            UISprite grp_bg_2 = this.FGetComp<UISprite>("pnl_mid/grp_bg/dspr_bg_dungeon_2");
 
             App.am.Link_request_bg_N(grp_bg_1, req_background_id);
             App.am.Link_request_bg_N(grp_bg_2, req_background_id);
@@ -65,35 +65,35 @@ public class ScRequestDungeon : MonoBehaviour
 
     void InitComponent()
     {
-        grp_auto_progress = GetGobj("pnl_mid/grp_auto_progress_ongoing");
-        pgb_dungeon_progress = GetComp<UISlider>("pnl_mid/pgb_dungeon_progress");
-        lbl_progress = GetComp<UILabel>("pnl_mid/pgb_dungeon_progress/lbl_progress");
-        pgb_gaze = GetComp<UISlider>("pnl_mid/pgb_gaze");
+        grp_auto_progress = this.GetGobj("pnl_mid/grp_auto_progress_ongoing");
+        pgb_dungeon_progress = this.GetComp<UISlider>("pnl_mid/pgb_dungeon_progress");
+        lbl_progress = this.GetComp<UILabel>("pnl_mid/pgb_dungeon_progress/lbl_progress");
+        pgb_gaze = this.GetComp<UISlider>("pnl_mid/pgb_gaze");
 
         grp_auto_progress.SetActiveR(false);
-        GetGobj("pnl_mid/pgb_devil_dungeon_progress").SetActiveR(false);
+        this.GetGobj("pnl_mid/pgb_devil_dungeon_progress").SetActiveR(false);
         pgb_dungeon_progress.SetActiveR(false);
-        grp_detail_info_top = GetGobj("pnl_mid/grp_detail_info_top");
+        grp_detail_info_top = this.GetGobj("pnl_mid/grp_detail_info_top");
         grp_detail_info_top.SetActiveR(false);
 
-        GetGobj("pnl_bottom/grp_button/btn_mission_view").SetActiveR(false);
-        GetGobj("pnl_bottom/grp_button/btn_auto_progress").SetActiveR(false);
-        GetGobj("pnl_bottom/grp_button/btn_auto_cancel").SetActiveR(false);
-        GetGobj("pnl_bottom/grp_button/btn_reward").SetActiveR(false);
+        this.GetGobj("pnl_bottom/grp_button/btn_mission_view").SetActiveR(false);
+        this.GetGobj("pnl_bottom/grp_button/btn_auto_progress").SetActiveR(false);
+        this.GetGobj("pnl_bottom/grp_button/btn_auto_cancel").SetActiveR(false);
+        this.GetGobj("pnl_bottom/grp_button/btn_reward").SetActiveR(false);
 
         string btn_root = "pnl_bottom/grp_button";
 
         btn_exit = btn_exit.AddEvent(this, btn_root, "btn_exit", "OnBtnExit");
         btn_mission_view.AddEvent(this, btn_root, "btn_mission_view", "OnBtnMissionView");
 
-        FGetComp<UIButtonMessage>("pnl_mid/btn_potion").AddEvent(gameObject, "OnPotion");
+        this.FGetComp<UIButtonMessage>("pnl_mid/btn_potion").AddEvent(gameObject, "OnPotion");
         btn_gaze.AddEvent(this, "pnl_mid/btn_gaze", "OnGaze");
 
-        party_potion = GetGobj("pnl_mid/btn_party_potion");
-        potion = GetGobj("pnl_mid/btn_potion");
-        gaze = GetGobj("pnl_mid/btn_gaze");
+        party_potion = this.GetGobj("pnl_mid/btn_party_potion");
+        potion = this.GetGobj("pnl_mid/btn_potion");
+        gaze = this.GetGobj("pnl_mid/btn_gaze");
 
-        GetGobj("pnl_mid/pgb_gaze").SetActiveR(false);
+        this.GetGobj("pnl_mid/pgb_gaze").SetActiveR(false);
 
         party_potion.SetActiveR(false);
         potion.SetActiveR(false);
@@ -103,7 +103,7 @@ public class ScRequestDungeon : MonoBehaviour
 
         for (int i = 1; i <= 6; i++)
         {
-            buf.Add(FGetComp<GoGrpBattleCardParty>("pnl_mid/pnl_party_view/grp_card_party_image_" + i));
+            buf.Add(this.FGetComp<GoGrpBattleCardParty>("pnl_mid/pnl_party_view/grp_card_party_image_" + i));
         }
 
         party_view = buf.ToArray();
@@ -112,10 +112,10 @@ public class ScRequestDungeon : MonoBehaviour
     void InitEffects()
     {
         //explore card init
-        walk_effect = FGetComp<FENVIVIAWalkEffect>("pnl_mid/grp_bg");
+        walk_effect = this.FGetComp<FENVIVIAWalkEffect>("pnl_mid/grp_bg");
         walk_effect.AddEvent(gameObject, "FinishWalk");
 
-        card_effect = FGetComp<FENVIVIAExploreCard>("pnl_mid/pnl_card_btn");
+        card_effect = this.FGetComp<FENVIVIAExploreCard>("pnl_mid/pnl_card_btn");
         card_effect.AddEvent(gameObject, "PlayWalkEffect",string.Empty, "FinishExploreCard",
                              "FinishCardUp", "SelectCard");
     }
@@ -137,7 +137,7 @@ public class ScRequestDungeon : MonoBehaviour
         tutorial_bcs = bcs;
     }
 
-    public void TutorialSetting(int progress, int need_exp, int party_potion_count, int potion_count, float w_gaze)
+    public void TutorialSetting(int progress, int need_exp, int party_potion_count = 0, int potion_count = 0, float w_gaze = 0f)
     {
         party_potion.SetActiveR(true);
         potion.SetActiveR(true);
@@ -153,7 +153,7 @@ public class ScRequestDungeon : MonoBehaviour
         pgb_gaze.sliderValue = w_gaze;
     }
 
-    public void TutorialSettingNext(int progress, int need_exp, float w_gaze)
+    public void TutorialSettingNext(int progress, int need_exp, float w_gaze = 0f)
     {
         turorial_setting = true;
         this.progress = progress;
@@ -166,18 +166,18 @@ public class ScRequestDungeon : MonoBehaviour
         on_eff_lst = true;
 
         GameObject eff = App.prefab.InstantiatePrefab("Motion/ani_tutorial_effect");
-        AddChild(gameObject, eff);
+        Extensions.AddChild(gameObject, eff);
         eff.transform.localPosition = new Vector3(-220, -315, -100);
         eff_lst.Add(eff);
 
 
         GameObject eff2 = App.prefab.InstantiatePrefab("Motion/ani_tutorial_effect");
-        AddChild(gameObject, eff2);
+        Extensions.AddChild(gameObject, eff2);
         eff2.transform.localPosition = new Vector3(0, -315, -100);
         eff_lst.Add(eff2);
 
         GameObject eff3 = App.prefab.InstantiatePrefab("Motion/ani_tutorial_effect");
-        AddChild(gameObject, eff3);
+        Extensions.AddChild(gameObject, eff3);
         eff3.transform.localPosition = new Vector3(220, -315, -100);
         eff_lst.Add(eff3);
     }
@@ -280,7 +280,7 @@ public class ScRequestDungeon : MonoBehaviour
             bs.ShowEncounterDirecting(is_rare);
             bs.AddEvent(gameObject, "FinishBattleStart");
 
-            AddChild(gameObject, obj);
+            Extensions.AddChild(gameObject, obj);
         }
         else
         {
@@ -457,10 +457,10 @@ public class ScRequestDungeon : MonoBehaviour
     public void TutorialPotion()
     {
         eff = App.prefab.InstantiatePrefab("Motion/ani_tutorial_effect");
-        AddChild(gameObject, eff);
+        Extensions.AddChild(gameObject, eff);
         eff.transform.localPosition = new Vector3(38, 332, -10);
 
-        BoxCollider bc = FGetComp<BoxCollider>();
+        BoxCollider bc = this.FGetComp<BoxCollider>();
         bc.center = new Vector3(0, -300, -30);
         bc.size = new Vector3(1000, 500, 1);
 
@@ -502,7 +502,7 @@ public class ScRequestDungeon : MonoBehaviour
 
     public void AfterPotionUseCardActive()
     {
-        BoxCollider bc = FGetComp<BoxCollider>();
+        BoxCollider bc = this.FGetComp<BoxCollider>();
         bc.size = new Vector3(0, 0, 0);
         bc.center = new Vector3(0, -300, 30);
     }
@@ -511,19 +511,19 @@ public class ScRequestDungeon : MonoBehaviour
     {
         tuto_clear_num = num;
 
-        GetGobj("pnl_mid/pnl_card_btn").SetActiveR(false);
-        GetGobj("pnl_bottom/grp_button/btn_exit").SetActiveR(false);
+        this.GetGobj("pnl_mid/pnl_card_btn").SetActiveR(false);
+        this.GetGobj("pnl_bottom/grp_button/btn_exit").SetActiveR(false);
         App.sound.Play(Def.SOUND.se_story_clear);
 
         ani_container = new GameObject("ani_container");
-        AddChild(gameObject, ani_container);
+        Extensions.AddChild(gameObject, ani_container);
         ani_container.transform.localPosition = Vector3.forward * -50;
 
         GameObject clear_itm = App.prefab.InstantiatePrefab("Motion/ani_dungeon_clear");
         GameObject pnl_modal = App.prefab.InstantiatePrefab("Panels/pnl_modal");
 
-        AddChild(ani_container, clear_itm);
-        AddChild(ani_container, pnl_modal);
+        Extensions.AddChild(ani_container, clear_itm);
+        Extensions.AddChild(ani_container, pnl_modal);
 
         pnl_modal.transform.localPosition = Vector3.forward * 30;
         pnl_modal.transform.localScale = new Vector3(2000, 2000, 0);
@@ -532,7 +532,7 @@ public class ScRequestDungeon : MonoBehaviour
         ani.AddCallBack(this.gameObject, "OnAniDungeonCleared");
         ani.PlayAnimation("ani_request_clear", false, false);
 
-        GameObject grp_bg = GetGobj("pnl_mid/grp_bg");
+        GameObject grp_bg = this.GetGobj("pnl_mid/grp_bg");
         grp_bg.transform.localPosition = Vector3.forward * -15;
         grp_bg.GetGobj("dspr_bg_dungeon_1").transform.localPosition = Vector3.zero;
         grp_bg.GetGobj("dspr_bg_dungeon_2").transform.localPosition = Vector3.zero;
@@ -541,7 +541,7 @@ public class ScRequestDungeon : MonoBehaviour
     void OnAniDungeonCleared()
     {
         GameObject ga = App.prefab.InstantiatePrefab("Motion/ani_touch_screen");
-        AddChild(gameObject, ga);
+        Extensions.AddChild(gameObject, ga);
         ga.transform.localPosition = new Vector3(0, -580, -20);
 
         BoxCollider bc = ani_container.FGetComp<BoxCollider>();

@@ -14,7 +14,7 @@ public class ScRequestSelect : MonoBehaviour
     {
         App.my.dungeon = null;
         App.my.tutorial_playing = false;
-        GetGobj("pnl_mid/grp_tuto").SetActiveR(false);
+        this.GetGobj("pnl_mid/grp_tuto").SetActiveR(false);
         App.sound.Play("bg_lobby");
 
         InitComponent();
@@ -28,13 +28,13 @@ public class ScRequestSelect : MonoBehaviour
 
         btn_back.AddEvent(this, bottom, "btn_back", "OnBtnBack");
         btn_decision.AddEvent(this, bottom, "btn_decision", "OnBtnDecision");
-        lbl_story = FGetComp<UILabel>("lbl_story");
-        lbl_number = FGetComp<UILabel>("pnl_mid/lbl_number");
+        lbl_story = this.FGetComp<UILabel>("lbl_story");
+        lbl_number = this.FGetComp<UILabel>("pnl_mid/lbl_number");
     }
 
     void InitRequestList()
     {
-        scroll_list = FGetComp<NScrollList>("pnl_mid/grp_request_list");
+        scroll_list = this.FGetComp<NScrollList>("pnl_mid/grp_request_list");
         scroll_list.Init(App.prefab.LoadPrefab("ScrollList/itm_request"));
         scroll_list.start_p = new Vector2(205f,0);
     }

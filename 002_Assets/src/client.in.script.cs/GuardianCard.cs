@@ -6,6 +6,11 @@ using System.Collections.Generic;
 public class GuardianCard : Card
 {
     public List<int> g_options;
+    // rarity grades named for guardian cards
+    public static class Rarity
+    {
+        public const Def.RARITY ULTRA_RARE = Def.RARITY.unique;
+    }
     public GuardianCard() : base()
     {
         List<int> option = new List<int>();
@@ -16,6 +21,11 @@ public class GuardianCard : Card
         option.Add(0);
         this.g_options = option;
     }
+    public GuardianCard(GuardianCard c) : base(c)
+    {
+        g_options = new List<int>(c.g_options);
+    }
+
     public GuardianCard(int card_id) : base(card_id)
     {
         List<int> option = new List<int>();

@@ -701,7 +701,7 @@ public partial class NorroviaProtocol : HttpCaller
                 {
                     App.mdm.Push("dlg_battle_revenge", 
                                         null,
-                                        compensation_z   : -40.0f);
+                                        z_addition       : -40.0f);
 
                     DlgBattleRevenge script = App.mdm.PeekComp<DlgBattleRevenge>();
                     List<System.Object> revengeList = dic.Get<List<System.Object>>("revengelist");

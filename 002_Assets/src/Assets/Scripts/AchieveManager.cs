@@ -33,7 +33,7 @@ public class AchieveManager
 			clear = App.acm.IsClearAchieve(this);
 		}
 		
-		public Achieve(int id, bool complete)
+		public Achieve(int id, bool complete = false)
 		{
 			this.id = id;
 			

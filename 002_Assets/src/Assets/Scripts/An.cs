@@ -12,6 +12,7 @@ public static class App
 	public static readonly UILocale      ui_locale = new UILocale();
 	public static readonly NorroviaProtocol lp = new NorroviaProtocol();
 	public static readonly ScreenManager sm = new ScreenManager();
+	public static GameObject sc { get { return sm.PeekGobj(); } }	// the current screen's object
 	public static readonly ModalDlgManager mdm = new ModalDlgManager();
 	public static readonly HidingObjectManager hom = new HidingObjectManager();
 	public static readonly EventManager	  em = new EventManager();

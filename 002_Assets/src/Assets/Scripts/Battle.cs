@@ -66,7 +66,7 @@ public class BattleSequence : ListOfObjectList
 		P_1,P_2,P_3,P_4,P_5,P_6,
 		E_1,E_2,E_3,E_4,E_5,E_6,
 		B_1,B_2,B_3,B_4,B_5,
-		M_1,M_2
+		M_1,M_2,E_B_1 = B_1
 	};
 
 	public enum ZonePos : byte
@@ -193,7 +193,7 @@ public class BattleSequence : ListOfObjectList
 		Add(opcode.SET_CARD_DP, cp, delta, is_reaction);
 	}
 
-	public void AddHPDamage(CardPos cp, float delta, bool is_reaction)
+	public void AddHPDamage(CardPos cp, float delta, bool is_reaction = false)
 	{
 		Add(opcode.SET_CARD_HP, cp, delta, is_reaction);
 	}
@@ -284,6 +284,9 @@ public class Card
 	public Def.KIND kind;
 	public int level;
 	public int classfiy;
+	public int grid_idx;	// place in the card grid of the sell screen
+	public int max_level { get { return App.fm.GetCardLevel(rank, int.MaxValue); } }
+	public int max_exp { get { return App.db.Get<int>(DT.CARD_EXP, (DATA_DB.CARD_EXP)(DATA_DB.CARD_EXP.LV_1_100 + (rank - 1)), max_level); } }
 
 	public List<ItemAmount> itmamounts = new List<ItemAmount>();
 	
@@ -349,7 +352,7 @@ public class Card
 	// local중간데이터(같은 card_id가 존재한다고 가정하고 데이터 불일치시 문제가 생겼슴..체크필요)
 	// 기존construtor 그대로 사용하기 때문에 추가하지 않고 이름만 붙였습니다
 	
-	public Card(int carduid, int card_id, int exp, int ap, int dp, long hp, int[] skls, int[] opts, Def.CARD_STATE status, Def.POWER power, CardItem[] equiped_item = null, CardItem own_item = null, CardAbsorb[] equiped_absorbs = null, Def.CARD_STATE_DETAIL status_detail = 0, uint utime = 0)
+	public Card(int carduid, int card_id, int exp, int ap, int dp, long hp, int[] skls, int[] opts, Def.CARD_STATE status = Def.CARD_STATE.NORMAL, Def.POWER power = Def.POWER.S, CardItem[] equiped_item = null, CardItem own_item = null, CardAbsorb[] equiped_absorbs = null, Def.CARD_STATE_DETAIL status_detail = 0, uint utime = 0)
 	{
 		// 존재하는 id인지 확인하기 위해...
 		if(App.db.GetKeys(DT.CARD_BIRTH).ConvertAll(o=>Convert.ToInt32(o)).Contains(card_id) == false)
@@ -489,7 +492,7 @@ public class Card
 		public int dp;
 		public long hp;
 		
-		public CardAbsorb(int _id, int _ap, int _dp, long _hp)
+		public CardAbsorb(int _id, int _ap = 0, int _dp = 0, long _hp = 0)
 		{
 			id = _id;
 			ap = _ap;

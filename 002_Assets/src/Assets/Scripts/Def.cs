@@ -563,7 +563,7 @@ public class Def
 		BOSS_SPECIAL_ATTACK,
 		CRITICAL_ATTACK,
 		REACTION,
-		GUARDIAN_ASSIST		//수호신 원조
+		GUARDIAN_ASSIST, SKILL_ATTACK = SKILL_1		//수호신 원조
 	}
 
 	public enum LOOTING_TYPE
@@ -638,7 +638,7 @@ public class Def
 		common = 0,
 		uncommon = 1,
 		rare = 2,
-		unique = 3
+		unique = 3, _0 = none
 	}
 
 	public enum SKILL_REQ_SPECIALIZE
@@ -759,7 +759,7 @@ public class Def
 		COP_PASSIVE,
 		SET_ACTIVE,
 		SET_REACTIVE,
-		SET_PASSIVE			// 세트 옵션 전용
+		SET_PASSIVE, NONE = -1			// 세트 옵션 전용
 	}
 
 	[Flags]
@@ -770,7 +770,7 @@ public class Def
 		LOCK = 1 << 0,
 		SUPPORT = 1 << 1,
 
-		ALL = int.MaxValue
+		ALL = int.MaxValue, NORMAL = NONE
 	}
 
 	public enum SOUND
@@ -825,6 +825,7 @@ public class Def
 		se_skill_success = 122,			// 지력 스킬 성공 ♥
 
 		se_jackpot_max = 123,			// 복주머니 게이지 Max
+		NONE = -1, se_battle_victory = 133, se_battle_defeat = 134,
 	}
 	
 	public enum SOUND_SITUATION
@@ -1034,7 +1035,8 @@ public class Def
 
 		_PARTS = 9,
 
-		_ITEM_MAX = 10
+		_ITEM_MAX = 10,
+		MAX = _ITEM_MAX, HEALTH_POTION = _HEALTH_POTION, P_HEALTH_POTION = _P_HEALTH_POTION, REVIVE_POTION = _REVIVE_POTION, ENERGY_POTION = _ENERGY_POTION, WATCH_POINT_POTION = _WATCH_POTION, FORTUNE_POTION = _FORTUNE_POTION, GACHA_TICKET = _GACHA_TICKET, RECONTRACT_TICKET = _RECONTRACT_TICKET, PARTS = _PARTS, NONE = _ITEM_NONE
 	}
 
 	public enum ITEM_KEYS
@@ -1056,7 +1058,7 @@ public class Def
 
 		evt_item_max = 12,
 
-		NONE = -1
+		NONE = -1, MAX = evt_item_max
 	}
 
 
@@ -1237,7 +1239,7 @@ public class Def
 		GIFT = 0,			//물목(일반) 선물
 		FP = 1,				//Fp즉시 보상
 		KAKAO = 2,          //카카오 비지니스 채널 선물
-		GIFT_TYPE_MAX
+		GIFT_TYPE_MAX, MAX = GIFT_TYPE_MAX
 	}
 
 	//카카오 State...
@@ -1398,7 +1400,7 @@ public class Def
 	{
 		BATTLE,
 		REQUEST,
-		LOOTING
+		LOOTING, EVOLUTION
 	}
 
 	public enum SHOP_ITEM_OPTION
@@ -1536,7 +1538,8 @@ public class Def
 		ITEM_ENGHANT,
 		DARKEXPLORE,
 		CARDGIFT,
-		CREW_JOIN
+		CREW_JOIN,
+		BUY_100_TICKET_BY_RECONTRACT = RECONTRACT_TICKET, BUY_500_CASH_BY_RECONTRACT = RECONTRACT_CASH, BUY_30_CASH_BY_RECONTRACT_OPTION = OPTION_RECONTRACT_CASH, BUY_100_TICKET_BY_RECONTRACT_OPTION = OPTION_RECONTRACT_POINT, WIN = PVP_WIN
 	}
 
 	public enum ACHIEVE_TYPE
@@ -1557,7 +1560,7 @@ public class Def
 		none = 0,
 		LEADER = 1,
 		SEMILEADER = 2,
-		CREW = 9
+		CREW = 9, NONE = none
 	}
 
 	public enum GUILD_JOIN_APPLY_STATE
@@ -1596,4 +1599,38 @@ public class Def
 		ALL							= Int16.MaxValue
 	}
 
+	// JSON keys of the server replies
+	public const string PACKET_KEY_ACHIEVE = "achieve", PACKET_KEY_ALBUMLIST = "albumlist", PACKET_KEY_CARDLIST = "cardlist", PACKET_KEY_COLLECTIONS = "collections",
+		PACKET_KEY_ECHO = "echo", PACKET_KEY_ENCKEY = "enckey", PACKET_KEY_EVENT = "event", PACKET_KEY_EVENT1 = "event1", PACKET_KEY_EVENT2 = "event2",
+		PACKET_KEY_EVENT_BANNER_ID = "event_banner_id", PACKET_KEY_EVENT_GACHA_COST = "event_gacha_cost", PACKET_KEY_EVENT_GACHA_TYPE = "event_gacha_type",
+		PACKET_KEY_EVENT_NOTICE = "event_notice", PACKET_KEY_FPGIFTLIST = "fpgiftlist", PACKET_KEY_FRIENDSUIDLIST = "friendsuidlist", PACKET_KEY_HTTP = "http",
+		PACKET_KEY_ITEM_CARDNUM = "item_cardnum", PACKET_KEY_JACKPOT_TIME = "jackpot_time", PACKET_KEY_LOG = "log", PACKET_KEY_LOG_FLAG = "log_flag",
+		PACKET_KEY_MAILLIST = "maillist", PACKET_KEY_MAILTYPE = "mailtype", PACKET_KEY_MAXCARDNUM = "maxcardnum", PACKET_KEY_MAXFRIENDNUM = "maxfriendnum",
+		PACKET_KEY_MAX_LEVEL = "max_level", PACKET_KEY_MEMBERS = "members", PACKET_KEY_PARTYSLOTLIST = "partyslotlist", PACKET_KEY_PATCH = "patch",
+		PACKET_KEY_RAID_INFO = "raid_info", PACKET_KEY_RNOTICETIME = "rnoticetime", PACKET_KEY_SELECTPARTY = "selectparty", PACKET_KEY_SERVERUID = "serveruid",
+		PACKET_KEY_SERVER_TIME = "server_time", PACKET_KEY_STORAGE_INFO = "storage_info", PACKET_KEY_SUPPORT = "support", PACKET_KEY_TIMEZONE = "timezone",
+		PACKET_KEY_TITLE = "title", PACKET_KEY_TITLE_LIST = "title_list", PACKET_KEY_USERINFO = "userinfo", PACKET_KEY_USERS = "users",
+		PACKET_KEY_USERUID = "useruid", PACKET_KEY_VERBOSITY = "verbosity", PACKET_KEY_WALLET = "wallet";
+
+	// "res" of the server replies
+	public const int RESULT_SUCCESS = 0, ERROR_NONE = 0, RESULT_MYINFO_CLA_SRV_NOT_MATCH = -108, RESULT_MYINFO_INCORRECT_REVISION_ERROR = -109;
+	public static class EXCEPTION_CODE { public const int NONE = 0, XP_CREW_NOT_FOUND = -3101; }
+
+	// the dungeon's auto progress, as DUNGEON.AutoProgress
+	public static class AUTO_PROGRESS { public const DUNGEON.AutoProgress none = DUNGEON.AutoProgress.NONE; }
+	public static class DUNGEON_AUTO { public const DUNGEON.AutoProgress MANUAL = DUNGEON.AutoProgress.NONE; }
+	public static class DUNGEON_AUTO_PROGRESS { public const DUNGEON.AutoProgress NONE = DUNGEON.AutoProgress.NONE; }
+	public static class AUTOMODE { public const DUNGEON.AutoProgress NONE = DUNGEON.AutoProgress.NONE; }
+
+	// Card.classfiy / Card.rank values (Card.classfiy is (int)CLASSIFY)
+	public static class CARD_CLASS { public const int NORMAL = (int)CLASSIFY.N; }
+	public enum CLASSFY { DEVIL = (int)CLASSIFY.N }
+	public enum CLASSFIY { BATTLE = (int)CLASSIFY.N }
+	public enum CARD_RANK { C = 1, B = 2 }
+
+	public static class MAIN_MODE { public const int HOME = 0; }	// ReqMainExplore(first)
+	public enum NAVIGATION { GACHA_SALE = (int)NAVIGATOR_TYPE.FIRST_GACHA, OPEN_STORE = (int)NAVIGATOR_TYPE.FIRST_CASH, ENERGY_POTION = (int)NAVIGATOR_TYPE.TODAY_ENERGY_POTION, GOOGLE_PLAY_ACHIEVE = (int)NAVIGATOR_TYPE.NEW_STORY, DARKNESS_RUSH = (int)NAVIGATOR_TYPE.FIRST_DARKNESS, FRIEND_POINT = (int)NAVIGATOR_TYPE.FP, CREW_FAME_POINT = (int)NAVIGATOR_TYPE.CREW_DIVISION }
+	public enum NOTICE_LABEL { CARDSET = 0, TREASURECARD_MIX = 8, TREASURECARD_SOUL_MIX = 9 }	// index in EventManager.event_notice
+	public enum ON_OFF { OFF, ON }
+	public static class UI_ARGUMENT { public const string battle_mode = "battle_mode", battle_type = "battle_type", dungeon_id = "dungeon_id"; }
 }

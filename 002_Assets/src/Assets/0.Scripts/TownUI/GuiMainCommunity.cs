@@ -319,7 +319,7 @@ public class GuiMainCommunity : MonoBehaviour
 
 	private void OnPalmple()
 	{
-		PalmpleSDK.LaunchUI(PalmpleSDK.PALMPLEUI_URI_PROFILE_MAIN);
+		NortatorSDK.LaunchUI(NortatorSDK.NORTATORUI_URI_PROFILE_MAIN);
 	}
 
 	private void OnEnterCrewRaid()

@@ -191,7 +191,7 @@ public partial class NorroviaProtocol : HttpCaller
 		int ae4 = crb.Get<int>(13);
 		int ae5 = crb.Get<int>(14);
 		BattleCard enemy = new BattleCard(new Card(monster_id
-			, (int)level_type.MONSTER								// premium
+			, monster_id								// premium
 			, 0														// special_upgrade
 			, ap
 			, dp
@@ -212,7 +212,7 @@ public partial class NorroviaProtocol : HttpCaller
 		List<BattleCard> monPtys = new List<BattleCard>() { enemy };
 		App.my.dungeon = new DUNGEON.Dungeon();
 		App.my.dungeon.step_reward = new StepReward() {
-			goods = new Dungeon.DropGoods() {
+			goods = new StepReward.Goods() {
 				fp = exps,
 				coin = cp_k,
 				exp = cp_y

@@ -571,7 +571,7 @@ public partial class NorroviaProtocol : HttpCaller
 		SecureSendAction(body,true);
 	}
 
-	public void ReqCrewCardOption(int type , int carduid,int tier,int optionid, int c_up,int c_coin)
+	public void ReqCrewCardOption(int type , int carduid,int tier,int optionid, int c_up = 0,int c_coin = 0)
 	{
 		string body;
 		Dictionary<string,object> cost = new Dictionary<string, object>

@@ -83,6 +83,10 @@ public class DlgComp : MonoBehaviour {
 		this.receiver = receiver;
 		this.fn_str = fn_str;
 	}
+	// finds the button at path and routes its click to this dialog's method fn
+	public EUIImageButton AddEvent(EUIImageButton btn, string path, string fn) {
+		return btn.AddEvent(this, path, fn);
+	}
 	// 인 끝났을 때 이벤트 추가
 	public void AddInEndEvent(VoidFn callback) {
 		m_in_callback += callback;

@@ -55,7 +55,7 @@ public class GoCard : MonoBehaviour
 			dp.color = Color.white;
 			hp.color = Color.white;
 
-			int[] passive_item_options = bc.GetPassiveItmOptions();
+			int[] passive_item_options = bc.GetPassiveItmOptions().ToArray();
 			foreach (int option_id in passive_item_options)
 			{
 				App.fn.ApplyStatusColor(option_id, ref ap, ref dp, ref hp);

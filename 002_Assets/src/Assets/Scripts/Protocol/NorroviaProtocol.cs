@@ -199,6 +199,12 @@ public partial class NorroviaProtocol : HttpCaller
         SecureSend(GS.PACKET_TYPE.LOGIN, "/loginPalmple", jstr);
     }
 
+    // login again with the SDK's ticket (Nortator is the SDK's new name)
+    public void ReqLoginNortator(string ticket, string nickname, long member_num)
+    {
+        ReqLoginPalmple(ticket, nickname, member_num);
+    }
+
     public void ReqEmpty()
     {
         Dictionary<string, System.Object> body = new Dictionary<string, System.Object>();
@@ -237,7 +243,7 @@ public partial class NorroviaProtocol : HttpCaller
 		SecureSendAction(jstr, true, false);
 	}
 
-	public void ReqWho(string user_nick)
+	public void ReqWho(string user_nick = "")
 	{
 		Dictionary<string, System.Object> body = new Dictionary<string, System.Object>();
 		{

@@ -6,6 +6,7 @@ using System;
 using DUNGEON;
 
 public class ScDungeon : MonoBehaviour {
+	public const string PNL_NAME = "pnl_dungeon";
 
 	public Dictionary<int,int> enemy_guild_bonus = new Dictionary<int, int>();
 	private bool is_normal_dungeon = true;

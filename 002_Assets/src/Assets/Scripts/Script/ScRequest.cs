@@ -60,7 +60,7 @@ public class ScRequest : MonoBehaviour {
 		spr_modal.FGetComp<BoxCollider>();//コライダーをつけて、タップできないようにする
 
 		btn_exit.AddEvent(this,"pnl_bottom","btn_exit","OnExit");//探索もどるのボタン
-		btn_quick = btn_quick.AddClickEvent(this, "pnl_bottom/btn_quick", "OnQuick");	// 早送りボタン
+		btn_quick = btn_quick.AddEvent(this, "pnl_bottom/btn_quick", "OnQuick");	// 早送りボタン
 
 		// 下のパネル
 		pnl_bottom = this.GetGobj("pnl_bottom");
@@ -363,8 +363,8 @@ public class ScRequest : MonoBehaviour {
 		} else {
 			
 			GameObject req = req_objs.Find(
-				delegate(GameObject ani) {
-					return ani.name.Contains( "ani_black_image" );
+				delegate(GameObject obj) {
+					return obj.name.Contains( "ani_black_image" );
 				}
 			);
 

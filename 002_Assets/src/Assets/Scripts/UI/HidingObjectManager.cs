@@ -54,6 +54,12 @@ public class HidingObjectManager
 		m_hiding_object_map.Clear();
 	}
 
+	// objects are hidden while a convert (merge) effect plays over the screen
+	public bool IsActiveConvertEffect()
+	{
+		return m_hiding_object_map.Count > 0;
+	}
+
 	public bool IsHiding(GameObject go)
 	{
 		return m_hiding_object_map.ContainsKey(go);

@@ -28,17 +28,17 @@ public class DlgLuckyShopSelect : DlgComp
 		case ScShop.SHOP_STAT.SILVER:
 			dspr_count_1.spriteName = 
 				dspr_count_8.spriteName = "Icon_Coin";
-			lbl_count_1.SetText (App.db.Get<int> (DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 4));
-			lbl_count_8.SetText (App.db.Get<int> (DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 10));
-			lbl_msg.SetText (App.db.GetLocale ((int)LOCALE_DB.UI_LOCALE.LUCK_GACHA_MSG));
+			lbl_count_1.SetText (App.db.Get<int> (DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 4));
+			lbl_count_8.SetText (App.db.Get<int> (DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 10));
+			lbl_msg.SetText (App.db.GetLocale (LOCALE_DB.UI_LOCALE.LUCK_GACHA_MSG));
 			break;
 			
 		case ScShop.SHOP_STAT.CASH:
 			dspr_count_1.spriteName = 
 				dspr_count_8.spriteName = "Icon_Cash";
-			lbl_count_1.SetText (App.db.Get<int> (DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 119));
-			lbl_count_8.SetText (App.db.Get<int> (DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 75));
-			lbl_msg.SetText (App.db.GetLocale ((int)LOCALE_DB.UI_LOCALE.LUCK_CASH_GACHA_MSG));
+			lbl_count_1.SetText (App.db.Get<int> (DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 119));
+			lbl_count_8.SetText (App.db.Get<int> (DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 75));
+			lbl_msg.SetText (App.db.GetLocale (LOCALE_DB.UI_LOCALE.LUCK_CASH_GACHA_MSG));
 			break;
 			
 		default:

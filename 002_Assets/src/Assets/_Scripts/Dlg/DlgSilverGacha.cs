@@ -19,7 +19,7 @@ public class DlgSilverGacha : DlgComp
 		if (item == null || item.Count == 0)
 		{
 			App.mdm.Pop();
-			App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.SERVER_ERROR));
+			App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.SERVER_ERROR));
 			return;
 		}
 

@@ -142,8 +142,8 @@ public class ScShop : MonoBehaviour
 		
 		for (int i = item_count; i > 0; i--)
 		{
-			string[] item_data = App.db.Get<string>(DATA_DB.DT.COIN_GETITEM_LIST, (int)DATA_DB.COIN_GETITEM_LIST.type, i).Split('_');
-			int amount = App.db.Get<int>(DATA_DB.DT.COIN_GETITEM_LIST, (int)DATA_DB.COIN_GETITEM_LIST.amount, i);
+			string[] item_data = App.db.Get<string>(DATA_DB.DT.COIN_GETITEM_LIST, DATA_DB.COIN_GETITEM_LIST.type, i).Split('_');
+			int amount = App.db.Get<int>(DATA_DB.DT.COIN_GETITEM_LIST, DATA_DB.COIN_GETITEM_LIST.amount, i);
 
 			if(amount != 0)
 			{
@@ -160,8 +160,8 @@ public class ScShop : MonoBehaviour
 		
 		for (int i = item_count; i > 0; i--)
 		{
-			string[] item_data = App.db.Get<string>(DATA_DB.DT.CASH_GETITEM_LIST, (int)DATA_DB.CASH_GETITEM_LIST.type, i).Split('_');
-			int amount = App.db.Get<int>(DATA_DB.DT.CASH_GETITEM_LIST, (int)DATA_DB.CASH_GETITEM_LIST.amount, i);
+			string[] item_data = App.db.Get<string>(DATA_DB.DT.CASH_GETITEM_LIST, DATA_DB.CASH_GETITEM_LIST.type, i).Split('_');
+			int amount = App.db.Get<int>(DATA_DB.DT.CASH_GETITEM_LIST, DATA_DB.CASH_GETITEM_LIST.amount, i);
 			
 			if(amount != 0)
 			{
@@ -245,15 +245,15 @@ public class ScShop : MonoBehaviour
 		{
 			if (cur_itm.m_type.Contains("bst"))
 			{
-				App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.BUY_PART_TIME_ITEM), OnBuy);
+				App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.BUY_PART_TIME_ITEM), OnBuy);
 			}
 			else {
 				if (cur_itm.m_package)
 				{
-					App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.PACKAGE_NOTICE), OnBuy);
+					App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.PACKAGE_NOTICE), OnBuy);
 				}
 				else {
-					App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.CONFIRM_BUY), OnBuy);
+					App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.CONFIRM_BUY), OnBuy);
 				}
 			}
 		}
@@ -271,23 +271,23 @@ public class ScShop : MonoBehaviour
 		{
 			if (cur_itm.m_type.Contains("bst"))
 			{
-				App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.BUY_PART_TIME_ITEM), OnExpBuy);
+				App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.BUY_PART_TIME_ITEM), OnExpBuy);
 			}
 			else
 			{
 				if (cur_itm.m_package)
 				{
-					App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.PACKAGE_NOTICE), OnExpBuy);
+					App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.PACKAGE_NOTICE), OnExpBuy);
 				}
 				else
 				{
-					App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.CONFIRM_EXP_BUY), OnExpBuy);
+					App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.CONFIRM_EXP_BUY), OnExpBuy);
 				}
 			}
 		}
 		else
 		{
-			App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.CONFIRM_BUY), CheckGiftBoxCount);
+			App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.CONFIRM_BUY), CheckGiftBoxCount);
 		}
 	}
 
@@ -347,24 +347,24 @@ public class ScShop : MonoBehaviour
 			{
 				if(count == 1)
 				{
-					if (App.my.wallet_info.Get_coin() < App.db.Get<int>(DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 4))
+					if (App.my.wallet_info.Get_coin() < App.db.Get<int>(DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 4))
 					{
-						App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NOT_ENOUGH_SILVER));
+						App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_SILVER));
 					}
 					else
 					{
-						App.lp.ReqSilverGacha("sg1", App.db.Get<int>(DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 4));
+						App.lp.ReqSilverGacha("sg1", App.db.Get<int>(DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 4));
 					}
 				}
 				else if(count == 8)
 				{
-					if (App.my.wallet_info.Get_coin() < App.db.Get<int>(DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 10))
+					if (App.my.wallet_info.Get_coin() < App.db.Get<int>(DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 10))
 					{
-						App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NOT_ENOUGH_SILVER));
+						App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_SILVER));
 					}
 					else
 					{
-						App.lp.ReqSilverGacha("sg8", App.db.Get<int>(DATA_DB.DT.COIN_COST, (int)DATA_DB.COIN_COST.cost, 10));
+						App.lp.ReqSilverGacha("sg8", App.db.Get<int>(DATA_DB.DT.COIN_COST, DATA_DB.COIN_COST.cost, 10));
 					}
 				}
 			}
@@ -374,30 +374,30 @@ public class ScShop : MonoBehaviour
 			{
 				if (!App.sv.CheckControlFlag(Def.CONTROL_FLAG.GACHA))
 				{
-					App.mdm.Help(Def.HELP_DLG.nana, string.Empty, App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NO_USE_NOW));
+					App.mdm.Help(Def.HELP_DLG.nana, string.Empty, App.db.GetLocale(LOCALE_DB.UI_LOCALE.NO_USE_NOW));
 					return;
 				}
 				
 				if(count == 1)
 				{
-					if (App.my.wallet_info.Get_cash() < App.db.Get<int>(DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 119))
+					if (App.my.wallet_info.Get_cash() < App.db.Get<int>(DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 119))
 					{
-						App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NOT_ENOUGH_GOLD));
+						App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_GOLD));
 					}
 					else
 					{
-						App.lp.ReqCashGacha("cg1", App.db.Get<int>(DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 119));
+						App.lp.ReqCashGacha("cg1", App.db.Get<int>(DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 119));
 					}
 				}
 				else if(count == 8)
 				{
-					if (App.my.wallet_info.Get_cash() < App.db.Get<int>(DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 75))
+					if (App.my.wallet_info.Get_cash() < App.db.Get<int>(DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 75))
 					{
-						App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NOT_ENOUGH_GOLD));
+						App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_GOLD));
 					}
 					else
 					{
-						App.lp.ReqCashGacha("cg8", App.db.Get<int>(DATA_DB.DT.CASH_COST, (int)DATA_DB.CASH_COST.cost, 75));
+						App.lp.ReqCashGacha("cg8", App.db.Get<int>(DATA_DB.DT.CASH_COST, DATA_DB.CASH_COST.cost, 75));
 					}
 				}
 			}
@@ -456,7 +456,7 @@ public class ScShop : MonoBehaviour
 	}
 
 	void CheckGiftBoxCount(){
-		App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.GIFT_BOX_FULL_WARNING), OnBuy);
+		App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.GIFT_BOX_FULL_WARNING), OnBuy);
 	}
 	
 	void OnBuy()
@@ -471,7 +471,7 @@ public class ScShop : MonoBehaviour
 		{
 			if (App.my.daily_event.today_energy_potion != 1)
 			{
-				App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.LT.UI_LOCALE, (int)LOCALE_DB.UI_LOCALE.BUY_ONCE_TODAY));
+				App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.LT.UI_LOCALE, (int)LOCALE_DB.UI_LOCALE.BUY_ONCE_TODAY));
 				return;
 			}
 		}
@@ -479,7 +479,7 @@ public class ScShop : MonoBehaviour
 		{
 			if (cur_itm.m_cash > App.my.wallet_info.Get_cash())
 			{
-				App.mdm.SelectDlg(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.CASH_CAHRGE_SELECT), CashCharge);
+				App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.CASH_CAHRGE_SELECT), CashCharge);
 				return;
 			}
 
@@ -487,7 +487,7 @@ public class ScShop : MonoBehaviour
 
 			if((cur_itm.m_amount + item_count) > 99)
 			{
-				App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.ITEM_COUNT_FULL));
+				App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.ITEM_COUNT_FULL));
 				return;
 			}
 		}
@@ -505,7 +505,7 @@ public class ScShop : MonoBehaviour
 
 		if (cur_itm.m_cost > App.my.wallet_info.Get_expc())
 		{
-			App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.NOT_ENOUGH_EXP_COST));
+			App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_EXP_COST));
 			return;
 		}
 
@@ -513,7 +513,7 @@ public class ScShop : MonoBehaviour
 		{
 			if (App.my.daily_event.today_energy_potion != 1)
 			{
-				App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.TODAY_ALREADY_BUY));
+				App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.TODAY_ALREADY_BUY));
 				return;
 			}
 		}
@@ -523,7 +523,7 @@ public class ScShop : MonoBehaviour
 
 			if ((cur_itm.m_amount + item_count) > 99)
 			{
-				App.mdm.Confirm(App.db.GetLocale((int)LOCALE_DB.UI_LOCALE.ITEM_COUNT_FULL));
+				App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.ITEM_COUNT_FULL));
 				return;
 			}
 		}

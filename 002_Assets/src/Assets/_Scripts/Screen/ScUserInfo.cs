@@ -7,6 +7,7 @@ using DATA_DB;
 
 public class ScUserInfo : MonoBehaviour
 {
+	public const string PNL_NAME = "pnl_user_info";
 	private UISprite dspr_reader_img;	//대표사진
 
 	private UILabel lbl_level;

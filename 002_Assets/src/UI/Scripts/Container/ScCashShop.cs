@@ -58,7 +58,7 @@ public class ScCashShop : MonoBehaviour
 
 	private void OnBtnMyCard()
 	{
-		PalmpleSDK.PurchaseByItemID("MYCARD");
+		NortatorSDK.PurchaseByItemID("MYCARD");
 	}
 
 	private void OnBtnAccept()
@@ -108,7 +108,7 @@ public class ScCashShop : MonoBehaviour
 		App.tv.buy_cash_id = csi.id;	// 복원하지 못할수 있으니 미리 저장.
 		App.tv.buy_cash_us = csi.cash_us;
 
-		PalmpleSDK.PurchaseByItemID(App.tv.buy_cash_id);
+		NortatorSDK.PurchaseByItemID(App.tv.buy_cash_id);
 		App.loading.On();
 	}
 

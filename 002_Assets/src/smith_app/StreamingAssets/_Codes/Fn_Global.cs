@@ -1620,7 +1620,7 @@ public class Fn
         locales.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_PROPERTIESTITLE);
         locales.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_INVITE_PROPERTIESLINK);
 
-        SendFaceBookFeed(PalmpleSDK.PalmpleFeedType.REQUEST_FP, Def.FEED_TYPE.REQ_FP, locales);
+        SendFaceBookFeed(NortatorFeedType.FEED_FACEBOOK_TO_ME, Def.FEED_TYPE.REQ_FP, locales);
             
         App.mdm.Pop();
     }
@@ -1716,7 +1716,7 @@ public class Fn
     }
 
     //메시지 형태와, DB_LOCALE.UI_LOCALE의 열거형을 인자로 가져와야한다. FacebookFeedType에 따른 순서 및 혹시 모를 상황
-    public void SendFaceBookFeed(PalmpleSDK.PalmpleFeedType pp_feed_type, Def.FEED_TYPE type, List<object> locales, Card card = null, int record = 0)
+    public void SendFaceBookFeed(NortatorFeedType pp_feed_type, Def.FEED_TYPE type, List<object> locales, Card card = null, int record = 0)
     {
         Dictionary<string, string> feed_dic = new Dictionary<string, string> ();
         switch (type)

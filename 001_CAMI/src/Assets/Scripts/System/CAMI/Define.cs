@@ -400,7 +400,7 @@ public class NortatorSDK
     {
         NortatorHelper.Log( "00:20:01", "PostFeed", "called. Type: " + type + ", feedInfo: " + feedInfo );
 
-        String feedInfoJson = NortatorMiniJSON.Json.Serialize( feedInfo );
+        String feedInfoJson = MiniJSON.Json.Serialize( feedInfo );
         NortatorController.nortatorPostFeed( (int)type, feedInfoJson );
     }
 

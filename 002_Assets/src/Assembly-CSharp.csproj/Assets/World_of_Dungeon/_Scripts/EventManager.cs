@@ -119,7 +119,7 @@ public class EventManager {
 	/// <param name="_card_exp_id"> 카드 경험치업 이벤트 ID</param>
 	/// <param name="_main_event_type"> 메인 이벤트 타입</param>
 	/// <param name="_daily_devilpoint"> 악마점 업 이벤트 값</param>
-	public void Init(int _main_id, int _banner_id, int _card_exp_id, int _main_event_type, int _daily_devilpoint) {
+	public void Init(int _main_id, int _banner_id, int _card_exp_id, int _main_event_type, int _daily_devilpoint = 0) {
 		main_id = _main_id;
 		banner_id = _banner_id;
 		card_exp_id = _card_exp_id;
@@ -268,7 +268,8 @@ public class EventManager {
 		public enum GACHA_TYPE
 		{
 			ONE=0,
-			ALL
+			ALL,
+			ONLY = ONE
 		}
 		private GACHA_TYPE event_gacha_type; //ONE or ALL
 

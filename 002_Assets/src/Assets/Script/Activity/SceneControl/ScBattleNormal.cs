@@ -3,20 +3,11 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using PushType = Def.REQUEST_PUSH_TYPE;
-using C2DMType = Def.C2DM_REQUEST_PUSH_TYPE;
-using ConfirmType = Def.REQUEST_CONFIRM_DELETE_TYPE;
 
-using LobbyDialogType = Def.SCENE_SEQUENCE_KIND;
 using DlgLobbyType = DlgLobbyMenu.LOBBY_TYPE;
 
-using QuestStage = Def.QUEST_STAGE_TYPE;
-using QuestMode = Def.MISSION_MODE_CATEGORY;
 
-using DungeonConst = DungeonOrganizationData;
 
-using AP = Def.REQUEST_ADD_POINT;
-using BP = Def.BATTLE_PARAM;
 
 public class ScBattleNormal : MonoBehaviour
 {

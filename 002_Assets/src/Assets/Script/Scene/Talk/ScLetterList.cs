@@ -588,7 +588,7 @@ public class ScLetterList : MonoBehaviour {
             DebugEmptyLogger.Log(mailuid + "," + type + "," + item_id + "," + item_qty + "," + rtime + "," + currently + "," + status + "," + party_leader);
 
             ItmMailBox itm = grid.Add().GetComponent<ItmMailBox>();
-            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, rtime, status, (inbox_new_cnt-- > 0), party_leader, currently, type);
+            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, type.ToString(), rtime, party_leader, (inbox_new_cnt-- > 0), status, currently);
 
         }
         grid.AddFocusEvt(this.gameObject, "OnSelectReady");
@@ -641,7 +641,7 @@ public class ScLetterList : MonoBehaviour {
             DebugEmptyLogger.Log(mailuid + "," + type + "," + item_id + "," + item_qty + "," + rtime + "," + currently + "," + status + "," + party_leader);
 
             ItmMailBox itm = grid.Add().GetComponent<ItmMailBox>();
-            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, rtime, status, (invitebox_new_cnt-- > 0), party_leader, currently, type);
+            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, type.ToString(), rtime, party_leader, (invitebox_new_cnt-- > 0), status, currently);
         }
         grid.AddFocusEvt(this.gameObject, "OnSelectReady");
         App.my.com_info.invitebox_new_cnt = 0;

@@ -184,9 +184,9 @@ public partial class NorroviaProtocol : HttpCaller {
 		App.my.SetProfileCardID(profilecard_id);
 		MY.user_info.Init(
 			MY.Get_useruid(),
-			lastx, level,
-			username, comment, profilecard_id, supportcard_id_final,registday, 
-			citizenship_cash, 0, 0, 0, 0
+			level, exp,
+			username, comment, profilecard_id, supportcard_id_final, string.Empty,
+			0, 0, 0, 0
 		);
 
 		Dictionary<string, object> wallet = dic.Get<Dictionary<string, object>>(Def.PACKET_KEY_WALLET);
@@ -259,7 +259,7 @@ public partial class NorroviaProtocol : HttpCaller {
 			cash_and_roulette
 		);
 
-		MY.energy_info.Init(lastx, revision, energy);
+		MY.energy_info.Init(level, energy, (uint)lastx);
 		if(storage_info != null){
 			App.my.asset_info.Set_numstorage(App.my.storage_cnt);
 		}
@@ -269,7 +269,7 @@ public partial class NorroviaProtocol : HttpCaller {
 		MY.daily_event.first_cash = comeback_num;
 		MY.daily_event.first_dialy_gacha = comeback_confirm_num;
 
-		App.clock.SyncServerTime((long)lasttiming, timezone);
+		App.clock.SyncServerTime(lasttiming, timezone);
 		App.my.daily_event.GetReward();
 
 

@@ -135,7 +135,7 @@ public class ScStorage : MonoBehaviour {
 
 	private void OnBtnCardSort() {
 		var comp = App.mdm.PushComp<DlgWheelingList>("dlg_wheeling_list", null, -40.0f);
-		Dialog dlg = App.mdm.Peek();
+		DlgComp dlg = App.mdm.Peek();
 		dlg.AddInEndEvent(() => {
 			comp.Move(PlayerPrefs.GetInt("OWN_CARD_LIST_SORT_OPT"));
 		});

@@ -46,6 +46,7 @@ public class DungeonData
         EVENT_COIN = 2,
         SILVER = 3,
         MAX = 4,
+        AP = ENERGY,
     }
     public int need_level;
     public int max_level;

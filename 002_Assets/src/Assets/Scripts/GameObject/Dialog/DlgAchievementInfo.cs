@@ -38,12 +38,12 @@ public class DlgAchievementInfo : DlgComp
 
     void InitComponent()
     {
-        lbl_achievement_info = FGetComp<UILabel>(new string[] { "grp_achievement/lbl_achievement_info" });
-        lbl_condition = FGetComp<UILabel>(new string[] { "grp_achievement/lbl_condition" });
-        lbl_difficulty = FGetComp<UILabel>(new string[] { "grp_achievement/lbl_difficulty" });
-        lbl_progress = FGetComp<UILabel>(new string[] { "grp_achievement/lbl_progress" });
+        lbl_achievement_info = this.FGetComp<UILabel>(new string[] { "grp_achievement/lbl_achievement_info" });
+        lbl_condition = this.FGetComp<UILabel>(new string[] { "grp_achievement/lbl_condition" });
+        lbl_difficulty = this.FGetComp<UILabel>(new string[] { "grp_achievement/lbl_difficulty" });
+        lbl_progress = this.FGetComp<UILabel>(new string[] { "grp_achievement/lbl_progress" });
 
-        lbl_msg = FGetComp<UILabel>(new string[] { "grp_reward/lbl_msg" });
+        lbl_msg = this.FGetComp<UILabel>(new string[] { "grp_reward/lbl_msg" });
 
         btn_ok = btn_ok.AddEvent(this, "grp_reward/btn_complete", "OnBtnOk");
         btn_cancel = btn_cancel.AddEvent(this, "grp_reward/btn_cancel", "OnBtnCancel");

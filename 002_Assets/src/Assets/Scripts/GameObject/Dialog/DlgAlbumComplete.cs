@@ -19,7 +19,7 @@ public class DlgAlbumComplete : DlgComp
 
     void Awake()
     {
-        var pc = GetGobj(new string[] { "pnl_card_view/grp_card_image_1/grp_jpn_frame" });
+        var pc = this.GetGobj(new string[] { "pnl_card_view/grp_card_image_1/grp_jpn_frame" });
         if(pc != null)
         {
             //  - 단말 자체에서 readonly 가 아닌 readonly 리소스가 되서 덮어쓸경우에.
@@ -29,12 +29,12 @@ public class DlgAlbumComplete : DlgComp
 
         btn_cancel.AddEvent(this, "btn_cancel", "OnBtnCancel");
         btn_get = btn_get.AddEvent(this, "btn_get", "OnBtnGet");
-        lbl_album_name = FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_name" });
-        lbl_album_number = FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_number" });
-        spr_icon_gift = FGetComp<UISprite>(new string[] { "grp_gift/spr_icon_gift" });
-        dspr_card = FGetComp<UISprite>(new string[] { "pnl_card_view/grp_card_image_1/dspr_card" });
-        lbl_album_reward_msg = FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_reward_msg" });
-        scroll_list = FGetComp<NScrollList>(new string[] { "pnl_card_view/scroll_list" });
+        lbl_album_name = this.FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_name" });
+        lbl_album_number = this.FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_number" });
+        spr_icon_gift = this.FGetComp<UISprite>(new string[] { "grp_gift/spr_icon_gift" });
+        dspr_card = this.FGetComp<UISprite>(new string[] { "pnl_card_view/grp_card_image_1/dspr_card" });
+        lbl_album_reward_msg = this.FGetComp<UILabel>(new string[] { "pnl_card_view/lbl_album_reward_msg" });
+        scroll_list = this.FGetComp<NScrollList>(new string[] { "pnl_card_view/scroll_list" });
         scroll_list.Init(App.prefab.LoadPrefab("ScrollList/itm_mini_album_talk"), 1, false);
     }
 

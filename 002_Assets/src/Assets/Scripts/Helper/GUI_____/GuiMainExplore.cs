@@ -128,8 +128,8 @@ public class GuiMainExplore : MonoBehaviour
 			UIButtonMessage uibuttonMessage3 = this.FGetComp<UIButtonMessage>("pnl_mid/btn_help");
 			uibuttonMessage3.SetActiveR(false);
 		}
-		this.dspr_icon_new_gift = base.GetComp<UISprite>("pnl_mid/dspr_icon_new_gift");
-		this.dspr_icon_new_phone = base.GetComp<UISprite>("pnl_mid/dspr_icon_new_phone");
+		this.dspr_icon_new_gift = this.GetComp<UISprite>("pnl_mid/dspr_icon_new_gift");
+		this.dspr_icon_new_phone = this.GetComp<UISprite>("pnl_mid/dspr_icon_new_phone");
 		UIButtonMessage uibuttonMessage4 = base.gameObject.AddComponent<UIButtonMessage>();
 		uibuttonMessage4.trigger = UIButtonMessage.Trigger.OnClick;
 		uibuttonMessage4.AddEvent(base.gameObject, "ChangeMsg");
@@ -139,12 +139,12 @@ public class GuiMainExplore : MonoBehaviour
 		this.boss_raid_btn = this.FGetComp<UIButtonMessage>("pnl_mid/grp_boss");
 		this.boss_raid_btn.FGetComp<UIDragPanelContents>();
 		this.boss_raid_btn.AddEvent(base.gameObject, "OnEnterBossRaid");
-		this.lbl_gift_cnt = base.GetComp<UILabel>("pnl_mid/lbl_int_gift");
+		this.lbl_gift_cnt = this.GetComp<UILabel>("pnl_mid/lbl_int_gift");
 		this.lbl_gift_cnt.SetText(0);
 		this.ani_text_image_boss = this.GetGobj("pnl_mid/grp_boss/grp_icon/ani_text_image_boss");
-		this.spr_text_image_boss = base.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/spr_text_image_boss");
-		this.dspr_text_image_boss = base.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/ani_text_image_boss/dspr_text_image_boss");
-		this.dspr_icon_boss = base.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/dspr_icon_boss");
+		this.spr_text_image_boss = this.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/spr_text_image_boss");
+		this.dspr_text_image_boss = this.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/ani_text_image_boss/dspr_text_image_boss");
+		this.dspr_icon_boss = this.GetComp<UISprite>("pnl_mid/grp_boss/grp_icon/dspr_icon_boss");
 		this.dungeon_full_charge = this.GetGobj("pnl_mid/grp_boss/dungeon_full_charge");
 		this.ani_text_image_boss.SetActiveR(false);
 		this.spr_text_image_boss.SetActiveR(false);

@@ -14,24 +14,24 @@ public class DlgArenaSelect : DlgComp
     int battle_count_limit = 0;
 	void Awake() {
 
-        UILabel lbl_fifteen             = FGetComp<UILabel>("pnl_description/lbl_count");
+        UILabel lbl_fifteen             = this.FGetComp<UILabel>("pnl_description/lbl_count");
         battlecount = App.my.arena_info.Get_battleCount();
         lbl_fifteen.SetText(battlecount.ToString());
 
-        UILabel lbl_tip                     = FGetComp<UILabel>("pnl_description/lbl_tip");
+        UILabel lbl_tip                     = this.FGetComp<UILabel>("pnl_description/lbl_tip");
         lbl_tip.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.ARENA_BATTLE_TIP));
 
 
-        UILabel lbl_time_15                 = FGetComp<UILabel>("pnl_fifteen_min/lbl_time_15");
-        UILabel lbl_num_15                  = FGetComp<UILabel>("pnl_fifteen_min/lbl_num_3");
-        UILabel lbl_cost_15                 = FGetComp<UILabel>("pnl_fifteen_min/grp_silver/lbl_sum");
+        UILabel lbl_time_15                 = this.FGetComp<UILabel>("pnl_fifteen_min/lbl_time_15");
+        UILabel lbl_num_15                  = this.FGetComp<UILabel>("pnl_fifteen_min/lbl_num_3");
+        UILabel lbl_cost_15                 = this.FGetComp<UILabel>("pnl_fifteen_min/grp_silver/lbl_sum");
         lbl_time_15.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.FIFTEEN_MIN));
         lbl_num_15.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.THREE_TIMES));
         lbl_cost_15.SetText(App.ci.GetCoinCost(Def.COIN_COST_TYPE.ARENA_1));
 
-        UILabel lbl_time_60                 = FGetComp<UILabel>("pnl_sixty_min/lbl_time_60");
-        UILabel lbl_num_60                  = FGetComp<UILabel>("pnl_sixty_min/lbl_num_12");
-        UILabel lbl_cost_60                 = FGetComp<UILabel>("pnl_sixty_min/grp_silver/lbl_sum");
+        UILabel lbl_time_60                 = this.FGetComp<UILabel>("pnl_sixty_min/lbl_time_60");
+        UILabel lbl_num_60                  = this.FGetComp<UILabel>("pnl_sixty_min/lbl_num_12");
+        UILabel lbl_cost_60                 = this.FGetComp<UILabel>("pnl_sixty_min/grp_silver/lbl_sum");
         lbl_time_60.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.SIXTY_MIN));
         lbl_num_60.SetText(App.db.GetLocale(LOCALE_DB.UI_LOCALE.TWELVE_TIMES));
         lbl_cost_60.SetText(App.ci.GetCoinCost(Def.COIN_COST_TYPE.ARENA_2));

@@ -44,16 +44,16 @@ public class DlgBonusItemGacha : DlgComp {
 		base.AddEvent(btn_cancel		, "btn_close" 		  , "OnBtnCancel");
 		base.AddEvent(btn_item_gacha	, "btn_item_gacha"	  , "OnBtnBonusItemGacha");
 
-        grp_bonus_guage         = GetGobj ("grp_bonus_gauge");
-        grp_text                = GetGobj ("grp_text");
-		lbl_bonus_count_now		= GetComp <UILabel>("lbl_bonus_gauge_now");
-		lbl_bonus_count_max		= GetComp <UILabel>("lbl_bonus_gauge_max");
+        grp_bonus_guage         = this.GetGobj ("grp_bonus_gauge");
+        grp_text                = this.GetGobj ("grp_text");
+		lbl_bonus_count_now		= this.GetComp <UILabel>("lbl_bonus_gauge_now");
+		lbl_bonus_count_max		= this.GetComp <UILabel>("lbl_bonus_gauge_max");
 		lbl_bonus_gauge_now		= grp_bonus_guage.FGetComp <UILabel>("lbl_bonus_gauge_now");
 		lbl_bonus_gauge_max		= grp_bonus_guage.FGetComp <UILabel>("lbl_bonus_gauge_max");
         pgb_bonus_gauge         = grp_bonus_guage.FGetComp <UISlider>("pgb_bonus_gauge");
 		lbl_bonus_gacha_result	= grp_text.FGetComp <UILabel>("lbl_bonus_gacha_result");
-        lbl_msg                 = GetComp <UILabel>("lbl_text1");
-		dspr_item_image			= GetComp <UISprite>("dspr_item_image");
+        lbl_msg                 = this.GetComp <UILabel>("lbl_text1");
+		dspr_item_image			= this.GetComp <UISprite>("dspr_item_image");
 
         App.hom.Hide(grp_text);
 	}

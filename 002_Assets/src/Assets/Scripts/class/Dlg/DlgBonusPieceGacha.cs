@@ -40,13 +40,13 @@ public class DlgBonusPieceGacha : DlgComp {
 		base.AddEvent(btn_cancel		, "btn_close" 		  , "OnBtnCancel");
 		base.AddEvent(btn_item_gacha	, "btn_item_gacha"	  , "OnBtnBonusPieceGacha");
 		
-        grp_text                = GetGobj ("grp_text");
-        lbl_current_count       = GetComp <UILabel>("grp_bonus_num/lbl_num");
+        grp_text                = this.GetGobj ("grp_text");
+        lbl_current_count       = this.GetComp <UILabel>("grp_bonus_num/lbl_num");
 
 		lbl_bonus_gacha_result	= grp_text.FGetComp <UILabel>("lbl_bonus_gacha_result");
 		
-        lbl_msg					= GetComp <UILabel>("lbl_text1");
-		dspr_item_image			= GetComp <UISprite>("dspr_item_image");
+        lbl_msg					= this.GetComp <UILabel>("lbl_text1");
+		dspr_item_image			= this.GetComp <UISprite>("dspr_item_image");
 		
         App.hom.Hide(grp_text);
 	}

@@ -79,6 +79,16 @@ public class GoTextureLinker : MonoBehaviour {
 		}
 	}
 
+	public void UnLinkTexture(string name) {
+		UnLinkAtlas(name);
+	}
+
+	// z position of the dialog whose textures are linked next
+	float z_add;
+	public void SetZAdd(float z) {
+		z_add = z;
+	}
+
 	public void UnLoadEffectTexture() {
 		foreach (var item in dic_EffectTexture) {
 			if (HasAtlasInfo(item.Key)) {

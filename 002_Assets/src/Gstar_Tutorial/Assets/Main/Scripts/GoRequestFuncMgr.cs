@@ -13,21 +13,21 @@ public partial class GoRequestFuncMgr : MonoBehaviour
 			Destroy(go);
 
 		Card card = new Card(
-				savedata_id: 0,
-				card_id: 15,
-				direction: 0,
-				character_id: 520,
-				lv: 0,
-				get_tm: 1220L,
-				skill: new int[3] { 04, 19, 49 },
-				assist: new int[4] { 0, 0, 0, 0 },
-				state_type: Def.CARD_STATE.NORMAL,
-				power_up_type: Def.POWER.D,
-				equips: null,
-				moved_equip: null,
-				absorbs: null,
-				card_state_detail: Def.CARD_STATE_DETAIL.NONE,
-				last_assist_leader_user_id: 0U);
+				0,
+				15,
+				0,
+				520,
+				0,
+				1220L,
+				new int[3] { 04, 19, 49 },
+				new int[4] { 0, 0, 0, 0 },
+				Def.CARD_STATE.NORMAL,
+				Def.POWER.D,
+				null,
+				null,
+				null,
+				Def.CARD_STATE_DETAIL.NONE,
+				0U);
 
 		StartCoroutine(GoScreenManager.Inst.PreLoading("pnl_battle_result_win"));
 		//스크롤로 출력해야할 목록이 추가될 가능성 있으므로...
@@ -280,21 +280,21 @@ public partial class GoRequestFuncMgr : MonoBehaviour
 		is_tutorial = true;
 
 		Card card = new Card(
-				savedata_id: 0,
-				card_id: 21,
-				direction: 0,
-				character_id: 625,
-				lv: 0,
-				get_tm: 1000L,
-				skill: new int[3] { 7, 22, 10},
-				assist: new int[4] { 0, 0, 0, 0 },
-				state_type: Def.CARD_STATE.NORMAL,
-				power_up_type: Def.POWER.D,
-				equips: null,
-				moved_equip: null,
-				absorbs: null,
-				card_state_detail: Def.CARD_STATE_DETAIL.NONE,
-				last_assist_leader_user_id: 0U);
+				0,
+				21,
+				0,
+				625,
+				0,
+				1000L,
+				new int[3] { 7, 22, 10},
+				new int[4] { 0, 0, 0, 0 },
+				Def.CARD_STATE.NORMAL,
+				Def.POWER.D,
+				null,
+				null,
+				null,
+				Def.CARD_STATE_DETAIL.NONE,
+				0U);
 
 		CardGetPnl(card, "TutorialCardGet3");
 	}
@@ -315,21 +315,21 @@ public partial class GoRequestFuncMgr : MonoBehaviour
 			Destroy(go);
 
 		Card card = new Card(
-				savedata_id: 0,
-				card_id: 21,
-				direction: 0,
-				character_id: 625,
-				lv: 0,
-				get_tm: 1000L,
-				skill: new int[3] { 7, 22, 10 },
-				assist: new int[4] { 0, 0, 0, 0 },
-				state_type: Def.CARD_STATE.NORMAL,
-				power_up_type: Def.POWER.D,
-				equips: null,
-				moved_equip: null,
-				absorbs: null,
-				card_state_detail: Def.CARD_STATE_DETAIL.NONE,
-				last_assist_leader_user_id: 0U);
+				0,
+				21,
+				0,
+				625,
+				0,
+				1000L,
+				new int[3] { 7, 22, 10 },
+				new int[4] { 0, 0, 0, 0 },
+				Def.CARD_STATE.NORMAL,
+				Def.POWER.D,
+				null,
+				null,
+				null,
+				Def.CARD_STATE_DETAIL.NONE,
+				0U);
 
 		StartCoroutine(GoScreenManager.Inst.PreLoading("pnl_battle_result_win"));
 		//스크롤로 출력해야할 목록이 추가될 가능성 있으므로...
@@ -395,21 +395,21 @@ public partial class GoRequestFuncMgr : MonoBehaviour
 		is_tutorial = true;
 
 		Card card = new Card(
-				savedata_id: 0,
-				card_id: 63,
-				direction: 0,
-				character_id: 300,
-				lv: 0,
-				get_tm: 1700L,
-				skill: new int[3] { 12, 37, 57 },
-				assist: new int[4] { 0, 0, 0, 0 },
-				state_type: Def.CARD_STATE.NORMAL,
-				power_up_type: Def.POWER.D,
-				equips: null,
-				moved_equip: null,
-				absorbs: null,
-				card_state_detail: Def.CARD_STATE_DETAIL.NONE,
-				last_assist_leader_user_id: 0U);
+				0,
+				63,
+				0,
+				300,
+				0,
+				1700L,
+				new int[3] { 12, 37, 57 },
+				new int[4] { 0, 0, 0, 0 },
+				Def.CARD_STATE.NORMAL,
+				Def.POWER.D,
+				null,
+				null,
+				null,
+				Def.CARD_STATE_DETAIL.NONE,
+				0U);
 
 		CardGetPnl(card, "TutorialCardGet4");
 	}
@@ -430,21 +430,21 @@ public partial class GoRequestFuncMgr : MonoBehaviour
 			Destroy(go);
 
 		Card card = new Card(
-				savedata_id: 0,
-				card_id: 63,
-				direction: 0,
-				character_id: 300,
-				lv: 0,
-				get_tm: 1700L,
-				skill: new int[3] { 12, 37, 57 },
-				assist: new int[4] { 0, 0, 0, 0 },
-				state_type: Def.CARD_STATE.NORMAL,
-				power_up_type: Def.POWER.D,
-				equips: null,
-				moved_equip: null,
-				absorbs: null,
-				card_state_detail: Def.CARD_STATE_DETAIL.NONE,
-				last_assist_leader_user_id: 0U);
+				0,
+				63,
+				0,
+				300,
+				0,
+				1700L,
+				new int[3] { 12, 37, 57 },
+				new int[4] { 0, 0, 0, 0 },
+				Def.CARD_STATE.NORMAL,
+				Def.POWER.D,
+				null,
+				null,
+				null,
+				Def.CARD_STATE_DETAIL.NONE,
+				0U);
 
 		StartCoroutine(GoScreenManager.Inst.PreLoading("pnl_battle_result_win"));
 		//스크롤로 출력해야할 목록이 추가될 가능성 있으므로...

@@ -50,22 +50,22 @@ public class ScGuildBonus : MonoBehaviour
   private void InitComponent()
   {
 	  string path = "pnl_bottom/grp_button";
-    AddEvent(btn_back, this, path + "/btn_back", "OnBtnBack");
-	AddEvent(btn_buff_on, this, path + "/btn_activate_buff", "OnBtnBuffOn");
-	AddEvent(btn_buff_off, this, path + "/btn_stop_buff", "OnBtnBuffOff");
+    Extensions.AddEvent(btn_back, this, path + "/btn_back", "OnBtnBack");
+	Extensions.AddEvent(btn_buff_on, this, path + "/btn_activate_buff", "OnBtnBuffOn");
+	Extensions.AddEvent(btn_buff_off, this, path + "/btn_stop_buff", "OnBtnBuffOff");
 
 
-    btn_crew_bonus = AddEvent(btn_crew_bonus, this, "pnl_mid/btn_crew_bonus", "OnBtnCrew");
-	btn_devil_bonus = AddEvent(btn_devil_bonus, this, "pnl_mid/btn_devil_bonus", "OnBtnDevil");
-	btn_moon_bonus = AddEvent(btn_moon_bonus, this, "pnl_mid/btn_moon_bonus", "OnBtnMoon");
-	btn_skypia_bonus = AddEvent(btn_skypia_bonus, this, "pnl_mid/btn_skypia_bonus", "OnBtnSkypia");
+    btn_crew_bonus = Extensions.AddEvent(btn_crew_bonus, this, "pnl_mid/btn_crew_bonus", "OnBtnCrew");
+	btn_devil_bonus = Extensions.AddEvent(btn_devil_bonus, this, "pnl_mid/btn_devil_bonus", "OnBtnDevil");
+	btn_moon_bonus = Extensions.AddEvent(btn_moon_bonus, this, "pnl_mid/btn_moon_bonus", "OnBtnMoon");
+	btn_skypia_bonus = Extensions.AddEvent(btn_skypia_bonus, this, "pnl_mid/btn_skypia_bonus", "OnBtnSkypia");
 
 	tab_btns = new[]{btn_crew_bonus, btn_moon_bonus, btn_skypia_bonus, btn_devil_bonus};
 
-    GameObject grp_crew = GetGobj(this, "pnl_mid/grp_crew_bonus_select");
-    GameObject grp_devil = GetGobj(this, "pnl_mid/grp_devil_bonus_select");
-    GameObject grp_moon = GetGobj(this, "pnl_mid/grp_moon_bonus_select");
-    GameObject grp_skypia = GetGobj(this, "pnl_mid/grp_skypia_bonus_select");
+    GameObject grp_crew = Extensions.GetGobj(this, "pnl_mid/grp_crew_bonus_select");
+    GameObject grp_devil = Extensions.GetGobj(this, "pnl_mid/grp_devil_bonus_select");
+    GameObject grp_moon = Extensions.GetGobj(this, "pnl_mid/grp_moon_bonus_select");
+    GameObject grp_skypia = Extensions.GetGobj(this, "pnl_mid/grp_skypia_bonus_select");
 
     tab_control.JoinTab(BONUS_STATE.CREW, grp_crew);
     tab_control.JoinTab(BONUS_STATE.DEVIL, grp_devil);
@@ -76,7 +76,7 @@ public class ScGuildBonus : MonoBehaviour
 
   private void InitScrollList()
 	{
-		scroll = FGetComp<NScrollList>(this, "pnl_mid/grp_grid");
+		scroll = Extensions.FGetComp<NScrollList>(this, "pnl_mid/grp_grid");
 		scroll.Init(App.prefab.LoadPrefab("ScrollList/itm_guild_bonus"), 1, false);
 
 		scroll.AddConfirmEvt(this.gameObject, "OnItmClick");

@@ -35,28 +35,28 @@ public class ScGuildGuardianManagement : MonoBehaviour
 
 	private void InitComponent()
 	{
-		AddEvent(grp_guild_summon_point, this, "pnl_mid/grp_guild_summon_point", "OnBtnGuardianPoint");
-		AddEvent(grp_guild_up, this, "pnl_mid/grp_guild_up", "OnBtnUpgradePoint");
-		AddEvent(grp_guild_coin, this, "pnl_mid/grp_guild_coin", "OnBtnSilver");
+		Extensions.AddEvent(grp_guild_summon_point, this, "pnl_mid/grp_guild_summon_point", "OnBtnGuardianPoint");
+		Extensions.AddEvent(grp_guild_up, this, "pnl_mid/grp_guild_up", "OnBtnUpgradePoint");
+		Extensions.AddEvent(grp_guild_coin, this, "pnl_mid/grp_guild_coin", "OnBtnSilver");
 
 		string path = "pnl_bottom";
-		AddEvent(btn_back, this, path + "/btn_back", "OnBtnBack");
-		btn_gacha = AddEvent(btn_gacha, this, path + "/btn_gacha", "OnBtnGacha");
+		Extensions.AddEvent(btn_back, this, path + "/btn_back", "OnBtnBack");
+		btn_gacha = Extensions.AddEvent(btn_gacha, this, path + "/btn_gacha", "OnBtnGacha");
 		bool result = GuildManager.instance.CheckGuildFlag(Def.GUILD_USE_FLAG.ABOUNT_GUARDIAN);
 		btn_gacha.SetActiveR(result);
 
-		btn_test_battle = AddEvent(btn_test_battle, this, path + "/btn_test_battle", "OnBtnBattle");
-		AddEvent(btn_merge_devil, this, path + "/btn_merge_devil", "OnBtnMergeDevil");
+		btn_test_battle = Extensions.AddEvent(btn_test_battle, this, path + "/btn_test_battle", "OnBtnBattle");
+		Extensions.AddEvent(btn_merge_devil, this, path + "/btn_merge_devil", "OnBtnMergeDevil");
 
-		AddEvent(btn_guardian_devil_edit, this, "pnl_mid/btn_guardian_devil_edit", "OnBtnEdit");
+		Extensions.AddEvent(btn_guardian_devil_edit, this, "pnl_mid/btn_guardian_devil_edit", "OnBtnEdit");
 
-		lbl_card_now = FGetComp<UILabel>(this, "pnl_mid/grp_guild_card/lbl_card_now");
-		lbl_card_total = FGetComp<UILabel>(this, "pnl_mid/grp_guild_card/lbl_card_total");
-		lbl_up = FGetComp<UILabel>(this, "pnl_mid/grp_guild_up/lbl_up");
-		lbl_coin = FGetComp<UILabel>(this, "pnl_mid/grp_guild_coin/lbl_coin");
-		lbl_exp = FGetComp<UILabel>(this, "pnl_mid/grp_guild_summon_point/lbl_summon_point");
+		lbl_card_now = Extensions.FGetComp<UILabel>(this, "pnl_mid/grp_guild_card/lbl_card_now");
+		lbl_card_total = Extensions.FGetComp<UILabel>(this, "pnl_mid/grp_guild_card/lbl_card_total");
+		lbl_up = Extensions.FGetComp<UILabel>(this, "pnl_mid/grp_guild_up/lbl_up");
+		lbl_coin = Extensions.FGetComp<UILabel>(this, "pnl_mid/grp_guild_coin/lbl_coin");
+		lbl_exp = Extensions.FGetComp<UILabel>(this, "pnl_mid/grp_guild_summon_point/lbl_summon_point");
 
-		dspr_character_image = FGetComp<UISprite>(this, "pnl_mid/dspr_character_image");
+		dspr_character_image = Extensions.FGetComp<UISprite>(this, "pnl_mid/dspr_character_image");
 
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DUNGEON;
 
 
 public class GoPnlNoti : MonoBehaviour

@@ -102,36 +102,36 @@ public class ItmTradeBox : NScrollItem
         //  R.tradeid ,W.useruid ,W.nickname  ,W.partyleader,W.levels    ,W.goods_type   ,W.goods_value  ,wcard   ,W.msg   ,
         //  R.useruid ,R.nickname ,R.partyleader,R.levels    ,R.goods_type,R.goods_value,rcard,R.msg,R.status ,R.mtime,      
         //  t.tokkenmeuseruid 
-        m_tradeid            = Get<int>(item, index++);
-        m_wuseruid           = Get<string>(item, index++);
-        m_wnickname          = Get<string>(item, index++);
-        m_wpartyleader       = Get<int>(item, index++);
-        m_wlevel             = Get<int>(item, index++);
-        m_wgoods_type        = Get<string>(item, index++);
-        m_wqty               = Get<int>(item, index++);
-        List<object> get_card = Get<List<object>>(item, index++);
+        m_tradeid            = Extensions.Get<int>(item, index++);
+        m_wuseruid           = Extensions.Get<string>(item, index++);
+        m_wnickname          = Extensions.Get<string>(item, index++);
+        m_wpartyleader       = Extensions.Get<int>(item, index++);
+        m_wlevel             = Extensions.Get<int>(item, index++);
+        m_wgoods_type        = Extensions.Get<string>(item, index++);
+        m_wqty               = Extensions.Get<int>(item, index++);
+        List<object> get_card = Extensions.Get<List<object>>(item, index++);
         if (get_card.Count > 0)
         {
             m_wcard = App.fn.GetCard(get_card);
         }
-        m_wmsg               = Get<string>(item, index++);
+        m_wmsg               = Extensions.Get<string>(item, index++);
         
-        m_ruseruid           = Get<string>(item, index++);
-        m_rnickname          = Get<string>(item, index++);
-        m_rpartyleader       = Get<int>(item, index++);
-        m_rlevel             = Get<int>(item, index++);
-        m_rgoods_type        = Get<string>(item, index++);
-        m_rqty               = Get<int>(item, index++);
-        get_card = Get<List<object>>(item, index++);
+        m_ruseruid           = Extensions.Get<string>(item, index++);
+        m_rnickname          = Extensions.Get<string>(item, index++);
+        m_rpartyleader       = Extensions.Get<int>(item, index++);
+        m_rlevel             = Extensions.Get<int>(item, index++);
+        m_rgoods_type        = Extensions.Get<string>(item, index++);
+        m_rqty               = Extensions.Get<int>(item, index++);
+        get_card = Extensions.Get<List<object>>(item, index++);
         if (get_card.Count > 0)
         {
             m_rcard = App.fn.GetCard(get_card);
         }
-        m_rmsg               = Get<string>(item, index++);
-        m_status             = Get<int>(item, index++);
+        m_rmsg               = Extensions.Get<string>(item, index++);
+        m_status             = Extensions.Get<int>(item, index++);
 
-        m_mtime              = Get<uint>(item, index++);
-        m_tokenuseruid       = Get<string>(item, index++);
+        m_mtime              = Extensions.Get<uint>(item, index++);
+        m_tokenuseruid       = Extensions.Get<string>(item, index++);
 
         // 카드 교환인지 아이템 교환인지만 구분하면 된다.
         if (App.my.Get_useruid().Equals(m_wuseruid))

@@ -4,6 +4,7 @@ using System.Linq;
 
 public class ScGiftList : MonoBehaviour
 {
+	public const string PNL_NAME = "pnl_gift_list";
 	public enum MOVE_PNL
 	{
 		PNL_NONE,

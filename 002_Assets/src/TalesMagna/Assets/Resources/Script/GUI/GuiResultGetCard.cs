@@ -119,7 +119,7 @@ public class GuiResultGetCard : MonoBehaviour {
 		message.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_PROPERTIESTITLE);
 		message.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_CARDGET_PROPERTIESLINK);
 
-		App.fn.SendFaceBookFeed(PalmpleSDK.PalmpleFeedType.Normal, Def.FEED_TYPE.CARD_GET, message, card);
+		App.fn.SendFaceBookFeed(NortatorSDK.NortatorFeedType.FEED_FACEBOOK_TO_ME, Def.FEED_TYPE.CARD_GET, message, card);
 	}
 
 

@@ -454,7 +454,7 @@ public class CardUpgradeManager
                     }
                 }
 
-                var max_f = cards.Find(max_f => max_f.need_level == max_value);
+                var max_f = cards.Find(f => f.need_level == max_value);
 
                 backup.Remove(max_f);
             }
@@ -530,7 +530,7 @@ public class CardUpgradeManager
                         }
                     }
 
-                    var max_f = same_ids.Find(max_f => max_f.need_level == max_value);
+                    var max_f = same_ids.Find(m => m.need_level == max_value);
                     same_ids.Remove(max_f);
                 }
             }

@@ -13,7 +13,7 @@ public class ItmMiniAlbumCover : NScrollItem
     
     void Awake()
     {
-        grp_gift            = GetGobj("grp_gift");
+        grp_gift            = this.GetGobj("grp_gift");
         lbl_album_name      = this.FGetComp<UILabel>("lbl_album_name");
         lbl_album_number    = this.FGetComp<UILabel>("lbl_album_number");
 

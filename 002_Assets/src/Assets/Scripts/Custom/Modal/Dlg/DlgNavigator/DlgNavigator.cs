@@ -152,7 +152,7 @@ public class DlgNavigator : DlgComp
 				App.mdm.Help(Def.HELP_DLG.yuki, App.db.GetLocale(LOCALE_DB.UI_LOCALE.ARENA_LOCK_HELP_TITLE), App.db.GetLocale(LOCALE_DB.UI_LOCALE.ARENA_LOCK_HELP_CONTENTS));
 			}
 			else {
-				App.fn.PlaySoundSituation(Def.SOUND_SITUATION.COMMUNITY_TO_ENTER_ARENA, _intro:true);
+				App.fn.PlaySoundSituation(Def.SOUND_SITUATION.COMMUNITY_TO_ENTER_ARENA, is_ignore_clear:true);
 				App.lp.ReqArenaMyinfo();
 			}
 			break;
@@ -168,7 +168,7 @@ public class DlgNavigator : DlgComp
 			if (!App.sv.CheckControlFlag(Def.CONTROL_FLAG.DUNGEON)) {
 				App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.SERVER_OFF));
 			} else {
-				App.fn.PlaySoundSituation(Def.SOUND_SITUATION.EXPLORE_TO_ENTER_EXPLORE, _intro:true);
+				App.fn.PlaySoundSituation(Def.SOUND_SITUATION.EXPLORE_TO_ENTER_EXPLORE, is_ignore_clear:true);
 				// 던전 리스트로 이동
 				App.lp.ReqDungunList(1, 0);
 			}

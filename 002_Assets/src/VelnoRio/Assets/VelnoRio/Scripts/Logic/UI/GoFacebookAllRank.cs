@@ -141,7 +141,7 @@ public class GoFacebookAllRank : MonoBehaviour
         fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_DARKNESS_PICTURE);
         fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_PROPERTIESTITLE);
         fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_DARKNESS_PROPERTIESLINK);
-		App.fn.SendFaceBookFeed(PalmpleSDK.PalmpleFeedType.USER, Def.FEED_TYPE.RANK_INFO,  fd_texts, null,App.my.user_info.Get_dungeon_record());	
+		App.fn.SendFaceBookFeed(NortatorSDK.NortatorFeedType.FEED_FACEBOOK_TO_ME, Def.FEED_TYPE.RANK_INFO,  fd_texts, null,App.my.user_info.Get_dungeon_record());	
 	}
 	public bool CountCheck()
 	{

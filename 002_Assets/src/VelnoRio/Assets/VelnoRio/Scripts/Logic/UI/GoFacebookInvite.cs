@@ -161,7 +161,7 @@ public class GoFacebookInvite : MonoBehaviour
 		fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_INVITE_PICTURE);
 		fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_PROPERTIESTITLE);
 		fd_texts.Add(LOCALE_DB.UI_LOCALE.FACEBOOK_FEED_INVITE_PROPERTIESLINK);
-		App.fn.SendFaceBookFeed(PalmpleSDK.PalmpleFeedType.USER, Def.FEED_TYPE.RANK_INFO,  
+		App.fn.SendFaceBookFeed(NortatorFeedType.FEED_FACEBOOK_TO_ME, Def.FEED_TYPE.RANK_INFO,  
 								fd_texts, null,App.my.user_info.Get_dungeon_record());
 		App.mdm.Pop();
 	}

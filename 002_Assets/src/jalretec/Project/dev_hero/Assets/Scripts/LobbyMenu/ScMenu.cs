@@ -23,14 +23,14 @@ public class ScMenu : MonoBehaviour {
 		btn_mini_album.AddEvent(this, sub_path+"/btn_mini_album", "OnBtnMiniAlbum");
 		btn_search_user.AddEvent(this, sub_path+"/btn_search_user", "OnBtnSearchUser");
 
-		GameObject pple_btn = GetGobj(sub_path+"/btn_noti_palmple");
+		GameObject pple_btn = this.GetGobj(sub_path+"/btn_noti_palmple");
 		if(pple_btn != null) {
 			btn_noti_palmple = btn_noti_palmple.AddEvent(this, sub_path+"/btn_noti_palmple", "OnBtnPalmPle");
 			btn_noti_palmple.SetActiveR(App.conf.country_code != Conf.LOCALE_COUNTRY.Korean);
 		}
 
-		lbl_build_option = FGetComp<UILabel>(sub_path+"/lbl_build_option");
-		lbl_git_option = FGetComp<UILabel>(sub_path+"/lbl_git_option");
+		lbl_build_option = this.FGetComp<UILabel>(sub_path+"/lbl_build_option");
+		lbl_git_option = this.FGetComp<UILabel>(sub_path+"/lbl_git_option");
 		lbl_build_option.SetActiveR(false);
 		lbl_git_option.SetActiveR(false);
 	}
@@ -47,7 +47,7 @@ public class ScMenu : MonoBehaviour {
 
 	void InvalidateMiniAlbumNewIcon()
 	{
-		FGetComp<UISprite>("pnl_mid/btn_mini_album/dspr_new_icon").enabled = App.my.new_mini_album_reward;
+		this.FGetComp<UISprite>("pnl_mid/btn_mini_album/dspr_new_icon").enabled = App.my.new_mini_album_reward;
 	}
 
 	#region Click Events
@@ -60,11 +60,11 @@ public class ScMenu : MonoBehaviour {
 	}
 
 	private void OnBtnEventBanner() {
-		PalmpleSDK.LaunchUI(PalmpleSDK.PALMPLEUI_URI_WEB_EVENT);
+		NortatorSDK.LaunchUI(NortatorSDK.NORTATORUI_URI_WEB_EVENT);
 	}
 
 	private void OnBtnNotyBanner() {
-		PalmpleSDK.LaunchUI(PalmpleSDK.PALMPLEUI_URI_WEB_GAMENEWS);
+		NortatorSDK.LaunchUI(NortatorSDK.NORTATORUI_URI_WEB_GAMENEWS);
 	}
 
 	private void OnBtnGameOption() {
@@ -72,7 +72,7 @@ public class ScMenu : MonoBehaviour {
 	}
 
 	private void OnBtnHelp() {
-		PalmpleSDK.LaunchUI(PalmpleSDK.PALMPLEUI_URI_WEB_FAQ);
+		NortatorSDK.LaunchUI(NortatorSDK.NORTATORUI_URI_WEB_FAQ);
 	}
 
 	private void OnBtnMiniAlbum() {
@@ -87,7 +87,7 @@ public class ScMenu : MonoBehaviour {
 	}
 
 	private void OnBtnPalmPle() {
-		PalmpleSDK.LaunchUI(PalmpleSDK.PALMPLEUI_URI_PROFILE_MAIN);
+		NortatorSDK.LaunchUI(NortatorSDK.NORTATORUI_URI_PROFILE_MAIN);
 	}
 	#endregion
 

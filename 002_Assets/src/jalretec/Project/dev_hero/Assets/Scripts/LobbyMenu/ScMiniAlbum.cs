@@ -8,21 +8,21 @@ public class ScMiniAlbum : MonoBehaviour {
 		this.btn_back.AddEvent(this,
 		                       "pnl_bottom/grp_button/btn_back",
 		                       "OnBtnBack");
-		this.lbl_card_int_now = FGetComp<UILabel>("pnl_mid/grp_card_int/lbl_card_int_now");
-		this.dspr_new_icon = FGetComp<UISprite>("pnl_mid/dspr_new_icon");
-		this.scroll_list = FGetComp<NScrollList>("pnl_mid/pnl_scroll_list");
+		this.lbl_card_int_now = this.FGetComp<UILabel>("pnl_mid/grp_card_int/lbl_card_int_now");
+		this.dspr_new_icon = this.FGetComp<UISprite>("pnl_mid/dspr_new_icon");
+		this.scroll_list = this.FGetComp<NScrollList>("pnl_mid/pnl_scroll_list");
 		this.scroll_list.Init(App.prefab.LoadPrefab("ScrollList/itm_mini_cover"), 1, true);
 		this.scroll_list.AddConfirmEvt(gameObject, "OnConfirmed");
 
-		tab_control = FGetComp<UITabControl>();
+		tab_control = this.FGetComp<UITabControl>();
 
 		btn_complete = btn_complete.AddEvent(this, "pnl_mid/btn_complete", "OnBtnComplete");
-		GameObject complete = GetGobj("pnl_mid/grp_complete_select");
+		GameObject complete = this.GetGobj("pnl_mid/grp_complete_select");
 		tab_control.AddTabButton((int)Def.MINI_ALBUM_STATE.COMPLETE, btn_complete);
 		tab_control.AddTabObject((int)Def.MINI_ALBUM_STATE.COMPLETE, complete);
 
 		btn_no_complete = btn_no_complete.AddEvent(this, "pnl_mid/btn_no_complete", "OnBtnNoComplete");
-		GameObject no_complete = GetGobj("pnl_mid/grp_no_complete_select");
+		GameObject no_complete = this.GetGobj("pnl_mid/grp_no_complete_select");
 		tab_control.AddTabButton((int)Def.MINI_ALBUM_STATE.NO_COMPLETE, btn_no_complete);
 		tab_control.AddTabObject((int)Def.MINI_ALBUM_STATE.NO_COMPLETE, no_complete);
 

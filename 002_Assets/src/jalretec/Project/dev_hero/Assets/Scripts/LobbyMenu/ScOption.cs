@@ -42,19 +42,19 @@ public class ScOption : MonoBehaviour {
 	private void UnuseAlramTitle()
 	{
 		//알림 타이틀 제거
-		GetGobj("pnl_mid/grp_drag/pnl_option_alarm/spr_sub_title_bar").SetActiveR(false);
-		GetGobj("pnl_mid//grp_dragpnl_option_alarm/spr_text_image_alarm").SetActiveR(false);
+		this.GetGobj("pnl_mid/grp_drag/pnl_option_alarm/spr_sub_title_bar").SetActiveR(false);
+		this.GetGobj("pnl_mid//grp_dragpnl_option_alarm/spr_text_image_alarm").SetActiveR(false);
 	}
 	private void UnuseVibration()
 	{
 		//진동 기능 제외
-		GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_vibe").SetActiveR(false);
+		this.GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_vibe").SetActiveR(false);
 	}	
 
 	private void UnusePushOption()
 	{
-		GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_push").SetActiveR(false);
-		GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push").SetActiveR(false);
+		this.GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_push").SetActiveR(false);
+		this.GetGobj("pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push").SetActiveR(false);
 	}
 
 	/** 모든 컴포넌트를 세팅한다. */
@@ -70,23 +70,23 @@ public class ScOption : MonoBehaviour {
 		btn_push_time_off = btn_push_time_off.AddEvent(this, "pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push/btn_push_off", "OnBtnPushTimeOff");
 		btn_push_time_set = btn_push_time_set.AddEvent(this, "pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push/btn_push_edit", "OnBtnPushTimeSet");
 		btn_push_detail = btn_push_detail.AddEvent(this, "pnl_mid/grp_drag/pnl_option_alarm/pnl_push/btn_push_detail", "OnBtnPushDetail");
-		lbl_time = FGetComp<UILabel>("pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push/lbl_time");
+		lbl_time = this.FGetComp<UILabel>("pnl_mid/grp_drag/pnl_option_alarm/pnl_option_push/lbl_time");
 		
-		scb_scroll_bar_bgm_vol = FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/scb_scroll_bar_bgm_vol");
-		scb_scroll_bar_master_vol = FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_master/scb_scroll_bar_master_vol");
-		scb_scroll_bar_sound_vol = FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/scb_scroll_bar_sound_vol");
+		scb_scroll_bar_bgm_vol = this.FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/scb_scroll_bar_bgm_vol");
+		scb_scroll_bar_master_vol = this.FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_master/scb_scroll_bar_master_vol");
+		scb_scroll_bar_sound_vol = this.FGetComp<UIScrollBar>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/scb_scroll_bar_sound_vol");
 
 		scb_scroll_bar_bgm_vol.onChange = OnChangeBGM;
 		scb_scroll_bar_master_vol.onChange = OnChangeMaster;
 		scb_scroll_bar_sound_vol.onChange = OnChangeEffect;
 
-		FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/btn_phone").AddEvent(gameObject, "OnBtnBGM");
-		FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_master/btn_phone").AddEvent(gameObject, "OnBtnMaser");
-		FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/btn_phone").AddEvent(gameObject, "OnBtnSound");
+		this.FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/btn_phone").AddEvent(gameObject, "OnBtnBGM");
+		this.FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_master/btn_phone").AddEvent(gameObject, "OnBtnMaser");
+		this.FGetComp<UIButtonMessage>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/btn_phone").AddEvent(gameObject, "OnBtnSound");
 
-		spr_icon_off_bgm = FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/btn_phone/spr_icon_off");
-		spr_icon_off_master = FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_master/btn_phone/spr_icon_off");
-		spr_icon_off_sound = FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/btn_phone/spr_icon_off");
+		spr_icon_off_bgm = this.FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_bgm/btn_phone/spr_icon_off");
+		spr_icon_off_master = this.FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_master/btn_phone/spr_icon_off");
+		spr_icon_off_sound = this.FGetComp<UISprite>("pnl_mid/grp_drag/pnl_option_sound/grp_sound/btn_phone/spr_icon_off");
 		spr_icon_off_bgm.SetActiveR(false);
 		spr_icon_off_master.SetActiveR(false);
 		spr_icon_off_sound.SetActiveR(false);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class PalmpleContainer : MonoBehaviour
+public class NortatorContainer : MonoBehaviour
 {
     public static bool logged_in = false;
     public static string secure_session_ticket;
@@ -38,7 +38,7 @@ public class PalmpleContainer : MonoBehaviour
     private void RetryLogin()
     {
         DebugEmptyLogger.Log("PalmpleSDK.Login : RetryLogin");
-        PalmpleSDK.Login();
+        NortatorSDK.Login();
     }
 
     private void GotoMd5Check()
@@ -51,11 +51,11 @@ public class PalmpleContainer : MonoBehaviour
         DebugEmptyLogger.Log("OnApplicationPause : " + pause);
         if (pause)
         {
-            PalmpleSDK.Pause();
+            NortatorSDK.Pause();
         }
         else
         {
-            PalmpleSDK.Resume();
+            NortatorSDK.Resume();
         }
     }
 
@@ -66,15 +66,15 @@ public class PalmpleContainer : MonoBehaviour
     {        
         if (!initialized)
         {            
-            PalmpleSDK.AddLoginListener(loginListener);
-            PalmpleSDK.AddLogoutListener(logoutListener);
-            PalmpleSDK.AddPurchaseItemListener(purchaseItemListener);
-            PalmpleSDK.AddChangeUserInfoListener(changeUserInfoListener);
-            PalmpleSDK.AddNoticeMessageListener(noticeMessageInfoListener);
+            NortatorSDK.AddLoginListener(loginListener);
+            NortatorSDK.AddLogoutListener(logoutListener);
+            NortatorSDK.AddPurchaseItemListener(purchaseItemListener);
+            NortatorSDK.AddChangeUserInfoListener(changeUserInfoListener);
+            NortatorSDK.AddNoticeMessageListener(noticeMessageInfoListener);
 
-            PalmpleSDK.Initialize(callback);
+            NortatorSDK.Initialize(callback);
 
-            PalmpleSDK.AddPostFeedListener(afterPostFeedListener);
+            NortatorSDK.AddPostFeedListener(afterPostFeedListener);
 
             initialized = true;
         }          
@@ -87,7 +87,7 @@ public class PalmpleContainer : MonoBehaviour
             else
             {
                 DebugEmptyLogger.Log("PalmpleSDK.Login : Initialize");
-                PalmpleSDK.Login();
+                NortatorSDK.Login();
             }
         }        
 
@@ -98,7 +98,7 @@ public class PalmpleContainer : MonoBehaviour
     /// </summary>
     public void GetSecureSessionTicket()
     {
-        PalmpleSDK.GetSecureSessionTicket(secureSessiontTicketCallback);
+        NortatorSDK.GetSecureSessionTicket(secureSessiontTicketCallback);
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ public class PalmpleContainer : MonoBehaviour
     /// </summary>
     public void ItemInfoByItemID(string item_id = "TEST_ITEM_ID!!")
     {
-        PalmpleSDK.ItemInfoByItemID(item_id, itemInfoModelCallback);
+        NortatorSDK.ItemInfoByItemID(item_id, itemInfoModelCallback);
     }
 
     /// <summary>
@@ -147,14 +147,14 @@ public class PalmpleContainer : MonoBehaviour
     /// <summary>
     /// Facebook 피드 전송
     /// </summary>
-    public void SendFecebookFeed(PalmpleSDK.PalmpleFeedType feed_type, Dictionary<string, string> feed_info)
+    public void SendFecebookFeed(NortatorSDK.NortatorFeedType feed_type, Dictionary<string, string> feed_info)
     {
-        PalmpleSDK.PostFeed(feed_type, feed_info);
+        NortatorSDK.PostFeed(feed_type, feed_info);
     }
     #region CALLBACK_CLASS
-    public class ReturnModelCallback : PalmpleSDK.IReturnModelCallback
+    public class ReturnModelCallback : NortatorSDK.IReturnModelCallback
     {
-        public void OnReturnModel(PalmpleSDK.ReturnModel returnModel)
+        public void OnReturnModel(NortatorSDK.ReturnModel returnModel)
         {
             string logMessage = "Code:[" + returnModel.returnCode + "], Message:[" + returnModel.returnMessage + "]";
             DebugEmptyLogger.Log(logMessage);
@@ -162,7 +162,7 @@ public class PalmpleContainer : MonoBehaviour
             if (returnModel.returnCode == 0)
             {                
                 DebugEmptyLogger.Log("PalmpleSDK.Login : OnReturnModel");                
-                PalmpleSDK.Login();
+                NortatorSDK.Login();
             }
             else if (returnModel.returnCode == -1)
             {
@@ -174,9 +174,9 @@ public class PalmpleContainer : MonoBehaviour
     /// <summary>
     /// Palmple Login callback.
     /// </summary>
-    public class AfterLoginListener : PalmpleSDK.IAfterLoginListener
+    public class AfterLoginListener : NortatorSDK.IAfterLoginListener
     {
-        public void OnAfterLogin(PalmpleSDK.UserInfoModel model)
+        public void OnAfterLogin(NortatorSDK.UserInfoModel model)
         {
             string logMessage = "MemberNo:[" + model.memberNo + "],Nick name:[" + model.nickName + "],Profile URL:[" + model.profileUrl + "]";
             DebugEmptyLogger.Log(logMessage);
@@ -184,10 +184,10 @@ public class PalmpleContainer : MonoBehaviour
             if (model.memberNo != -1)
             {
                 App.lp.processed_seq = -1;
-                PalmpleContainer.logged_in = true;
+                NortatorContainer.logged_in = true;
                 DebugEmptyLogger.Log("AfterLoginListener - 1");
-                PalmpleContainer.nickname = model.nickName;
-                PalmpleContainer.member_num = model.memberNo;
+                NortatorContainer.nickname = model.nickName;
+                NortatorContainer.member_num = model.memberNo;
                 App.lp.ReqDispatch();
             }
             else
@@ -196,9 +196,9 @@ public class PalmpleContainer : MonoBehaviour
             }
         }
     }
-    public class SecureSessionTicketModelCallback : PalmpleSDK.ISecureSessionTicketModelCallback
+    public class SecureSessionTicketModelCallback : NortatorSDK.ISecureSessionTicketModelCallback
     {
-        public void OnSecureSessionTicket(PalmpleSDK.SecureSessionTicketModel returnModel)
+        public void OnSecureSessionTicket(NortatorSDK.SecureSessionTicketModel returnModel)
         {
             string logMessage = "Code:[" + returnModel.returnCode + "], Message:[" + 
                 returnModel.returnMessage + "]";
@@ -207,10 +207,10 @@ public class PalmpleContainer : MonoBehaviour
             // 기본 플랫폼 코드 0
             if (returnModel.returnCode == 0)            
             {
-                PalmpleContainer.secure_session_ticket = returnModel.secureSessionTicket;
+                NortatorContainer.secure_session_ticket = returnModel.secureSessionTicket;
 
                 // 팔플 로그인
-                App.lp.ReqLoginPalmple(PalmpleContainer.secure_session_ticket, PalmpleContainer.nickname, PalmpleContainer.member_num);
+                App.lp.ReqLoginPalmple(NortatorContainer.secure_session_ticket, NortatorContainer.nickname, NortatorContainer.member_num);
             }
             else
             {
@@ -219,9 +219,9 @@ public class PalmpleContainer : MonoBehaviour
             }
         }
     }
-    public class AfterLogoutListener : PalmpleSDK.IAfterLogoutListener
+    public class AfterLogoutListener : NortatorSDK.IAfterLogoutListener
     {
-        public void OnAfterLogout(PalmpleSDK.ReturnModel model)
+        public void OnAfterLogout(NortatorSDK.ReturnModel model)
         {
             string logMessage = "[AfterLogoutListener.OnAfterLogout] return code:[" + model.returnCode + "]" +
                                 "return message:[" + model.returnMessage +"]";
@@ -229,7 +229,7 @@ public class PalmpleContainer : MonoBehaviour
 
             if(model.returnCode == 0)
             {
-                PalmpleContainer.logged_in = false;
+                NortatorContainer.logged_in = false;
                 DebugEmptyLogger.Log("AfterLogoutListener");
                 App.lp.ReqDeletePushId();
                 App.lp.CloseNet();
@@ -242,9 +242,9 @@ public class PalmpleContainer : MonoBehaviour
         }
     }
 
-    public class PurchaseItemListener : PalmpleSDK.IPurchaseItemListener
+    public class PurchaseItemListener : NortatorSDK.IPurchaseItemListener
     {
-        public void OnPurchaseItem(PalmpleSDK.PurchaseItemModel model)
+        public void OnPurchaseItem(NortatorSDK.PurchaseItemModel model)
         {
             string logMessage = "[PurchaseItemListener.OnPurchaseItem] return code:[" + model.returnCode + "] " +
                                 "return message:[" + model.returnMessage + "] order ID:[" + model.orderID + "]";
@@ -294,9 +294,9 @@ public class PalmpleContainer : MonoBehaviour
             }
         }
     }
-    public class ItemInfoModelCallback : PalmpleSDK.IItemInfoModelCallback
+    public class ItemInfoModelCallback : NortatorSDK.IItemInfoModelCallback
     {
-        public void OnItemInfoModel(PalmpleSDK.ItemInfoModel returnModel)
+        public void OnItemInfoModel(NortatorSDK.ItemInfoModel returnModel)
         {
             string logMessage = "Code:[" + returnModel.returnCode + "], Message:[" + returnModel.returnMessage + "], " + 
                 "price:[" + returnModel.price + "], priceCash:[" + returnModel.priceCash + "], itemType:[" + returnModel.itemType + "], " +
@@ -306,9 +306,9 @@ public class PalmpleContainer : MonoBehaviour
         }
     }
 
-    public class ChangeUserInfoListener : PalmpleSDK.IChangeUserInfoListener
+    public class ChangeUserInfoListener : NortatorSDK.IChangeUserInfoListener
     {
-        public void OnChangeUserInfo(PalmpleSDK.ChangeUserInfoModel model)
+        public void OnChangeUserInfo(NortatorSDK.ChangeUserInfoModel model)
         {
             string logMessage = "[ChangeUserInfoListener.OnChangeUserInfo] Nick name:[" + model.nickName + "]";
             DebugEmptyLogger.Log(logMessage);
@@ -317,9 +317,9 @@ public class PalmpleContainer : MonoBehaviour
         }
     }
 
-    public class NoticeMessageInfoListener : PalmpleSDK.INoticeMessageInfoListener
+    public class NoticeMessageInfoListener : NortatorSDK.INoticeMessageInfoListener
     {
-        public void OnNoticeMessage(PalmpleSDK.NoticeMessageInfoModel model)
+        public void OnNoticeMessage(NortatorSDK.NoticeMessageInfoModel model)
         {
             string logMessage = "[NoticeMessageInfoListener.OnNoticeMessage] code:[" + model.noticeCode + "], Count:[" + model.noticeCount + "], " +
                 "Message:[" + model.noticeMessage + "], Seq. No.:[" + model.noticeSeqNo + "], Term:[" + model.noticeTerm + "]";
@@ -328,9 +328,9 @@ public class PalmpleContainer : MonoBehaviour
     }
 
     #endregion
-    public class AfterPostFeedListener : PalmpleSDK.IAfterPostFeedListener
+    public class AfterPostFeedListener : NortatorSDK.IAfterPostFeedListener
     {
-        public void OnPostFeed(PalmpleSDK.ReturnModel model)
+        public void OnPostFeed(NortatorSDK.ReturnModel model)
         {
 
             string logMessage = "[AfterPostFeedListener.OnPostFeed]\n return code:[" + model.returnCode + "] " +

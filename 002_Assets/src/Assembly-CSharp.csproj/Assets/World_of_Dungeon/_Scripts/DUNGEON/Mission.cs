@@ -1,0 +1,11 @@
+namespace DUNGEON
+{
+	// the mission of the dungeon being explored: a row of the DUNGEON_MISSION_<colum> sheet
+	public class Mission
+	{
+		public int id;
+		public int colum;
+		public bool is_clear;
+		public bool is_checked;
+	}
+}

@@ -1,0 +1,4 @@
+// result of an arena battle (ArenaInfo keeps one; nothing reads it yet)
+public class BattleResult
+{
+}

@@ -1,0 +1,1 @@
+public enum BATTLE_WINNER { NONE, PLAYER, ENEMY }
