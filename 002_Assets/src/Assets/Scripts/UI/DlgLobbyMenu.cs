@@ -32,9 +32,12 @@ public class DlgLobbyMenu : DlgComp
 	{
 		App.mdm.Pop();
 		string pnl_name = "pnl_main_" + type.ToString().ToLower();
-		if (ScreenManager.IsMainPnl(App.sm.Peek().pnl_name))
-			App.sm.PeekComp<ScMainSlide>().SetSlide(pnl_name);
-		else
+		if (!ScreenManager.IsMainPnl(App.sm.Peek().pnl_name))
+		{
 			App.sm.PopUntil(pnl_name);
+			return;
+		}
+		App.sm.Replace(pnl_name);
+		App.sm.PeekComp<ScMainSlide>().SetSlide(pnl_name);
 	}
 }

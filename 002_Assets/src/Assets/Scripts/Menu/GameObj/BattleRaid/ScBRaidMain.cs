@@ -8,7 +8,6 @@ public class ScBRaidMain : MonoBehaviour
 	{
 		FIRST,
 		ING,
-		END,
 	}
 
 	public class RaidRankerInfo

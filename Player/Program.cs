@@ -1,0 +1,279 @@
+// The start: does what the engine does with the first scene (data folders, root objects, frames) and plays a person's taps typed on standard input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	static readonly Queue<string> lines = new Queue<string>();
+	static bool input_ended;
+	static bool fast;
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+	static double next_frame_ms;
+
+	static int Main(string[] args)
+	{
+		string server = null, data = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
+			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--fast") fast = true;
+			else { Console.Error.WriteLine("unknown argument: " + args[i]); return 2; }
+		}
+		if (server == null)
+		{
+			Console.Error.WriteLine("usage: Player --server URL [--data DIR] [--fast]");
+			return 2;
+		}
+
+		string root = FindRoot();
+		if (root != null) Engine.ResourcesRoot = Path.Combine(root, "002_Assets", "src", "Assets", "Resources");
+		Engine.PersistentDataPath = data ?? Path.Combine(Path.GetTempPath(), "player_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+
+		PointAt(server.TrimEnd('/'));
+		MakeScene();
+
+		var reader = new Thread(ReadInput) { IsBackground = true };
+		reader.Start();
+
+		next_frame_ms = clock.Elapsed.TotalMilliseconds;
+		while (true)
+		{
+			string cmd;
+			bool ended;
+			lock (lines)
+			{
+				cmd = lines.Count > 0 ? lines.Dequeue() : null;
+				ended = input_ended && cmd == null;
+			}
+			if (ended) break;
+			if (cmd != null)
+			{
+				if (cmd.Trim().Length == 0) continue;
+				Console.WriteLine("> " + cmd);
+				if (!Run(cmd.Trim())) break;
+				continue;
+			}
+			Step();
+		}
+
+		foreach (var go in Engine.Roots())
+			if (go.activeInHierarchy) go.BroadcastMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+		return 0;
+	}
+
+	// the folder holding Game.sln, from here or from the program's folder upwards
+	static string FindRoot()
+	{
+		foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
+		return null;
+	}
+
+	// App's static constructor reads Define.json into GS; the start then puts the --server address in front of each path
+	static void PointAt(string server)
+	{
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(App).TypeHandle);
+		var origin = new Regex("^[a-zA-Z]+://[^/]*");
+		GS.TALLENO_SERVER_URL = origin.Replace(GS.TALLENO_SERVER_URL, server);
+		GS.S_TALLENO_SERVER_URL = origin.Replace(GS.S_TALLENO_SERVER_URL, server);
+		GS.DORLEVIO_SERVER_URL = origin.Replace(GS.DORLEVIO_SERVER_URL, server);
+		GS.S_DORLEVIO_SERVER_URL = origin.Replace(GS.S_DORLEVIO_SERVER_URL, server);
+		GS.PATCH_SERVER_CDN = origin.Replace(GS.PATCH_SERVER_CDN, server);
+		GS.PATCH_SERVER_DORLEVIO = origin.Replace(GS.PATCH_SERVER_DORLEVIO, server);
+		App.lp.server_url = GS.TALLENO_SERVER_URL;
+		App.lp.s_server_url = GS.S_TALLENO_SERVER_URL;
+		Console.WriteLine("server " + GS.TALLENO_SERVER_URL + ", patch " + GS.PATCH_SERVER_CDN + ", data " + Engine.PersistentDataPath);
+	}
+
+	// the first scene's root objects: what GameObject.Find and the managers' singletons expect
+	static void MakeScene()
+	{
+		var cam = new GameObject("Camera", typeof(Camera));
+		cam.tag = "MainCamera";
+		new GameObject("Manager",
+			typeof(GoScreenManager), typeof(GoTextureLinker), typeof(GoAtlasManager), typeof(GoSoundManager),
+			typeof(GoTimer), typeof(GoHttpUpdater), typeof(GoRollingNoticeManager), typeof(GoAndroidManager),
+			typeof(GuildManager), typeof(NortatorContainer), typeof(PostOfficeTest));
+		new GameObject("ReceiverObject", typeof(NortatorController));
+		new GameObject("GuiEntryPoint", typeof(GuiEntryPoint));
+	}
+
+	static void ReadInput()
+	{
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+			lock (lines) lines.Enqueue(line);
+		lock (lines) input_ended = true;
+	}
+
+	// one frame of 1/30 s game time, kept to real time unless --fast
+	static void Step()
+	{
+		Engine.Frame();
+		if (fast) return;
+		next_frame_ms += 1000.0 / 30.0;
+		double wait = next_frame_ms - clock.Elapsed.TotalMilliseconds;
+		if (wait > 0) Thread.Sleep((int)Math.Ceiling(wait));
+		else next_frame_ms = clock.Elapsed.TotalMilliseconds;
+	}
+
+	static bool Run(string line)
+	{
+		var parts = line.Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		try
+		{
+			switch (parts[0])
+			{
+				case "click": Click(arg); break;
+				case "type": TypeText(arg); break;
+				case "wait": Wait(arg); break;
+				case "dump": Dump(arg); break;
+				case "screen": ShowScreens(); break;
+				case "quit": return false;
+				default: Console.WriteLine("unknown command: " + parts[0] + " (click, type, wait, dump, screen, quit)"); break;
+			}
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("failed: " + e);
+		}
+		return true;
+	}
+
+	static void Click(string path)
+	{
+		GameObject go = Target(path);
+		if (go == null) return;
+		Engine.Tap(go);
+		Step();
+		Console.WriteLine("clicked " + PathOf(go));
+	}
+
+	static void TypeText(string arg)
+	{
+		var parts = arg.Split(new[] { ' ' }, 2);
+		GameObject go = Target(parts[0]);
+		if (go == null) return;
+		var input = go.GetComponent<UIInput>();
+		if (input == null) { Console.WriteLine("no UIInput at " + PathOf(go)); return; }
+		input.text = parts.Length > 1 ? parts[1] : "";
+		input.Submit();
+		Step();
+		Console.WriteLine("typed \"" + input.text + "\" into " + PathOf(go));
+	}
+
+	static void Wait(string arg)
+	{
+		float seconds;
+		if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+		{
+			Console.WriteLine("wait needs seconds, e.g. wait 2.5");
+			return;
+		}
+		int frames = (int)Math.Ceiling(seconds * 30 - 0.001);
+		for (int i = 0; i < frames; i++) Step();
+		Console.WriteLine("waited " + arg + " s");
+	}
+
+	// the active object a tap can reach: full path from a root, or a unique object (or path end) anywhere
+	static GameObject Target(string path)
+	{
+		if (path.Length == 0) { Console.WriteLine("which object? give a path"); return null; }
+		var found = Find(path);
+		if (found.Count == 0) { Console.WriteLine("no such object: " + path); return null; }
+		if (found.Count > 1)
+		{
+			Console.WriteLine("ambiguous: " + path + " is " + string.Join(", ", found.Select(PathOf)));
+			return null;
+		}
+		if (!App.input.IsOn) { Console.WriteLine("input blocked (App.input is off): " + path); return null; }
+		return found[0];
+	}
+
+	static List<GameObject> Find(string path)
+	{
+		var all = new List<GameObject>();
+		foreach (var r in Engine.Roots()) Collect(r, all);
+		var segs = path.Trim('/').Split('/');
+		var exact = all.Where(g => Matches(g, segs, true)).ToList();
+		return exact.Count > 0 ? exact : all.Where(g => Matches(g, segs, false)).ToList();
+	}
+
+	static void Collect(GameObject go, List<GameObject> all)
+	{
+		if (!go.activeInHierarchy) return;
+		all.Add(go);
+		for (int i = 0; i < go.transform.childCount; i++) Collect(go.transform.GetChild(i).gameObject, all);
+	}
+
+	// the object's path ends with segs (and starts at a root when from_root); "(Clone)" may be left out
+	static bool Matches(GameObject go, string[] segs, bool from_root)
+	{
+		Transform t = go.transform;
+		for (int i = segs.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || (t.name != segs[i] && t.name != segs[i] + "(Clone)")) return false;
+		return !from_root || t == null;
+	}
+
+	static string PathOf(GameObject go)
+	{
+		string p = go.name;
+		for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+		return p;
+	}
+
+	static void Dump(string path)
+	{
+		List<GameObject> tops;
+		if (path.Length == 0) tops = Engine.Roots().Where(g => g.activeInHierarchy).ToList();
+		else
+		{
+			tops = Find(path);
+			if (tops.Count == 0) { Console.WriteLine("no such object: " + path); return; }
+		}
+		foreach (var go in tops) DumpTree(go, 0);
+	}
+
+	static void DumpTree(GameObject go, int depth)
+	{
+		if (!go.activeInHierarchy) return;
+		var line = new string(' ', depth * 2) + go.name;
+		var comps = go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name).ToArray();
+		if (comps.Length > 0) line += " [" + string.Join(" ", comps) + "]";
+		foreach (var lbl in go.GetComponents<UILabel>()) line += " \"" + lbl.text.Replace("\n", "\\n") + "\"";
+		foreach (var spr in go.GetComponents<UISprite>()) line += " (" + spr.spriteName + ")";
+		Console.WriteLine(line);
+		for (int i = 0; i < go.transform.childCount; i++) DumpTree(go.transform.GetChild(i).gameObject, depth + 1);
+	}
+
+	// the screen stack of App.sm and the dialog stack of App.mdm, top first (both stacks are private: read by reflection)
+	static void ShowScreens()
+	{
+		Console.WriteLine("screens:");
+		foreach (ScreenItem si in StackOf(App.sm, "m_screen_stack"))
+			Console.WriteLine("  " + si.pnl_name + (si.comp_name.Length > 0 ? " [" + si.comp_name + "]" : "") + (si.is_hover ? " hover" : "")
+				+ (si.pnl_main == null ? " (no panel object)" : ""));
+		Console.WriteLine("dialogs:");
+		foreach (DlgItem di in StackOf(App.mdm, "m_dlg_stack"))
+			Console.WriteLine("  " + di.m_dlg_name + (di.m_dlg_comp != null ? " [" + di.m_dlg_comp.GetType().Name + "]" : ""));
+		Console.WriteLine("input " + (App.input.IsOn ? "on" : "off"));
+	}
+
+	static IEnumerable StackOf(object owner, string field)
+	{
+		var f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		return (f == null ? null : f.GetValue(owner) as IEnumerable) ?? new object[0];
+	}
+}
