@@ -817,7 +817,7 @@ public class HttpCaller
     //----------------------------------------------------------------------------
     private byte[] EncryptAes(string input, byte[] key)
     {
-        while (input.Length % 16 != 0)
+        while (Encoding.UTF8.GetByteCount(input) % 16 != 0)
         {
             input += " ";
         }
@@ -830,7 +830,7 @@ public class HttpCaller
             myAes.Padding = PaddingMode.None;
             myAes.Key = key;
 
-            ICryptoTransform encryptor = myAes.CreateEncryptor(myAes.Key, myAes.IV);
+            ICryptoTransform encryptor = myAes.CreateEncryptor(myAes.Key, new byte[16]);
 
             using (MemoryStream ms = new MemoryStream())
             {
@@ -859,7 +859,7 @@ public class HttpCaller
             myAes.Padding = PaddingMode.None;
             myAes.Key = key;
 
-            ICryptoTransform decryptor = myAes.CreateDecryptor(myAes.Key, myAes.IV);
+            ICryptoTransform decryptor = myAes.CreateDecryptor(myAes.Key, new byte[16]);
 
             using (MemoryStream ms = new MemoryStream(cyper))
             {

@@ -1,0 +1,656 @@
+// Stand-in for the game's server and patch server: the game commands (Q... -> R...): start-up, lobby, cards, gacha, shop, mail, friends.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class Commands
+{
+	delegate Dictionary<string, object> Fn(UserState u, Dictionary<string, object> q);
+
+	// "res" codes that the client's CheckError and handlers know
+	const int SERVER_ERROR = -1903, NOT_ENOUGH_CASH = -903, GACHA_SHORT = -502, SHOP_BAD_PARAMETER = -2301, BAD_MAIL_ID = -602,
+		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303;
+
+	readonly GameServer srv;
+	readonly GameData data;
+	readonly Random rnd = new Random();
+	readonly Dictionary<string, Fn> map = new Dictionary<string, Fn>();
+
+	public Commands(GameServer srv)
+	{
+		this.srv = srv;
+		data = srv.data;
+		Fn[] fns = {
+			Qmyinfo, Qmainexplore, Qcheckattendance, Qgacha, Qsellcard, QsellCardForPoint, Qsetparty, Qselectparty,
+			Qbuyshopitempartyslot, Qcardlock, QmoveStorage, Quserselectpartyinfo, Qshoplist, Qbuyshopitem, Qbuyexpitem,
+			Qbuyshopcash, Qdeletegift, Qmaillist, Qalldeletemail, Qwritemail, Qfriendmaillist, Qwritefriendmail,
+			Qacceptfriend, Qrefusefriend, Qrefusefriendall, Qremovefriend, Qwho, Quserinfo, Qsetuserinfo, Qset_title,
+			Qprofile_support, Qsetpush, Qsetpushoption, Qchatchannel, Qbuymaxfriendnum, Qwritefriendgiftmail,
+			Qreceivefriendgiftmail, Qachievereward, Qalbumreward, Qjackpot, QcardCombine, QdevilUpgrade, Qrecontract,
+			QoptionRecontract, Qbuyshopitemcardnum, QupgradeStorage,
+		};
+		foreach (Fn f in fns) map[f.Method.Name] = f;
+		map["Qnavigation"] = (u, q) => R("Rnavigation", "flag", new List<object>());
+		map["Qrollingnotice"] = (u, q) => R("Rrollingnotice", "public_notice", Json.List("Welcome to the local test server."),
+			"rolling_notice", new List<object>());
+		map["Qservertime"] = (u, q) => R("Rservertime", "server_time", UserState.Now, "timezone", 0);
+		map["Qreturnenergy"] = (u, q) => R("Rreturnenergy");
+		map["Qstorylist"] = (u, q) => R("Rstorylist", "storys", u.stories.Cast<object>().ToList(), "echo", Json.I(q, "echo", -1));
+		map["Qgachacost"] = (u, q) => R("Rgachacost", "gachacost", GachaCost());
+		map["Qsilvergacha"] = (u, q) => ShopGacha(u, q, "coin");
+		map["Qcashgacha"] = (u, q) => ShopGacha(u, q, "cash");
+		map["QscanStorage"] = (u, q) => Ok(u, q, "cardlist",
+			u.cards.Where(c => c.status == UserState.STORAGE).Select(c => (object)UserState.CardRow(c)).ToList());
+		map["QdevilUpgrade2"] = (u, q) => QdevilUpgrade(u, q);
+		map["Qskillpreview"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
+		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount());
+		map["Qcashbalance"] = (u, q) => R("Rcashbalance", "balance", u.cash);
+		map["Qenergy"] = (u, q) => Ok(u, q, "energy", Json.List(u.energy, u.energy_time));
+		map["Qgiftlist"] = (u, q) => R("Rgiftlist", "giftlist", u.gifts.Select(m => (object)GiftRow(m)).ToList(),
+			"fpgiftlist", new List<object>(), "kakaogiftlist", new List<object>());
+		map["QfpGiftlist"] = (u, q) => R("RfpGiftlist", "maillist", new List<object>());
+		map["Qreceivegift"] = (u, q) => Receive(u, q, Json.Ints(q, "mailuid"));
+		map["QreceivegiftAll"] = (u, q) => Receive(u, q, u.gifts.Select(m => m.uid).ToList());
+		map["Qfriendlist"] = (u, q) => R("Rfriendlist", "friends",
+			u.friends.Select(Other).Where(o => o != null).Select(o => (object)FriendRow(o)).ToList());
+		map["Qdeletepushid"] = (u, q) => Ok(u, q);
+		map["Qwithdraw"] = (u, q) => Ok(u, q);
+		map["Qminialbumlist"] = (u, q) => Ok(u, q, "albumlist", u.albums.Cast<object>().ToList());
+		AddPlay();
+	}
+
+	public Dictionary<string, object> Run(UserState u, Dictionary<string, object> q)
+	{
+		string cmd = Json.S(q, "cmd") ?? string.Empty;
+		Fn f;
+		if (map.TryGetValue(cmd, out f)) return f(u, q);
+		Console.WriteLine("unknown command " + cmd);
+		return R(Reply(cmd), "res", SERVER_ERROR);
+	}
+
+	static string Reply(string cmd)
+	{
+		return "R" + (cmd.Length > 1 ? cmd.Substring(1) : cmd);
+	}
+
+	// {"cmd": cmd, "res": 0, key, value, ...}
+	public static Dictionary<string, object> R(string cmd, params object[] kv)
+	{
+		Dictionary<string, object> d = new Dictionary<string, object> { { "cmd", cmd }, { "res", 0 } };
+		for (int i = 0; i + 1 < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	// success with the wallet and the request's echo
+	Dictionary<string, object> Ok(UserState u, Dictionary<string, object> q, params object[] kv)
+	{
+		Dictionary<string, object> d = R(Reply(Json.S(q, "cmd")), "wallet", u.Wallet(), "echo", Json.Get(q, "echo") ?? 0);
+		for (int i = 0; i + 1 < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	Dictionary<string, object> Err(Dictionary<string, object> q, int res)
+	{
+		return R(Reply(Json.S(q, "cmd")), "res", res, "echo", Json.Get(q, "echo") ?? 0, "reward", new Dictionary<string, object>());
+	}
+
+	// ---- start-up ---------------------------------------------------------------------------------------
+
+	Dictionary<string, object> Qmyinfo(UserState u, Dictionary<string, object> q)
+	{
+		int in_storage = u.cards.Count(c => c.status == UserState.STORAGE);
+		List<object> info = new List<object>();
+		// userinfo, in Rmyinfo's order
+		info.AddRange(new object[] { u.nickname, u.greeting, u.energy_time, "1", u.regist_time, UserState.Now, u.level, u.exp,
+			u.ec, u.sticker, u.ec, u.coin, u.cash, u.fp, u.friends.Count, u.energy,
+			u.arena_win, u.arena_lose, 0, 0, 0, u.arena_point, 0, 0, 0, 0, 0, 0, 0, u.up, 0, 0, 0, u.support_card });
+		for (int i = 0; i < 9; i++) info.Add(0);
+		info.AddRange(new object[] { u.profile_card, 0, 0, u.expc });
+		List<object> members = new List<object>();
+		foreach (List<int> p in u.parties) members.Add(p.Cast<object>().ToList());
+		return R("Rmyinfo",
+			"userinfo", info, "server_time", UserState.Now, "timezone", 0, "cardlist", u.CardRows(), "wallet", u.Wallet(),
+			"maxcardnum", Json.List(50, 1, u.max_card_item * 5), "item_cardnum", new List<object>(), "raid_info", Json.List(0, 0, 0, 0),
+			"jackpot_time", Json.List(12, 18, 21), "storage_info", Json.List(in_storage, Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade)),
+			"is_vip", 0, "maxfriendnum", Json.List(20, 1, 0), "item_friendnum", new List<object>(),
+			"max_level", Math.Max(1, data.Ids("USER_EXP").Count), "title", u.title, "title_list", u.titles.Cast<object>().ToList(),
+			"event", Event(), "event_notice", new List<object>(), "achieve", Achieve(u), "rnoticetime", 60,
+			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
+			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
+			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
+			"user_pushinfo", Json.List(u.push_start, u.push_end, 0, u.push_type, u.push_detail),
+			"gachacost", GachaCost(), "storys", u.stories.Cast<object>().ToList(), "chatchannels", 3, "cardgift_count", 5);
+	}
+
+	static Dictionary<string, object> Event()
+	{
+		return new Dictionary<string, object> { { "main", 0 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
+			{ "daily_devilpoint", -1 }, { "gacha", new Dictionary<string, object> { { "event1", 0 }, { "event2", 0 } } },
+			{ "event_gacha_type", new Dictionary<string, object>() }, { "event_gacha_cost", new Dictionary<string, object>() } };
+	}
+
+	static Dictionary<string, object> Achieve(UserState u)
+	{
+		return new Dictionary<string, object> { { "doings", new List<object>() }, { "dones", u.achieve_done.Cast<object>().ToList() } };
+	}
+
+	static Dictionary<string, object> DailyCount()
+	{
+		return new Dictionary<string, object> { { "1", 5 }, { "2", 5 } };
+	}
+
+	static Dictionary<string, object> GachaCost()
+	{
+		return new Dictionary<string, object> { { "premium_solo", 30 }, { "premium_daily_gacha", 20 },
+			{ "premium_group", Json.List(270, 250, 230) },
+			{ "fp", 100 }, { "coin", 1000 }, { "cash", 30 } };
+	}
+
+	Dictionary<string, object> Qmainexplore(UserState u, Dictionary<string, object> q)
+	{
+		List<object> flags = new List<object>();
+		for (int i = 0; i < 41; i++) flags.Add(1);
+		int rewards = u.gifts.Count, mails = u.letters.Count;
+		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
+			"raidbosscount", 0, "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
+			"globalraid", 0, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
+			"crewname", u.crew_name, "crb_status", 0, "event", Event(), "event_notice", new List<object>(),
+			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
+	}
+
+	Dictionary<string, object> Qcheckattendance(UserState u, Dictionary<string, object> q)
+	{
+		int today = (int)(UserState.Now / 86400);
+		if (u.last_attendance_day == today) return R("Rcheckattendance", "res", ALREADY_ATTENDED);
+		u.last_attendance_day = today;
+		u.attendance++;
+		u.Add("coin", 500);
+		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(),
+			"first_daily_gacha", 1, "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
+	}
+
+	// ---- gacha ------------------------------------------------------------------------------------------
+
+	List<object> DrawCards(UserState u, int n)
+	{
+		List<object> rows = new List<object>();
+		for (int i = 0; i < n; i++) rows.Add(UserState.CardRow(u.NewCard(data.card_ids[rnd.Next(data.card_ids.Count)])));
+		return rows;
+	}
+
+	Dictionary<string, object> Qgacha(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(Json.Dic(q, "cost"))) return R("Rgacha", "res", GACHA_SHORT);
+		int cnt = Math.Max(1, Math.Min(10, Json.I(q, "cnt", 1)));
+		u.mileage += cnt;
+		return R("Rgacha", "reward", new Dictionary<string, object> { { "card", DrawCards(u, cnt) } }, "gachaid", Json.S(q, "gachaid"),
+			"wallet", u.Wallet(), "mileage", u.mileage);
+	}
+
+	// "sg1"/"sg8", "cg1"/"cg8": items (potions) for coin or cash
+	Dictionary<string, object> ShopGacha(UserState u, Dictionary<string, object> q, string money)
+	{
+		string id = Json.S(q, "gachaid") ?? "1";
+		int cost = Json.I(q, "cost");
+		if (!u.Pay(new Dictionary<string, object> { { money, cost } })) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
+		int n = id.EndsWith("8") ? 8 : 1;
+		string[] items = { "hpo", "phpo", "epo", "wppo" };
+		List<object> got = new List<object>();
+		for (int i = 0; i < n; i++) got.Add(Json.List(items[rnd.Next(items.Length)], 1));
+		return Ok(u, q, "gachaid", id, "reward", got);
+	}
+
+	// ---- cards, party, storage --------------------------------------------------------------------------
+
+	Dictionary<string, object> Qsellcard(UserState u, Dictionary<string, object> q)
+	{
+		List<int> uids = Json.Ints(q, "carduid");
+		if (uids.Any(x => u.Card(x) == null || u.Card(x).status == UserState.IN_PARTY)) return Err(q, BAD_CARD);
+		foreach (int x in uids) u.coin += u.SellPrice(u.Card(x));
+		u.RemoveCards(uids);
+		return Ok(u, q);
+	}
+
+	Dictionary<string, object> QsellCardForPoint(UserState u, Dictionary<string, object> q)
+	{
+		List<int> uids = Json.Ints(q, "carduid");
+		if (uids.Any(x => u.Card(x) == null || u.Card(x).status == UserState.IN_PARTY)) return Err(q, BAD_CARD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		int up = 0;
+		foreach (int x in uids) up += Math.Max(1, u.SellPrice(u.Card(x)) / 10);
+		u.up += up;
+		u.RemoveCards(uids);
+		return Ok(u, q, "reward", new Dictionary<string, object> { { "up", up } });
+	}
+
+	Dictionary<string, object> Qsetparty(UserState u, Dictionary<string, object> q)
+	{
+		int slot = Json.I(q, "partyslot");
+		List<int> members = Json.Ints(q, "members");
+		if (slot < 0 || slot >= u.parties.Length || members.Any(x => x != 0 && u.Card(x) == null)) return Err(q, BAD_CARD);
+		while (members.Count < 6) members.Add(0);
+		u.parties[slot] = members.Take(6).ToList();
+		foreach (UserState.CardRec c in u.cards)
+		{
+			bool in_party = u.parties.Any(p => p.Contains(c.uid));
+			if (in_party) c.status = UserState.IN_PARTY;
+			else if (c.status == UserState.IN_PARTY) c.status = 0;
+		}
+		return Ok(u, q, "members", u.parties[slot].Cast<object>().ToList(), "partyslot", slot, "leader", Json.I(q, "leader"));
+	}
+
+	Dictionary<string, object> Qselectparty(UserState u, Dictionary<string, object> q)
+	{
+		int slot = Json.I(q, "partyslot");
+		if (!u.open_slots.Contains(slot)) return Err(q, SERVER_ERROR);
+		u.select_party = slot;
+		return Ok(u, q, "partyslot", slot, "echo", Json.B(q, "echo"));
+	}
+
+	Dictionary<string, object> Qbuyshopitempartyslot(UserState u, Dictionary<string, object> q)
+	{
+		int slot = Json.I(q, "itemid");
+		if (slot < 0 || slot >= u.parties.Length) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "cash", Json.I(q, "cash") } })) return Err(q, NOT_ENOUGH_CASH);
+		if (!u.open_slots.Contains(slot)) u.open_slots.Add(slot);
+		return Ok(u, q, "itemid", slot);
+	}
+
+	Dictionary<string, object> Qcardlock(UserState u, Dictionary<string, object> q)
+	{
+		int islock = Json.I(q, "islock");
+		List<int> cards = Json.Ints(q, "cards");
+		foreach (int x in cards)
+		{
+			UserState.CardRec c = u.Card(x);
+			if (c != null) c.detail = islock != 0 ? c.detail | UserState.LOCK : c.detail & ~UserState.LOCK;
+		}
+		return Ok(u, q, "islock", islock, "cards", cards.Cast<object>().ToList());
+	}
+
+	// fromto 0: to the storage, 1: back
+	Dictionary<string, object> QmoveStorage(UserState u, Dictionary<string, object> q)
+	{
+		int fromto = Json.I(q, "fromto");
+		foreach (int x in Json.Ints(q, "carduids"))
+		{
+			UserState.CardRec c = u.Card(x);
+			if (c != null && c.status != UserState.IN_PARTY) c.status = fromto == 0 ? UserState.STORAGE : 0;
+		}
+		return Ok(u, q, "echo", fromto);
+	}
+
+	Dictionary<string, object> Quserselectpartyinfo(UserState u, Dictionary<string, object> q)
+	{
+		int index = Json.I(q, "cardindex") - 1;
+		string who = Json.S(q, "useruid");
+		UserState.CardRec c;
+		if (who == u.uid)
+			c = u.Card(u.parties[u.select_party].ElementAtOrDefault(index)) ?? u.cards[0];
+		else
+			c = new UserState.CardRec { uid = 0, id = data.card_ids[Math.Max(0, index) % data.card_ids.Count], ap = 100, dp = 100, hp = 1000 };
+		return Ok(u, q, "cardlist", UserState.CardRow(c));
+	}
+
+	Dictionary<string, object> Qbuyshopitemcardnum(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		u.max_card_item++;
+		return Ok(u, q, "itemid", Json.I(q, "itemid"), "item_cardnum", Json.List(u.max_card_item));
+	}
+
+	Dictionary<string, object> QupgradeStorage(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		u.storage_upgrade++;
+		return Ok(u, q, "storage_info", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
+	}
+
+	// merge: the offered cards go into the base card's exp
+	Dictionary<string, object> QcardCombine(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
+		List<int> offers = Json.Ints(q, "offercards");
+		if (b == null || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null)) return Err(q, BAD_CARD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		foreach (int x in offers) b.exp += 100 + u.Card(x).exp / 2;
+		u.RemoveCards(offers);
+		return Ok(u, q, "basecard", UserState.CardRow(b), "card", UserState.CardRow(b), "offercarduids", offers.Cast<object>().ToList());
+	}
+
+	Dictionary<string, object> QdevilUpgrade(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecarduids"));
+		List<int> offers = Json.Ints(q, "offercardinfo");
+		if (b == null || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null)) return R("RdevilUpgrade", "res", BAD_CARD);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		if (Json.I(q, "up") > 0) cost["up"] = Json.I(q, "up");
+		if (!u.Pay(cost)) return R("RdevilUpgrade", "res", NOT_ENOUGH_CASH);
+		u.RemoveCards(offers);
+		b.ap += b.ap / 10;
+		b.dp += b.dp / 10;
+		b.hp += b.hp / 10;
+		return R("RdevilUpgrade", "wallet", u.Wallet(), "reward", new Dictionary<string, object>(), "card", UserState.CardRow(b),
+			"offercarduids", offers.Cast<object>().ToList());
+	}
+
+	Dictionary<string, object> Qrecontract(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
+		if (b == null) return Err(q, BAD_CARD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		List<string> skills = data.Ids("CARD_SKILL");
+		for (int i = 0; i < 3 && skills.Count > 0; i++) b.skills[i] = int.Parse(skills[rnd.Next(skills.Count)]);
+		return Ok(u, q, "card", UserState.CardRow(b), "partyrank", "c", "echo", Json.S(q, "echo") ?? string.Empty);
+	}
+
+	Dictionary<string, object> QoptionRecontract(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
+		if (b == null) return Err(q, BAD_CARD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		List<string> opts = data.Ids("CARD_OPTION");
+		for (int i = 0; i < 4 && opts.Count > 0; i++) b.opts[i] = rnd.Next(2) == 0 ? 0 : int.Parse(opts[rnd.Next(opts.Count)]);
+		return Ok(u, q, "card", UserState.CardRow(b), "partyrank", "c", "count", DailyCount(), "echo", Json.S(q, "echo") ?? string.Empty);
+	}
+
+	// ---- shop -------------------------------------------------------------------------------------------
+
+	static readonly object[][] shop_items = {	// id, wallet key, count, cash price
+		new object[] { 1, "hpo", 1, 10 }, new object[] { 2, "phpo", 1, 20 }, new object[] { 3, "epo", 1, 15 }, new object[] { 4, "en", 10, 10 } };
+
+	Dictionary<string, object> Qshoplist(UserState u, Dictionary<string, object> q)
+	{
+		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3])).ToList();
+		return Ok(u, q, "shopitems", items, "expitems", Json.List(Json.List(1, 100, 1000, 100)));
+	}
+
+	Dictionary<string, object> Qbuyshopitem(UserState u, Dictionary<string, object> q)
+	{
+		object[] item = shop_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
+		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "cash", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
+		u.Add((string)item[1], (int)item[2]);
+		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { (string)item[1], item[2] } },
+			"boost_item", new List<object>());
+	}
+
+	Dictionary<string, object> Qbuyexpitem(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		u.expc += 100;
+		return Ok(u, q, "newlimit", 1000, "newcost", 100, "newratio", 100, "today_energy_potion", 0,
+			"reward", new Dictionary<string, object> { { "expc", 100 } }, "boost_item", new List<object>());
+	}
+
+	// real-money purchase: only an order that the SDK stand-in marked paid ("paid-...") is accepted, once
+	readonly HashSet<string> used_orders = new HashSet<string>();
+
+	Dictionary<string, object> Qbuyshopcash(UserState u, Dictionary<string, object> q)
+	{
+		string order = Json.S(q, "orderID") ?? string.Empty;
+		int gold = data.Int("CASH_CHARGE", Json.I(q, "ItemID"), GameData.CASH_CHARGE_GOLD, 0);
+		if (!order.StartsWith("paid-") || used_orders.Contains(order) || gold <= 0) return R("Rbuyshopcash", "res", SHOP_BAD_PARAMETER);
+		used_orders.Add(order);
+		u.cash += gold;
+		return R("Rbuyshopcash", "wallet", u.Wallet());
+	}
+
+	Dictionary<string, object> Qbuymaxfriendnum(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		return Ok(u, q, "itemid", Json.I(q, "itemid"), "extra_friendnum", Json.List(5));
+	}
+
+	// ---- gifts and mail ---------------------------------------------------------------------------------
+
+	// Rgift's row: num, from, fromname, category, items, message, kind, fpnum, confirmtype, write_time
+	static List<object> GiftRow(UserState.Mail m)
+	{
+		List<object> items = m.reward.Select(kv => (object)Json.List(kv.Key, kv.Value)).ToList();
+		return Json.List(m.uid, int.Parse(m.from_uid), m.from_name, m.type, items, m.text, 0, 0, 0, m.time);
+	}
+
+	Dictionary<string, object> Receive(UserState u, Dictionary<string, object> q, List<int> uids)
+	{
+		Dictionary<string, object> reward = new Dictionary<string, object>();
+		foreach (int x in uids)
+		{
+			UserState.Mail m = u.gifts.Find(g => g.uid == x);
+			if (m == null) return R(Reply(Json.S(q, "cmd")), "res", BAD_MAIL_ID, "reward", reward, "wallet", u.Wallet());
+			Dictionary<string, object> got = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, object> kv in m.reward)
+			{
+				if (kv.Key == "card") got["card"] = UserState.CardRow(u.NewCard(Convert.ToInt32(kv.Value)));
+				else if (kv.Key == "title") { u.titles.Add(Convert.ToInt32(kv.Value)); got["title"] = kv.Value; }
+				else { u.Add(kv.Key, Convert.ToInt32(kv.Value)); got[kv.Key] = kv.Value; }
+			}
+			reward[x.ToString()] = got;
+			u.gifts.Remove(m);
+		}
+		return R(Reply(Json.S(q, "cmd")), "reward", reward, "wallet", u.Wallet());
+	}
+
+	Dictionary<string, object> Qdeletegift(UserState u, Dictionary<string, object> q)
+	{
+		List<int> uids = Json.Ints(q, "mailuid");
+		List<object> fail = uids.Where(x => u.gifts.All(g => g.uid != x)).Cast<object>().ToList();
+		u.gifts.RemoveAll(g => uids.Contains(g.uid));
+		return R("Rdeletegift", "mailuid", uids.Cast<object>().ToList(), "res_fail", fail);
+	}
+
+	// ScLetterList's row: mailuid, type, useruid, level, nickname, text, item_id, item_qty, time, status, leader, currently
+	List<object> LetterRow(UserState.Mail m)
+	{
+		object[] o = Other(m.from_uid);
+		return Json.List(m.uid, m.type, m.from_uid, o == null ? 1 : o[2], m.from_name, m.text, m.item_id, m.item_qty, m.time, 0,
+			data.card_ids[0], 0);
+	}
+
+	Dictionary<string, object> Qmaillist(UserState u, Dictionary<string, object> q)
+	{
+		int type = Json.I(q, "mailtype");
+		return R("Rmaillist", "maillist", u.letters.Where(m => m.type == type || type == 0).Select(m => (object)LetterRow(m)).ToList(),
+			"mailtype", type, "echo", Json.B(q, "echo"));
+	}
+
+	Dictionary<string, object> Qalldeletemail(UserState u, Dictionary<string, object> q)
+	{
+		int type = Json.I(q, "mailtype");
+		u.letters.RemoveAll(m => m.type == type || type == 0);
+		return R("Ralldeletemail", "mailtype", type);
+	}
+
+	Dictionary<string, object> Qwritemail(UserState u, Dictionary<string, object> q)
+	{
+		string to = Json.S(q, "ruseruid");
+		if (Other(to) == null && to != u.uid) return Err(q, -809);
+		// the made-up players answer at once
+		u.letters.Add(u.NewMail(0, to, (string)(Other(to) ?? new object[] { "", u.nickname })[1], "Thanks for your letter!", null));
+		return Ok(u, q, "ruseruid", to);
+	}
+
+	Dictionary<string, object> Qwritefriendgiftmail(UserState u, Dictionary<string, object> q)
+	{
+		int card = Json.I(q, "carduid");
+		if (u.Card(card) == null || u.Card(card).status == UserState.IN_PARTY) return Err(q, BAD_CARD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		u.RemoveCards(new[] { card });
+		return Ok(u, q, "echo", card, "useruid", Json.S(q, "ruseruid"));
+	}
+
+	Dictionary<string, object> Qreceivefriendgiftmail(UserState u, Dictionary<string, object> q)
+	{
+		UserState.Mail m = u.letters.Find(x => x.uid == Json.I(q, "mailuid"));
+		if (m == null) return Err(q, BAD_MAIL_ID);
+		if (m.item_id > 0) u.NewCard(m.item_id);
+		u.letters.Remove(m);
+		return Ok(u, q);
+	}
+
+	// ---- friends and users ------------------------------------------------------------------------------
+
+	static object[] Other(string uid)
+	{
+		return UserState.others.FirstOrDefault(o => (string)o[0] == uid);
+	}
+
+	// ScFriendSearch's row: uid, nickname, leader card id, party rank, level, friends, trades, time, hearts..., wishes, gift check
+	List<object> FriendRow(object[] o)
+	{
+		return Json.List(int.Parse((string)o[0]), o[1], data.card_ids[(int)o[3] % data.card_ids.Count], "c", o[2], 3, 0, UserState.Now,
+			0, 0, 0, 0, 0, 0, 0);
+	}
+
+	Dictionary<string, object> Qwho(UserState u, Dictionary<string, object> q)
+	{
+		string nick = Json.S(q, "nickname") ?? string.Empty;
+		return R("Rwho", "users", UserState.others.Where(o => ((string)o[1]).IndexOf(nick, StringComparison.OrdinalIgnoreCase) >= 0)
+			.Select(o => (object)FriendRow(o)).ToList());
+	}
+
+	// ScLetterList/ScFriendSearch.AddMate's row: inviteuid, fromuid, fromname, level, leader deck, party rank, cheat, -, type, time,
+	// leader card, party rank, -
+	Dictionary<string, object> Qfriendmaillist(UserState u, Dictionary<string, object> q)
+	{
+		List<object> rows = u.friend_requests.Select(Other).Where(o => o != null).Select(o => (object)Json.List(int.Parse((string)o[0]),
+			int.Parse((string)o[0]), o[1], o[2], "", "c", 0, 0, 0, UserState.Now, data.card_ids[(int)o[3] % data.card_ids.Count], 3, 0)).ToList();
+		return R("Rfriendmaillist", "maillist", rows);
+	}
+
+	Dictionary<string, object> Qwritefriendmail(UserState u, Dictionary<string, object> q)
+	{
+		List<string> to = Json.Get(q, "ruseruid") is List<object>
+			? Json.Lst(q, "ruseruid").Select(x => x.ToString()).ToList() : new List<string> { Json.S(q, "ruseruid") };
+		if (to.Any(x => u.friends.Contains(x))) return R("Rwritefriendmail", "res", ALREADY_FRIEND, "echo", Json.B(q, "echo"), "type", 0);
+		// the made-up players accept at once
+		foreach (string x in to) if (Other(x) != null) u.friends.Add(x);
+		return R("Rwritefriendmail", "echo", Json.B(q, "echo"), "type", 0);
+	}
+
+	Dictionary<string, object> Qacceptfriend(UserState u, Dictionary<string, object> q)
+	{
+		string who = Json.S(q, "useruid");
+		if (!u.friend_requests.Remove(who)) return Err(q, -850);
+		if (!u.friends.Contains(who)) u.friends.Add(who);
+		return Ok(u, q, "useruid", who);
+	}
+
+	Dictionary<string, object> Qrefusefriend(UserState u, Dictionary<string, object> q)
+	{
+		u.friend_requests.Remove(Json.S(q, "useruid"));
+		return Ok(u, q, "useruid", Json.S(q, "useruid"));
+	}
+
+	Dictionary<string, object> Qrefusefriendall(UserState u, Dictionary<string, object> q)
+	{
+		u.friend_requests.Clear();
+		return Ok(u, q);
+	}
+
+	Dictionary<string, object> Qremovefriend(UserState u, Dictionary<string, object> q)
+	{
+		u.friends.Remove(Json.S(q, "useruid"));
+		return Ok(u, q, "useruid", Json.S(q, "useruid"));
+	}
+
+	// Ruserinfo, verbosity 2: name, registday, revision, lastx, level, exp, arena, cards, recommend, arena x5, greeting, title, -,
+	// comment, storage, vip, faces, titles
+	Dictionary<string, object> Quserinfo(UserState u, Dictionary<string, object> q)
+	{
+		string who = Json.S(q, "useruid") ?? u.uid;
+		object[] o = Other(who);
+		string name = who == u.uid ? u.nickname : o == null ? "?" : (string)o[1];
+		int level = who == u.uid ? u.level : o == null ? 1 : (int)o[2];
+		List<object> party = who == u.uid
+			? u.parties[u.select_party].Select(x => u.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
+			: Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
+				id = data.card_ids[(i + (o == null ? 0 : (int)o[3])) % data.card_ids.Count], ap = 100, dp = 100, hp = 1000 })).ToList();
+		List<object> info = Json.List(name, u.regist_time, 1, UserState.Now, level, 0, Json.List(0, 0, 0), 10, 0, 0, 0, 0, 0, 1000,
+			who == u.uid ? u.greeting : "Hi!", 0, 0, "", Json.List(0, 50), 0, 0, new List<object>());
+		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0, "selectparty", party,
+			"raid_info", Json.List(0, 0, 0, 0), "support", Json.List(who, party.Count > 0 ? ((List<object>)party[0])[1] : data.card_ids[0]));
+	}
+
+	Dictionary<string, object> Qsetuserinfo(UserState u, Dictionary<string, object> q)
+	{
+		Dictionary<string, object> info = Json.Dic(q, "info");
+		if (Json.S(info, "greeting") != null) u.greeting = Json.S(info, "greeting");
+		if (!string.IsNullOrEmpty(Json.S(info, "nickname"))) u.nickname = Json.S(info, "nickname");
+		u.wish1 = Json.I(info, "wish1", u.wish1);
+		u.wish2 = Json.I(info, "wish2", u.wish2);
+		return Ok(u, q, "userinfo", new Dictionary<string, object> { { "nickname", u.nickname }, { "greeting", u.greeting } });
+	}
+
+	Dictionary<string, object> Qset_title(UserState u, Dictionary<string, object> q)
+	{
+		int t = Json.I(q, "titleid");
+		if (t != 0 && !u.titles.Contains(t)) return Err(q, SERVER_ERROR);
+		u.title = t;
+		return Ok(u, q);
+	}
+
+	Dictionary<string, object> Qprofile_support(UserState u, Dictionary<string, object> q)
+	{
+		int card = Json.I(q, "setcard"), type = Json.I(q, "settype");
+		if (u.Card(card) == null) return Err(q, BAD_CARD);
+		if (type == 0)
+		{
+			foreach (UserState.CardRec c in u.cards) c.detail &= ~UserState.SUPPORT;
+			u.Card(card).detail |= UserState.SUPPORT;
+			u.support_card = card;
+		}
+		else u.profile_card = card;
+		return Ok(u, q, "setcard", card, "settype", type);
+	}
+
+	Dictionary<string, object> Qsetpush(UserState u, Dictionary<string, object> q)
+	{
+		u.push_on = Json.I(q, "push");
+		u.push_start = Json.S(q, "starttime") ?? u.push_start;
+		u.push_end = Json.S(q, "endtime") ?? u.push_end;
+		u.push_type = Json.I(q, "echo");
+		return Ok(u, q, "push", u.push_on, "echo", u.push_type);
+	}
+
+	Dictionary<string, object> Qsetpushoption(UserState u, Dictionary<string, object> q)
+	{
+		u.push_detail = Json.I(q, "push_detail_flag");
+		return Ok(u, q, "push_detail_flag", u.push_detail);
+	}
+
+	// the chat server's address, with a token that it knows
+	Dictionary<string, object> Qchatchannel(UserState u, Dictionary<string, object> q)
+	{
+		string token = Guid.NewGuid().ToString("N");
+		srv.chat.Register(token, u.uid, u.nickname);
+		return R("Rchatchannel", "token", token, "ip", "127.0.0.1", "port", srv.chat.port);
+	}
+
+	// ---- achievements, album, jackpot ------------------------------------------------------------------
+
+	Dictionary<string, object> Qachievereward(UserState u, Dictionary<string, object> q)
+	{
+		int id = Json.I(q, "done");
+		if (u.achieve_done.Contains(id)) return Err(q, SERVER_ERROR);
+		u.achieve_done.Add(id);
+		u.Add("coin", 1000);
+		return Ok(u, q, "new", new List<object>(), "card_reward", new List<object>(), "reward",
+			new Dictionary<string, object> { { "coin", 1000 } }, "title_reward", new Dictionary<string, object>(), "echo", id);
+	}
+
+	Dictionary<string, object> Qalbumreward(UserState u, Dictionary<string, object> q)
+	{
+		int id = Json.I(q, "albumid");
+		if (u.albums.Contains(id)) return Err(q, SERVER_ERROR);
+		u.albums.Add(id);
+		u.Add("coin", data.Int("MINI_ALBUM", id, 2, 0));
+		u.Add("fp", data.Int("MINI_ALBUM", id, 4, 0));
+		return Ok(u, q, "echo", id);
+	}
+
+	Dictionary<string, object> Qjackpot(UserState u, Dictionary<string, object> q)
+	{
+		return Ok(u, q, "jackpot", 0, "jackpot_time", UserState.Now + 3600);
+	}
+}

@@ -1,0 +1,208 @@
+// Stand-in for the game's server and patch server: one player's state in memory (wallet, cards, parties, stories, mail, friends, guild, runs).
+using System;
+using System.Collections.Generic;
+
+public class UserState
+{
+	public class CardRec
+	{
+		public int uid, id, exp, ap, dp, hp, status, detail;
+		public int[] skills = new int[3];
+		public int[] opts = new int[4];
+	}
+
+	public class Mail
+	{
+		public int uid, type, item_id, item_qty;
+		public string from_uid, from_name, text;
+		public Dictionary<string, object> reward;	// gifts: {"coin": n} / {"card": card id} ...
+		public uint time;
+	}
+
+	// a few made-up players: uid, nickname, level, leader card index
+	public static readonly object[][] others = {
+		new object[] { "9001", "Mika", 12, 0 }, new object[] { "9002", "Ren", 25, 1 }, new object[] { "9003", "Sora", 7, 2 } };
+
+	// Def.CARD_STATE / CARD_STATE_DETAIL
+	public const int IN_PARTY = 1, STORAGE = 4, DARKEXPLORE = 5, LOCK = 1, SUPPORT = 2;
+
+	readonly GameData data;
+	public readonly string uid;
+	public string nickname, greeting = string.Empty;
+	public int level = 1, exp, coin = 10000, cash = 300, fp = 500, energy = 30, up, fm, ec, sticker, mileage, expc;
+	public uint energy_time, regist_time;
+	public readonly List<CardRec> cards = new List<CardRec>();
+	int next_card_uid = 1, next_mail_uid = 1;
+	public readonly List<int>[] parties = new List<int>[5];
+	public int select_party;
+	public readonly List<int> open_slots = new List<int> { 0, 1 };
+	public readonly List<int> stories = new List<int> { 0, 1, 10000 };
+	public readonly List<Mail> gifts = new List<Mail>(), letters = new List<Mail>();
+	public readonly List<string> friends = new List<string> { "9001" };
+	public readonly List<string> friend_requests = new List<string> { "9002" };
+	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
+	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;
+	public int crew_uid, crew_kind, crew_switch = 1;
+	public string crew_name = string.Empty, crew_greeting = string.Empty;
+	public int arena_point = 1000, arena_win, arena_lose, arena_count;
+	public int dun_id, dun_cell, dun_length, dun_mission;
+	public Dictionary<string, object> dun_cell_data;
+	public int dark_card, dark_dun;
+	public uint dark_end;
+	public int heart_count;
+	public string push_start = "22:00", push_end = "08:00";
+	public int push_on = 1, push_type, push_detail;
+	public int storage_upgrade, max_card_item;
+
+	public UserState(GameData data, long member_no, string nickname)
+	{
+		this.data = data;
+		uid = member_no.ToString();
+		this.nickname = nickname;
+		regist_time = Now;
+		energy_time = Now;
+		for (int i = 0; i < parties.Length; i++) parties[i] = new List<int> { 0, 0, 0, 0, 0, 0 };
+		// the starting deck: the first few cards of the game data, in party 0; the first is the support card
+		for (int i = 0; i < 5; i++)
+		{
+			CardRec c = NewCard(data.card_ids[i % data.card_ids.Count]);
+			c.status = IN_PARTY;
+			parties[0][i] = c.uid;
+		}
+		cards[0].detail = SUPPORT;
+		support_card = cards[0].uid;
+		profile_card = cards[0].uid;
+		gifts.Add(NewMail(0, "9001", "Mika", "Welcome!", new Dictionary<string, object> { { "coin", 1000 } }));
+		gifts.Add(NewMail(0, "9002", "Ren", "A card for you", new Dictionary<string, object> { { "card", data.card_ids[data.card_ids.Count - 1] } }));
+		letters.Add(NewMail(0, "9003", "Sora", "Hello, let's explore together.", null));
+	}
+
+	public static uint Now
+	{
+		get { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+	}
+
+	public CardRec NewCard(int id)
+	{
+		CardRec c = new CardRec { uid = next_card_uid++, id = id };
+		c.ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100);
+		c.dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100);
+		c.hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000);
+		List<string> skills = data.Ids("CARD_SKILL");
+		for (int i = 0; i < 3 && skills.Count > 0; i++) c.skills[i] = int.Parse(skills[(id + i) % skills.Count]);
+		cards.Add(c);
+		return c;
+	}
+
+	public Mail NewMail(int type, string from_uid, string from_name, string text, Dictionary<string, object> reward)
+	{
+		return new Mail { uid = next_mail_uid++, type = type, from_uid = from_uid, from_name = from_name, text = text, reward = reward, time = Now };
+	}
+
+	public CardRec Card(int card_uid)
+	{
+		return cards.Find(c => c.uid == card_uid);
+	}
+
+	// Fn.GetCard's row
+	public static List<object> CardRow(CardRec c)
+	{
+		return Json.List(c.uid, c.id, c.exp, c.ap, c.dp, c.hp, c.skills[0], c.skills[1], c.skills[2],
+			c.opts[0], c.opts[1], c.opts[2], c.opts[3], 0, 0, 0, 0, 0, 0, 0, 0, c.status, 0, 0, c.detail,
+			Json.List(Json.List(-1), Json.List(-1), Json.List(-1)));
+	}
+
+	public List<object> CardRows()
+	{
+		List<object> l = new List<object>();
+		foreach (CardRec c in cards) l.Add(CardRow(c));
+		return l;
+	}
+
+	// My.SetWallet's keys
+	public Dictionary<string, object> Wallet()
+	{
+		return new Dictionary<string, object> {
+			{ "coin", coin }, { "cash", cash }, { "fp", fp }, { "en", Json.List(energy, energy_time) }, { "exp", exp },
+			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc } };
+	}
+
+	public int SellPrice(CardRec c)
+	{
+		int coin_ex = data.Int("EXCEPTION_COIN", c.id, 0, -1);
+		if (coin_ex >= 0) return coin_ex;
+		float[] rank_table = { -99f, 1f, 1.5f, 2.5f, 4f, 6f, 7f, 10f };
+		float[] rarity_table = { 1f, 1.1f, 1.2f, 1.5f };
+		float r = rank_table[Math.Max(1, Math.Min(7, data.Int("CARD_BIRTH", c.id, GameData.CARD_RANK, 1)))];
+		float s = rarity_table[Math.Max(0, Math.Min(3, data.Int("CARD_BIRTH", c.id, GameData.CARD_RARITY)))];
+		float need = 50f * r * r;
+		return (int)(need + need * (s * 1.5f - 1f));
+	}
+
+	// cost {"coin": n, "cash": n, "fp": n, "en": n, "ec": n, "up": n, "fm": n}: false when short, else paid
+	public bool Pay(Dictionary<string, object> cost)
+	{
+		foreach (KeyValuePair<string, object> kv in cost)
+			if (Convert.ToInt64(kv.Value) > Balance(kv.Key)) return false;
+		foreach (KeyValuePair<string, object> kv in cost)
+			Add(kv.Key, -Convert.ToInt32(kv.Value));
+		return true;
+	}
+
+	int Balance(string key)
+	{
+		switch (key)
+		{
+		case "coin": return coin;
+		case "cash": return cash;
+		case "fp": return fp;
+		case "en": return energy;
+		case "ec": return ec;
+		case "up": return up;
+		case "fm": return fm;
+		default: return int.MaxValue;
+		}
+	}
+
+	// rewards: coin, cash, fp, en, ec, up, fm, exp (levels up on USER_EXP), card (a card id)
+	public void Add(string key, int n)
+	{
+		switch (key)
+		{
+		case "coin": coin += n; break;
+		case "cash": cash += n; break;
+		case "fp": fp += n; break;
+		case "en": energy = Math.Max(0, energy + n); energy_time = Now; break;
+		case "ec": ec += n; break;
+		case "up": up += n; break;
+		case "fm": fm += n; break;
+		case "exp":
+			exp += n;
+			while (data.Row("USER_EXP", level + 1) != null && exp >= data.Int("USER_EXP", level + 1, 0)) level++;
+			break;
+		case "card": NewCard(n); break;
+		}
+	}
+
+	public void AddAll(Dictionary<string, object> reward)
+	{
+		if (reward == null) return;
+		foreach (KeyValuePair<string, object> kv in reward)
+		{
+			if (kv.Value is List<object>)
+				foreach (object x in (List<object>)kv.Value) Add(kv.Key, Convert.ToInt32(x));
+			else if (kv.Value != null && !(kv.Value is Dictionary<string, object>))
+				Add(kv.Key, Convert.ToInt32(kv.Value));
+		}
+	}
+
+	public void RemoveCards(IEnumerable<int> uids)
+	{
+		foreach (int u in uids)
+		{
+			cards.RemoveAll(c => c.uid == u);
+			foreach (List<int> p in parties)
+				for (int i = 0; i < p.Count; i++) if (p[i] == u) p[i] = 0;
+		}
+	}
+}
