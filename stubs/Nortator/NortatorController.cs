@@ -118,7 +118,7 @@ public class NortatorController : MonoBehaviour
 		{
 			next_purchase_paid = false;
 			model = Model(0, "success");
-			model["orderID"] = Guid.NewGuid().ToString("N");
+			model["orderID"] = "paid-" + Guid.NewGuid().ToString("N");
 		}
 		else
 		{
