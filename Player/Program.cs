@@ -80,33 +80,43 @@ static class Program
 		return null;
 	}
 
-	// App's static constructor reads Define.json into GS; the start then puts the --server address in front of each path
+	// App's static constructor reads Define.json into GS (internal: set by reflection); the --server address replaces each one's scheme and host
 	static void PointAt(string server)
 	{
 		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(App).TypeHandle);
 		var origin = new Regex("^[a-zA-Z]+://[^/]*");
-		GS.TALLENO_SERVER_URL = origin.Replace(GS.TALLENO_SERVER_URL, server);
-		GS.S_TALLENO_SERVER_URL = origin.Replace(GS.S_TALLENO_SERVER_URL, server);
-		GS.DORLEVIO_SERVER_URL = origin.Replace(GS.DORLEVIO_SERVER_URL, server);
-		GS.S_DORLEVIO_SERVER_URL = origin.Replace(GS.S_DORLEVIO_SERVER_URL, server);
-		GS.PATCH_SERVER_CDN = origin.Replace(GS.PATCH_SERVER_CDN, server);
-		GS.PATCH_SERVER_DORLEVIO = origin.Replace(GS.PATCH_SERVER_DORLEVIO, server);
-		App.lp.server_url = GS.TALLENO_SERVER_URL;
-		App.lp.s_server_url = GS.S_TALLENO_SERVER_URL;
-		Console.WriteLine("server " + GS.TALLENO_SERVER_URL + ", patch " + GS.PATCH_SERVER_CDN + ", data " + Engine.PersistentDataPath);
+		var gs = typeof(App).Assembly.GetType("GS");
+		foreach (var name in new[] { "TALLENO_SERVER_URL", "S_TALLENO_SERVER_URL", "DORLEVIO_SERVER_URL", "S_DORLEVIO_SERVER_URL", "PATCH_SERVER_CDN", "PATCH_SERVER_DORLEVIO" })
+		{
+			var f = gs.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			f.SetValue(null, origin.Replace((string)f.GetValue(null), server));
+		}
+		App.lp.server_url = (string)gs.GetField("TALLENO_SERVER_URL").GetValue(null);
+		App.lp.s_server_url = (string)gs.GetField("S_TALLENO_SERVER_URL").GetValue(null);
+		Console.WriteLine("server " + App.lp.server_url + ", patch " + gs.GetField("PATCH_SERVER_CDN").GetValue(null) + ", data " + Engine.PersistentDataPath);
 	}
 
 	// the first scene's root objects: what GameObject.Find and the managers' singletons expect
 	static void MakeScene()
 	{
-		var cam = new GameObject("Camera", typeof(Camera));
-		cam.tag = "MainCamera";
-		new GameObject("Manager",
+		Root("Camera", typeof(Camera)).tag = "MainCamera";
+		Root("Manager",
 			typeof(GoScreenManager), typeof(GoTextureLinker), typeof(GoAtlasManager), typeof(GoSoundManager),
 			typeof(GoTimer), typeof(GoHttpUpdater), typeof(GoRollingNoticeManager), typeof(GoAndroidManager),
 			typeof(GuildManager), typeof(NortatorContainer), typeof(PostOfficeTest));
-		new GameObject("ReceiverObject", typeof(NortatorController));
-		new GameObject("GuiEntryPoint", typeof(GuiEntryPoint));
+		Root("ReceiverObject", typeof(NortatorController));
+		Root("GuiEntryPoint", typeof(GuiEntryPoint));
+	}
+
+	// as loading a scene does: all the components made (their serialized fields filled by the engine), then Awake
+	static GameObject Root(string name, params System.Type[] types)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		foreach (var t in types)
+			go.AddComponent(t);
+		go.SetActive(true);
+		return go;
 	}
 
 	static void ReadInput()

@@ -114,7 +114,7 @@ public partial class Commands
 			"jackpot_time", Json.List(12, 18, 21), "storage_info", Json.List(in_storage, Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade)),
 			"is_vip", 0, "maxfriendnum", Json.List(20, 1, 0), "item_friendnum", new List<object>(),
 			"max_level", Math.Max(1, data.Ids("USER_EXP").Count), "title", u.title, "title_list", u.titles.Cast<object>().ToList(),
-			"event", Event(), "event_notice", new List<object>(), "achieve", Achieve(u), "rnoticetime", 60,
+			"event", Event(), "event_notice", EventNotice(), "achieve", Achieve(u), "rnoticetime", 60,
 			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
 			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
 			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
@@ -127,6 +127,12 @@ public partial class Commands
 		return new Dictionary<string, object> { { "main", 0 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
 			{ "daily_devilpoint", -1 }, { "gacha", new Dictionary<string, object> { { "event1", 0 }, { "event2", 0 } } },
 			{ "event_gacha_type", new Dictionary<string, object>() }, { "event_gacha_cost", new Dictionary<string, object>() } };
+	}
+
+	// one value per event type (EventManager reads them by index): -1, no event running
+	static List<object> EventNotice()
+	{
+		return Enumerable.Repeat((object)(-1), 10).ToList();
 	}
 
 	static Dictionary<string, object> Achieve(UserState u)
@@ -154,7 +160,7 @@ public partial class Commands
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
 			"raidbosscount", 0, "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
 			"globalraid", 0, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
-			"crewname", u.crew_name, "crb_status", 0, "event", Event(), "event_notice", new List<object>(),
+			"crewname", u.crew_name, "crb_status", 0, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
 	}
 

@@ -225,15 +225,31 @@ namespace UnityEngine
 				if (!components.Any(x => r.type.IsInstanceOfType(x))) AddComponent(r.type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = this;
+			Serialize(c);
 			components.Add(c);
 			return c;
+		}
+		// as Unity's serializer does: a serialized field of a [Serializable] class or a List<T> is never null
+		static void Serialize(Component c)
+		{
+			for (var t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					var ft = f.FieldType;
+					bool own = ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !(ft.Namespace ?? "").StartsWith("System") && ft.GetConstructor(Type.EmptyTypes) != null;
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && f.GetValue(c) == null
+						&& (own || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+						f.SetValue(c, Activator.CreateInstance(ft));
+				}
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type)
 		{
 			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+			// a blank prefab makes its missing art and widgets; the script at its root is named by its prefab file
+			if (isPlaceholder && (m_transform.parent != null || type.Assembly == typeof(Component).Assembly)
+				&& typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
 			return null;
 		}
 		public Component GetComponent(string type)

@@ -63,6 +63,7 @@ public class ScreenItem
 	{		
 		this.pnl_name = pnl_name;
 		this.ctx = ctx;
+		this.pnl_main = InstantiatePanelPrefab(pnl_name);
 	}
 	
 	public void RemoveWithEffect(bool is_need_unload = false)
@@ -247,6 +248,7 @@ public class ScreenItem
 	#region Show
 	public void Show()
 	{		
+		if (pnl_main == null) pnl_main = InstantiatePanelPrefab(pnl_name);
 		App.sound.ClearChannelSounds();
 		
 		if (comp_name != string.Empty && pnl_main.GetComponent(comp_name) == null)

@@ -47,6 +47,7 @@ public class DlgItem
 
         UIPanelAlpha alpha = m_dlg_comp.FGetComp<UIPanelAlpha>();
         alpha.alpha = 0;
+        m_dlg_comp.Show(s_CUR_Z_DEPTH);
     }
 
     public void Show<T>(float z_addition) where T : DlgComp
