@@ -124,7 +124,7 @@ public partial class Commands
 
 	static Dictionary<string, object> Event()
 	{
-		return new Dictionary<string, object> { { "main", 0 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
+		return new Dictionary<string, object> { { "main", -1 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
 			{ "daily_devilpoint", -1 }, { "gacha", new Dictionary<string, object> { { "event1", 0 }, { "event2", 0 } } },
 			{ "event_gacha_type", new Dictionary<string, object>() }, { "event_gacha_cost", new Dictionary<string, object>() } };
 	}
