@@ -9,7 +9,7 @@ public partial class Commands
 
 	// "res" codes that the client's CheckError and handlers know
 	const int SERVER_ERROR = -1903, NOT_ENOUGH_CASH = -903, GACHA_SHORT = -502, SHOP_BAD_PARAMETER = -2301, BAD_MAIL_ID = -602,
-		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303;
+		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303, GACHA_PRICE_CHANGED = -501, GACHA_UNAVAILABLE = -506;
 
 	readonly GameServer srv;
 	readonly GameData data;
@@ -57,6 +57,7 @@ public partial class Commands
 		map["Qwithdraw"] = (u, q) => Ok(u, q);
 		map["Qminialbumlist"] = (u, q) => Ok(u, q, "albumlist", u.albums.Cast<object>().ToList());
 		AddPlay();
+		AddRaid();
 	}
 
 	public Dictionary<string, object> Run(UserState u, Dictionary<string, object> q)
@@ -132,12 +133,33 @@ public partial class Commands
 	// one value per event type (EventManager reads them by index): -1, no event running
 	static List<object> EventNotice()
 	{
-		return Enumerable.Repeat((object)(-1), 10).ToList();
+		return Enumerable.Repeat((object)(-1), 11).ToList();	// ScDevilWork reads index 10 (option recontract)
 	}
 
-	static Dictionary<string, object> Achieve(UserState u)
+	// achievements not yet rewarded with their progress: [[id, [count per condition]]]
+	Dictionary<string, object> Achieve(UserState u)
 	{
-		return new Dictionary<string, object> { { "doings", new List<object>() }, { "dones", u.achieve_done.Cast<object>().ToList() } };
+		List<object> doings = data.Ids("ACHIEVEMENT_LIST").Select(int.Parse).Where(id => !u.achieve_done.Contains(id))
+			.Select(id => (object)Json.List(id, AchieveProgress(u, id))).ToList();
+		return new Dictionary<string, object> { { "doings", doings }, { "dones", u.achieve_done.Cast<object>().ToList() } };
+	}
+
+	// ACHIEVEMENT_LIST: type, clear_type, value, value_count, normal_reward, card_reward, card_cnt, boost_reward, title_reward;
+	// the server counts dungeon clears (0), normal summons (11) and the start (13)
+	List<object> AchieveProgress(UserState u, int id)
+	{
+		int type = data.Int("ACHIEVEMENT_LIST", id, 1);
+		List<object> values = (List<object>)data.Cell("ACHIEVEMENT_LIST", id, 2), counts = (List<object>)data.Cell("ACHIEVEMENT_LIST", id, 3);
+		List<object> p = new List<object>();
+		for (int i = 0; i < counts.Count; i++)
+		{
+			int n = 0;
+			if (type == 0) u.dun_clears.TryGetValue(Convert.ToInt32(values[i]), out n);
+			else if (type == 11) n = u.normal_gachas;
+			else if (type == 13) n = 1;
+			p.Add(Math.Min(n, Convert.ToInt32(counts[i])));
+		}
+		return p;
 	}
 
 	static Dictionary<string, object> DailyCount()
@@ -158,9 +180,9 @@ public partial class Commands
 		for (int i = 0; i < 41; i++) flags.Add(1);
 		int rewards = u.gifts.Count, mails = u.letters.Count;
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
-			"raidbosscount", 0, "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
-			"globalraid", 0, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
-			"crewname", u.crew_name, "crb_status", 0, "event", Event(), "event_notice", EventNotice(),
+			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
+			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
+			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
 	}
 
@@ -170,7 +192,11 @@ public partial class Commands
 		if (u.last_attendance_day == today) return R("Rcheckattendance", "res", ALREADY_ATTENDED);
 		u.last_attendance_day = today;
 		u.attendance++;
-		u.Add("coin", 500);
+		// the day's reward of DAILY_REWARD (month * 100 + day): a card or items
+		List<object> reward = data.Row("DAILY_REWARD", DateTimeOffset.FromUnixTimeSeconds(UserState.Now).Month * 100 + u.attendance);
+		if (reward != null && reward[0] is Dictionary<string, object>) u.NewCard(Convert.ToInt32(Json.Lst(reward[0], "card")[1]));
+		else if (reward != null && reward[1] is Dictionary<string, object>)
+			foreach (KeyValuePair<string, object> kv in (Dictionary<string, object>)reward[1]) u.Add(kv.Key, Convert.ToInt32(kv.Value));
 		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(),
 			"first_daily_gacha", 1, "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
 	}
@@ -186,23 +212,53 @@ public partial class Commands
 
 	Dictionary<string, object> Qgacha(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return R("Rgacha", "res", GACHA_SHORT);
-		int cnt = Math.Max(1, Math.Min(10, Json.I(q, "cnt", 1)));
+		int cnt = Json.I(q, "cnt", 1);
+		string id = Json.S(q, "gachaid");
+		if (id != "fp" && id != "premium" && id != "premium_daily_gacha") return R("Rgacha", "res", GACHA_UNAVAILABLE);
+		Dictionary<string, object> price = GachaPrice(id, Json.Dic(q, "cost"), cnt);
+		if (price == null) return R("Rgacha", "res", GACHA_PRICE_CHANGED);
+		if (!u.Pay(price)) return R("Rgacha", "res", GACHA_SHORT);
 		u.mileage += cnt;
+		if (Json.S(q, "gachaid") == "fp") u.normal_gachas += cnt;
 		return R("Rgacha", "reward", new Dictionary<string, object> { { "card", DrawCards(u, cnt) } }, "gachaid", Json.S(q, "gachaid"),
 			"wallet", u.Wallet(), "mileage", u.mileage);
 	}
 
-	// "sg1"/"sg8", "cg1"/"cg8": items (potions) for coin or cash
+	// the draw's price by the server's own table (fp per draw; premium: one, or a group of 8/11 at any combo step; daily); null: not its price
+	static Dictionary<string, object> GachaPrice(string id, Dictionary<string, object> cost, int cnt)
+	{
+		Dictionary<string, object> table = GachaCost();
+		string key = cost.Count == 1 ? cost.Keys.First() : null;
+		int offered = key == null ? -1 : Convert.ToInt32(cost[key]);
+		bool ok;
+		if (id == "fp")
+		{
+			ok = key == "fp" && offered == (int)table["fp"] && (cnt == 1 || cnt == 10);
+			offered *= cnt;
+		}
+		else if (id == "premium")
+			ok = key == "cash" && (cnt == 1 ? offered == (int)table["premium_solo"]
+				: (cnt == 8 || cnt == 11) && ((List<object>)table["premium_group"]).Contains(offered));
+		else
+			ok = key == "cash" && cnt == 1 && offered == (int)table["premium_daily_gacha"];
+		return ok ? new Dictionary<string, object> { { key, offered } } : null;
+	}
+
+	// "sg1"/"sg8", "cg1"/"cg8": items (potions) for coin or cash; reward: one {item: count} a draw
 	Dictionary<string, object> ShopGacha(UserState u, Dictionary<string, object> q, string money)
 	{
 		string id = Json.S(q, "gachaid") ?? "1";
-		int cost = Json.I(q, "cost");
-		if (!u.Pay(new Dictionary<string, object> { { money, cost } })) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		if (cost == null || !cost.ContainsKey(money) || !u.Pay(cost)) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
 		int n = id.EndsWith("8") ? 8 : 1;
 		string[] items = { "hpo", "phpo", "epo", "wppo" };
 		List<object> got = new List<object>();
-		for (int i = 0; i < n; i++) got.Add(Json.List(items[rnd.Next(items.Length)], 1));
+		for (int i = 0; i < n; i++)
+		{
+			string item = items[rnd.Next(items.Length)];
+			u.Add(item, 1);
+			got.Add(new Dictionary<string, object> { { item, 1 } });
+		}
 		return Ok(u, q, "gachaid", id, "reward", got);
 	}
 
@@ -221,9 +277,18 @@ public partial class Commands
 	{
 		List<int> uids = Json.Ints(q, "carduid");
 		if (uids.Any(x => u.Card(x) == null || u.Card(x).status == UserState.IN_PARTY)) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		int up = 0;
-		foreach (int x in uids) up += Math.Max(1, u.SellPrice(u.Card(x)) / 10);
+		// Fomula.GetCardUpgradeExchangePoint/Cost: EXCEPTION_POINT {need_coin, reward_point} by card id, else
+		// UPGRADE_EXCHANGE_POINT {cost, get_point} by (rank - 1) * 4 + rarity + 1
+		int up = 0, coin = 0;
+		foreach (int x in uids)
+		{
+			int id = u.Card(x).id;
+			bool ex = data.Row("EXCEPTION_POINT", id) != null;
+			int row = ex ? id : (data.Int("CARD_BIRTH", id, GameData.CARD_RANK, 1) - 1) * 4 + data.Int("CARD_BIRTH", id, GameData.CARD_RARITY) + 1;
+			coin += data.Int(ex ? "EXCEPTION_POINT" : "UPGRADE_EXCHANGE_POINT", row, 0);
+			up += data.Int(ex ? "EXCEPTION_POINT" : "UPGRADE_EXCHANGE_POINT", row, 1);
+		}
+		if (!u.Pay(new Dictionary<string, object> { { "coin", coin } })) return Err(q, NOT_ENOUGH_CASH);
 		u.up += up;
 		u.RemoveCards(uids);
 		return Ok(u, q, "reward", new Dictionary<string, object> { { "up", up } });
@@ -236,6 +301,7 @@ public partial class Commands
 		if (slot < 0 || slot >= u.parties.Length || members.Any(x => x != 0 && u.Card(x) == null)) return Err(q, BAD_CARD);
 		while (members.Count < 6) members.Add(0);
 		u.parties[slot] = members.Take(6).ToList();
+		u.party_rank = Json.S(q, "partyrank") ?? u.party_rank;
 		foreach (UserState.CardRec c in u.cards)
 		{
 			bool in_party = u.parties.Any(p => p.Contains(c.uid));
@@ -257,7 +323,7 @@ public partial class Commands
 	{
 		int slot = Json.I(q, "itemid");
 		if (slot < 0 || slot >= u.parties.Length) return Err(q, SHOP_BAD_PARAMETER);
-		if (!u.Pay(new Dictionary<string, object> { { "cash", Json.I(q, "cash") } })) return Err(q, NOT_ENOUGH_CASH);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		if (!u.open_slots.Contains(slot)) u.open_slots.Add(slot);
 		return Ok(u, q, "itemid", slot);
 	}
@@ -312,16 +378,46 @@ public partial class Commands
 		return Ok(u, q, "storage_info", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
 	}
 
-	// merge: the offered cards go into the base card's exp
+	// merge: the offered cards' exp goes into the base card, which levels up on CARD_EXP (Fomula's merge price and exp, Card.ApplyExp)
 	Dictionary<string, object> QcardCombine(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
 		List<int> offers = Json.Ints(q, "offercards");
-		if (b == null || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null)) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		foreach (int x in offers) b.exp += 100 + u.Card(x).exp / 2;
+		if (b == null || offers.Count == 0 || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null || u.Card(x).status == UserState.IN_PARTY))
+			return Err(q, BAD_CARD);
+		int price = offers.Sum(x => data.Int("COIN_COST", 1, 0) + u.Card(x).exp / 2);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", price } })) return Err(q, NOT_ENOUGH_CASH);
+		int rank = Math.Max(1, Math.Min(7, data.Int("CARD_BIRTH", b.id, GameData.CARD_RANK, 1)));
+		int level = CardLevel(rank, b.exp);
+		foreach (int x in offers) b.exp += MergeExp(u.Card(x));
+		int up = CardLevel(rank, b.exp) - level;
+		b.ap += rank * 10 * up;
+		b.hp += rank * 10 * up;
 		u.RemoveCards(offers);
-		return Ok(u, q, "basecard", UserState.CardRow(b), "card", UserState.CardRow(b), "offercarduids", offers.Cast<object>().ToList());
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank, "offercarduids", offers.Cast<object>().ToList());
+	}
+
+	int MergeExp(UserState.CardRec c)
+	{
+		int ex = data.Int("EXCEPTION_EXP", c.id, 0, -1);
+		if (ex >= 0) return ex;
+		float[] merge_rank = { -99f, 0.6f, 1f, 1.5f, 3f, 5f, 6f, 7f };
+		float[] rarity = { 1f, 1.1f, 1.2f, 1.5f };
+		float f = merge_rank[Math.Max(1, Math.Min(7, data.Int("CARD_BIRTH", c.id, GameData.CARD_RANK, 1)))];
+		float s = rarity[Math.Max(0, Math.Min(3, data.Int("CARD_BIRTH", c.id, GameData.CARD_RARITY)))];
+		return (int)(100f * f * f + 100f * f * f * (s * 1.5 - 1.0) + c.exp * 0.6);
+	}
+
+	// the highest CARD_EXP level whose exp (the rank's column) the card has reached
+	int CardLevel(int rank, int exp)
+	{
+		int level = 1;
+		foreach (string id in data.Ids("CARD_EXP"))
+		{
+			int lv = int.Parse(id);
+			if (lv > level && exp >= data.Int("CARD_EXP", lv, rank - 1, int.MaxValue)) level = lv;
+		}
+		return level;
 	}
 
 	Dictionary<string, object> QdevilUpgrade(UserState u, Dictionary<string, object> q)
@@ -345,9 +441,22 @@ public partial class Commands
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
 		if (b == null) return Err(q, BAD_CARD);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		List<string> skills = data.Ids("CARD_SKILL");
-		for (int i = 0; i < 3 && skills.Count > 0; i++) b.skills[i] = int.Parse(skills[rnd.Next(skills.Count)]);
-		return Ok(u, q, "card", UserState.CardRow(b), "partyrank", "c", "echo", Json.S(q, "echo") ?? string.Empty);
+		// power recontract: the birth stats are drawn again in CARD_BIRTH's ranges (level-ups kept); the power grades the draw, S at the top
+		int rank = Math.Max(1, Math.Min(7, data.Int("CARD_BIRTH", b.id, GameData.CARD_RANK, 1)));
+		int grown = rank * 10 * (CardLevel(rank, b.exp) - 1);
+		float share = 0;
+		int[] drawn = new int[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int min = data.Int("CARD_BIRTH", b.id, GameData.CARD_AP_MIN + 2 * i, 100), max = Math.Max(min, data.Int("CARD_BIRTH", b.id, GameData.CARD_AP_MIN + 2 * i + 1, min));
+			drawn[i] = rnd.Next(min, max + 1);
+			share += (max == min ? 1f : (float)(drawn[i] - min) / (max - min)) / 3f;
+		}
+		b.ap = drawn[0] + grown;
+		b.dp = drawn[1];
+		b.hp = drawn[2] + grown;
+		b.power = Math.Min(4, (int)((1f - share) * 5f));
+		return Ok(u, q, "card", Json.List(b.uid, b.ap, b.dp, b.hp, b.power), "partyrank", u.party_rank, "echo", Json.S(q, "echo") ?? string.Empty);
 	}
 
 	Dictionary<string, object> QoptionRecontract(UserState u, Dictionary<string, object> q)
@@ -367,8 +476,10 @@ public partial class Commands
 
 	Dictionary<string, object> Qshoplist(UserState u, Dictionary<string, object> q)
 	{
-		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3])).ToList();
-		return Ok(u, q, "shopitems", items, "expitems", Json.List(Json.List(1, 100, 1000, 100)));
+		// ItmShop's row: id, type, amount, cash, package; ItmExpShop's: id, type, amount, exp coins, package, buy limit, increase %
+		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
+		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT, 0)).ToList();
+		return Ok(u, q, "shopitems", items, "expitems", exp);
 	}
 
 	Dictionary<string, object> Qbuyshopitem(UserState u, Dictionary<string, object> q)
@@ -381,12 +492,18 @@ public partial class Commands
 			"boost_item", new List<object>());
 	}
 
+	static readonly object[][] exp_items = {	// id, wallet key, count, exp coin price
+		new object[] { 1, "hpo", 1, 100 }, new object[] { 2, "epo", 1, 150 } };
+	const int EXP_ITEM_LIMIT = 10;
+
 	Dictionary<string, object> Qbuyexpitem(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.expc += 100;
-		return Ok(u, q, "newlimit", 1000, "newcost", 100, "newratio", 100, "today_energy_potion", 0,
-			"reward", new Dictionary<string, object> { { "expc", 100 } }, "boost_item", new List<object>());
+		object[] item = exp_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
+		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "expc", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
+		u.Add((string)item[1], (int)item[2]);
+		return Ok(u, q, "newlimit", EXP_ITEM_LIMIT, "newcost", item[3], "newratio", 0, "today_energy_potion", 0,
+			"reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", new List<object>());
 	}
 
 	// real-money purchase: only an order that the SDK stand-in marked paid ("paid-...") is accepted, once
@@ -410,11 +527,12 @@ public partial class Commands
 
 	// ---- gifts and mail ---------------------------------------------------------------------------------
 
-	// Rgift's row: num, from, fromname, category, items, message, kind, fpnum, confirmtype, write_time
+	// Rgift's row: num, from, fromname, category, items [type, qty], message, kind, fpnum (ItmGiftList's card id), confirmtype, write_time
 	static List<object> GiftRow(UserState.Mail m)
 	{
-		List<object> items = m.reward.Select(kv => (object)Json.List(kv.Key, kv.Value)).ToList();
-		return Json.List(m.uid, int.Parse(m.from_uid), m.from_name, m.type, items, m.text, 0, 0, 0, m.time);
+		KeyValuePair<string, object> item = m.reward.First();
+		int card_id = item.Key == "card" ? Convert.ToInt32(item.Value) : 0;
+		return Json.List(m.uid, int.Parse(m.from_uid), m.from_name, m.type, Json.List(item.Key, card_id > 0 ? 1 : item.Value), m.text, 0, card_id, 0, m.time);
 	}
 
 	Dictionary<string, object> Receive(UserState u, Dictionary<string, object> q, List<int> uids)
@@ -445,11 +563,11 @@ public partial class Commands
 		return R("Rdeletegift", "mailuid", uids.Cast<object>().ToList(), "res_fail", fail);
 	}
 
-	// ScLetterList's row: mailuid, type, useruid, level, nickname, text, item_id, item_qty, time, status, leader, currently
+	// ScLetterList's row: mailuid, type, useruid, level, nickname, text, item_id, item_qty, time, -, status, leader, currently
 	List<object> LetterRow(UserState.Mail m)
 	{
 		object[] o = Other(m.from_uid);
-		return Json.List(m.uid, m.type, m.from_uid, o == null ? 1 : o[2], m.from_name, m.text, m.item_id, m.item_qty, m.time, 0,
+		return Json.List(m.uid, m.type, m.from_uid, o == null ? 1 : o[2], m.from_name, m.text, m.item_id, m.item_qty, m.time, 0, 0,
 			data.card_ids[0], 0);
 	}
 
@@ -501,11 +619,12 @@ public partial class Commands
 		return UserState.others.FirstOrDefault(o => (string)o[0] == uid);
 	}
 
-	// ScFriendSearch's row: uid, nickname, leader card id, party rank, level, friends, trades, time, hearts..., wishes, gift check
+	// ScFriendSearch's row as its readers hand it on: uid, nickname, -, party rank, level, friends, trades, time, leader card id, wish 1,
+	// heart sent, heart received, wish 2, gift check, max friends
 	List<object> FriendRow(object[] o)
 	{
-		return Json.List(int.Parse((string)o[0]), o[1], data.card_ids[(int)o[3] % data.card_ids.Count], "c", o[2], 3, 0, UserState.Now,
-			0, 0, 0, 0, 0, 0, 0);
+		int leader = data.card_ids[(int)o[3] % data.card_ids.Count];
+		return Json.List(int.Parse((string)o[0]), o[1], leader, "c", o[2], 3, 0, UserState.Now, leader, 0, 0, 0, 0, 0, 20);
 	}
 
 	Dictionary<string, object> Qwho(UserState u, Dictionary<string, object> q)
@@ -560,8 +679,7 @@ public partial class Commands
 		return Ok(u, q, "useruid", Json.S(q, "useruid"));
 	}
 
-	// Ruserinfo, verbosity 2: name, registday, revision, lastx, level, exp, arena, cards, recommend, arena x5, greeting, title, -,
-	// comment, storage, vip, faces, titles
+	// Ruserinfo, verbosity 2: userinfo (below), selectparty (card ids), raid_info, support (the support card's row)
 	Dictionary<string, object> Quserinfo(UserState u, Dictionary<string, object> q)
 	{
 		string who = Json.S(q, "useruid") ?? u.uid;
@@ -572,10 +690,14 @@ public partial class Commands
 			? u.parties[u.select_party].Select(x => u.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
 			: Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
 				id = data.card_ids[(i + (o == null ? 0 : (int)o[3])) % data.card_ids.Count], ap = 100, dp = 100, hp = 1000 })).ToList();
-		List<object> info = Json.List(name, u.regist_time, 1, UserState.Now, level, 0, Json.List(0, 0, 0), 10, 0, 0, 0, 0, 0, 1000,
-			who == u.uid ? u.greeting : "Hi!", 0, 0, "", Json.List(0, 50), 0, 0, new List<object>());
-		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0, "selectparty", party,
-			"raid_info", Json.List(0, 0, 0, 0), "support", Json.List(who, party.Count > 0 ? ((List<object>)party[0])[1] : data.card_ids[0]));
+		// as Ruserinfo hands it to User's constructor: nickname, level, exp, fp, friends, cards, maxcardnum, pp, tradebox, arena class,
+		// rating, rank, win, lose, greeting, dungeon record, -, party rank, [storage, max], vip, profile card, maxfriendnum
+		bool me = who == u.uid;
+		List<object> info = Json.List(name, level, me ? u.exp : 0, me ? u.fp : 0, me ? u.friends.Count : 1, me ? u.cards.Count : party.Count,
+			Json.List(50, 1, 0), 0, 0, 0, 1000, 0, me ? u.arena_win : 0, me ? u.arena_lose : 0, me ? u.greeting : "Hi!", 0, 0, "c",
+			Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
+		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0,
+			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0), "support", party[0]);
 	}
 
 	Dictionary<string, object> Qsetuserinfo(UserState u, Dictionary<string, object> q)
@@ -638,11 +760,23 @@ public partial class Commands
 	Dictionary<string, object> Qachievereward(UserState u, Dictionary<string, object> q)
 	{
 		int id = Json.I(q, "done");
-		if (u.achieve_done.Contains(id)) return Err(q, SERVER_ERROR);
+		if (data.Row("ACHIEVEMENT_LIST", id) == null || u.achieve_done.Contains(id)) return Err(q, SERVER_ERROR);
+		List<object> counts = (List<object>)data.Cell("ACHIEVEMENT_LIST", id, 3), p = AchieveProgress(u, id);
+		for (int i = 0; i < counts.Count; i++)
+			if ((int)p[i] < Convert.ToInt32(counts[i])) return Err(q, SERVER_ERROR);
 		u.achieve_done.Add(id);
-		u.Add("coin", 1000);
-		return Ok(u, q, "new", new List<object>(), "card_reward", new List<object>(), "reward",
-			new Dictionary<string, object> { { "coin", 1000 } }, "title_reward", new Dictionary<string, object>(), "echo", id);
+		// items and cards go to the gift box, a title to the title list
+		Dictionary<string, object> reward = data.Cell("ACHIEVEMENT_LIST", id, 4) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		Dictionary<string, object> title = data.Cell("ACHIEVEMENT_LIST", id, 8) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		List<object> card = Json.Lst(data.Cell("ACHIEVEMENT_LIST", id, 5), "card"), card_reward = new List<object>();
+		if (reward.Count > 0) u.gifts.Add(u.NewMail(0, "0", "", "Achievement reward", reward));
+		if (card.Count > 1)
+		{
+			card_reward.Add(card[1]);
+			u.gifts.Add(u.NewMail(0, "0", "", "Achievement reward", new Dictionary<string, object> { { "card", card[1] } }));
+		}
+		if (title.Count > 0 && !u.titles.Contains(Json.I(title, "title"))) u.titles.Add(Json.I(title, "title"));
+		return Ok(u, q, "new", new List<object>(), "card_reward", card_reward, "reward", reward, "title_reward", title, "echo", id);
 	}
 
 	Dictionary<string, object> Qalbumreward(UserState u, Dictionary<string, object> q)
@@ -650,8 +784,12 @@ public partial class Commands
 		int id = Json.I(q, "albumid");
 		if (u.albums.Contains(id)) return Err(q, SERVER_ERROR);
 		u.albums.Add(id);
-		u.Add("coin", data.Int("MINI_ALBUM", id, 2, 0));
-		u.Add("fp", data.Int("MINI_ALBUM", id, 4, 0));
+		// MINI_ALBUM: terms_id, reward card {"card": [id]}, then coin, event coin, fp and item rewards {key: n}
+		List<object> card = Json.Lst(data.Cell("MINI_ALBUM", id, 1), "card");
+		if (card.Count > 0) u.NewCard(Convert.ToInt32(card[card.Count - 1]));
+		for (int col = 2; col <= 5; col++)
+			foreach (KeyValuePair<string, object> kv in data.Cell("MINI_ALBUM", id, col) as Dictionary<string, object> ?? new Dictionary<string, object>())
+				u.Add(kv.Key, Convert.ToInt32(kv.Value));
 		return Ok(u, q, "echo", id);
 	}
 

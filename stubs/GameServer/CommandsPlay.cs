@@ -9,63 +9,48 @@ public partial class Commands
 	{
 		Fn[] fns = {
 			Qclearstory, Qdunlist, Qentdun, Qnextcell, Qresultcell, Qexitdun, Qloseaction, Qresultfromlose, Quseitem,
-			QexploreCardpreview, Qtouchresult, QarenaParticipation, QarenaDuel, QarenaResult, Qpvpresult, QpreSkillswap,
-			Qskillswap, Qprecardfusion, Qcardfusion, Qitemequip, Qitemcancel, QresultraidBoss, Qenterdarkexplore,
-			Qcanceldarkexplore, Qlistdarkexplore, Qcompletedarkexplore, Qcrewcreate, Qcrewexplore, Qcrewinfo,
-			Qcrewwithdraw, Qcrewgreeting, Qcrewswitch, Qcrewrename, Qcrewrekind, Qcrewdonation, Qcrewjoin, Qfriendheart,
+			QexploreCardpreview, Qtouchresult, QarenaParticipation, QarenaDuel, QarenaResult, Qpvpbattle, Qpvpresult, QpreSkillswap,
+			Qskillswap, Qprecardfusion, Qcardfusion, Qitemequip, Qitemcancel, Qenterdarkexplore,
+			Qcanceldarkexplore, Qlistdarkexplore, Qcompletedarkexplore, Qfriendheart,
 			Qkakaofriendrating,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		// commands whose handlers read only the result, the wallet or the echo
-		foreach (string cmd in new[] { "Qcrewacceptjoin", "Qcrewrefusejoin", "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
-			"Qcrewbattleenter", "Qcrewsupport", "Qcrewpvprewardreceive", "Qcrewpartyselect", "Qsetheartflag", "Qkakaoinvite",
-			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem", "QentraidBoss",
-			"Qpvpbattle", "Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
+		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
+			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
+			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
+			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
-			u.arena_lose, 1, u.arena_point), "resulttime", 0, "dailycount", u.arena_count);
+			u.arena_lose, 1, u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
 		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
-		map["QdarknessRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
-		map["Qpvplist"] = (u, q) => R("Rpvplist", "pvp_last_value", 5, "pvp_last_update", UserState.Now, "pvp_end_time", UserState.Now + 86400,
-			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Select(o => (object)FriendRow(o)).ToList(),
+		map["QdarknessRanker"] = (u, q) => DarknessRanker(u, q);
+		map["Qpvplist"] = (u, q) => R("Rpvplist", "pvp_last_value", PvpLeft(u), "pvp_last_update", UserState.Now, "pvp_end_time", UserState.Now + 86400,
+			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
+				data.card_ids[(int)o[3] % data.card_ids.Count], o[2])).ToList(),
 			"echo", Json.B(q, "echo"));
-		map["QraidBosslist"] = (u, q) => R("RraidBosslist", "boss_list", new List<object>(), "echo", Json.B(q, "echo"));
-		map["Qglobalraidinfo"] = (u, q) => Ok(u, q, "grb", new List<object>(), "my_rank", Json.List(0, 0, 0), "ranker_list", new List<object>(),
-			"remain_piece", 0, "piece", new List<object>(), "next", 0, "friend_rank", new List<object>());
-		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"), "ranker_list", new List<object>(), "next", 0);
-		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : 60,
+		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : u.dark_hours,
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
-		map["Qcrewcheck"] = (u, q) => R("Rcrewcheck", "crewuid", u.crew_uid, "crewname", u.crew_name);
-		map["Qcrewlist"] = (u, q) => Ok(u, q, "crewlist", Json.List(Json.List(2, "Night Owls", 1, 3, 1)));
-		map["Qcrewsearch"] = (u, q) => Ok(u, q, "crewlist", Json.List(Json.List(2, "Night Owls", 1, 3, 1)));
 		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", new List<object>());
 		map["Qfameshoplist"] = (u, q) => Ok(u, q, "items", new List<object>());
-		map["Qfriendrating"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count, "ranker", Ranking(u));
+		// the player's Facebook friends come from the SDK, which has none: no friend rows (the client adds the player itself)
+		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", new List<object>(), "heartcooltime", 3600, "invitecooltime", 86400,
+			"heartcnt", u.heart_count, "totalinvitecnt", 0, "invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400,
+			"invite_time", 0, "gift_cnt", u.gifts.Count);
 		// guild extras, guild raid, global raid: state-less answers with the fields their handlers read
 		List<object> none = new List<object>();
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
-		map["Qcrewbattlefield"] = map["Qcrewbattleduninfo"] = map["Qresultglobalraid"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
+		map["Qcrewbattleduninfo"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
 			(u, q) => Ok(u, q);
 		map["Qcrewbattlefieldranking"] = (u, q) => Ok(u, q, "ranking", none);
-		map["Qcrewbonusupgrade"] = (u, q) => Ok(u, q, "c_wallet", CrewWallet(), "crew_bonus", none);
-		map["Qcrewlevelup"] = (u, q) => Ok(u, q, "c_wallet", CrewWallet());
-		map["Qcrewdropout"] = (u, q) => Ok(u, q, "userlist", CrewMembers(u));
-		map["Qcrewentrust"] = (u, q) => Ok(u, q, "userlist", CrewMembers(u), "echo", Json.I(q, "echo"));
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
-		map["Qcrewpointgacha"] = (u, q) => Ok(u, q, "reward", nothing, "crew_pvp_point", 0);
 		map["Qcrewpvpreward"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
 		map["QdisuseCrewBonus"] = (u, q) => Ok(u, q, "disuse_crew_bonus", none);
-		map["Qcrewgexplore"] = (u, q) => Ok(u, q, "guardianlist", none);
 		map["Qcrewgachacost"] = (u, q) => Ok(u, q, "cost", new Dictionary<string, object> { { "premium", 30 },
 			{ "normal", new Dictionary<string, object> { { "coin", 1000 } } }, { "c_up", 0 }, { "c_coin", 0 }, { "first", 0 } });
-		// the guild has no guardian cards here
-		foreach (string cmd in new[] { "Qcrewcardlevelup", "Qcrewcardoption", "Qcrewcardupgrade", "Qcrewcardsell", "Qcrewgacha" })
+		foreach (string cmd in new[] { "Qcrewcardoption", "Qcrewcardupgrade", "Qcrewcardsell", "Qcrewgacha" })
 			map[cmd] = (u, q) => Err(q, BAD_CARD);
-		map["Qcrewraidinfo"] = (u, q) => Ok(u, q, "crb", none, "my_crb_info", none, "crewraid_ranking", none, "next", 0);
-		map["Qcrewraidlist"] = (u, q) => Ok(u, q, "crewraidlist", none);
 		map["Qcrewraidsummon"] = (u, q) => Ok(u, q, "crew_raid_gauge", 0);
-		foreach (string cmd in new[] { "Qcrewraident", "Qcrewraidresult", "Qentglobalraid" })
-			map[cmd] = (u, q) => Err(q, -10051);	// no raid boss is up
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
 		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
@@ -86,6 +71,7 @@ public partial class Commands
 			"echo", Json.B(q, "echo"), "src_party", none);
 		map["Qselectsupport"] = (u, q) => u.Pay(Json.Dic(q, "cost")) ? Ok(u, q, "cell", u.dun_cell_data ?? nothing, "src_party", PartyRows(u),
 			"dst_party", none, "support_party", none) : Err(q, NOT_ENOUGH_CASH);
+		AddGuild();
 	}
 
 	// ---- stories ----------------------------------------------------------------------------------------
@@ -100,7 +86,7 @@ public partial class Commands
 			u.Add("coin", Json.I(data.Cell("STORY_INFO", id, GameData.STORY_COIN), "coin"));
 			u.Add("fp", Json.I(data.Cell("STORY_INFO", id, GameData.STORY_FP), "fp"));
 			List<object> cards = Json.Lst(data.Cell("STORY_INFO", id, GameData.STORY_CARD), "card");
-			if (cards.Count > 0) reward["card"] = UserState.CardRow(u.NewCard(Convert.ToInt32(cards[0])));
+			if (cards.Count > 0) reward["card"] = UserState.CardRow(u.NewCard(Convert.ToInt32(cards[cards.Count - 1])));	// [count, card id]
 		}
 		return Ok(u, q, "immediately", 1, "reward", reward, "echo", id);
 	}
@@ -111,17 +97,21 @@ public partial class Commands
 	{
 		int world = Math.Max(1, Json.I(q, "world_id", 1));
 		List<object> rows = new List<object>();
-		int n = 0;
 		foreach (string id in data.Ids("DUNGEON_DATA"))
 		{
 			if (data.Int("DUNGEON_DATA", id, GameData.DUNGEON_WORLD, 1) != world) continue;
-			bool open = u.level >= data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL, 1);
-			rows.Add(Json.List(n++, 0, int.Parse(id), open ? 1 : 0, u.stories.Contains(-int.Parse(id)) ? 1 : 0, 0, 0, 0, 0, 0, 0, 0, 0,
-				data.Int("DUNGEON_DATA", id, GameData.DUNGEON_LENGTH, 10), new Dictionary<string, object>(), 0, 0));
+			// DungeonData's order: id, name id, area, cleared, event, energy, fp, ec, silver, min/max level, clears, entries, limit,
+			// clear point, hidden, type
+			int clears;
+			u.dun_clears.TryGetValue(int.Parse(id), out clears);
+			rows.Add(Json.List(int.Parse(id), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_NAME), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_AREA),
+				clears > 0 ? 1 : 0, 0, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_ENERGY), 0, 0, 0,
+				data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL, 1), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL + 1, 99),
+				clears, 0, 0, new Dictionary<string, object>(), 0, 0));
 		}
 		return R("Rdunlist", "crew_raid_gauge", 0, "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
 			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
-			"relay_cost", new Dictionary<string, object>(), "root_of_darkness", 0, "root_of_darkness_relay", 0, "crack_reward", 0,
+			"relay_cost", null, "root_of_darkness", 0, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
 	}
 
@@ -134,38 +124,138 @@ public partial class Commands
 		u.dun_cell = 0;
 		u.dun_length = Math.Max(1, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_LENGTH, 10));
 		u.dun_cell_data = null;
+		u.dun_hp = new Dictionary<int, int>();
 		return R("Rentdun", "echo", Json.Get(q, "echo") ?? Json.List(id, 0, 1, 1, 0), "wallet", u.Wallet(), "duntype", 0,
 			"cellnum", 0, "cellmeter", 0, "missionid", 1);
 	}
 
-	// cells: looting of coins or exp (Def.LOOTING_TYPE coin 1, user_exp 2), paid by Qresultcell
+	// a cell's reward with every key SetCellData reads
+	static Dictionary<string, object> CellReward(int coin, int exp)
+	{
+		Dictionary<string, object> r = new Dictionary<string, object> { { "coin", coin }, { "exp", exp }, { "card", null } };
+		foreach (string k in new[] { "wp", "fp", "ec", "pp", "en", "cash", "hpo", "phpo", "wppo", "epo", "lpo", "c_p" }) r[k] = 0;
+		return r;
+	}
+
+	// the party in the run: carduid, card id, level, ap, dp, hp left (User.UpdatePartyCard's order)
+	List<object> RunParty(UserState u)
+	{
+		List<object> rows = new List<object>();
+		foreach (int cuid in u.parties[u.select_party])
+		{
+			UserState.CardRec c = u.Card(cuid);
+			if (c == null) continue;
+			int hp;
+			if (!u.dun_hp.TryGetValue(c.uid, out hp)) hp = c.hp;
+			rows.Add(Json.List(c.uid, c.id, 1, c.ap, c.dp, hp));
+		}
+		return rows;
+	}
+
+	// cells are drawn on the dungeon's DUNGEON_ANOTHER_EVENTVIEW chances: nothing, looting coin/exp, healing, battles
+	// (normal "n": 1-3 devils, rare "r": one stronger devil); the last cell is always a battle
 	Dictionary<string, object> Qnextcell(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dun_id == 0) return R("Rnextcell", "res", -1702);
 		u.dun_cell++;
-		bool coin = rnd.Next(2) == 0;
-		Dictionary<string, object> reward = new Dictionary<string, object> { { coin ? "coin" : "exp", coin ? 50 + rnd.Next(100) : 10 + rnd.Next(20) } };
-		u.dun_cell_data = new Dictionary<string, object> { { "type", "l" }, { "l_info", Json.List(coin ? 1 : 2) }, { "reward", reward } };
-		return R("Rnextcell", "cellnum", u.dun_cell, "cellmeter", u.dun_cell * 10, "cell", u.dun_cell_data, "is_jackpot", 0);
+		List<object> chances = data.Row("DUNGEON_ANOTHER_EVENTVIEW", u.dun_id) ?? data.Row("DUNGEON_ANOTHER_EVENTVIEW", 1) ?? new List<object>();
+		int col = 1;
+		double roll = rnd.NextDouble(), acc = 0;
+		for (int i = 1; i < chances.Count; i++)
+		{
+			acc += Convert.ToDouble(chances[i]);
+			if (roll < acc) { col = i; break; }
+		}
+		if (u.dun_cell >= u.dun_length) col = 14;
+		int level = data.Int("DUNGEON_DATA", u.dun_id, GameData.DUNGEON_MIN_LEVEL, 1);
+		Dictionary<string, object> cell = new Dictionary<string, object> { { "dst_user_info", null } };
+		switch (col)
+		{
+		case 2: case 3:	// looting: Def.LOOTING_TYPE coin 1, user_exp 2
+			cell["type"] = "l";
+			cell["l_info"] = Json.List(col == 2 ? 1 : 2);
+			cell["reward"] = col == 2 ? CellReward(50 + rnd.Next(100), 0) : CellReward(0, 10 + rnd.Next(20));
+			break;
+		case 6:	// discovery: Def.DISCOVERY_TYPE.hp_heal_all, all the party's hp back
+			cell["type"] = "d";
+			cell["d_info"] = Json.List(2, 100);
+			cell["reward"] = CellReward(0, 0);
+			break;
+		case 14: case 15: case 16:
+			bool rare = col != 14;
+			int n = rare ? 1 : 1 + rnd.Next(3);
+			List<object> enemies = new List<object>();
+			for (int i = 0; i < n; i++)
+			{
+				// the dungeon's devils: weaker cards in the first dungeons, growing with the dungeon's level
+				int id = data.card_ids[(u.dun_id - 1 + i + (rare ? 3 : 0)) % data.card_ids.Count];
+				int pct = (rare ? 100 : 60) + 10 * (level - 1);
+				UserState.CardRec e = new UserState.CardRec { uid = i + 1, id = id, ap = pct * data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) / 100,
+					dp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) / 100, hp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) / 400 };
+				List<object> row = UserState.CardRow(e);
+				row.Add(e.hp);	// hp left, read on a retry
+				enemies.Add(row);
+			}
+			cell["type"] = rare ? "r" : "n";
+			cell["src_party"] = RunParty(u);
+			cell["dst_party"] = enemies;
+			cell["reward"] = CellReward((rare ? 150 : 60) * n, (rare ? 40 : 15) * n);
+			// a won battle recruits the first devil: its card is made (uid kept) and given on the win
+			u.dun_drop = u.NewCard(Convert.ToInt32(((List<object>)enemies[0])[1]));
+			u.cards.Remove(u.dun_drop);
+			((Dictionary<string, object>)cell["reward"])["card"] = UserState.CardRow(u.dun_drop);
+			break;
+		default:
+			cell["type"] = "e";
+			cell["reward"] = CellReward(0, 0);
+			break;
+		}
+		u.dun_cell_data = cell;
+		return R("Rnextcell", "cellnum", u.dun_cell, "cellmeter", u.dun_cell * 10, "cell", cell, "is_jackpot", 0);
 	}
 
+	// cres: {type, bres "win"/"lose", src_party [[carduid, hp]] on a win, dst_party [[enemy card id, hp]] on a loss}
 	Dictionary<string, object> Qresultcell(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dun_id == 0 || u.dun_cell_data == null) return R("Rresultcell", "res", -1702);
+		Dictionary<string, object> cres = Json.Dic(q, "cres");
+		bool battle = u.dun_cell_data.ContainsKey("dst_party");
+		bool won = !battle || Json.S(cres, "bres") == "win";
 		int level = u.level;
-		u.AddAll(Json.Dic(u.dun_cell_data, "reward"));
-		u.dun_cell_data = null;
-		bool clear = u.dun_cell >= u.dun_length;
-		bool first = clear && !u.stories.Contains(-u.dun_id);
+		if (battle)
+		{
+			foreach (object o in Json.Lst(cres, won ? "src_party" : "dst_party"))
+			{
+				List<object> l = o as List<object>;
+				if (l == null || l.Count < 2) continue;
+				if (won) u.dun_hp[Convert.ToInt32(l[0])] = Convert.ToInt32(l[1]);
+				else
+					foreach (List<object> e in Json.Lst(u.dun_cell_data, "dst_party"))
+						if (Convert.ToInt32(e[1]) == Convert.ToInt32(l[0])) e[26] = Convert.ToInt32(l[1]);
+			}
+		}
+		else if (Json.S(u.dun_cell_data, "type") == "d") u.dun_hp.Clear();
+		bool clear = won && u.dun_cell >= u.dun_length;
+		if (won)
+		{
+			Dictionary<string, object> reward = new Dictionary<string, object>(Json.Dic(u.dun_cell_data, "reward"));
+			reward.Remove("card");
+			u.AddAll(reward);
+			if (battle) u.cards.Add(u.dun_drop);
+			u.dun_cell_data = null;
+		}
+		List<object> party = RunParty(u);
 		if (clear)
 		{
-			if (first) u.stories.Add(-u.dun_id);	// cleared dungeons are kept as negative ids
+			int clears;
+			u.dun_clears.TryGetValue(u.dun_id, out clears);
+			u.dun_clears[u.dun_id] = clears + 1;
 			u.Add("coin", 500);
 			u.dun_id = 0;
 		}
 		return R("Rresultcell", "wallet", u.Wallet(), "missionclear", false, "clear", clear, "levelup", u.level > level,
 			"boost_item", new List<object>(), "clear_point", new Dictionary<string, object> { { "coin", 500 } }, "first_clear", false,
-			"src_party", new List<object>());
+			"src_party", party);
 	}
 
 	Dictionary<string, object> Qexitdun(UserState u, Dictionary<string, object> q)
@@ -210,10 +300,22 @@ public partial class Commands
 
 	// ---- arena and PvP (made-up opponents) --------------------------------------------------------------
 
+	// a duel's result comes when its time is up: here one second for each minute of the chosen duel (type 1: 15, 2: 60)
+	readonly Dictionary<string, uint> arena_until = new Dictionary<string, uint>();
+	const int ARENA_NOT_NOW = -2521;
+
+	uint ArenaUntil(UserState u)
+	{
+		uint t;
+		return arena_until.TryGetValue(u.uid, out t) ? t : 0;
+	}
+
 	Dictionary<string, object> QarenaParticipation(UserState u, Dictionary<string, object> q)
 	{
+		if (ArenaUntil(u) != 0) return Err(q, ARENA_NOT_NOW);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		return Ok(u, q, "resulttime", (int)UserState.Now + 15 * 60);
+		arena_until[u.uid] = UserState.Now + (Json.I(q, "type") == 2 ? 60u : 15u);
+		return Ok(u, q, "resulttime", ArenaUntil(u));
 	}
 
 	List<object> PartyRows(UserState u)
@@ -224,6 +326,7 @@ public partial class Commands
 	// enemylist rows: uid, -, nickname, leader card, level, class, rating, -, -, battle seed, greeting, title, party, guild bonus, guild, profile
 	Dictionary<string, object> QarenaDuel(UserState u, Dictionary<string, object> q)
 	{
+		if (ArenaUntil(u) == 0 || UserState.Now < ArenaUntil(u)) return Err(q, ARENA_NOT_NOW);
 		List<object> enemies = new List<object>();
 		foreach (object[] o in UserState.others)
 		{
@@ -238,6 +341,8 @@ public partial class Commands
 	// arena_result: [[enemy uid, 1 won / 0 lost], ...] as the client's battle came out
 	Dictionary<string, object> QarenaResult(UserState u, Dictionary<string, object> q)
 	{
+		if (ArenaUntil(u) == 0 || UserState.Now < ArenaUntil(u)) return Err(q, ARENA_NOT_NOW);
+		arena_until.Remove(u.uid);
 		int wins = 0, count = 0;
 		foreach (object r in Json.Lst(q, "arena_result"))
 		{
@@ -251,8 +356,11 @@ public partial class Commands
 		u.arena_lose += count - wins;
 		u.arena_point = Math.Max(0, u.arena_point + 20 * wins - 10 * (count - wins));
 		u.Add("coin", 100 * wins);
-		return Ok(u, q, "arenarank", 100, "arenaclass", 1, "reward", new Dictionary<string, object> { { "coin", 100 * wins } },
-			"arep", u.arena_point, "en", 0, "fp", 0, "dailycount", u.arena_count);
+		u.Add("fp", 10 * count);
+		Dictionary<string, object> wallet = u.Wallet();
+		wallet["arep"] = u.arena_point;
+		return R("RarenaResult", "wallet", wallet, "arenarank", 1, "arenaclass", 1, "reward", new Dictionary<string, object> { { "coin", 100 * wins }, { "arep", 20 * wins - 10 * (count - wins) },
+			{ "en", 0 }, { "fp", 10 * count } }, "dailycount", u.arena_count);
 	}
 
 	// rank, uid, nickname, level, points, leader card
@@ -263,10 +371,44 @@ public partial class Commands
 		return l;
 	}
 
+	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time;
+	// the made-up players' records go by their level, the player has none yet
+	Dictionary<string, object> DarknessRanker(UserState u, Dictionary<string, object> q)
+	{
+		List<object[]> all = UserState.others.Select(o => new object[] { o[0], (int)o[2] * 100, o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
+		all.Add(new object[] { u.uid, 0, u.nickname, u.Card(u.profile_card) == null ? data.card_ids[0] : u.Card(u.profile_card).id });
+		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", 0)).ToList();
+		int start = Math.Max(1, Json.I(q, "start", 1)), end = Json.I(q, "end", 30);
+		int mine = rows.FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;
+		return Ok(u, q, "ranker", rows.Skip(start - 1).Take(end - start + 1).ToList(), "next", rows.Count > end ? 1 : 0, "mydarknessrank", mine);
+	}
+
+	// PvP: a few fights a day against the made-up players; a win gives fame, a loss takes some
+	readonly Dictionary<string, int> pvp_fights = new Dictionary<string, int>();
+	const int PVP_PER_DAY = 5;
+
+	int PvpLeft(UserState u)
+	{
+		int n;
+		pvp_fights.TryGetValue(u.uid + "/" + UserState.Now / 86400, out n);
+		return PVP_PER_DAY - n;
+	}
+
+	Dictionary<string, object> Qpvpbattle(UserState u, Dictionary<string, object> q)
+	{
+		object[] o = Other(Json.S(q, "useruid"));
+		if (o == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
+		List<object> party = Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
+			id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], ap = 10 * (int)o[2], dp = 10 * (int)o[2], hp = 100 * (int)o[2] })).ToList();
+		return Ok(u, q, "src_party", PartyRows(u), "dst_party", party, "title", 0, "enemy_crew_name", "", "enemy_crew_bonus", new List<object>());
+	}
+
 	Dictionary<string, object> Qpvpresult(UserState u, Dictionary<string, object> q)
 	{
-		if (Json.I(q, "result") == 1) u.fm += 10;
-		return Ok(u, q);
+		if (Other(Json.S(q, "useruid")) == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
+		pvp_fights[u.uid + "/" + UserState.Now / 86400] = PVP_PER_DAY - PvpLeft(u) + 1;
+		u.fm = Math.Max(0, u.fm + (Json.I(q, "result") == 1 ? 10 : -5));
+		return Ok(u, q, "user_fame_point", u.fm);
 	}
 
 	// ---- card work (skill swap, fusion, items) ----------------------------------------------------------
@@ -329,27 +471,24 @@ public partial class Commands
 		return Ok(u, q);
 	}
 
-	// ---- raids ------------------------------------------------------------------------------------------
-
-	Dictionary<string, object> QresultraidBoss(UserState u, Dictionary<string, object> q)
-	{
-		if (Json.S(q, "bres") == "win") u.Add("coin", 500);
-		return Ok(u, q, "echo", Json.B(q, "echo"), "levelup", false);
-	}
-
 	// ---- dark explore: one card away for a while, then rewards ------------------------------------------
 
 	Dictionary<string, object> Qenterdarkexplore(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec c = u.Card(Json.I(q, "carduid"));
 		if (c == null || c.status != 0 || u.dark_card != 0) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		int minutes = Math.Max(1, Json.I(q, "exploretime", 60));
+		// DARK_EXPLORE row of the dungeon: [hours...], [coin cost of each]
+		int hours = Json.I(q, "exploretime");
+		List<object> times = data.Row("DARK_EXPLORE", Json.I(q, "dungeonid"));
+		int idx = times == null ? -1 : ((List<object>)times[0]).FindIndex(h => Convert.ToInt32(h) == hours);
+		if (idx < 0) return Err(q, SERVER_ERROR);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", ((List<object>)times[1])[idx] } })) return Err(q, NOT_ENOUGH_CASH);
 		u.dark_card = c.uid;
 		u.dark_dun = Json.I(q, "dungeonid");
-		u.dark_end = UserState.Now + (uint)minutes * 60;
+		u.dark_hours = hours;
+		u.dark_end = UserState.Now + (uint)hours * 3600;
 		c.status = UserState.DARKEXPLORE;
-		return Ok(u, q, "complete_time", u.dark_end, "explore_time", minutes, "cardid", c.id);
+		return Ok(u, q, "complete_time", u.dark_end, "explore_time", hours, "cardid", c.id);
 	}
 
 	Dictionary<string, object> Qcanceldarkexplore(UserState u, Dictionary<string, object> q)
@@ -360,111 +499,38 @@ public partial class Commands
 		return Ok(u, q, "carduid", card);
 	}
 
-	// use_cash > 0 skips the wait
+	// use_cash > 0 skips the wait at the CASH_COST price DARKSEARCH_COMPLETE (76)
 	Dictionary<string, object> Qlistdarkexplore(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dark_card == 0) return Err(q, SERVER_ERROR);
 		int cash = Json.I(q, "use_cash");
-		if (UserState.Now < u.dark_end && (cash <= 0 || !u.Pay(new Dictionary<string, object> { { "cash", cash } }))) return Err(q, -905);
-		return Ok(u, q, "rewardlist", Json.List(Json.List("coin", 500), Json.List("fp", 20), Json.List("exp", 50)));
+		if (UserState.Now < u.dark_end)
+		{
+			if (cash <= 0 || cash != data.Int("CASH_COST", 76, 0, -1)) return Err(q, -905);
+			if (!u.Pay(new Dictionary<string, object> { { "cash", cash } })) return Err(q, NOT_ENOUGH_CASH);
+			u.dark_end = UserState.Now;
+		}
+		return Ok(u, q, "rewardlist", DarkRewards(u).Cast<object>().ToList());
+	}
+
+	// what the expedition brought back: more for longer ones
+	static List<Dictionary<string, object>> DarkRewards(UserState u)
+	{
+		return new List<Dictionary<string, object>> {
+			new Dictionary<string, object> { { "coin", 500 * u.dark_hours } }, new Dictionary<string, object> { { "fp", 20 * u.dark_hours } } };
 	}
 
 	Dictionary<string, object> Qcompletedarkexplore(UserState u, Dictionary<string, object> q)
 	{
 		int card = u.dark_card;
 		if (card == 0) return Err(q, SERVER_ERROR);
-		List<object[]> rewards = new List<object[]> { new object[] { "coin", 500 }, new object[] { "fp", 20 }, new object[] { "exp", 50 } };
-		foreach (int i in Json.Ints(q, "indexlist"))
-			if (i >= 0 && i < rewards.Count) u.Add((string)rewards[i][0], (int)rewards[i][1]);
+		if (UserState.Now < u.dark_end) return Err(q, SERVER_ERROR);
+		List<Dictionary<string, object>> rewards = DarkRewards(u);
+		foreach (int i in Json.Ints(q, "indexlist").Distinct())	// the chosen rewards go to the gift box
+			if (i >= 0 && i < rewards.Count) u.gifts.Add(u.NewMail(0, "0", "Dark explore", "Dark explore reward", rewards[i]));
 		if (u.Card(card) != null) u.Card(card).status = 0;
 		u.dark_card = 0;
 		return Ok(u, q, "carduid", card);
-	}
-
-	// ---- guild: one guild of the player's own (the made-up players are its other members) ---------------
-
-	Dictionary<string, object> Qcrewcreate(UserState u, Dictionary<string, object> q)
-	{
-		if (u.crew_uid != 0) return Err(q, SERVER_ERROR);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.crew_uid = 1;
-		u.crew_name = Json.S(q, "crewname") ?? "crew";
-		u.crew_kind = Json.I(q, "kind");
-		return Ok(u, q, "crewuid", u.crew_uid);
-	}
-
-	Dictionary<string, object> Qcrewjoin(UserState u, Dictionary<string, object> q)
-	{
-		if (u.crew_uid != 0) return Err(q, SERVER_ERROR);
-		u.crew_uid = Math.Max(1, Json.I(q, "crewuid"));
-		u.crew_name = "Crew " + u.crew_uid;
-		return Ok(u, q, "crewuid", u.crew_uid);
-	}
-
-	List<object> CrewMembers(UserState u)
-	{
-		List<object> l = new List<object> { Json.List(int.Parse(u.uid), u.nickname, u.level, 1, data.card_ids[0], UserState.Now) };
-		foreach (object[] o in UserState.others) l.Add(Json.List(int.Parse((string)o[0]), o[1], o[2], 3, data.card_ids[(int)o[3] % data.card_ids.Count], UserState.Now));
-		return l;
-	}
-
-	Dictionary<string, object> Qcrewexplore(UserState u, Dictionary<string, object> q)
-	{
-		if (u.crew_uid == 0) return Err(q, -1727);
-		return Ok(u, q, "crewuid", u.crew_uid, "crewname", u.crew_name, "kind", u.crew_kind, "greeting", u.crew_greeting, "level", 1,
-			"userlist", CrewMembers(u), "crew_bonus", new List<object>(), "lastweek_count", 0, "c_wallet", CrewWallet());
-	}
-
-	Dictionary<string, object> Qcrewinfo(UserState u, Dictionary<string, object> q)
-	{
-		if (u.crew_uid == 0) return Err(q, -1727);
-		return Ok(u, q, "switch", u.crew_switch, "echo", Json.B(q, "echo"), "crewpush_count", 0, "userlist", CrewMembers(u),
-			"joinlist", new List<object>(), "c_wallet", CrewWallet());
-	}
-
-	static Dictionary<string, object> CrewWallet()
-	{
-		return new Dictionary<string, object> { { "coin", 0 }, { "up", 0 }, { "fm", 0 } };
-	}
-
-	Dictionary<string, object> Qcrewwithdraw(UserState u, Dictionary<string, object> q)
-	{
-		u.crew_uid = 0;
-		u.crew_name = string.Empty;
-		return Ok(u, q);
-	}
-
-	Dictionary<string, object> Qcrewgreeting(UserState u, Dictionary<string, object> q)
-	{
-		u.crew_greeting = Json.S(q, "value") ?? string.Empty;
-		return Ok(u, q);
-	}
-
-	Dictionary<string, object> Qcrewswitch(UserState u, Dictionary<string, object> q)
-	{
-		u.crew_switch = Json.I(q, "value");
-		return Ok(u, q, "value", u.crew_switch);
-	}
-
-	Dictionary<string, object> Qcrewrename(UserState u, Dictionary<string, object> q)
-	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.crew_name = Json.S(q, "name") ?? u.crew_name;
-		return Ok(u, q);
-	}
-
-	Dictionary<string, object> Qcrewrekind(UserState u, Dictionary<string, object> q)
-	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.crew_kind = Json.I(q, "kind");
-		return Ok(u, q);
-	}
-
-	Dictionary<string, object> Qcrewdonation(UserState u, Dictionary<string, object> q)
-	{
-		Dictionary<string, object> cost = new Dictionary<string, object> { { "up", Json.I(q, "up") }, { "coin", Json.I(q, "coin") } };
-		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
-		return Ok(u, q, "c_wallet", cost);
 	}
 
 	// ---- the rest ---------------------------------------------------------------------------------------

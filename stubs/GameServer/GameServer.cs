@@ -25,6 +25,10 @@ public class GameServer
 	readonly Commands commands;
 	readonly Dictionary<long, UserState> users = new Dictionary<long, UserState>();
 	readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+	// members in this range (from-to) begin as brand-new players, at the first-run tutorial; the others begin with it done
+	static long[] tutorial_members = { 3500, 3599 };
+	// members in this range (from-to) begin as players of level 10, past the arena's level gate
+	static long[] veteran_members = { 3750, 3799 };
 
 	public static void Main(string[] args)
 	{
@@ -34,6 +38,8 @@ public class GameServer
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--port") port = int.Parse(args[++i]);
+			else if (args[i] == "--tutorial-members") tutorial_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
+			else if (args[i] == "--veteran-members") veteran_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
 			else if (args[i] == "--data") data_dir = args[++i];
 		}
@@ -135,8 +141,13 @@ public class GameServer
 		if (!users.TryGetValue(member_no, out user))
 		{
 			user = new UserState(data, member_no, Json.S(req, "nickName") ?? ("user" + member_no));
+			if (member_no >= tutorial_members[0] && member_no <= tutorial_members[tutorial_members.Length - 1]) user.stories.Clear();
+			if (member_no >= veteran_members[0] && member_no <= veteran_members[veteran_members.Length - 1]) user.Add("exp", data.Int("USER_EXP", 10, 0));
 			users[member_no] = user;
 		}
+		// a client that still holds its session (login again after the first-run tutorial) reads the reply with that session's key
+		Cookie old_sid = ctx.Request.Cookies["sid"];
+		Session prev = old_sid != null && sessions.ContainsKey(old_sid.Value) && sessions[old_sid.Value].user == user ? sessions[old_sid.Value] : null;
 		foreach (string old in new List<string>(sessions.Keys))
 			if (sessions[old].user == user) sessions.Remove(old);
 		Session s = new Session { sid = RandomText(32, "0123456789abcdef"), user = user };
@@ -144,7 +155,7 @@ public class GameServer
 		string key = RandomText(16, "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789");
 		ctx.Response.AppendHeader("Set-Cookie", "sid=" + s.sid + "; Path=/");
 		s.last_seq = seq;
-		Reply(ctx, null, Json.List(Commands.R("login", "seq", seq, "enckey", key, "useruid", user.uid,
+		Reply(ctx, prev, Json.List(Commands.R("login", "seq", seq, "enckey", key, "useruid", user.uid,
 			"serveruid", "1", "server_version", "1.0.0")));
 		s.key = Encoding.ASCII.GetBytes(key);
 	}
@@ -171,8 +182,9 @@ public class GameServer
 			Answer(ctx, 999, null);
 			return;
 		}
-		string text = body.Length > 0 && body[0] != '{' ? Decrypt(body, s.key) : Encoding.UTF8.GetString(body);
-		Dictionary<string, object> req = Json.Parse(text) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		// encrypted after login (whole AES blocks); a client that dropped its key sends plain text
+		Dictionary<string, object> req = (body.Length % 16 == 0 ? Json.Parse(Decrypt(body, s.key)) as Dictionary<string, object> : null)
+			?? Json.Parse(Encoding.UTF8.GetString(body)) as Dictionary<string, object> ?? new Dictionary<string, object>();
 		switch (parts[3])
 		{
 		case "action":

@@ -6,7 +6,7 @@ public class UserState
 {
 	public class CardRec
 	{
-		public int uid, id, exp, ap, dp, hp, status, detail;
+		public int uid, id, exp, ap, dp, hp, status, detail, power;	// power: Def.POWER, S (0) .. D (4)
 		public int[] skills = new int[3];
 		public int[] opts = new int[4];
 	}
@@ -28,7 +28,7 @@ public class UserState
 
 	readonly GameData data;
 	public readonly string uid;
-	public string nickname, greeting = string.Empty;
+	public string nickname, greeting = "Nice to meet you!";
 	public int level = 1, exp, coin = 10000, cash = 300, fp = 500, energy = 30, up, fm, ec, sticker, mileage, expc;
 	public uint energy_time, regist_time;
 	public readonly List<CardRec> cards = new List<CardRec>();
@@ -42,17 +42,24 @@ public class UserState
 	public readonly List<string> friend_requests = new List<string> { "9002" };
 	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
 	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;
-	public int crew_uid, crew_kind, crew_switch = 1;
-	public string crew_name = string.Empty, crew_greeting = string.Empty;
+	public int crew_uid, crew_pvp_point;
+	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
 	public int dun_id, dun_cell, dun_length, dun_mission;
 	public Dictionary<string, object> dun_cell_data;
-	public int dark_card, dark_dun;
+	public readonly Dictionary<int, int> dun_clears = new Dictionary<int, int>();
+	public Dictionary<int, int> dun_hp = new Dictionary<int, int>();
+	public CardRec dun_drop;
+	public int dark_card, dark_dun, dark_hours;
 	public uint dark_end;
 	public int heart_count;
 	public string push_start = "22:00", push_end = "08:00";
 	public int push_on = 1, push_type, push_detail;
 	public int storage_upgrade, max_card_item;
+	public readonly Dictionary<string, int> items = new Dictionary<string, int>();	// potions: hpo, phpo, epo, wppo, rpo, lpo
+	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo" };
+	public string party_rank = "c";	// as the client last reported it (Qsetparty)
+	public int normal_gachas;
 
 	public UserState(GameData data, long member_no, string nickname)
 	{
@@ -108,7 +115,7 @@ public class UserState
 	public static List<object> CardRow(CardRec c)
 	{
 		return Json.List(c.uid, c.id, c.exp, c.ap, c.dp, c.hp, c.skills[0], c.skills[1], c.skills[2],
-			c.opts[0], c.opts[1], c.opts[2], c.opts[3], 0, 0, 0, 0, 0, 0, 0, 0, c.status, 0, 0, c.detail,
+			c.opts[0], c.opts[1], c.opts[2], c.opts[3], 0, 0, 0, 0, 0, 0, 0, 0, c.status, 0, c.power, c.detail,
 			Json.List(Json.List(-1), Json.List(-1), Json.List(-1)));
 	}
 
@@ -122,9 +129,17 @@ public class UserState
 	// My.SetWallet's keys
 	public Dictionary<string, object> Wallet()
 	{
-		return new Dictionary<string, object> {
+		Dictionary<string, object> w = new Dictionary<string, object> {
 			{ "coin", coin }, { "cash", cash }, { "fp", fp }, { "en", Json.List(energy, energy_time) }, { "exp", exp },
 			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc } };
+		foreach (string k in item_keys) w[k] = Item(k);
+		return w;
+	}
+
+	public int Item(string key)
+	{
+		int n;
+		return items.TryGetValue(key, out n) ? n : 0;
 	}
 
 	public int SellPrice(CardRec c)
@@ -160,7 +175,8 @@ public class UserState
 		case "ec": return ec;
 		case "up": return up;
 		case "fm": return fm;
-		default: return int.MaxValue;
+		case "expc": return expc;
+		default: return Array.IndexOf(item_keys, key) >= 0 ? Item(key) : int.MaxValue;
 		}
 	}
 
@@ -181,6 +197,8 @@ public class UserState
 			while (data.Row("USER_EXP", level + 1) != null && exp >= data.Int("USER_EXP", level + 1, 0)) level++;
 			break;
 		case "card": NewCard(n); break;
+		case "expc": expc += n; break;
+		default: if (Array.IndexOf(item_keys, key) >= 0) items[key] = Item(key) + n; break;
 		}
 	}
 

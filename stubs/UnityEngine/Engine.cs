@@ -123,6 +123,7 @@ namespace UnityEngine
 			if (should == b.live) return;
 			b.live = should;
 			Message(b, should ? "OnEnable" : "OnDisable");
+			if (should && b is Animation) ((Animation)b).PlayAutomatically();
 		}
 
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();

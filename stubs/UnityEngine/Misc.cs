@@ -191,17 +191,23 @@ namespace UnityEngine
 	{
 		internal static List<Animation> playing = new List<Animation>();
 		[NonSerialized] List<AnimationState> states = new List<AnimationState>();
-		public AnimationClip clip { get; set; }
+		AnimationClip default_clip;
+		// blank art's animation has a (0 s) clip, as the real prefab's had
+		public AnimationClip clip
+		{
+			get { if (default_clip == null && gameObject != null && gameObject.isPlaceholder) AddClip(null, name); return default_clip; }
+			set { default_clip = value; }
+		}
 
 		public AnimationState this[string name] { get { return State(name, gameObject.isPlaceholder); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public AnimationClip GetClip(string name) { var s = State(name, false); return s == null ? null : s.clip; }
+		public AnimationClip GetClip(string name) { var s = State(name, gameObject.isPlaceholder); return s == null ? null : s.clip; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) clip = new AnimationClip { name = newName };
 			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { clip = clip, name = newName });
-			if (this.clip == null) this.clip = clip;
+			if (default_clip == null) default_clip = clip;
 		}
 		public bool isPlaying { get { return states.Any(s => s.playing); } }
 
@@ -211,6 +217,9 @@ namespace UnityEngine
 			if (st == null && make) { AddClip(Resources.Blank(typeof(AnimationClip), name) as AnimationClip, name); st = states.Last(); }
 			return st;
 		}
+
+		// as Unity's playAutomatically: an enabled animation plays its default clip
+		internal void PlayAutomatically() { if (!isPlaying && clip != null) Play(); }
 
 		public bool Play()
 		{

@@ -266,7 +266,13 @@ namespace UnityEngine
 			return all.Count == 0 ? default(T) : (T)(object)all[0];
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect(typeof(T), includeInactive).Cast<T>().ToArray(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			var all = Collect(typeof(T), includeInactive);
+			// blank motion art still has the animation the real prefab had
+			if (all.Count == 0 && isPlaceholder && typeof(T) == typeof(Animation)) return new[] { GetComponent<T>() };
+			return all.Cast<T>().ToArray();
+		}
 		internal List<Component> Collect(Type type, bool includeInactive)
 		{
 			var res = new List<Component>();
@@ -407,7 +413,8 @@ namespace UnityEngine
 				var next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
 				if (next == null)
 				{
-					if (!make || !t.gameObject.isPlaceholder) return null;
+					// blank art has no object inside one of the same name (a card's grp_kor holds no grp_kor)
+					if (!make || !t.gameObject.isPlaceholder || part == t.name) return null;
 					next = new GameObject(part, t.gameObject.isAsset).transform;
 					next.m_parent = t;
 					t.children.Add(next);

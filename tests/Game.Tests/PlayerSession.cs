@@ -49,9 +49,10 @@ public sealed class PlayerSession : IDisposable
 	readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "job_" + Guid.NewGuid().ToString("N"));
 
-	public PlayerSession(ServerFixture server)
+	// member: a given member number (the server begins some ranges differently), else a new one
+	public PlayerSession(ServerFixture server, long member = 0)
 	{
-		var env = new Dictionary<string, string> { { "NORTATOR_MEMBER_NO", server.NewMember().ToString() } };
+		var env = new Dictionary<string, string> { { "NORTATOR_MEMBER_NO", (member > 0 ? member : server.NewMember()).ToString() } };
 		player = Start("Player.dll", "--server " + server.Url + " --data " + DataDir, env);
 		player.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); else lines.CompleteAdding(); };
 		player.BeginOutputReadLine();
@@ -99,8 +100,15 @@ public sealed class PlayerSession : IDisposable
 		return output;
 	}
 
-	// a new member's start-up: splash, patch download, title, sign-in, login, lobby
-	public void StartToLobby(bool patch_asked = false)
+	// a tap once the screen takes input again (screen changes, dialogs and requests hold it while they run)
+	public string Tap(string path)
+	{
+		WaitFor("screen", "input on");
+		return Run("click " + path);
+	}
+
+	// a new member's start-up: splash, patch download, title, sign-in, login, lobby (and the day's first dialogs tapped away)
+	public void StartToLobby(bool patch_asked = false, bool pass_login_event = true)
 	{
 		if (!patch_asked)
 		{
@@ -114,6 +122,26 @@ public sealed class PlayerSession : IDisposable
 			Run("wait 1");
 		}
 		WaitFor("screen", "pnl_main_explore");
+		if (pass_login_event) PassLoginEvent();
+	}
+
+	// the day's first lobby opens the login reward and its note, then the navigator of things to do: each is tapped away
+	public void PassLoginEvent()
+	{
+		Run("wait 3");
+		if (Run("screen").Contains("dlg_login_event"))
+		{
+			WaitFor("dump dlg_login_event", "pnl_btn [UIButtonMessage]");
+			Run("click grp_date/pnl_btn");
+			Run("wait 2");
+			Run("click dlg_login_event_sub");
+			Run("wait 3");
+		}
+		if (Run("screen").Contains("dlg_navigator"))
+		{
+			Run("click dlg_navigator/btn_cancel");
+			Run("wait 2");
+		}
 	}
 
 	public void Dispose()

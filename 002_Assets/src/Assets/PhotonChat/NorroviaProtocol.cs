@@ -780,7 +780,7 @@ public partial class NorroviaProtocol : HttpCaller
         int result_time = dic.Get<int>("resulttime");
         int battleCount = dic.Get<int>("dailycount");
 
-        App.my.arena_info.Init(score, rank, winningStreak, winningTotal, losingTotal, gradeid);
+        App.my.arena_info.Init(0, gradeid, score, rank, winningTotal, losingTotal);
         App.my.arena_info.Set_battleCount(battleCount);
         App.my.arena_info.SetResultTime((uint)result_time);
 

@@ -99,7 +99,7 @@ public class TCPNetwork
             socketArgs.RemoteEndPoint = ipEndPoint;
             socketArgs.Completed += ConnectCallBack;
 
-            soket.ConnectAsync(socketArgs);
+            if (!soket.ConnectAsync(socketArgs)) ConnectCallBack(soket, socketArgs);
         }
         catch (Exception e)
         {
@@ -138,7 +138,7 @@ public class TCPNetwork
                     socketArgs.SetBuffer(_data.GetBytes(), 0, _data.GetTotalLength());
                     socketArgs.Completed += SendCallBack;
 
-                    socket.SendAsync(socketArgs);
+                    if (!socket.SendAsync(socketArgs)) SendCallBack(socket, socketArgs);
                 }
                 catch (Exception e)
                 {
@@ -173,7 +173,7 @@ public class TCPNetwork
                 socketArgs.SetBuffer(tempBuffer, 0, 4);
                 socketArgs.Completed += RecieveCallBack;
 
-                socket.ReceiveAsync(socketArgs);
+                if (!socket.ReceiveAsync(socketArgs)) RecieveCallBack(socket, socketArgs);
 
 
                 string key = socket.RemoteEndPoint.ToString();
@@ -222,9 +222,9 @@ public class TCPNetwork
                 _data.InitData();
 
                 socket.Receive(_data.m_Data, _data.m_Header, 0);
-                socket.ReceiveAsync(e);
-
                 m_qRecieve_Queue.Enqueue(_data);
+
+                if (!socket.ReceiveAsync(e)) RecieveCallBack(socket, e);
             }
             else
             {

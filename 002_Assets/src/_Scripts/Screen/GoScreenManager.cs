@@ -444,6 +444,7 @@ public class GoScreenManager : MonoBehaviour
 
             yield return StartCoroutine(GoTextureLinker.Inst.CoLinkTexture(atlas, name));
         }
+        App.mdm.Push("dlg_login_event");
     }
 
     public IEnumerator CoBattleAtlasLoding()

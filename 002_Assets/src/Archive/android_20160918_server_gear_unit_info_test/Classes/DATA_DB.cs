@@ -20,7 +20,8 @@ namespace DATA_DB
 	public enum ACHIEVEMENT_LIST { type, clear_type, value, value_count, normal_reward, card_reward, card_cnt, boost_reward, title_reward, desc_locale, condition_locale, clear_locale }
 	public enum ADDITIONAL_SHEET_INFO { sheet_names }
 	public enum ALBUM_STORY { album_id, card_id, location, talk_id }
-	public enum AREA_POSITION { help_id }
+	// map position [x, y, z] of the area per Conf.LOCALE_COUNTRY (1..5), then its world
+	public enum AREA_POSITION { help_id, position_korean, position_english, position_japan, position_china, position_taiwan, world_id }
 	public enum ARENA_CLASS_REWARD { arena_cnt, arena_class_reward_card, card_cnt, arena_class_reward_item }
 	public enum ARENA_RANK_REWARD { range, reward_card, card_cnt, reward_item }
 	public enum BD_TOUCH { bd_type, bd_timer, bd_touch, bd_illust, bd_reward }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // Host of the lobby's three slide pages (pnl_main_management | pnl_main_explore | pnl_main_community).
@@ -28,6 +29,16 @@ public class ScMainSlide : MonoBehaviour
 	public void HideBtnNavi()
 	{
 		pnl_main_explore.HideBtnNavi();
+	}
+
+	// the level-gated tutorials offered on arrival (RmainExplore's confirm): merge Lv5, arena Lv10, skill swap Lv15
+	private void TutorialMergeStart() { StartTutorial(10001); }
+	private void TutorialArenaStart() { StartTutorial(10002); }
+	private void TutorialSkillSwapStart() { StartTutorial(10003); }
+
+	private void StartTutorial(int story_id)
+	{
+		App.sm.Replace("pnl_request", new Dictionary<string, object> { { "story_id", story_id } });
 	}
 
 	// the page now in front becomes the name of the lobby screen

@@ -54,10 +54,10 @@ public class HidingObjectManager
 		m_hiding_object_map.Clear();
 	}
 
-	// objects are hidden while a convert (merge) effect plays over the screen
+	// a convert effect over the screen holds GoMergeDevil's redraw; none is played by this client (hidden tab buttons are not one)
 	public bool IsActiveConvertEffect()
 	{
-		return m_hiding_object_map.Count > 0;
+		return false;
 	}
 
 	public bool IsHiding(GameObject go)

@@ -203,6 +203,8 @@ public class ScreenManager
 		if( m_screen_stack.Count == 0 )
 			return null;
 
+		if( m_screen_stack.Peek().pnl_main == null )		// popped back to while its panel is still unloaded: make it now
+			m_screen_stack.Peek().Show();
 		return m_screen_stack.Peek().pnl_main.GetComponent<T>();
 	}
 

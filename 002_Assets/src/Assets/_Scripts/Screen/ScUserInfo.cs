@@ -65,6 +65,11 @@ public class ScUserInfo : MonoBehaviour
     {
         App.sound.Play("bg_lobby");
 		InitComponent ();
+    }
+
+    // the panel is made before its screen (and context) is on the stack
+    void Start()
+    {
 		UpdateUserInfo (App.sm.PeekCTX() ["User"] as User);
     }
 

@@ -13,7 +13,7 @@ public class ScBattleNormal : MonoBehaviour
 {
 	GoPlayBattleSequence m_play_battle_sequence;
 
-	void Awake () 
+	void Start () 
 	{
 		this.Dispatch (App.sm.PeekCTX ());
 	}

@@ -381,6 +381,8 @@ public partial class NorroviaProtocol : HttpCaller {
 		int select_slot = dic.Get<int>("selectpartyslot");
 		List<object> slot_list = dic.Get<List<object>>( Def.PACKET_KEY_PARTYSLOTLIST);
 		App.my.deck_info.Init(select_slot,  slot_list, members);
+		App.my.asset_info.Set_pp(App.my.GetPartyCards().Where(c => c != null).Sum(c => c.cost));
+		App.my.user_info.Set_party_rank(App.my.GetPartyRank().ToString());
 
 		// parseFriends
 		List<string> friends_uids = dic.Get<List<object>>(Def.PACKET_KEY_FRIENDSUIDLIST).ConvertAll(f => (string)f);

@@ -67,6 +67,7 @@ public class ScRaidMainList : MonoBehaviour
 
 		DUNGEON.Dungeon dungeon = new DUNGEON.Dungeon();
 		dungeon.is_ent_raid = true;
+		dungeon.dungeon_id = 5;
 		dungeon.step_reward = new StepReward();
 		dungeon.step_reward.brt = Def.BATTLE_TYPE.RAID;
 		dungeon.step_reward.step_type = DUNGEON.DUNGEON_STEP_TYPE.COP_BATTLE;

@@ -347,7 +347,7 @@ public partial class NorroviaProtocol : HttpCaller
 
 				App.my.push_info.push_type = (Def.PUSH_TYPE)echo;
 
-				App.sm.PeekComp<ScOption> ().UpdatePushState ();
+				App.sm.PeekComp<ScOption> ()?.UpdatePushState ();
 
 				PreviewLabs.PlayerPrefs.Flush ();
 		}

@@ -35,6 +35,9 @@ public class GoPnlNoti : MonoBehaviour
     {
         // 버튼. 
         this.btn_top.AddEvent(this, "anc_noti/offset/btn_top", "OnBtnTop");
+        // the ticker opens the chat window (nothing else opens it)
+        EUIImageButton btn_chat = null;
+        btn_chat.AddEvent(this, "anc_noti/offset/pnl_flow", "OnBtnChat");
 
         // 채팅 라벨
         this.lbl_noti = this.FGetComp<UILabel>("anc_noti/offset/pnl_flow/lbl_noti");
@@ -80,6 +83,11 @@ public class GoPnlNoti : MonoBehaviour
             DlgSelect dlg = App.mdm.SelectDlg(App.db.GetLocale(LOCALE_DB.UI_LOCALE.MAIN_EXPLORE_TOP_BUTTON), (DlgSelect.VoidFn)MoveTop);
             dlg.transform.localPosition = new Vector3(0, 0, -165);
         }
+    }
+
+    void OnBtnChat()
+    {
+        App.mdm.Push("dlg_chat", null, -40);
     }
 
     public void SetVeiwType(NOTI_TYPE _type)

@@ -115,7 +115,7 @@ public class NScrollList : MonoBehaviour
 
 	public List<T> GetItems<T>() where T : Component
 	{
-		return items.ConvertAll(itm => itm.GetComponent<T>());
+		return items.Count == 0 ? null : items.ConvertAll(itm => itm.GetComponent<T>());	// null when empty, as GoMergeDevil/ScMiniAlbum test
 	}
 
 	public int GetItmIdx(NScrollItem itm)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 // 애니메이션 끝 이벤트(AnimationEvent)를 받아 GoPlayBattleSequence 에 알린다
@@ -5,6 +6,14 @@ public class AnimationEventReceiver : MonoBehaviour
 {
 	public GameObject receiver;
 	public int seq;
+	int notified = -1;
+
+	// an effect with no clip playing (particles) ends when its particles have died
+	void Update()
+	{
+		if (receiver == null || seq == notified || GetComponentsInChildren<Animation>().Any(a => a.isPlaying)) return;
+		if (GetComponentsInChildren<ParticleSystem>().All(p => !p.IsAlive())) FinishDestroy();
+	}
 
 	// 애니메이션만 끝남
 	void Finish()
@@ -37,6 +46,7 @@ public class AnimationEventReceiver : MonoBehaviour
 		{
 			return;
 		}
+		notified = seq;
 		GoPlayBattleSequence player = receiver.FGetComp<GoPlayBattleSequence>();
 		player.DelPlayingAni(seq);
 		player.DelAniEvent(this);

@@ -1,0 +1,59 @@
+using Xunit;
+
+// J16 arena and PvP, as a player runs them from the lobby's community page
+[Collection("Server")]
+public class ArenaJobTests
+{
+	readonly ServerFixture server;
+
+	public ArenaJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	[Fact]
+	public void ArenaIsLockedBelowLevelTen()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			p.Run("click btn_user_pvp");
+			Assert.DoesNotContain("pnl_arena_main", p.WaitFor("screen", "dlg_help_yuki"));
+		}
+	}
+
+	// members 3750-3799 begin at level 10 (server rule): queue for a 15-minute duel, the result comes, the rating moves
+	[Fact]
+	public void LevelTenPlayerQueuesDuelsAndGetsTheResult()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3750))
+		{
+			p.StartToLobby();
+			p.Run("click btn_user_pvp");
+			Assert.Contains("lbl_rating [UILabel] \"1000\"", p.WaitFor("dump pnl_arena_main", "lbl_rating"));
+			p.Run("click btn_battle");
+			p.WaitFor("screen", "dlg_arena_select");
+			p.Run("wait 1");
+			p.Run("click pnl_fifteen_min/btn_start");
+			p.WaitFor("screen", "dlg_rank_result", 40);
+			Assert.Contains("itm_arena_rank_2", p.Run("dump dlg_rank_result"));
+			string info = p.Run("dump pnl_arena_main");
+			Assert.Contains("lbl_count [UILabel] \"1/5\"", info);
+			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
+		}
+	}
+
+	// PvP: the rivals are listed, a tap fights one: the fight is counted and played
+	[Fact]
+	public void PvpListFight()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			p.Run("click btn_pvp");
+			Assert.Contains("lbl_count [UILabel] \"5\"", p.WaitFor("dump pnl_pvp_main", "itm_pvp_list_2"));
+			p.Run("click itm_pvp_list_0");
+			p.WaitFor("screen", "pnl_battle_normal");
+		}
+	}
+}

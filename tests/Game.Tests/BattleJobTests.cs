@@ -1,0 +1,35 @@
+using Xunit;
+
+// J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil
+[Collection("Server")]
+public class BattleJobTests
+{
+	readonly ServerFixture server;
+
+	public BattleJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	[Fact]
+	public void ABattleCellIsFoughtAndItsWinShown()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			DungeonJobTests.EnterFirstDungeon(p);
+			// cells are drawn on the dungeon's chances; the last of its ten is always a battle
+			for (int i = 0; i < 10 && !p.Run("screen").Contains("pnl_battle_normal"); i++)
+			{
+				p.Tap("btn_card_0");
+				p.Run("wait 6");
+			}
+			p.Tap("btn_quickly");
+			string win = p.WaitFor("dump pnl_battle_result_win", "lbl_coin", 90);
+			// the cell's silver (60 a devil, 150 a rare one) and the devil that joins
+			Assert.Matches("lbl_coin \\[UILabel\\] \"(60|120|180|150)\"", win);
+			Assert.Contains("dlg_card_front [GoCard]", win);
+			p.Tap("pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
+			p.WaitFor("screen", "pnl_dungeon [ScDungeon]\n");
+		}
+	}
+}

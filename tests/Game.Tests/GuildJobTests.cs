@@ -1,0 +1,83 @@
+using Xunit;
+
+// J12 guild (crew) membership and management, as a player without a guild runs it
+[Collection("Server")]
+public class GuildJobTests
+{
+	readonly ServerFixture server;
+
+	public GuildJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	// a tap once the screen takes input again (dialogs and requests hold it while they run)
+	public static void Tap(PlayerSession p, string path)
+	{
+		p.WaitFor("screen", "input on");
+		p.Run("click " + path);
+	}
+
+	// taps the lobby's guild button (again while the lobby is still busy) until the screen shows what it opens
+	static void TapGuildButton(PlayerSession p, string opens)
+	{
+		for (int i = 0; i < 30 && !p.Run("screen").Contains(opens); i++)
+		{
+			p.Run("click pnl_main_community/pnl_bottom/grp_button/btn_guild");
+			p.Run("wait 1");
+		}
+		p.WaitFor("screen", opens);
+	}
+
+	// lobby -> guild button -> search -> the row's guild -> join; its (made-up) leader takes the application at once
+	public static void JoinGuild(PlayerSession p, string row)
+	{
+		TapGuildButton(p, "dlg_guild_join_check");
+		Tap(p, "dlg_guild_join_check/btn_crew_search");
+		p.WaitFor("dump pnl_guild_search", row);
+		Tap(p, row);
+		Tap(p, "pnl_guild_search/pnl_bottom/grp_button/btn_join");
+		p.WaitFor("screen", "dlg_guild_join");
+		Tap(p, "dlg_guild_join/btn_basic_set");
+		p.WaitFor("dump dlg_confirm", "Application completed");
+		Tap(p, "dlg_confirm");
+		Tap(p, "pnl_guild_search/pnl_bottom/grp_button/btn_back");
+		TapGuildButton(p, "pnl_guild\n");
+	}
+
+	[Fact]
+	public void PlayerJoinsAGuildAndSeesItsHomeAndMembers()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			JoinGuild(p, "itm_guild_list_0");
+			Assert.Contains("lbl_guild_name [UILabel] \"Night Owls\"", p.Run("dump pnl_guild/pnl_mid/grp_info"));
+			Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_management");
+			p.WaitFor("screen", "pnl_guild_management");
+			Tap(p, "pnl_guild_management/pnl_mid/btn_crew_user_information");
+			string members = p.WaitFor("dump pnl_guild_management/pnl_mid/pnl_crew_user_information", "\"tester\"");
+			Assert.Contains("\"Ren\"", members);
+			Assert.Contains("\"Crew leader\"", members);
+		}
+	}
+
+	[Fact]
+	public void CreatingAGuildBelowItsLevelIsRefused()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			TapGuildButton(p, "dlg_guild_join_check");
+			Tap(p, "dlg_guild_join_check/btn_crew_create");
+			p.WaitFor("dump dlg_guild_set_up", "Crew insert crew name");
+			Assert.Contains("\"10\"", p.Run("dump dlg_guild_set_up/grp_livel"));
+			p.WaitFor("screen", "input on");
+			p.Run("type dlg_guild_set_up/grp_guild_name/ipt_guild_name Larks");
+			Tap(p, "dlg_guild_set_up/grp_guild_simbol/btn_simbol_devil");
+			Tap(p, "dlg_guild_set_up/btn_ok");
+			p.WaitFor("dump dlg_confirm", "\"Level insufficient\"");
+			Assert.DoesNotContain("dlg_guild_set_up", p.Run("screen"));
+		}
+	}
+}

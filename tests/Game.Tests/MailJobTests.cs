@@ -1,0 +1,53 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J19 mail: the gift box (accept one, accept all: the wallet grows) and the letters' mail box
+[Collection("Server")]
+public class MailJobTests
+{
+	readonly ServerFixture server;
+
+	public MailJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	static int Coin(PlayerSession p)
+	{
+		return int.Parse(Regex.Match(p.Run("dump grp_coin"), "lbl_coin \\[UILabel\\] \"(\\d+)\"").Groups[1].Value);
+	}
+
+	[Fact]
+	public void GiftsAreAcceptedIntoTheWalletAndLettersAreListed()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			int coin = Coin(p);
+			p.Tap("btn_gift");
+			Assert.Contains("\"Silver x1000\"", p.WaitFor("dump pnl_gift_list/pnl_mid/grp_grid", "itm_gift_list_1"));
+			p.Tap("itm_gift_list_0");
+			p.Tap("btn_accept");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Get gift");
+			// the reply's wallet also holds what the day's login reward added, which the label did not show yet
+			Assert.True(Coin(p) >= coin + 1000);
+			Assert.Contains("lbl_now [UILabel] \"1\"", p.Run("dump pnl_gift_list/pnl_mid/grp_gift"));
+			p.Tap("dlg_confirm");
+			p.Tap("btn_accept_all");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Gift all receive");
+			Assert.Contains("lbl_now [UILabel] \"0\"", p.Run("dump pnl_gift_list/pnl_mid/grp_gift"));
+			p.Tap("dlg_confirm");
+			p.Tap("btn_back");
+			p.WaitFor("screen", "pnl_main_explore");
+			p.Tap("btn_phone");
+			p.WaitFor("screen", "pnl_mail_list");
+			p.Tap("btn_mail_box");
+			string box = p.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "Hello, let's explore together.");
+			Assert.Contains("lbl_user_name [UILabel] \"Sora\"", box);
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using Xunit;
+
+// J24 profile and options: the greeting is saved on the server; the quiet hours of the push notices are edited and saved
+[Collection("Server")]
+public class ProfileJobTests
+{
+	readonly ServerFixture server;
+
+	public ProfileJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	[Fact]
+	public void GreetingAndPushTimesAreSaved()
+	{
+		long member = server.NewMember();
+		using (PlayerSession p = new PlayerSession(server, member))
+		{
+			p.StartToLobby();
+			p.Run("click btn_myinfo");
+			Assert.Contains("lbl_party_point_info_now [UILabel] \"31\"", p.WaitFor("dump pnl_my_info/pnl_mid", "lbl_party_point_info_now"));
+			p.Run("wait 2");
+			Assert.Contains("\"cmd\":\"Rsetuserinfo\",\"res\":0", p.Run("type ipt_msg Hello from the test"));
+			p.Run("wait 2");
+			p.Run("click pnl_my_info/pnl_bottom/grp_button/btn_back");
+			p.WaitFor("screen", "screens:\n  pnl_main_explore");
+
+			p.Run("wait 2");
+			p.Run("click btn_menu");
+			p.WaitFor("screen", "screens:\n  pnl_menu");
+			p.Run("wait 2");
+			p.Run("click btn_game_option");
+			Assert.Contains("\"22:00 ~ 08:00\"", p.WaitFor("dump pnl_option", "lbl_time"));
+			p.Run("wait 2");
+			p.Run("click btn_push_edit");
+			p.WaitFor("screen", "dlg_push_edit");
+			p.Run("wait 2");
+			p.Run("click grp_start/btn_time");
+			p.WaitFor("dump dlg_wheeling_list", "itm_wheeling_list(Clone)_20");
+			p.Run("wait 2");
+			p.Run("click itm_wheeling_list(Clone)_20");
+			p.Run("click itm_wheeling_list(Clone)_20");
+			p.Run("wait 2");
+			p.Run("click dlg_push_edit/btn_ok");
+			Assert.Contains("\"20:00 ~ 08:00\"", p.WaitFor("dump pnl_option", "20:00"));
+			p.Run("wait 2");
+			Assert.Contains("\"starttime\":\"20:00:00\"", p.Run("click pnl_option/pnl_bottom/grp_button/btn_back"));
+			p.WaitFor("screen", "screens:\n  pnl_menu");
+		}
+		// signed in again, the member finds the greeting and the times the server kept
+		using (PlayerSession p = new PlayerSession(server, member))
+		{
+			p.StartToLobby();
+			p.Run("click btn_myinfo");
+			Assert.Contains("lbl_msg [UILabel] \"Hello from the test\"", p.WaitFor("dump pnl_my_info/pnl_msg", "lbl_msg"));
+			p.Run("wait 2");
+			p.Run("click pnl_my_info/pnl_bottom/grp_button/btn_back");
+			p.WaitFor("screen", "screens:\n  pnl_main_explore");
+			p.Run("wait 2");
+			p.Run("click btn_menu");
+			p.WaitFor("screen", "screens:\n  pnl_menu");
+			p.Run("wait 2");
+			p.Run("click btn_game_option");
+			Assert.Contains("\"20:00 ~ 08:00\"", p.WaitFor("dump pnl_option", "lbl_time"));
+		}
+	}
+}

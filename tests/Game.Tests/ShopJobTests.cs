@@ -1,0 +1,67 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+// J22 shop: an item bought with cash is paid from the wallet; a real-money purchase that the store did not pay is cancelled
+// and the server takes no such order
+[Collection("Server")]
+public class ShopJobTests
+{
+	readonly ServerFixture server;
+
+	public ShopJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	[Fact]
+	public void ItemBoughtInTheShopIsPaidWithCash()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			Assert.Contains("lbl_cash [UILabel] \"300\"", p.Run("dump grp_cash"));
+			p.Tap("btn_devil_contest");
+			Assert.Contains("lbl_cost [UILabel] \"10\"", p.WaitFor("dump pnl_shop_list/itm_shop_0", "\"HP Potion\""));
+			p.Tap("pnl_shop_list/itm_shop_0");
+			p.Tap("pnl_shop_list/itm_shop_0");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Bought HP Potion x1.");
+			Assert.Contains("lbl_cash [UILabel] \"290\"", p.Run("dump grp_cash"));
+			Assert.Contains("lbl_have [UILabel] \"1\"", p.Run("dump pnl_shop_list/itm_shop_0"));
+		}
+	}
+
+	[Fact]
+	public void UnpaidCashPurchaseIsCancelled()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			p.Tap("btn_devil_contest");
+			p.WaitFor("screen", "pnl_shop");
+			p.Tap("btn_charge");
+			p.WaitFor("dump pnl_cash_shop", "\"gold_100\"");
+			p.Tap("pnl_cash_shop/pnl_bottom/grp_button/btn_accept");
+			p.WaitFor("dump dlg_confirm", "Palmple billing cancelled");
+			Assert.Contains("lbl_cash [UILabel] \"300\"", p.Run("dump grp_cash"));
+		}
+	}
+
+	[Fact]
+	public void ServerRefusesACashOrderTheStoreDidNotPay()
+	{
+		server::GameServer srv = new server::GameServer(0, 0, GameData.DataDir);
+		server::Commands commands = new server::Commands(srv);
+		server::UserState user = new server::UserState(srv.data, 3899, "tester");
+		foreach (string order in new[] { "", "forged-order" })
+		{
+			Dictionary<string, object> reply = commands.Run(user, new Dictionary<string, object> {
+				{ "cmd", "Qbuyshopcash" }, { "orderID", order }, { "ItemID", "1" }, { "price", "gold_100" } });
+			Assert.NotEqual(0, Convert.ToInt32(reply["res"]));
+		}
+		Assert.Equal(300, user.cash);
+	}
+}

@@ -1,0 +1,72 @@
+using System.IO;
+using Xunit;
+
+// J11 the first-run tutorial: a brand-new member (the server's tutorial range) plays stories 0, 1 and 10000, then reaches the lobby
+[Collection("Server")]
+public class TutorialJobTests
+{
+	readonly ServerFixture server;
+
+	public TutorialJobTests(ServerFixture server)
+	{
+		this.server = server;
+	}
+
+	// a tap once the screen has settled, then what the command shows when it holds the text
+	static string Tap(PlayerSession p, string path, string cmd, string text)
+	{
+		p.Run("wait 2");
+		p.Run("click " + path);
+		return p.WaitFor(cmd, text);
+	}
+
+	// one story of the first run: its start panel, the clear mark, the reward dialog
+	static string PlayStory(PlayerSession p, string start_panel)
+	{
+		Tap(p, start_panel, "dump pnl_request", "ani_touch_screen");
+		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
+	}
+
+	[Fact]
+	public void NewMemberPlaysTheFirstRunStoriesThenReachesTheLobby()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3500))
+		{
+			p.WaitFor("screen", "dlg_confirm");
+			p.Run("click dlg_confirm");
+			p.WaitFor("screen", "pnl_title");
+			for (int i = 0; i < 30 && !p.Run("screen").Contains("pnl_request"); i++)
+			{
+				p.Run("click pnl_title");
+				p.Run("wait 1");
+			}
+			Assert.Contains("lbl_fp [UILabel] \"10\"", PlayStory(p, "pnl_start_story"));
+			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
+			Tap(p, "dlg_confirm", "dump pnl_start_story", "GuiTutoStart");
+			string story1 = PlayStory(p, "pnl_start_story");	// its reward: silver and a card
+			Assert.Contains("lbl_coin [UILabel] \"300\"", story1);
+			Assert.Contains("lbl_item_name [UILabel] \"Pixie\"", story1);
+			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
+			Tap(p, "dlg_confirm", "dump pnl_start_tutorial", "GuiTutoStart");
+			PlayStory(p, "pnl_start_tutorial");
+			// the tutorial done: the full patch, the title again, login, the lobby
+			Tap(p, "dlg_request_clear", "screen", "pnl_title");
+			p.StartToLobby(true);
+			Assert.Contains("COMPLETE_FIRST_TUTORIAL", File.ReadAllText(Path.Combine(p.DataDir, "PlayerPrefs.txt")));
+		}
+	}
+
+	// a level-10 member (the server's 3750-3799 range) is offered the merge tutorial on arrival; once played, the arena one
+	[Fact]
+	public void LevelTenMemberPlaysTheMergeTutorialThenIsOfferedTheArenaOne()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3798))
+		{
+			p.StartToLobby();
+			Assert.Contains("Tutorial merge start", p.WaitFor("dump dlg_confirm", "lbl_content"));
+			Tap(p, "dlg_confirm", "dump pnl_start_tutorial", "GuiTutoStart");
+			PlayStory(p, "pnl_start_tutorial");
+			Assert.Contains("Tutorial arena start", Tap(p, "dlg_request_clear", "dump dlg_confirm", "Tutorial arena start"));
+		}
+	}
+}
