@@ -36,8 +36,9 @@ public class DungeonJobTests
 			Assert.Contains("lbl_progress [UILabel] \"0%\"", p.Run("dump pnl_dungeon/pnl_mid/pgb_dungeon_progress"));
 			p.Tap("btn_card_0");
 			p.Run("wait 6");
-			// a step of the ten: the progress shows it, whatever the cell turned up
-			Assert.Contains("lbl_progress [UILabel] \"10%\"", p.Run("dump pgb_dungeon_progress"));
+			// a step of the ten: the progress shows it, unless the cell turned up a battle, which takes the screen
+			string progress = p.Run("dump pgb_dungeon_progress");
+			Assert.True(progress.Contains("lbl_progress [UILabel] \"10%\"") || p.Run("screen").Contains("pnl_battle_normal"), progress);
 		}
 	}
 }
