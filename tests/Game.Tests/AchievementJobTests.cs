@@ -1,8 +1,7 @@
 using Xunit;
 
 // J23 achievements and titles: the start achievement's reward is a title, which the player then wears
-[Collection("Server")]
-public class AchievementJobTests
+public class AchievementJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J16 arena and PvP, as a player runs them from the lobby's community page
-[Collection("Server")]
-public class ArenaJobTests
+public class ArenaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil
-[Collection("Server")]
-public class BattleJobTests
+public class BattleJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

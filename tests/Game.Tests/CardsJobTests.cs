@@ -1,8 +1,7 @@
 using Xunit;
 
 // J03 card collection: own card list, card detail, move to the storage
-[Collection("Server")]
-public class CardsJobTests
+public class CardsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J18 chat: the ticker opens the chat window, which joins a channel of the chat server; a line said there comes back to it
-[Collection("Server")]
-public class ChatJobTests
+public class ChatJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J17 dark explore: a card away on a timed expedition, skipped with gold, its rewards sent to the gift box
-[Collection("Server")]
-public class DarkExploreJobTests
+public class DarkExploreJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J08 dungeon exploration: world map, an area's dungeon list, entering (energy paid), steps through the cells
-[Collection("Server")]
-public class DungeonJobTests
+public class DungeonJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

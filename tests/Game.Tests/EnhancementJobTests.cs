@@ -1,8 +1,7 @@
 using Xunit;
 
 // J04 card enhancement (Devil Work): merge a card out of the party into a party card; the server's result matches the preview
-[Collection("Server")]
-public class EnhancementJobTests
+public class EnhancementJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

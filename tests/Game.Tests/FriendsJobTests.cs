@@ -1,8 +1,7 @@
 using Xunit;
 
 // J20 friends: find a player, ask to be friends (the made-up players accept at once), see the friend list and the friend's profile
-[Collection("Server")]
-public class FriendsJobTests
+public class FriendsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

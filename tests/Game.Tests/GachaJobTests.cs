@@ -2,8 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // J06 card gacha: a friend-point draw and a premium group draw, their result screens and the new counts on pnl_gacha
-[Collection("Server")]
-public class GachaJobTests
+public class GachaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

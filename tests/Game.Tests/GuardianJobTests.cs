@@ -2,8 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // J13 guild guardian devils: a guild member looks at the guild's guardian cards and the one that leads
-[Collection("Server")]
-public class GuardianJobTests
+public class GuardianJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J12 guild (crew) membership and management, as a player without a guild runs it
-[Collection("Server")]
-public class GuildJobTests
+public class GuildJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

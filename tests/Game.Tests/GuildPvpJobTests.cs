@@ -1,8 +1,7 @@
 using Xunit;
 
 // J14 guild PvP (crew battlefield): the areas to ask for, the request days, and the battle-point gacha
-[Collection("Server")]
-public class GuildPvpJobTests
+public class GuildPvpJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

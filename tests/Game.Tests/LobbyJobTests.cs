@@ -1,8 +1,7 @@
 using Xunit;
 
 // J02 lobby: the day's login reward, the navigator of things to do, the menu and back to the lobby
-[Collection("Server")]
-public class LobbyJobTests
+public class LobbyJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -2,8 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // J19 mail: the gift box (accept one, accept all: the wallet grows) and the letters' mail box
-[Collection("Server")]
-public class MailJobTests
+public class MailJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J07 party editing, as a player runs it from the lobby
-[Collection("Server")]
-public class PartyJobTests
+public class PartyJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

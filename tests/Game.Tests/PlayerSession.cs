@@ -8,7 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using Xunit;
 
-// The game-server stand-in on a free port of this machine, shared by the job tests; each test signs in as its own member
+// The game-server stand-in on a free port of this machine, one for each job test class (the classes run in parallel); each test signs in as its own member
 public sealed class ServerFixture : IDisposable
 {
 	public readonly string Url;
@@ -38,9 +38,6 @@ public sealed class ServerFixture : IDisposable
 		if (!server.HasExited) server.Kill();
 	}
 }
-
-[CollectionDefinition("Server")]
-public class ServerCollection : ICollectionFixture<ServerFixture> { }
 
 // A Player process, driven by the typed commands a person would type; each command's output comes back as text
 public sealed class PlayerSession : IDisposable

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J24 profile and options: the greeting is saved on the server; the quiet hours of the push notices are edited and saved
-[Collection("Server")]
-public class ProfileJobTests
+public class ProfileJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J15 raids: the finder raid from the lobby, as a player runs it
-[Collection("Server")]
-public class RaidJobTests
+public class RaidJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J05 card sell: pick cards in the own card list, sell them for coins
-[Collection("Server")]
-public class SellJobTests
+public class SellJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

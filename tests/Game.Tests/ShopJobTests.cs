@@ -5,8 +5,7 @@ using Xunit;
 
 // J22 shop: an item bought with cash is paid from the wallet; a real-money purchase that the store did not pay is cancelled
 // and the server takes no such order
-[Collection("Server")]
-public class ShopJobTests
+public class ShopJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -1,8 +1,7 @@
 using Xunit;
 
 // J21 SNS ranking: with no Facebook friends (the SDK has none) the friend ranking shows the player alone; the all ranking ranks the player too
-[Collection("Server")]
-public class SnsJobTests
+public class SnsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

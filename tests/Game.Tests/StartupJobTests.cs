@@ -2,8 +2,7 @@ using System.IO;
 using Xunit;
 
 // J01 start-up, patch and login, as a new player runs it
-[Collection("Server")]
-public class StartupJobTests
+public class StartupJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

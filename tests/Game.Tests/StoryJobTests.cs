@@ -1,8 +1,7 @@
 using Xunit;
 
 // J10 requests (story quests): the request list, a story played to its clear, its rewards, the next request opened
-[Collection("Server")]
-public class StoryJobTests
+public class StoryJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 

@@ -2,8 +2,7 @@ using System.IO;
 using Xunit;
 
 // J11 the first-run tutorial: a brand-new member (the server's tutorial range) plays stories 0, 1 and 10000, then reaches the lobby
-[Collection("Server")]
-public class TutorialJobTests
+public class TutorialJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
 
