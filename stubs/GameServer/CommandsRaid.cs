@@ -179,8 +179,8 @@ public partial class Commands
 			kv.Key, 1, data.card_ids[0], "c", kv.Value, b.tries[kv.Key], 0)).ToList();
 	}
 
-	// Rentglobalraid / Rcrewraident: the player's party and the boss as a fighter (uid, type, [ids], ap, dp, max hp, hp, 3 skills,
-	// 5 skill effects); the client fights it out and sends the damage
+	// Rentglobalraid / Rcrewraident: the player's party and the boss as a fighter (grb: uid, type, [ids], ap, dp, max hp, hp, 3 skills,
+	// 5 skill effects; crb: id, level, uid, then the same); the client fights it out and sends the damage
 	Dictionary<string, object> EnterRaid(UserState u, Dictionary<string, object> q, Boss b)
 	{
 		if (b.status != 1) return Err(q, NO_RAID_BOSS);
@@ -191,7 +191,8 @@ public partial class Commands
 		Dictionary<string, object> reward = new Dictionary<string, object> { { "fp", 10 * b.level }, { "coin", 100 * b.level }, { "exp", 10 * b.level } };
 		List<object> fighter = Json.List(b.uid, 1, Json.List(b.id), b.ap, b.dp, b.hp_max, b.hp, b.skills[0], b.skills[1], b.skills[2], 0, 0, 0, 0, 0);
 		return Ok(u, q, "hit", 0, "last_one_dmg", last, "w_reward", reward, "l_reward", reward, "src_party", PartyRows(u),
-			"part_d1", Json.List(0, 0), "part_d2", Json.List(0, 0), "grb", fighter, "crb", fighter);
+			"part_d1", Json.List(0, 0), "part_d2", Json.List(0, 0), "grb", fighter, "crb", Json.List(b.id, b.level, b.uid, b.ap, b.dp, b.hp_max, b.hp,
+			b.skills[0], b.skills[1], b.skills[2], 0, 0, 0, 0, 0));
 	}
 
 	// Qresultglobalraid / Qcrewraidresult: key [boss uid, damage]; the boss loses that HP, the player gets the reward

@@ -181,7 +181,8 @@ public static class Extensions
 
 	public static T Get<T>(this Dictionary<string, object> dic, string key)
 	{
-		return Conv<T>(dic[key]);
+		object v;
+		return dic.TryGetValue(key, out v) ? Conv<T>(v) : default(T);
 	}
 
 	public static T GetEnum<T>(this List<object> row, Enum col)

@@ -34,6 +34,7 @@ public class ScBattleNormal : MonoBehaviour
 
         int dungeon_id = (int)ctx["dungeon_id"];
 
+        if (false == ctx.ContainsKey("battle_type")) ctx["battle_type"] = App.my.dungeon.step_reward.brt;
         Def.BATTLE_TYPE battle_type = (Def.BATTLE_TYPE)(int)ctx["battle_type"];
 
         int continue_in_failure = 0;
