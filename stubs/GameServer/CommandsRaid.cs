@@ -17,6 +17,8 @@ public partial class Commands
 		public uint found;
 		public readonly Dictionary<string, long> damage = new Dictionary<string, long>();
 		public readonly Dictionary<string, int> tries = new Dictionary<string, int>();
+		public readonly Dictionary<string, int> last_hits = new Dictionary<string, int>(), top_hits = new Dictionary<string, int>();
+		public readonly Dictionary<string, UserState> who = new Dictionary<string, UserState>();
 	}
 
 	int next_boss_uid = 1;
@@ -46,10 +48,11 @@ public partial class Commands
 		map["QresultraidBoss"] = QresultraidBoss;
 		map["Qglobalraidinfo"] = (u, q) => Ok(u, q, "grb", GlobalBoss() == null ? new List<object>() : Json.List(global_boss.id, global_boss.level,
 			global_boss.hp, global_boss.hp_max, global_boss.found, global_boss.status == 1 ? 1 : 0), "my_rank", MyRank(u, global_boss),
-			"ranker_list", Rankers(global_boss, Json.I(q, "ranker_count", 20)), "remain_piece", 0, "piece", new List<object>(), "next", 0,
+			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", 0, "piece", new List<object>(),
+			"next", NextRank(global_boss, 1, Json.I(q, "ranker_count", 20)),
 			"friend_rank", new List<object>());
-		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start_rank", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "ranker_count", 20)),
-			"next", 0);
+		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "start", 1),
+			Json.I(q, "end", 20)), "next", NextRank(GlobalBoss(), Json.I(q, "start", 1), Json.I(q, "end", 20)));
 		map["Qentglobalraid"] = (u, q) => EnterRaid(u, q, GlobalBoss());
 		map["Qresultglobalraid"] = (u, q) => RaidResult(u, q, "grb");
 		map["Qcrewraidinfo"] = (u, q) =>
@@ -57,7 +60,7 @@ public partial class Commands
 			if (u.crew_uid == 0) return Err(q, -1727);
 			Boss b = CrewBoss(u);
 			List<object> ranking = b.damage.OrderByDescending(kv => kv.Value).Select(kv => (object)Json.List(0, data.card_ids[0], "c",
-				kv.Key == u.uid ? u.nickname : kv.Key, kv.Key == u.uid ? u.level : 1, b.tries[kv.Key], kv.Value)).ToList();
+				b.who[kv.Key].nickname, b.who[kv.Key].level, b.tries[kv.Key], kv.Value)).ToList();
 			long mine;
 			b.damage.TryGetValue(u.uid, out mine);
 			return Ok(u, q, "crb", Json.List(b.id, b.level, b.hp_max, b.hp, b.found, b.status == 1 ? 1 : 0),
@@ -160,23 +163,32 @@ public partial class Commands
 		b.damage.TryGetValue(u.uid, out d);
 		b.damage[u.uid] = d + Math.Max(0, dmg);
 		b.tries[u.uid] = Tries(b, u) + 1;
+		b.who[u.uid] = u;
 	}
 
-	// Rglobalraidinfo's my_rank: damage, rank, last rank, record, tries, date, server time, average
+	// Rglobalraidinfo's my_rank in RaidInfo.Init's order (Protocol_Game hands it on as it comes): season damage, top hits, rank,
+	// day's damage, last hits, tries, combo end time (none), season rank in tenths of a percent
 	List<object> MyRank(UserState u, Boss b)
 	{
 		long d;
+		int last, top;
 		b.damage.TryGetValue(u.uid, out d);
+		b.last_hits.TryGetValue(u.uid, out last);
+		b.top_hits.TryGetValue(u.uid, out top);
 		int rank = d == 0 ? 0 : 1 + b.damage.Values.Count(x => x > d);
-		int n = Tries(b, u);
-		return Json.List(d, rank, 0, d, n, 0, UserState.Now, n == 0 ? 0 : (int)(d / n));
+		return Json.List(d, top, rank, d, last, Tries(b, u), 0, rank == 0 ? 0 : rank * 1000 / b.damage.Count);
 	}
 
-	// ranker rows: uid, name, level, leader card, party rank, damage, tries, vip
-	List<object> Rankers(Boss b, int count)
+	// ranker rows from rank start on: uid, name, level, leader card, party rank, damage, tries, vip
+	List<object> Rankers(Boss b, int start, int count)
 	{
-		return b.damage.OrderByDescending(kv => kv.Value).Take(Math.Max(1, count)).Select(kv => (object)Json.List(int.Parse(kv.Key),
-			kv.Key, 1, data.card_ids[0], "c", kv.Value, b.tries[kv.Key], 0)).ToList();
+		return b.damage.OrderByDescending(kv => kv.Value).Skip(Math.Max(0, start - 1)).Take(Math.Max(1, count)).Select(kv => (object)Json.List(
+			int.Parse(kv.Key), b.who[kv.Key].nickname, b.who[kv.Key].level, MemberCard(b.who[kv.Key]), "c", kv.Value, b.tries[kv.Key], 0)).ToList();
+	}
+
+	int NextRank(Boss b, int start, int count)
+	{
+		return b.damage.Count >= start + count ? 1 : 0;
 	}
 
 	// Rentglobalraid / Rcrewraident: the player's party and the boss as a fighter (grb: uid, type, [ids], ap, dp, max hp, hp, 3 skills,
@@ -206,6 +218,9 @@ public partial class Commands
 		b.hp -= dmg;
 		if (b.hp == 0) b.status = 2;
 		Hit(u, b, dmg);
+		int hits = Json.I(q, "hits", 0), top;
+		b.last_hits[u.uid] = hits;
+		b.top_hits[u.uid] = Math.Max(hits, b.top_hits.TryGetValue(u.uid, out top) ? top : 0);
 		int level = u.level;
 		u.Add("coin", 100 * b.level);
 		u.Add("exp", 10 * b.level);
