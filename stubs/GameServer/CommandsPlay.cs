@@ -52,8 +52,8 @@ public partial class Commands
 			map[cmd] = (u, q) => Err(q, BAD_CARD);
 		map["Qcrewraidsummon"] = (u, q) => Ok(u, q, "crew_raid_gauge", 0);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
-		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
-		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
+		map["QbonusGacha"] = QbonusGacha;
+		map["Qpiecegacha"] = Qpiecegacha;
 		map["QtradeAccept"] = (u, q) => Ok(u, q, "tokenuseruid", u.uid);
 		map["Qabsorb"] = map["QcancelAbsorb"] = (u, q) =>
 		{

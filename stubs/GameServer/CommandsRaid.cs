@@ -48,7 +48,7 @@ public partial class Commands
 		map["QresultraidBoss"] = QresultraidBoss;
 		map["Qglobalraidinfo"] = (u, q) => Ok(u, q, "grb", GlobalBoss() == null ? new List<object>() : Json.List(global_boss.id, global_boss.level,
 			global_boss.hp, global_boss.hp_max, global_boss.found, global_boss.status == 1 ? 1 : 0), "my_rank", MyRank(u, global_boss),
-			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", 0, "piece", new List<object>(),
+			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", u.pieces, "piece", new List<object>(),
 			"next", NextRank(global_boss, 1, Json.I(q, "ranker_count", 20)),
 			"friend_rank", new List<object>());
 		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "start", 1),
@@ -137,6 +137,27 @@ public partial class Commands
 		return Ok(u, q, "echo", Json.B(q, "echo"), "levelup", u.level > level);
 	}
 
+	// a bonus item draw (a full gauge): a potion or coin; a piece draw: a card of the game
+	Dictionary<string, object> QbonusGacha(UserState u, Dictionary<string, object> q)
+	{
+		if (u.bonus_count == 0) return Err(q, SERVER_ERROR);
+		u.bonus_count--;
+		string[] kinds = { "hpo", "epo", "coin" };
+		string kind = kinds[rnd.Next(kinds.Length)];
+		if (kind == "coin") u.Add("coin", 1000);
+		else u.items[kind] = u.Item(kind) + 1;
+		return Ok(u, q, "reward", new Dictionary<string, object> { { kind, kind == "coin" ? 1000 : 1 } });
+	}
+
+	Dictionary<string, object> Qpiecegacha(UserState u, Dictionary<string, object> q)
+	{
+		if (u.pieces == 0) return Err(q, SERVER_ERROR);
+		u.pieces--;
+		int id = data.card_ids[rnd.Next(data.card_ids.Count)];
+		u.NewCard(id);
+		return Ok(u, q, "reward", new Dictionary<string, object> { { "card", id } }, "remain_piece", u.pieces);
+	}
+
 	Boss GlobalBoss()
 	{
 		if (global_boss == null || global_boss.status != 1) global_boss = NewBoss(global_boss == null ? 1 : global_boss.level + 1, 10);
@@ -221,10 +242,21 @@ public partial class Commands
 		int hits = Json.I(q, "hits", 0), top;
 		b.last_hits[u.uid] = hits;
 		b.top_hits[u.uid] = Math.Max(hits, b.top_hits.TryGetValue(u.uid, out top) ? top : 0);
-		int level = u.level;
+		int level = u.level, piece = 0;
+		if (key == "grb")
+		{
+			u.bonus_gauge += data.Int("DATA_CONST", "bonus_gauge_max", 0, 100) / 2;
+			if (u.bonus_gauge >= data.Int("DATA_CONST", "bonus_gauge_max", 0, 100))
+			{
+				u.bonus_gauge = 0;
+				u.bonus_count = Math.Min(u.bonus_count + 1, data.Int("DATA_CONST", "bonus_get_item_max", 0, 3));
+			}
+			u.pieces++;
+			piece = 1 + (Tries(b, u) - 1) % 4;
+		}
 		u.Add("coin", 100 * b.level);
 		u.Add("exp", 10 * b.level);
 		u.Add("fp", 10 * b.level);
-		return Ok(u, q, "echo", Json.Get(q, "echo"), "levelup", u.level > level, "complete_piece", 0, "piece_id", 0, "event_reward", 0);
+		return Ok(u, q, "echo", Json.Get(q, "echo"), "levelup", u.level > level, "complete_piece", 0, "piece_id", piece, "event_reward", 0);
 	}
 }

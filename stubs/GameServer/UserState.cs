@@ -43,6 +43,7 @@ public class UserState
 	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
 	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;
 	public int crew_uid, crew_pvp_point;
+	public int bonus_count, bonus_gauge, pieces;	// raid fights fill the bonus gauge (a full one is a bonus item draw) and give pieces
 	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
 	public int dun_id, dun_cell, dun_length, dun_mission;
@@ -131,7 +132,8 @@ public class UserState
 	{
 		Dictionary<string, object> w = new Dictionary<string, object> {
 			{ "coin", coin }, { "cash", cash }, { "fp", fp }, { "en", Json.List(energy, energy_time) }, { "exp", exp },
-			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc } };
+			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc },
+			{ "bgi", Json.List(bonus_count, bonus_gauge, 0) } };
 		foreach (string k in item_keys) w[k] = Item(k);
 		return w;
 	}
