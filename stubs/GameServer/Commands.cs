@@ -688,8 +688,7 @@ public partial class Commands
 		int level = who == u.uid ? u.level : o == null ? 1 : (int)o[2];
 		List<object> party = who == u.uid
 			? u.parties[u.select_party].Select(x => u.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
-			: Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
-				id = data.card_ids[(i + (o == null ? 0 : (int)o[3])) % data.card_ids.Count], ap = 100, dp = 100, hp = 1000 })).ToList();
+			: RivalParty(o ?? UserState.others[0]);
 		// as Ruserinfo hands it to User's constructor: nickname, level, exp, fp, friends, cards, maxcardnum, pp, tradebox, arena class,
 		// rating, rank, win, lose, greeting, dungeon record, -, party rank, [storage, max], vip, profile card, maxfriendnum
 		bool me = who == u.uid;

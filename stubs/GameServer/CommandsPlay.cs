@@ -19,8 +19,10 @@ public partial class Commands
 		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
 			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
 			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
-			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
+			"QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
+		map["Quserbattle"] = (u, q) => Ok(u, q, "dst_party", RivalParty(Other(Json.S(q, "useruid")) ?? UserState.others[0]), "src_party",
+			PartyRows(u), "title", 0, "enemy_crew_bonus", new List<object>(), "enemy_crew_name", "");
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
 			u.arena_lose, 1, u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
 		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
@@ -330,12 +332,23 @@ public partial class Commands
 		List<object> enemies = new List<object>();
 		foreach (object[] o in UserState.others)
 		{
-			List<object> party = Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
-				id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], ap = 50, dp = 50, hp = 500 })).ToList();
+			List<object> party = RivalParty(o);
 			int leader = data.card_ids[(int)o[3] % data.card_ids.Count];
 			enemies.Add(Json.List(o[0], 0, o[1], leader, o[2], 1, 1000, 0, 0, rnd.Next(1000000), "Hi!", 0, party, new List<object>(), "", leader));
 		}
 		return Ok(u, q, "src_party", PartyRows(u), "enemylist", enemies);
+	}
+
+	// a made-up player's party: three cards of the game with their birth stats, stronger the higher the player's level
+	List<object> RivalParty(object[] o)
+	{
+		return Enumerable.Range(0, 3).Select(i =>
+		{
+			int id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], lv = (int)o[2];
+			UserState.CardRec c = new UserState.CardRec { uid = i + 1, id = id, ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * lv / 5,
+				dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * lv / 5, hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) * lv / 5 };
+			return (object)UserState.CardRow(c);
+		}).ToList();
 	}
 
 	// arena_result: [[enemy uid, 1 won / 0 lost], ...] as the client's battle came out
@@ -496,6 +509,7 @@ public partial class Commands
 		int card = u.dark_card;
 		if (u.Card(card) != null) u.Card(card).status = 0;
 		u.dark_card = 0;
+		u.dark_end = 0;
 		return Ok(u, q, "carduid", card);
 	}
 
@@ -530,6 +544,7 @@ public partial class Commands
 			if (i >= 0 && i < rewards.Count) u.gifts.Add(u.NewMail(0, "0", "Dark explore", "Dark explore reward", rewards[i]));
 		if (u.Card(card) != null) u.Card(card).status = 0;
 		u.dark_card = 0;
+		u.dark_end = 0;
 		return Ok(u, q, "carduid", card);
 	}
 
