@@ -23,9 +23,10 @@ public partial class Commands
 			map[cmd] = (u, q) => Ok(u, q);
 		map["Quserbattle"] = (u, q) => Ok(u, q, "dst_party", RivalParty(Other(Json.S(q, "useruid")) ?? UserState.others[0]), "src_party",
 			PartyRows(u), "title", 0, "enemy_crew_bonus", new List<object>(), "enemy_crew_name", "");
-		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
-			u.arena_lose, 1, u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
-		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
+		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, ArenaRank(u), 0, u.arena_win,
+			u.arena_lose, ArenaClass(u.arena_point), u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
+		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u).Skip(Json.I(q, "start", 1) - 1).Take(Json.I(q, "end", 30) -
+			Json.I(q, "start", 1) + 1).ToList(), "next", Ranking(u).Count > Json.I(q, "end", 30) ? 1 : 0);
 		map["QdarknessRanker"] = (u, q) => DarknessRanker(u, q);
 		map["Qpvplist"] = (u, q) => R("Rpvplist", "pvp_last_value", PvpLeft(u), "pvp_last_update", UserState.Now, "pvp_end_time", UserState.Now + 86400,
 			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
@@ -304,6 +305,7 @@ public partial class Commands
 
 	// a duel's result comes when its time is up: here one second for each minute of the chosen duel (type 1: 15, 2: 60)
 	readonly Dictionary<string, uint> arena_until = new Dictionary<string, uint>();
+	readonly Dictionary<string, int> arena_battles = new Dictionary<string, int>();	// the duel's battles, as the client counts them: 3 or 12
 	const int ARENA_NOT_NOW = -2521;
 
 	uint ArenaUntil(UserState u)
@@ -317,6 +319,7 @@ public partial class Commands
 		if (ArenaUntil(u) != 0) return Err(q, ARENA_NOT_NOW);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		arena_until[u.uid] = UserState.Now + (Json.I(q, "type") == 2 ? 60u : 15u);
+		arena_battles[u.uid] = Json.I(q, "type") == 2 ? 12 : 3;
 		return Ok(u, q, "resulttime", ArenaUntil(u));
 	}
 
@@ -330,11 +333,12 @@ public partial class Commands
 	{
 		if (ArenaUntil(u) == 0 || UserState.Now < ArenaUntil(u)) return Err(q, ARENA_NOT_NOW);
 		List<object> enemies = new List<object>();
-		foreach (object[] o in UserState.others)
+		for (int i = 0; i < arena_battles[u.uid]; i++)
 		{
+			object[] o = UserState.others[i % UserState.others.Length];
 			List<object> party = RivalParty(o);
 			int leader = data.card_ids[(int)o[3] % data.card_ids.Count];
-			enemies.Add(Json.List(o[0], 0, o[1], leader, o[2], 1, 1000, 0, 0, rnd.Next(1000000), "Hi!", 0, party, new List<object>(), "", leader));
+			enemies.Add(Json.List(o[0], 0, o[1], leader, o[2], ArenaClass(500 + 40 * (int)o[2]), 500 + 40 * (int)o[2], 0, 0, rnd.Next(1000000), "Hi!", 0, party, new List<object>(), "", leader));
 		}
 		return Ok(u, q, "src_party", PartyRows(u), "enemylist", enemies);
 	}
@@ -342,11 +346,13 @@ public partial class Commands
 	// a made-up player's party: three cards of the game with their birth stats, stronger the higher the player's level
 	List<object> RivalParty(object[] o)
 	{
+		List<string> skills = data.Ids("CARD_SKILL");
 		return Enumerable.Range(0, 3).Select(i =>
 		{
 			int id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], lv = (int)o[2];
 			UserState.CardRec c = new UserState.CardRec { uid = i + 1, id = id, ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * lv / 5,
-				dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * lv / 5, hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) * lv / 5 };
+				dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * lv / 5, hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) * lv / 5,
+				skills = Enumerable.Range(0, 3).Select(k => int.Parse(skills[(id + k) % skills.Count])).ToArray() };
 			return (object)UserState.CardRow(c);
 		}).ToList();
 	}
@@ -364,7 +370,7 @@ public partial class Commands
 			count++;
 			if (Convert.ToInt32(l[1]) == 1) wins++;
 		}
-		u.arena_count++;
+		u.arena_count += count;
 		u.arena_win += wins;
 		u.arena_lose += count - wins;
 		u.arena_point = Math.Max(0, u.arena_point + 20 * wins - 10 * (count - wins));
@@ -372,16 +378,34 @@ public partial class Commands
 		u.Add("fp", 10 * count);
 		Dictionary<string, object> wallet = u.Wallet();
 		wallet["arep"] = u.arena_point;
-		return R("RarenaResult", "wallet", wallet, "arenarank", 1, "arenaclass", 1, "reward", new Dictionary<string, object> { { "coin", 100 * wins }, { "arep", 20 * wins - 10 * (count - wins) },
+		return R("RarenaResult", "wallet", wallet, "arenarank", ArenaRank(u), "arenaclass", ArenaClass(u.arena_point), "reward", new Dictionary<string, object> { { "coin", 100 * wins }, { "arep", 20 * wins - 10 * (count - wins) },
 			{ "en", 0 }, { "fp", 10 * count } }, "dailycount", u.arena_count);
 	}
 
-	// rank, uid, nickname, level, points, leader card
+	// the arena's players: everyone who opened it and the made-up players (their rating by their level)
+	readonly Dictionary<string, UserState> arena_players = new Dictionary<string, UserState>();
+
+	// RarenaRanker's rows by rating: rank, uid, rating, nickname, leader card, party rank, level, class, wins, losses, vip
 	List<object> Ranking(UserState u)
 	{
-		List<object> l = new List<object> { Json.List(1, u.uid, u.nickname, u.level, u.arena_point, data.card_ids[0]) };
-		foreach (object[] o in UserState.others) l.Add(Json.List(l.Count + 1, o[0], o[1], o[2], 900 - 100 * l.Count, data.card_ids[(int)o[3] % data.card_ids.Count]));
-		return l;
+		arena_players[u.uid] = u;
+		List<object[]> all = arena_players.Values.Select(p => new object[] { p.uid, p.arena_point, p.nickname, MemberCard(p), p.level, p.arena_win,
+			p.arena_lose }).ToList();
+		foreach (object[] o in UserState.others)
+			all.Add(new object[] { o[0], 500 + 40 * (int)o[2], o[1], data.card_ids[(int)o[3] % data.card_ids.Count], o[2], (int)o[2], 10 });
+		return all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", r[4],
+			ArenaClass((int)r[1]), r[5], r[6], 0)).ToList();
+	}
+
+	int ArenaRank(UserState u)
+	{
+		return Ranking(u).FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;
+	}
+
+	// a class for every 500 rating points
+	static int ArenaClass(int rating)
+	{
+		return 1 + rating / 500;
 	}
 
 	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time;

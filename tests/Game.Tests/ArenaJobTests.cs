@@ -37,7 +37,7 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("screen", "dlg_rank_result", 40);
 			Assert.Contains("itm_arena_rank_2", p.Run("dump dlg_rank_result"));
 			string info = p.Run("dump pnl_arena_main");
-			Assert.Contains("lbl_count [UILabel] \"1/5\"", info);
+			Assert.Contains("lbl_count [UILabel] \"3/24\"", info);
 			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
 		}
 	}
