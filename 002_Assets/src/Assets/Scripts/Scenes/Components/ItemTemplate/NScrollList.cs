@@ -14,7 +14,8 @@ public class NScrollList : MonoBehaviour
 	bool is_lazy_load;
 	float drag_amount = 100f;
 
-	List<NScrollItem> items = new List<NScrollItem>();
+	// the rows; a blank row's component is the caller's row class, made on the caller's first ask
+	List<GameObject> items = new List<GameObject>();
 	List<NScrollItem> selected = new List<NScrollItem>();
 	NScrollItem focused;
 
@@ -47,6 +48,15 @@ public class NScrollList : MonoBehaviour
 	public void AddConfirmEvt(GameObject obj, string fn) { confirm_obj = obj; confirm_fn = fn; }
 	public void AddFocusEvt(GameObject obj, string fn) { focus_obj = obj; focus_fn = fn; }
 
+	NScrollItem Itm(GameObject go)
+	{
+		NScrollItem itm = go.GetComponent<NScrollItem>();
+		if (itm == null) itm = go.AddComponent<NScrollItem>();
+		itm.select_pred = CanSelect;
+		itm.select_cb = OnItemSelected;
+		return itm;
+	}
+
 	static void Send(GameObject obj, string fn, NScrollItem itm)
 	{
 		if (obj != null && !string.IsNullOrEmpty(fn))
@@ -59,11 +69,8 @@ public class NScrollList : MonoBehaviour
 		go.transform.parent = transform;
 		go.transform.localScale = Vector3.one;
 		go.SetActive(true);
-		NScrollItem itm = go.GetComponent<NScrollItem>();
-		if (itm == null) itm = go.AddComponent<NScrollItem>();
-		itm.select_pred = CanSelect;
-		itm.select_cb = OnItemSelected;
-		items.Add(itm);
+		if (go.GetComponents<NScrollItem>().Length > 0) Itm(go);
+		items.Add(go);
 		AligningItems();
 		return go;
 	}
@@ -75,7 +82,7 @@ public class NScrollList : MonoBehaviour
 
 	public void Remove(NScrollItem itm)
 	{
-		int idx = items.IndexOf(itm);
+		int idx = itm == null ? -1 : items.IndexOf(itm.gameObject);
 		if (idx < 0) return;
 		items.RemoveAt(idx);
 		selected.Remove(itm);
@@ -87,11 +94,11 @@ public class NScrollList : MonoBehaviour
 
 	public void Clear()
 	{
-		foreach (NScrollItem itm in items)
+		foreach (GameObject go in items)
 		{
-			itm.ItmDestroy();
-			itm.transform.parent = null;
-			Destroy(itm.gameObject);
+			Itm(go).ItmDestroy();
+			go.transform.parent = null;
+			Destroy(go);
 		}
 		items.Clear();
 		selected.Clear();
@@ -103,24 +110,24 @@ public class NScrollList : MonoBehaviour
 	{
 		for (int i = 0; i < items.Count; i++)
 		{
-			items[i].gameObject.name = prefab.name + "_" + i;
+			items[i].name = prefab.name + "_" + i;
 			items[i].transform.localPosition = new Vector3(start_p.x, start_p.y - drag_amount * i, 0f);
 		}
 	}
 
 	public List<NScrollItem> GetAllItems()
 	{
-		return new List<NScrollItem>(items);
+		return items.ConvertAll(Itm);
 	}
 
 	public List<T> GetItems<T>() where T : Component
 	{
-		return items.Count == 0 ? null : items.ConvertAll(itm => itm.GetComponent<T>());	// null when empty, as GoMergeDevil/ScMiniAlbum test
+		return items.Count == 0 ? null : items.ConvertAll(go => go.GetComponent<T>());	// null when empty, as GoMergeDevil/ScMiniAlbum test
 	}
 
 	public int GetItmIdx(NScrollItem itm)
 	{
-		return items.IndexOf(itm);
+		return itm == null ? -1 : items.IndexOf(itm.gameObject);
 	}
 
 	public int GetSelectedCount()
@@ -193,7 +200,7 @@ public class NScrollList : MonoBehaviour
 			itm.SetSelected(true);
 		}
 		itm.OnFocused(true);
-		int idx = items.IndexOf(itm);
+		int idx = items.IndexOf(itm.gameObject);
 		if (idx < load_start || idx >= load_start + load_cnt) load_start = System.Math.Max(0, idx - standard_slot);
 		Send(focus_obj, focus_fn, itm);
 	}
@@ -201,12 +208,12 @@ public class NScrollList : MonoBehaviour
 	public void MoveTo(int idx)
 	{
 		if (items.Count == 0) return;
-		Focus(items[System.Math.Max(0, System.Math.Min(idx, items.Count - 1))]);
+		Focus(Itm(items[System.Math.Max(0, System.Math.Min(idx, items.Count - 1))]));
 	}
 
 	public void Move(int amount)
 	{
-		MoveTo((focused != null ? items.IndexOf(focused) : 0) + amount);
+		MoveTo((focused != null ? items.IndexOf(focused.gameObject) : 0) + amount);
 	}
 
 	public void MoveFront()
@@ -230,7 +237,7 @@ public class NScrollList : MonoBehaviour
 	void UpdateLoad(bool all)
 	{
 		for (int i = 0; i < items.Count; i++)
-			items[i].Load(all || !is_lazy_load || (i >= load_start && i < load_start + load_cnt));
+			Itm(items[i]).Load(all || !is_lazy_load || (i >= load_start && i < load_start + load_cnt));
 	}
 
 	void LateUpdate()
