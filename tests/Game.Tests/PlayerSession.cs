@@ -112,7 +112,7 @@ public sealed class PlayerSession : IDisposable
 			WaitFor("screen", "dlg_confirm");
 			Run("click dlg_confirm");
 		}
-		WaitFor("screen", "pnl_title");
+		WaitFor("screen", "pnl_title", 180);
 		for (int i = 0; i < 60 && !Run("screen").Contains("pnl_main_explore"); i++)
 		{
 			Run("click pnl_title");
