@@ -117,7 +117,7 @@ public partial class Commands
 			"max_level", Math.Max(1, data.Ids("USER_EXP").Count), "title", u.title, "title_list", u.titles.Cast<object>().ToList(),
 			"event", Event(), "event_notice", EventNotice(), "achieve", Achieve(u), "rnoticetime", 60,
 			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
-			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
+			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.collection.Cast<object>().ToList(),
 			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
 			"user_pushinfo", Json.List(u.push_start, u.push_end, 0, u.push_type, u.push_detail),
 			"gachacost", GachaCost(), "storys", u.stories.Cast<object>().ToList(), "chatchannels", 3, "cardgift_count", 5);
@@ -244,20 +244,26 @@ public partial class Commands
 		return ok ? new Dictionary<string, object> { { key, offered } } : null;
 	}
 
-	// "sg1"/"sg8", "cg1"/"cg8": items (potions) for coin or cash; reward: one {item: count} a draw
+	// "sg1"/"sg8", "cg1"/"cg8": items for coin or cash at ScShop's prices (COIN_COST 4/10, CASH_COST 119/75), drawn from the prize
+	// table the shop shows (COIN_GETITEM_LIST / CASH_GETITEM_LIST: item, count); reward: one {item: count} a draw
 	Dictionary<string, object> ShopGacha(UserState u, Dictionary<string, object> q, string money)
 	{
 		string id = Json.S(q, "gachaid") ?? "1";
-		Dictionary<string, object> cost = Json.Dic(q, "cost");
-		if (cost == null || !cost.ContainsKey(money) || !u.Pay(cost)) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
 		int n = id.EndsWith("8") ? 8 : 1;
-		string[] items = { "hpo", "phpo", "epo", "wppo" };
+		int price = money == "coin" ? data.Int("COIN_COST", n == 8 ? 10 : 4, 0) : data.Int("CASH_COST", n == 8 ? 75 : 119, 0);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		if (cost == null || Json.I(cost, money, -1) != price) return Err(q, GACHA_PRICE_CHANGED);
+		if (!u.Pay(cost)) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
+		string table = money == "coin" ? "COIN_GETITEM_LIST" : "CASH_GETITEM_LIST";
+		List<string> prizes = data.Ids(table);
 		List<object> got = new List<object>();
 		for (int i = 0; i < n; i++)
 		{
-			string item = items[rnd.Next(items.Length)];
-			u.Add(item, 1);
-			got.Add(new Dictionary<string, object> { { item, 1 } });
+			string prize = prizes[rnd.Next(prizes.Count)];
+			string item = (string)data.Cell(table, prize, 0);
+			int count = data.Int(table, prize, 1, 1);
+			u.Add(item, count);
+			got.Add(new Dictionary<string, object> { { item, count } });
 		}
 		return Ok(u, q, "gachaid", id, "reward", got);
 	}
@@ -478,7 +484,7 @@ public partial class Commands
 	{
 		// ItmShop's row: id, type, amount, cash, package; ItmExpShop's: id, type, amount, exp coins, package, buy limit, increase %
 		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
-		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT, 0)).ToList();
+		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT - Bought(u, "exp " + i[0]), 0)).ToList();
 		return Ok(u, q, "shopitems", items, "expitems", exp);
 	}
 
@@ -488,22 +494,30 @@ public partial class Commands
 		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
 		if (!u.Pay(new Dictionary<string, object> { { "cash", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
 		u.Add((string)item[1], (int)item[2]);
-		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { (string)item[1], item[2] } },
-			"boost_item", new List<object>());
+		// "boost_item" is null but for a boost bought: Rbuyshopitem then counts one
+		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", null);
 	}
 
 	static readonly object[][] exp_items = {	// id, wallet key, count, exp coin price
 		new object[] { 1, "hpo", 1, 100 }, new object[] { 2, "epo", 1, 150 } };
 	const int EXP_ITEM_LIMIT = 10;
 
+	static int Bought(UserState u, string item)
+	{
+		int n;
+		u.bought.TryGetValue(item, out n);
+		return n;
+	}
+
 	Dictionary<string, object> Qbuyexpitem(UserState u, Dictionary<string, object> q)
 	{
 		object[] item = exp_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
-		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (item == null || Bought(u, "exp " + item[0]) >= EXP_ITEM_LIMIT) return Err(q, SHOP_BAD_PARAMETER);
 		if (!u.Pay(new Dictionary<string, object> { { "expc", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
 		u.Add((string)item[1], (int)item[2]);
-		return Ok(u, q, "newlimit", EXP_ITEM_LIMIT, "newcost", item[3], "newratio", 0, "today_energy_potion", 0,
-			"reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", new List<object>());
+		u.bought["exp " + item[0]] = Bought(u, "exp " + item[0]) + 1;
+		return Ok(u, q, "newlimit", EXP_ITEM_LIMIT - Bought(u, "exp " + item[0]), "newcost", item[3], "newratio", 0, "today_energy_potion", 0,
+			"reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", null);
 	}
 
 	// real-money purchase: only an order that the SDK stand-in marked paid ("paid-...") is accepted, once
@@ -782,9 +796,10 @@ public partial class Commands
 	Dictionary<string, object> Qalbumreward(UserState u, Dictionary<string, object> q)
 	{
 		int id = Json.I(q, "albumid");
-		if (u.albums.Contains(id)) return Err(q, SERVER_ERROR);
+		// MINI_ALBUM: terms_id (the cards the album asks for, each owned once), reward card {"card": [id]}, then coin, event coin, fp and item rewards {key: n}
+		List<object> terms = data.Cell("MINI_ALBUM", id, 0) as List<object>;
+		if (u.albums.Contains(id) || terms == null || terms.Any(t => !u.collection.Contains(Convert.ToInt32(t)))) return Err(q, SERVER_ERROR);
 		u.albums.Add(id);
-		// MINI_ALBUM: terms_id, reward card {"card": [id]}, then coin, event coin, fp and item rewards {key: n}
 		List<object> card = Json.Lst(data.Cell("MINI_ALBUM", id, 1), "card");
 		if (card.Count > 0) u.NewCard(Convert.ToInt32(card[card.Count - 1]));
 		for (int col = 2; col <= 5; col++)

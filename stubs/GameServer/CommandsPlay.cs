@@ -12,13 +12,13 @@ public partial class Commands
 			QexploreCardpreview, Qtouchresult, QarenaParticipation, QarenaDuel, QarenaResult, Qpvpbattle, Qpvpresult, QpreSkillswap,
 			Qskillswap, Qprecardfusion, Qcardfusion, Qitemequip, Qitemcancel, Qenterdarkexplore,
 			Qcanceldarkexplore, Qlistdarkexplore, Qcompletedarkexplore, Qfriendheart,
-			Qkakaofriendrating,
+			Qkakaofriendrating, Qfacebookinvite, Qfameshoplist, Qbuyfameshopitem,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		// commands whose handlers read only the result, the wallet or the echo
 		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
 			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
-			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
+			"Qkakaoinvitedeny", "QtradeApply", "QtradeReply", "QtradeCancel",
 			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
@@ -32,11 +32,12 @@ public partial class Commands
 		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : u.dark_hours,
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
 		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", new List<object>());
-		map["Qfameshoplist"] = (u, q) => Ok(u, q, "items", new List<object>());
-		// the player's Facebook friends come from the SDK, which has none: no friend rows (the client adds the player itself)
-		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", new List<object>(), "heartcooltime", 3600, "invitecooltime", 86400,
-			"heartcnt", u.heart_count, "totalinvitecnt", 0, "invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400,
-			"invite_time", 0, "gift_cnt", u.gifts.Count);
+		// the player's friends, as GoFacebookFriendRank reads a row: uid, name, darkness record, when the player last sent them a heart,
+		// profile card, Facebook id (the client adds the player itself)
+		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", u.friends.Select(Other).Where(o => o != null).Select(o => (object)Json.List(o[0], o[1],
+				DarknessRecord(o), HeartTime(u, (string)o[0]), data.card_ids[(int)o[3] % data.card_ids.Count], "")).ToList(),
+			"heartcooltime", HEART_COOL, "invitecooltime", INVITE_COOL, "heartcnt", u.heart_count, "totalinvitecnt", u.invite_count,
+			"invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400, "invite_time", u.invite_time, "gift_cnt", u.gifts.Count);
 		// guild extras, guild raid, global raid: state-less answers with the fields their handlers read
 		List<object> none = new List<object>();
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
@@ -371,13 +372,19 @@ public partial class Commands
 		return l;
 	}
 
-	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time;
-	// the made-up players' records go by their level, the player has none yet
+	// the made-up players' darkness records go by their level
+	static int DarknessRecord(object[] o)
+	{
+		return (int)o[2] * 100;
+	}
+
+	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time
 	Dictionary<string, object> DarknessRanker(UserState u, Dictionary<string, object> q)
 	{
-		List<object[]> all = UserState.others.Select(o => new object[] { o[0], (int)o[2] * 100, o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
-		all.Add(new object[] { u.uid, 0, u.nickname, u.Card(u.profile_card) == null ? data.card_ids[0] : u.Card(u.profile_card).id });
-		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", 0)).ToList();
+		List<object[]> all = UserState.others.Select(o => new object[] { o[0], DarknessRecord(o), o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
+		all.Add(new object[] { u.uid, u.darkness_record, u.nickname, u.Card(u.profile_card) == null ? data.card_ids[0] : u.Card(u.profile_card).id });
+		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c",
+			HeartTime(u, (string)r[0]))).ToList();
 		int start = Math.Max(1, Json.I(q, "start", 1)), end = Json.I(q, "end", 30);
 		int mine = rows.FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;
 		return Ok(u, q, "ranker", rows.Skip(start - 1).Take(end - start + 1).ToList(), "next", rows.Count > end ? 1 : 0, "mydarknessrank", mine);
@@ -535,12 +542,62 @@ public partial class Commands
 
 	// ---- the rest ---------------------------------------------------------------------------------------
 
+	static readonly object[][] fame_items = {	// id, wallet key, count, fame price, buys allowed
+		new object[] { 1, "hpo", 3, 10, 5 }, new object[] { 2, "epo", 1, 30, 3 }, new object[] { 3, "gti", 1, 100, 1 } };
+
+	// what is left to buy of each item
+	static List<object> FameLimits(UserState u)
+	{
+		return fame_items.Select(i => (object)((int)i[4] - Bought(u, "fame " + i[0]))).ToList();
+	}
+
+	// ItmExpShop's row: id, type, amount, fame, package, buy limit, increase %
+	Dictionary<string, object> Qfameshoplist(UserState u, Dictionary<string, object> q)
+	{
+		List<object> limits = FameLimits(u);
+		return Ok(u, q, "items", fame_items.Select((i, n) => (object)Json.List(i[0], i[1], i[2], i[3], 0, limits[n], 0)).ToList());
+	}
+
+	Dictionary<string, object> Qbuyfameshopitem(UserState u, Dictionary<string, object> q)
+	{
+		int id = Json.I(q, "itemid"), at = Array.FindIndex(fame_items, i => (int)i[0] == id);
+		if (at < 0 || (int)FameLimits(u)[at] <= 0) return Err(q, SHOP_BAD_PARAMETER);
+		object[] item = fame_items[at];
+		if (!u.Pay(new Dictionary<string, object> { { "fm", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
+		u.bought["fame " + id] = Bought(u, "fame " + id) + 1;
+		u.Add((string)item[1], (int)item[2]);
+		return Ok(u, q, "item_type", item[1], "item_cnt", item[2], "limit", FameLimits(u));
+	}
+
+	const int HEART_COOL = 3600, INVITE_COOL = 86400;
+
+	static uint HeartTime(UserState u, string to)
+	{
+		uint t;
+		return u.heart_times.TryGetValue(to, out t) ? t : 0;
+	}
+
+	// hearts to the players whose cooldown has run out; each gives the sender KAKAO_REWARD's yuki_send (fp), counted up to its limit
 	Dictionary<string, object> Qfriendheart(UserState u, Dictionary<string, object> q)
 	{
-		int n = Json.Lst(q, "useruid").Count;
-		u.heart_count += n;
-		u.Add("fp", 10 * n);
-		return Ok(u, q, "heartcnt", u.heart_count, "fp", u.fp);
+		uint now = UserState.Now;
+		List<object> to = Json.Lst(q, "useruid").Where(x => HeartTime(u, x.ToString()) + HEART_COOL <= now).ToList();
+		Dictionary<string, object> reward = new Dictionary<string, object>();
+		foreach (KeyValuePair<string, object> kv in data.Cell("KAKAO_REWARD", 1, 2) as Dictionary<string, object> ?? reward)
+			reward[kv.Key] = Convert.ToInt32(kv.Value) * to.Count;
+		foreach (object x in to) u.heart_times[x.ToString()] = now;
+		foreach (KeyValuePair<string, object> kv in reward) u.Add(kv.Key, (int)kv.Value);
+		u.heart_count += reward.Values.Sum(v => (int)v);
+		return Ok(u, q, "useruid", to, "heart_time", now, "heartcnt", u.heart_count, "reward", reward);
+	}
+
+	// an invitation feed posted: counted, and the next one waits for the cooldown
+	Dictionary<string, object> Qfacebookinvite(UserState u, Dictionary<string, object> q)
+	{
+		if (u.invite_time + INVITE_COOL > UserState.Now) return Err(q, SERVER_ERROR);
+		u.invite_time = UserState.Now;
+		u.invite_count++;
+		return Ok(u, q, "invite_time", u.invite_time, "totalinvitecnt", u.invite_count, "reward", new Dictionary<string, object>());
 	}
 
 	Dictionary<string, object> Qkakaofriendrating(UserState u, Dictionary<string, object> q)

@@ -32,6 +32,7 @@ public class UserState
 	public int level = 1, exp, coin = 10000, cash = 300, fp = 500, energy = 30, up, fm, ec, sticker, mileage, expc;
 	public uint energy_time, regist_time;
 	public readonly List<CardRec> cards = new List<CardRec>();
+	public readonly HashSet<int> collection = new HashSet<int>();	// every card id the player has owned
 	int next_card_uid = 1, next_mail_uid = 1;
 	public readonly List<int>[] parties = new List<int>[5];
 	public int select_party;
@@ -52,12 +53,15 @@ public class UserState
 	public CardRec dun_drop;
 	public int dark_card, dark_dun, dark_hours;
 	public uint dark_end;
-	public int heart_count;
+	public int heart_count, invite_count, darkness_record;
+	public uint invite_time;
+	public readonly Dictionary<string, int> bought = new Dictionary<string, int>();	// limited shop items ("exp 1", "fame 2"): how many bought
+	public readonly Dictionary<string, uint> heart_times = new Dictionary<string, uint>();	// player uid: when a heart was last sent there
 	public string push_start = "22:00", push_end = "08:00";
 	public int push_on = 1, push_type, push_detail;
 	public int storage_upgrade, max_card_item;
-	public readonly Dictionary<string, int> items = new Dictionary<string, int>();	// potions: hpo, phpo, epo, wppo, rpo, lpo
-	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo" };
+	public readonly Dictionary<string, int> items = new Dictionary<string, int>();	// potions: hpo, phpo, epo, wppo, rpo, lpo; gacha and raid tickets: gti, rti
+	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo", "gti", "rti" };
 	public string party_rank = "c";	// as the client last reported it (Qsetparty)
 	public int normal_gachas;
 
@@ -98,6 +102,7 @@ public class UserState
 		List<string> skills = data.Ids("CARD_SKILL");
 		for (int i = 0; i < 3 && skills.Count > 0; i++) c.skills[i] = int.Parse(skills[(id + i) % skills.Count]);
 		cards.Add(c);
+		collection.Add(id);
 		return c;
 	}
 
@@ -192,8 +197,9 @@ public class UserState
 		case "ec": ec += n; break;
 		case "up": up += n; break;
 		case "fm": fm += n; break;
-		case "exp":
+		case "exp":	// exp earned is also earned as exp coins, the exp shop's money
 			exp += n;
+			expc += n;
 			while (data.Row("USER_EXP", level + 1) != null && exp >= data.Int("USER_EXP", level + 1, 0)) level++;
 			break;
 		case "card": NewCard(n); break;

@@ -35,6 +35,7 @@ public class ScPvpMainList : MonoBehaviour
 		scroll_list.Init(App.prefab.LoadPrefab("ScrollList/itm_pvp_list"), 1);
 		scroll_list.AddConfirmEvt(gameObject, "OnSelectUser");
 		btn_back.AddEvent(this, "pnl_bottom/grp_button/btn_back", "OnBtnBack");
+		btn_back.AddEvent(this, "pnl_mid/grp_info/btn_honor_shop", "OnBtnHonorShop");
 	}
 
 	void Start()
@@ -130,6 +131,12 @@ public class ScPvpMainList : MonoBehaviour
 			cards.Add(new BattleCard(App.fn.GetCard(o as List<object>)));
 		}
 		return cards;
+	}
+
+	// the fame won here is spent in the honor shop
+	void OnBtnHonorShop()
+	{
+		App.sm.PushCom<ScHonorShop>("pnl_honor_shop");
 	}
 
 	void OnBtnBack()
