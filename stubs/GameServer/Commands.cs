@@ -180,7 +180,7 @@ public partial class Commands
 		for (int i = 0; i < 41; i++) flags.Add(1);
 		int rewards = u.gifts.Count, mails = u.letters.Count;
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
-			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
+			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", u.darkness_record, "server_time", UserState.Now,
 			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());

@@ -112,7 +112,7 @@ public partial class Commands
 		}
 		return R("Rdunlist", "crew_raid_gauge", 0, "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
 			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
-			"relay_cost", null, "root_of_darkness", 0, "root_of_darkness_relay", 0, "crack_reward", 0,
+			"relay_cost", null, "root_of_darkness", u.darkness_record, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
 	}
 
@@ -159,6 +159,7 @@ public partial class Commands
 	{
 		if (u.dun_id == 0) return R("Rnextcell", "res", -1702);
 		u.dun_cell++;
+		if (u.dun_id == DARKNESS_DUNGEON) u.darkness_record = Math.Max(u.darkness_record, u.dun_cell * 10);	// the darkness ranking's score: meters gone down
 		List<object> chances = data.Row("DUNGEON_ANOTHER_EVENTVIEW", u.dun_id) ?? data.Row("DUNGEON_ANOTHER_EVENTVIEW", 1) ?? new List<object>();
 		int col = 1;
 		double roll = rnd.NextDouble(), acc = 0;
@@ -371,6 +372,8 @@ public partial class Commands
 		foreach (object[] o in UserState.others) l.Add(Json.List(l.Count + 1, o[0], o[1], o[2], 900 - 100 * l.Count, data.card_ids[(int)o[3] % data.card_ids.Count]));
 		return l;
 	}
+
+	const int DARKNESS_DUNGEON = 10000;
 
 	// the made-up players' darkness records go by their level
 	static int DarknessRecord(object[] o)

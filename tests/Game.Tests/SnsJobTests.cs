@@ -1,6 +1,6 @@
 using Xunit;
 
-// J21 SNS ranking: with no Facebook friends (the SDK has none) the friend ranking shows the player alone; the all ranking ranks the player too
+// J21 SNS ranking: the friend ranking lists the player's friends and the player; a heart sent from the all ranking gives its fp
 public class SnsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -11,19 +11,23 @@ public class SnsJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void RankingScreensOpenAndShowThePlayer()
+	public void RankingsListFriendsAndAHeartIsSent()
 	{
 		using (PlayerSession p = new PlayerSession(server))
 		{
 			p.StartToLobby();
 			p.Tap("btn_cacao");
-			string friends = p.WaitFor("dump pnl_facebook/grp_friends_rank", "itm_facebook_rank_cover_0");
-			Assert.DoesNotContain("itm_facebook_rank_cover_1", friends);
+			string friends = p.WaitFor("dump pnl_facebook/grp_friends_rank", "itm_facebook_rank_cover_1");
+			Assert.Contains("lbl_name [UILabel] \"Mika\"", friends);
 			Assert.Contains("lbl_name [UILabel] \"tester\"", friends);
 			p.Tap("btn_all_rank_tab");
-			string all = p.WaitFor("dump pnl_facebook/grp_all_rank", "itm_facebook_all_rank_3");
-			Assert.Contains("lbl_name [UILabel] \"tester\"", all);
-			Assert.Contains("lbl_rank [UILabel] \"4", all);
+			p.WaitFor("dump pnl_facebook/grp_all_rank", "itm_facebook_all_rank_3");
+			p.Tap("itm_facebook_all_rank_0");
+			p.Tap("btn_sns_yuki_allsend");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_confirm", "send heart success 10");
+			Assert.Contains("lbl_heart_now [UILabel] \"10\"", p.Run("dump pnl_facebook/grp_all_rank/grp_on_off"));
 		}
 	}
 }
