@@ -148,11 +148,12 @@ static class Program
 			{
 				case "click": Click(arg); break;
 				case "type": TypeText(arg); break;
+				case "drag": Drag(arg); break;
 				case "wait": Wait(arg); break;
 				case "dump": Dump(arg); break;
 				case "screen": ShowScreens(); break;
 				case "quit": return false;
-				default: Console.WriteLine("unknown command: " + parts[0] + " (click, type, wait, dump, screen, quit)"); break;
+				default: Console.WriteLine("unknown command: " + parts[0] + " (click, type, drag, wait, dump, screen, quit)"); break;
 			}
 		}
 		catch (Exception e)
@@ -184,6 +185,33 @@ static class Program
 		Console.WriteLine("typed \"" + input.text + "\" into " + PathOf(go));
 	}
 
+	// a finger pressed on the object, moved by DX DY pixels over a few frames (right and up are positive), lifted: no click
+	static void Drag(string arg)
+	{
+		var parts = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		float dx, dy;
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		if (parts.Length != 3 || !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, inv, out dx)
+			|| !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, inv, out dy))
+		{
+			Console.WriteLine("drag needs a path and pixels, e.g. drag pnl_main_slide/grid -400 0");
+			return;
+		}
+		GameObject go = Target(parts[0]);
+		if (go == null) return;
+		const int moves = 5;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Step();
+		for (int i = 0; i < moves && go != null; i++)
+		{
+			go.SendMessage("OnDrag", new Vector2(dx / moves, dy / moves), SendMessageOptions.DontRequireReceiver);
+			Step();
+		}
+		if (go != null) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Step();
+		Console.WriteLine("dragged " + parts[0] + " by " + parts[1] + " " + parts[2]);
+	}
+
 	static void Wait(string arg)
 	{
 		float seconds;
@@ -209,7 +237,45 @@ static class Program
 			return null;
 		}
 		if (!App.input.IsOn) { Console.WriteLine("input blocked (App.input is off): " + path); return null; }
+		if (HiddenUp(found[0])) { Console.WriteLine("input blocked (moved away by App.hom.Hide): " + path); return null; }
+		GameObject dlg = TopDialog();
+		if (dlg != null && !Under(found[0].transform, dlg.transform))
+		{
+			Console.WriteLine("input blocked (under the dialog " + dlg.name + "): " + path);
+			return null;
+		}
 		return found[0];
+	}
+
+	// moved away by App.hom.Hide and still there (a tween may have brought it back); one with an animation is taken as brought
+	// back by its clips (blank art: they move nothing here)
+	static readonly Vector3 hide_pos = (Vector3)typeof(HidingObjectManager).GetField("HIDE_POS", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+	static bool Hidden(GameObject go)
+	{
+		return App.hom.IsHiding(go) && go.transform.localPosition == hide_pos && go.GetComponents<Animation>().Length == 0;
+	}
+
+	static bool HiddenUp(GameObject go)
+	{
+		for (var t = go.transform; t != null; t = t.parent)
+			if (Hidden(t.gameObject)) return true;
+		return false;
+	}
+
+	// the open dialog on top of App.mdm's stack: its full-screen collider takes every touch outside it
+	static GameObject TopDialog()
+	{
+		foreach (DlgItem di in StackOf(App.mdm, "m_dlg_stack"))
+			return di.m_dlg_comp != null ? di.m_dlg_comp.gameObject : null;
+		return null;
+	}
+
+	static bool Under(Transform t, Transform top)
+	{
+		for (; t != null; t = t.parent)
+			if (t == top) return true;
+		return false;
 	}
 
 	static List<GameObject> Find(string path)
@@ -228,19 +294,43 @@ static class Program
 		for (int i = 0; i < go.transform.childCount; i++) Collect(go.transform.GetChild(i).gameObject, all);
 	}
 
-	// the object's path ends with segs (and starts at a root when from_root); "(Clone)" may be left out
+	// the object's path ends with segs (and starts at a root when from_root); "(Clone)" may be left out; "name[N]" is the
+	// Nth (from 1) of the active siblings of that name
 	static bool Matches(GameObject go, string[] segs, bool from_root)
 	{
 		Transform t = go.transform;
 		for (int i = segs.Length - 1; i >= 0; i--, t = t.parent)
-			if (t == null || (t.name != segs[i] && t.name != segs[i] + "(Clone)")) return false;
+		{
+			if (t == null) return false;
+			var m = Regex.Match(segs[i], @"^(.*)\[(\d+)\]$");
+			string name = m.Success ? m.Groups[1].Value : segs[i];
+			if (t.name != name && t.name != name + "(Clone)") return false;
+			if (m.Success && NthOfName(t) != int.Parse(m.Groups[2].Value)) return false;
+		}
 		return !from_root || t == null;
 	}
 
+	static int NthOfName(Transform t)
+	{
+		int n = 0;
+		foreach (var s in t.parent == null ? Engine.Roots().Select(g => g.transform) : t.parent.Cast<Transform>())
+		{
+			if (s.name == t.name && s.gameObject.activeInHierarchy) n++;
+			if (s == t) return n;
+		}
+		return n;
+	}
+
+	// the path, with [N] where active siblings share a name
 	static string PathOf(GameObject go)
 	{
-		string p = go.name;
-		for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+		string p = null;
+		for (var t = go.transform; t != null; t = t.parent)
+		{
+			int n = NthOfName(t);
+			bool shared = n > 1 || (t.parent != null && t.parent.Cast<Transform>().Count(s => s != t && s.name == t.name && s.gameObject.activeInHierarchy) > 0);
+			p = t.name + (shared ? "[" + n + "]" : "") + (p == null ? "" : "/" + p);
+		}
 		return p;
 	}
 
@@ -253,17 +343,21 @@ static class Program
 			tops = Find(path);
 			if (tops.Count == 0) { Console.WriteLine("no such object: " + path); return; }
 		}
-		foreach (var go in tops) DumpTree(go, 0);
+		foreach (var go in tops)
+			if (HiddenUp(go)) Console.WriteLine(PathOf(go) + ": moved away (App.hom.Hide)");
+			else DumpTree(go, 0);
 	}
 
 	static void DumpTree(GameObject go, int depth)
 	{
-		if (!go.activeInHierarchy) return;
+		if (!go.activeInHierarchy || Hidden(go)) return;
 		var line = new string(' ', depth * 2) + go.name;
 		var comps = go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name).ToArray();
 		if (comps.Length > 0) line += " [" + string.Join(" ", comps) + "]";
 		foreach (var lbl in go.GetComponents<UILabel>()) line += " \"" + lbl.text.Replace("\n", "\\n") + "\"";
 		foreach (var spr in go.GetComponents<UISprite>()) line += " (" + spr.spriteName + ")";
+		foreach (var sl in go.GetComponents<UISlider>()) line += " =" + sl.sliderValue.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+		foreach (var sb in go.GetComponents<UIScrollBar>()) line += " =" + sb.scrollValue.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 		Console.WriteLine(line);
 		for (int i = 0; i < go.transform.childCount; i++) DumpTree(go.transform.GetChild(i).gameObject, depth + 1);
 	}

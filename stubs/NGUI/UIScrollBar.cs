@@ -1,4 +1,5 @@
-// Stand-in for NGUI 2 (UIScrollBar): holds a 0..1 value and calls onChange when it changes.
+// Stand-in for NGUI 2 (UIScrollBar): holds a 0..1 value and calls onChange when it changes; a drag along it moves the value
+// (art is blank: the bar is taken as LENGTH pixels long).
 using UnityEngine;
 
 public class UIScrollBar : MonoBehaviour
@@ -7,6 +8,7 @@ public class UIScrollBar : MonoBehaviour
 
 	public OnScrollBarChange onChange;
 	float mValue;
+	const float LENGTH = 300f;
 
 	public float scrollValue
 	{
@@ -18,5 +20,10 @@ public class UIScrollBar : MonoBehaviour
 			mValue = v;
 			if (onChange != null) onChange(this);
 		}
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		scrollValue += delta.x / LENGTH;
 	}
 }

@@ -21,13 +21,27 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// members 3750-3799 begin at level 10 (server rule): queue for a 15-minute duel, the result comes, the rating moves
+	// members 3750-3799 begin at level 10 (server rule): the merge and arena tutorials offered on arrival are played first;
+	// then queue for a 15-minute duel, the result comes, the rating moves
 	[Fact]
 	public void LevelTenPlayerQueuesDuelsAndGetsTheResult()
 	{
 		using (PlayerSession p = new PlayerSession(server, 3750))
 		{
 			p.StartToLobby();
+			foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
+			{
+				p.WaitFor("dump dlg_confirm", offer);
+				p.Tap("dlg_confirm");
+				p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
+				p.Tap("pnl_start_tutorial");
+				p.WaitFor("dump pnl_request", "ani_touch_screen");
+				p.Tap("pnl_request");
+				p.WaitFor("screen", "dlg_request_clear");
+				p.Tap("dlg_request_clear");
+			}
+			p.WaitFor("screen", "dlg_login_event");
+			p.PassLoginEvent();
 			p.Run("click btn_user_pvp");
 			Assert.Contains("lbl_rating [UILabel] \"1000\"", p.WaitFor("dump pnl_arena_main", "lbl_rating"));
 			p.Run("click btn_battle");

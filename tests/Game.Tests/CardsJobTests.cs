@@ -23,6 +23,7 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("screen", "pnl_own_card_list");
 			PartyJobTests.Tap(p, "itm_own_card_list_0");
 			PartyJobTests.Tap(p, "pnl_own_card_list/grp_card_select/grp_card_front");
+			PartyJobTests.Tap(p, "dlg_card_detail/pnl_bottom/grp_button/btn_story");
 			p.WaitFor("dump dlg_card_detail/pnl_mid/dlg_history", "\"A devil bound by contract: Valkyrie.\"");
 			PartyJobTests.Tap(p, "dlg_card_detail/pnl_bottom/grp_button/btn_close");
 			p.Run("wait 1");

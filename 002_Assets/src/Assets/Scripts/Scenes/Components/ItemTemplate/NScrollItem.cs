@@ -21,6 +21,12 @@ public class NScrollItem : MonoBehaviour
 		FixedOnClick();
 	}
 
+	// a drag on a row scrolls its list
+	void OnDrag(Vector2 delta)
+	{
+		transform.parent.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+	}
+
 	public virtual void FixedOnClick()
 	{
 		is_selected = select_pred != null ? select_pred(this) : !is_selected;

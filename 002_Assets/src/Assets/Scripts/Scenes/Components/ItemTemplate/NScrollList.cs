@@ -20,6 +20,7 @@ public class NScrollList : MonoBehaviour
 
 	int load_start;
 	int load_cnt = 10;
+	float scroll_y;
 
 	GameObject select_obj, confirm_obj, focus_obj;
 	string select_fn, confirm_fn, focus_fn;
@@ -231,6 +232,13 @@ public class NScrollList : MonoBehaviour
 	{
 		for (int i = 0; i < items.Count; i++)
 			items[i].Load(all || !is_lazy_load || (i >= load_start && i < load_start + load_cnt));
+	}
+
+	// a drag up scrolls the rows up: the rows from the one now at the top load
+	void OnDrag(Vector2 delta)
+	{
+		scroll_y = System.Math.Max(0f, System.Math.Min(scroll_y + delta.y, System.Math.Max(0, items.Count - load_cnt) * drag_amount));
+		load_start = (int)(scroll_y / drag_amount);
 	}
 
 	void LateUpdate()
