@@ -58,12 +58,12 @@ public class ScreenItem
 	public VoidFn on_load_fn = null;
 	public string comp_name = string.Empty;	
 	public bool is_hover = false;
+	bool is_making = false;
 	
 	public ScreenItem(string pnl_name, Dictionary<string, object> ctx = null)
 	{		
 		this.pnl_name = pnl_name;
 		this.ctx = ctx;
-		this.pnl_main = InstantiatePanelPrefab(pnl_name);
 	}
 	
 	public void RemoveWithEffect(bool is_need_unload = false)
@@ -96,6 +96,15 @@ public class ScreenItem
 		}
 	}
 	
+	// makes the panel once it is on the screen stack, so its scripts' Awake read its own context
+	public void Load()
+	{
+		if (pnl_main != null || is_making) return;
+		is_making = true;
+		pnl_main = InstantiatePanelPrefab(pnl_name);
+		is_making = false;
+	}
+
 	public void SetCompName(string comp_name)
 	{
 		this.comp_name = comp_name;
@@ -248,7 +257,8 @@ public class ScreenItem
 	#region Show
 	public void Show()
 	{		
-		if (pnl_main == null) pnl_main = InstantiatePanelPrefab(pnl_name);
+		Load();
+		if (pnl_main == null) return;		// shown from its own Awake, while it is being made
 		App.sound.ClearChannelSounds();
 		
 		if (comp_name != string.Empty && pnl_main.GetComponent(comp_name) == null)

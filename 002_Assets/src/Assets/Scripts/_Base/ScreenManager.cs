@@ -51,6 +51,7 @@ public class ScreenManager
 		ScreenItem from =  m_screen_stack.Count > 0 ? m_screen_stack.Peek() : null;	// 기존스크린은 Peek
 		ScreenItem si = new ScreenItem( pnl_name, ctx );							// 새로운 화면은 일단 만들어서
 		m_screen_stack.Push( si );													// Stack에 add
+		si.Load();
 		GoScreenManager.Inst.StartCoSwap( from, si );								// Swap(기존의 화면에서 새로운화면으로)
 		return si;
 	}
@@ -137,6 +138,7 @@ public class ScreenManager
 		from = m_screen_stack.Pop();
 		ScreenItem to = new ScreenItem( pnl_name, ctx );
 		m_screen_stack.Push( to );													// Swap(기존의 화면에서 새로운화면으로)
+		to.Load();
 		GoScreenManager.Inst.StartCoSwap( from, to );
 		return to;
 	}
@@ -150,6 +152,7 @@ public class ScreenManager
 		ScreenItem si = new ScreenItem( pnl_name, ctx );							// 새로운 화면은 일단 만들어서
 		si.is_hover = true;															// 이건 호버임
 		m_screen_stack.Push( si );													// Stack에 add
+		si.Load();
 		GoScreenManager.Inst.StartShow( si, position + new Vector3( 0.0f, 0.0f, -140.0f ) );			// 밑에있는 화면의 depth 를 맨위로 올리고 alpha 를 1로 만든다
 
 		return si;
@@ -205,6 +208,8 @@ public class ScreenManager
 
 		if( m_screen_stack.Peek().pnl_main == null )		// popped back to while its panel is still unloaded: make it now
 			m_screen_stack.Peek().Show();
+		if( m_screen_stack.Peek().pnl_main == null )		// asked from its own Awake, while it is being made
+			return null;
 		return m_screen_stack.Peek().pnl_main.GetComponent<T>();
 	}
 

@@ -13,7 +13,7 @@ public class ScBattleNormal : MonoBehaviour
 {
 	GoPlayBattleSequence m_play_battle_sequence;
 
-	void Start () 
+	void Awake () 
 	{
 		this.Dispatch (App.sm.PeekCTX ());
 	}
