@@ -17,7 +17,7 @@ public class UIInput : MonoBehaviour
 
 	public string text
 	{
-		get { if (mText == null) mText = label != null ? label.text : ""; return mText; }
+		get { return mText ?? ""; }	// the label's default text is not the input's text
 		set
 		{
 			mText = value ?? "";
