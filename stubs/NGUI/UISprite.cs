@@ -8,7 +8,12 @@ public class UISprite : UIWidget
 
 	public override Material material
 	{
-		get { return atlas != null ? atlas.spriteMaterial : base.material; }
+		get
+		{
+			if (atlas != null) return atlas.spriteMaterial;
+			if (base.material == null) base.material = new Material();	// blank art has a blank material
+			return base.material;
+		}
 		set { base.material = value; }
 	}
 }
