@@ -53,6 +53,12 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			string info = p.Run("dump pnl_arena_main");
 			Assert.Contains("lbl_count [UILabel] \"3/24\"", info);
 			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
+			// the ranking: the player among the arena's rivals, by rating
+			p.Tap("dlg_rank_result/btn_close");
+			p.Tap("pnl_arena_main/pnl_bottom/grp_button/btn_rank");
+			string rank = p.WaitFor("dump pnl_rank_info", "itm_arena_ranker_3");
+			Assert.Contains("lbl_name [UILabel] \"Ren\"", rank);
+			Assert.Contains("lbl_rating [UILabel] \"1500\"", rank);
 		}
 	}
 

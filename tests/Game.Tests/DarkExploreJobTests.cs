@@ -59,11 +59,17 @@ public class DarkExploreJobTests : IClassFixture<ServerFixture>
 			string explore = Tap(p, "grp_1/btn_start", "dump pnl_dark_explore", "btn_dark_explore_skip");
 			Assert.Contains("\"Valkyrie is exploring\"", explore);
 			Assert.Matches("lbl_time \\[UILabel\\] \"(00 : 59 : \\d\\d|01 : 00 : 00)\"", explore);	// an hour to go
+			// back in the lobby and in again: the running expedition shows
+			Tap(p, "btn_back", "screen", "pnl_main_explore");
+			Assert.Contains("\"Valkyrie is exploring\"", Tap(p, "grp_dark_explore", "dump pnl_dark_explore", "btn_dark_explore_skip"));
 			Tap(p, "btn_dark_explore_skip", "screen", "dlg_select_card_num");
 			Assert.Contains("\"x500\"", Tap(p, "dlg_select_card_num/btn_ok", "dump dlg_dark_explore_select_drag", "itm_reward_list_1"));
 			Tap(p, "btn_get_all", "screen", "dlg_select ");
 			Assert.Contains("Get gift", Tap(p, "dlg_select/btn_ok", "dump dlg_confirm", "lbl_content"));
 			Tap(p, "dlg_confirm", "dump pnl_dark_explore", "btn_dark_explore_start");
+			Tap(p, "btn_back", "screen", "pnl_main_explore");
+			// in again once it is over: ready for the next one
+			Tap(p, "grp_dark_explore", "dump pnl_dark_explore", "btn_dark_explore_start");
 			Tap(p, "btn_back", "screen", "pnl_main_explore");
 			Assert.Contains("\"Silver x500\"", Tap(p, "btn_gift", "dump pnl_gift_list", "itm_gift_list_3"));
 		}

@@ -176,7 +176,8 @@ public static class Extensions
 
 	public static T Get<T>(this List<object> lst, Enum idx)
 	{
-		return Conv<T>(lst[Convert.ToInt32(idx)]);
+		int i = Convert.ToInt32(idx);
+		return i < lst.Count ? Conv<T>(lst[i]) : default(T);
 	}
 
 	public static T Get<T>(this Dictionary<string, object> dic, string key)
