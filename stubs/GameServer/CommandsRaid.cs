@@ -108,7 +108,8 @@ public partial class Commands
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, -1908);
 		fighting[u.uid] = b;
 		UserState.CardRec c = new UserState.CardRec { uid = b.uid, id = b.id, ap = b.ap, dp = b.dp, hp = (int)b.hp, skills = b.skills };
-		return Ok(u, q, "dst_party", Json.List(UserState.CardRow(c)));
+		return Ok(u, q, "dst_party", Json.List(UserState.CardRow(c)), "w_reward", new Dictionary<string, object> { { "coin", 500 * b.level },
+			{ "exp", 50 * b.level }, { "fp", 0 } });
 	}
 
 	// cres {"bres": "win"} or {"bres": "lose", "dst_party": [[card id, hp left], ...]}

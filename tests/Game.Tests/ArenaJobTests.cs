@@ -55,6 +55,8 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
 			// the ranking: the player among the arena's rivals, by rating
 			p.Tap("dlg_rank_result/btn_close");
+			p.Tap("dlg_confirm");	// the "wait for the result" note under it
+			p.WaitFor("screen", "dialogs:\ninput");
 			p.Tap("pnl_arena_main/pnl_bottom/grp_button/btn_rank");
 			string rank = p.WaitFor("dump pnl_rank_info", "itm_arena_ranker_3");
 			Assert.Contains("lbl_name [UILabel] \"Ren\"", rank);

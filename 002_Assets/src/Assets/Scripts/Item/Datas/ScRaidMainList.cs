@@ -72,6 +72,10 @@ public class ScRaidMainList : MonoBehaviour
 		dungeon.step_reward.brt = Def.BATTLE_TYPE.RAID;
 		dungeon.step_reward.step_type = DUNGEON.DUNGEON_STEP_TYPE.COP_BATTLE;
 		dungeon.step_reward.boss_id = sel_finder.raid_boss_id;
+		Dictionary<string, object> win_reward = dic.Get<Dictionary<string, object>>("w_reward");	// what a win gives, as Rentglobalraid hands it
+		dungeon.step_reward.goods.coin = win_reward.Get<int>("coin");
+		dungeon.step_reward.goods.exp = win_reward.Get<int>("exp");
+		dungeon.step_reward.goods.fp = win_reward.Get<int>("fp");
 		App.my.dungeon = dungeon;
 
 		BattleLogic.BATTLE_USER_INFO user;

@@ -27,6 +27,9 @@ public class ScArenaMain : MonoBehaviour
 		btn_battle.AddEvent(this, "pnl_bottom/grp_button/btn_battle", "OnBtnBattle");
 		btn_rank.AddEvent(this, "pnl_bottom/grp_button/btn_rank", "OnBtnRank");
 		btn_back.AddEvent(this, "pnl_bottom/grp_button/btn_back", "OnBtnBack");
+		// the season's rewards by class and by rank, listed under the player's arena info
+		this.FGetComp<GoPnlClassReward>("pnl_mid/pnl_class_reward");
+		this.FGetComp<GoPnlRankReward>("pnl_mid/pnl_rank_reward");
 	}
 
 	void Start()
