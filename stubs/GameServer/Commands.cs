@@ -9,7 +9,8 @@ public partial class Commands
 
 	// "res" codes that the client's CheckError and handlers know
 	const int SERVER_ERROR = -1903, NOT_ENOUGH_CASH = -903, GACHA_SHORT = -502, SHOP_BAD_PARAMETER = -2301, BAD_MAIL_ID = -602,
-		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303, GACHA_PRICE_CHANGED = -501, GACHA_UNAVAILABLE = -506;
+		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303, GACHA_PRICE_CHANGED = -501,
+		GACHA_UNAVAILABLE = -506, DAILY_GACHA_USED = -510;
 
 	readonly GameServer srv;
 	readonly GameData data;
@@ -43,7 +44,7 @@ public partial class Commands
 			u.cards.Where(c => c.status == UserState.STORAGE).Select(c => (object)UserState.CardRow(c)).ToList());
 		map["QdevilUpgrade2"] = (u, q) => QdevilUpgrade(u, q);
 		map["Qskillpreview"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
-		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount());
+		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount(u));
 		map["Qcashbalance"] = (u, q) => R("Rcashbalance", "balance", u.cash);
 		map["Qenergy"] = (u, q) => Ok(u, q, "energy", Json.List(u.energy, u.energy_time));
 		map["Qgiftlist"] = (u, q) => R("Rgiftlist", "giftlist", u.gifts.Select(m => (object)GiftRow(m)).ToList(),
@@ -104,7 +105,7 @@ public partial class Commands
 		// userinfo, in Rmyinfo's order
 		info.AddRange(new object[] { u.nickname, u.greeting, u.energy_time, "1", u.regist_time, UserState.Now, u.level, u.exp,
 			u.ec, u.sticker, u.ec, u.coin, u.cash, u.fp, u.friends.Count, u.energy,
-			u.arena_win, u.arena_lose, 0, 0, 0, u.arena_point, 0, 0, 0, 0, 0, 0, 0, u.up, 0, 0, 0, u.support_card });
+			u.arena_win, u.arena_lose, 0, 0, 0, u.arena_point, 0, 0, 0, 0, 0, 0, 0, u.up, 0, 0, DailyGachaLeft(u), u.support_card });
 		for (int i = 0; i < 9; i++) info.Add(0);
 		info.AddRange(new object[] { u.profile_card, 0, 0, u.expc });
 		List<object> members = new List<object>();
@@ -118,16 +119,25 @@ public partial class Commands
 			"event", Event(), "event_notice", EventNotice(), "achieve", Achieve(u), "rnoticetime", 60,
 			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
 			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
-			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
+			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(u),
 			"user_pushinfo", Json.List(u.push_start, u.push_end, 0, u.push_type, u.push_detail),
 			"gachacost", GachaCost(), "storys", u.stories.Cast<object>().ToList(), "chatchannels", 3, "cardgift_count", 5);
 	}
 
-	static Dictionary<string, object> Event()
+	Dictionary<string, object> Event()
 	{
+		// the event gachas: EVENT_RESOURCE's rows 1 and 2 (gacha ids, whose buttons EventManager names), one card a draw, for cash
+		Dictionary<string, object> gacha = new Dictionary<string, object>(), type = new Dictionary<string, object>(),
+			cost = new Dictionary<string, object>();
+		foreach (int id in new[] { 1, 2 })
+		{
+			bool on = data.Row("EVENT_RESOURCE", id) != null;
+			gacha["event" + id] = on ? id : 0;
+			type["event" + id] = 0;
+			cost["event" + id] = new Dictionary<string, object> { { "cash", GachaCost()["premium_solo"] } };
+		}
 		return new Dictionary<string, object> { { "main", -1 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
-			{ "daily_devilpoint", -1 }, { "gacha", new Dictionary<string, object> { { "event1", 0 }, { "event2", 0 } } },
-			{ "event_gacha_type", new Dictionary<string, object>() }, { "event_gacha_cost", new Dictionary<string, object>() } };
+			{ "daily_devilpoint", -1 }, { "gacha", gacha }, { "event_gacha_type", type }, { "event_gacha_cost", cost } };
 	}
 
 	// one value per event type (EventManager reads them by index): -1, no event running
@@ -162,9 +172,15 @@ public partial class Commands
 		return p;
 	}
 
-	static Dictionary<string, object> DailyCount()
+	// option recontracts left today {"1": by option points, "2": by cash}, five of each a day
+	static Dictionary<string, object> DailyCount(UserState u)
 	{
-		return new Dictionary<string, object> { { "1", 5 }, { "2", 5 } };
+		if (u.count_day != UserState.Now / 86400)
+		{
+			u.count_day = (int)(UserState.Now / 86400);
+			u.opt_counts[0] = u.opt_counts[1] = 5;
+		}
+		return new Dictionary<string, object> { { "1", u.opt_counts[0] }, { "2", u.opt_counts[1] } };
 	}
 
 	static Dictionary<string, object> GachaCost()
@@ -180,7 +196,8 @@ public partial class Commands
 		for (int i = 0; i < 41; i++) flags.Add(1);
 		int rewards = u.gifts.Count, mails = u.letters.Count;
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
-			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
+			"raidbosscount", RaidBossCount(u), "jackpot", Jackpot(u) >= JACKPOT_FULL ? 1 : 0, "crew_division", 0, "root_of_darkness", 0,
+			"server_time", UserState.Now,
 			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
@@ -197,8 +214,8 @@ public partial class Commands
 		if (reward != null && reward[0] is Dictionary<string, object>) u.NewCard(Convert.ToInt32(Json.Lst(reward[0], "card")[1]));
 		else if (reward != null && reward[1] is Dictionary<string, object>)
 			foreach (KeyValuePair<string, object> kv in (Dictionary<string, object>)reward[1]) u.Add(kv.Key, Convert.ToInt32(kv.Value));
-		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(),
-			"first_daily_gacha", 1, "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
+		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(u),
+			"first_daily_gacha", DailyGachaLeft(u), "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
 	}
 
 	// ---- gacha ------------------------------------------------------------------------------------------
@@ -214,17 +231,28 @@ public partial class Commands
 	{
 		int cnt = Json.I(q, "cnt", 1);
 		string id = Json.S(q, "gachaid");
-		if (id != "fp" && id != "premium" && id != "premium_daily_gacha") return R("Rgacha", "res", GACHA_UNAVAILABLE);
+		bool evt = id != null && id.StartsWith("event_gacha") && Json.I(Json.Dic(Event(), "gacha"), "event" + id.Substring(11)) > 0;
+		if (id != "fp" && id != "premium" && id != "premium_daily_gacha" && !evt) return R("Rgacha", "res", GACHA_UNAVAILABLE);
 		Dictionary<string, object> price = GachaPrice(id, Json.Dic(q, "cost"), cnt);
 		if (price == null) return R("Rgacha", "res", GACHA_PRICE_CHANGED);
+		if (id == "premium_daily_gacha" && DailyGachaLeft(u) == 0) return R("Rgacha", "res", DAILY_GACHA_USED);
 		if (!u.Pay(price)) return R("Rgacha", "res", GACHA_SHORT);
+		if (id == "premium_daily_gacha") u.daily_gacha_day = (int)(UserState.Now / 86400);
+		u.jackpot = Math.Min(JACKPOT_FULL, Jackpot(u) + (id == "fp" ? 250 : 2500) * cnt);
 		u.mileage += cnt;
 		if (Json.S(q, "gachaid") == "fp") u.normal_gachas += cnt;
 		return R("Rgacha", "reward", new Dictionary<string, object> { { "card", DrawCards(u, cnt) } }, "gachaid", Json.S(q, "gachaid"),
 			"wallet", u.Wallet(), "mileage", u.mileage);
 	}
 
-	// the draw's price by the server's own table (fp per draw; premium: one, or a group of 8/11 at any combo step; daily); null: not its price
+	// 1 while today's daily draw is not taken (Rmyinfo's comeback_confirm_num, Rcheckattendance's first_daily_gacha)
+	static int DailyGachaLeft(UserState u)
+	{
+		return u.daily_gacha_day == (int)(UserState.Now / 86400) ? 0 : 1;
+	}
+
+	// the draw's price by the server's own table (fp per draw; premium: one, or a group of 8/11 at any combo step; daily; event: one);
+	// null: not its price
 	static Dictionary<string, object> GachaPrice(string id, Dictionary<string, object> cost, int cnt)
 	{
 		Dictionary<string, object> table = GachaCost();
@@ -240,7 +268,7 @@ public partial class Commands
 			ok = key == "cash" && (cnt == 1 ? offered == (int)table["premium_solo"]
 				: (cnt == 8 || cnt == 11) && ((List<object>)table["premium_group"]).Contains(offered));
 		else
-			ok = key == "cash" && cnt == 1 && offered == (int)table["premium_daily_gacha"];
+			ok = key == "cash" && cnt == 1 && offered == (int)table[id == "premium_daily_gacha" ? id : "premium_solo"];
 		return ok ? new Dictionary<string, object> { { key, offered } } : null;
 	}
 
@@ -420,20 +448,64 @@ public partial class Commands
 		return level;
 	}
 
+	// upgrade: the CARD_UPGRADE row of the base card (by rank, rarity and kind, as CardUpgradeManager finds it) names the points,
+	// the coins and the material cards; the base card gives way to a new card, the first of the next rank, with its exp and level-ups
 	Dictionary<string, object> QdevilUpgrade(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecarduids"));
 		List<int> offers = Json.Ints(q, "offercardinfo");
-		if (b == null || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null)) return R("RdevilUpgrade", "res", BAD_CARD);
-		Dictionary<string, object> cost = Json.Dic(q, "cost");
-		if (Json.I(q, "up") > 0) cost["up"] = Json.I(q, "up");
-		if (!u.Pay(cost)) return R("RdevilUpgrade", "res", NOT_ENOUGH_CASH);
-		u.RemoveCards(offers);
-		b.ap += b.ap / 10;
-		b.dp += b.dp / 10;
-		b.hp += b.hp / 10;
-		return R("RdevilUpgrade", "wallet", u.Wallet(), "reward", new Dictionary<string, object>(), "card", UserState.CardRow(b),
+		int row = b == null ? 0 : UpgradeRow(b.id);
+		int next = data.card_ids.FirstOrDefault(id => b != null && Rank(id) == Rank(b.id) + 1);
+		if (row == 0 || next == 0 || offers.Contains(b.uid) || offers.Count != data.Int("CARD_UPGRADE", row, 3)
+			|| offers.Any(x => u.Card(x) == null || u.Card(x).id != data.Int("CARD_UPGRADE", row, 2) || u.Card(x).status == UserState.IN_PARTY))
+			return R("RdevilUpgrade", "res", BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("CARD_UPGRADE", row, 1) }, { "up", data.Int("CARD_UPGRADE", row, 0) } }))
+			return R("RdevilUpgrade", "res", NOT_ENOUGH_CASH);
+		UserState.CardRec c = u.NewCard(next);
+		c.exp = b.exp;
+		c.ap += b.ap - data.Int("CARD_BIRTH", b.id, GameData.CARD_AP_MIN);
+		c.dp += b.dp - data.Int("CARD_BIRTH", b.id, GameData.CARD_DP_MIN);
+		c.hp += b.hp - data.Int("CARD_BIRTH", b.id, GameData.CARD_HP_MIN);
+		u.RemoveCards(offers.Concat(new[] { b.uid }));
+		return R("RdevilUpgrade", "wallet", u.Wallet(), "reward", new Dictionary<string, object> { { "card", UserState.CardRow(c) } },
 			"offercarduids", offers.Cast<object>().ToList());
+	}
+
+	int Rank(int id)
+	{
+		return data.Int("CARD_BIRTH", id, GameData.CARD_RANK, 1);
+	}
+
+	// CardUpgradeManager.CalUpgradeTableIndex; 0: no upgrade
+	int UpgradeRow(int id)
+	{
+		int rarity = data.Int("CARD_BIRTH", id, GameData.CARD_RARITY);
+		if ((Rank(id) == 6 || Rank(id) == 7) && rarity == 2) return 0;
+		int row = (Rank(id) - 1) * 9 + rarity * 3 + data.Int("CARD_BIRTH", id, GameData.CARD_KIND) + 1;
+		return data.Row("CARD_UPGRADE", row) == null ? 0 : row;
+	}
+
+	// members of the expert range: level 15 with the tutorial requests of levels 5, 10 and 15 done, upgrade points, coins, and
+	// spare cards out of the party: six materials of the first upgrade row, the first fusion's cards at their levels, and two cards
+	// to upgrade
+	public void MakeExpert(UserState u)
+	{
+		u.Add("exp", data.Int("USER_EXP", 15, 0));
+		u.stories.AddRange(new[] { 10001, 10002, 10003 });
+		u.up += 1000;
+		u.coin += 20000;
+		for (int i = 0; i < 6; i++) u.NewCard(data.Int("CARD_UPGRADE", 1, 2));
+		string f = data.Ids("CARD_FUSION").FirstOrDefault();
+		for (int i = 1; f != null && i <= 3; i++)
+		{
+			List<object> need = (List<object>)data.Cell("CARD_FUSION", f, i);
+			UserState.CardRec c = u.NewCard(Convert.ToInt32(need[0]));
+			c.exp = data.Int("CARD_EXP", need[1], Rank(c.id) - 1);
+			c.ap += Rank(c.id) * 10 * (Convert.ToInt32(need[1]) - 1);
+			c.hp += Rank(c.id) * 10 * (Convert.ToInt32(need[1]) - 1);
+		}
+		u.NewCard(data.card_ids[0]);
+		u.NewCard(data.card_ids[0]);
 	}
 
 	Dictionary<string, object> Qrecontract(UserState u, Dictionary<string, object> q)
@@ -462,11 +534,19 @@ public partial class Commands
 	Dictionary<string, object> QoptionRecontract(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
-		if (b == null) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		int type = Json.I(q, "type");
+		if (b == null || type < 1 || type > 2) return Err(q, BAD_CARD);
+		if (Convert.ToInt32(DailyCount(u)[type.ToString()]) <= 0) return Err(q, SERVER_ERROR);
+		// the price (GuiRecontract's): option points by OPTION_POINT_COST 1, or cash by CASH_COST 47
+		Dictionary<string, object> price = type == 1 ? new Dictionary<string, object> { { "orp", data.Int("OPTION_POINT_COST", 1, 0) } }
+			: new Dictionary<string, object> { { "cash", data.Int("CASH_COST", 47, 0) } };
+		if (!u.Pay(price)) return Err(q, NOT_ENOUGH_CASH);
+		u.opt_counts[type - 1]--;
 		List<string> opts = data.Ids("CARD_OPTION");
 		for (int i = 0; i < 4 && opts.Count > 0; i++) b.opts[i] = rnd.Next(2) == 0 ? 0 : int.Parse(opts[rnd.Next(opts.Count)]);
-		return Ok(u, q, "card", UserState.CardRow(b), "partyrank", "c", "count", DailyCount(), "echo", Json.S(q, "echo") ?? string.Empty);
+		// RoptionRecontract's card: uid, ap, dp, hp, options
+		return Ok(u, q, "card", Json.List(b.uid, b.ap, b.dp, b.hp, b.opts[0], b.opts[1], b.opts[2], b.opts[3]), "partyrank", u.party_rank,
+			"count", DailyCount(u), "echo", Json.S(q, "echo") ?? string.Empty);
 	}
 
 	// ---- shop -------------------------------------------------------------------------------------------
@@ -793,8 +873,27 @@ public partial class Commands
 		return Ok(u, q, "echo", id);
 	}
 
+	// the luck gauge: each draw fills it (a cash draw's card 2500, a friend-point draw's 250), full at 10000; it empties when the
+	// jackpot time (Rmyinfo's jackpot_time hours) that it filled in ends
+	const int JACKPOT_FULL = 10000;
+
+	int Jackpot(UserState u)
+	{
+		if (UserState.Now >= u.jackpot_end) u.jackpot = 0;
+		u.jackpot_end = JackpotEnd();
+		return u.jackpot;
+	}
+
+	static uint JackpotEnd()
+	{
+		uint day = UserState.Now / 86400 * 86400;
+		foreach (int h in new[] { 12, 18, 21, 36 })
+			if (day + h * 3600 > UserState.Now) return (uint)(day + h * 3600);
+		return 0;
+	}
+
 	Dictionary<string, object> Qjackpot(UserState u, Dictionary<string, object> q)
 	{
-		return Ok(u, q, "jackpot", 0, "jackpot_time", UserState.Now + 3600);
+		return Ok(u, q, "jackpot", Jackpot(u), "jackpot_time", u.jackpot_end);
 	}
 }

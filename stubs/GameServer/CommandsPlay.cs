@@ -413,47 +413,82 @@ public partial class Commands
 
 	// ---- card work (skill swap, fusion, items) ----------------------------------------------------------
 
-	int[] swap;	// base card uid, base skill slot, new skill
-
+	// pre-swap: paid (COIN_COST 2, CostInfo.GetCoinSkillSwap), the base card's row with the victim's skill in the chosen slot (the
+	// luck potion's slot, else one of its open ones, Fomula.GetCardSkillCnt);
+	// the swap: the base card takes it, the victim goes (with a luck potion it stays, with the base card's old skill)
 	Dictionary<string, object> QpreSkillswap(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid")), o = u.Card(Json.I(q, "offercardid"));
-		int bs = Json.I(q, "baseskill") - 1, os = Json.I(q, "offerskill");
-		if (b == null || o == null || b == o || bs < 0 || bs > 2 || os < 0 || os > 2) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		swap = new[] { b.uid, bs, o.skills[os] };
-		u.RemoveCards(new[] { o.uid });
-		return Ok(u, q, "card", UserState.CardRow(b), "skill", swap[2]);
+		int bs = Json.I(q, "baseskill") - 1, potion = Json.I(q, "offerskill");
+		if (b == null || o == null || b == o || o.status == UserState.IN_PARTY || bs < 0 || bs > 2 || potion < 0 || potion > 3)
+			return Err(q, BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("COIN_COST", 2, 0) } })) return Err(q, NOT_ENOUGH_CASH);
+		int level = CardLevel(Rank(o.id), o.exp);
+		u.swap = new[] { b.uid, bs, o.skills[potion > 0 ? potion - 1 : rnd.Next(level >= 40 ? 3 : level >= 20 ? 2 : 1)], o.uid, potion };
+		return Ok(u, q, "basecard", SwappedRow(b, u.swap));
+	}
+
+	static List<object> SwappedRow(UserState.CardRec b, int[] swap)
+	{
+		int old = b.skills[swap[1]];
+		b.skills[swap[1]] = swap[2];
+		List<object> row = UserState.CardRow(b);
+		b.skills[swap[1]] = old;
+		return row;
 	}
 
 	Dictionary<string, object> Qskillswap(UserState u, Dictionary<string, object> q)
 	{
-		UserState.CardRec b = swap == null ? null : u.Card(swap[0]);
-		if (b == null) return Err(q, SERVER_ERROR);
-		b.skills[swap[1]] = swap[2];
-		swap = null;
-		return Ok(u, q, "card", UserState.CardRow(b));
+		UserState.CardRec b = u.swap == null ? null : u.Card(u.swap[0]), o = u.swap == null ? null : u.Card(u.swap[3]);
+		if (b == null || o == null) return Err(q, SERVER_ERROR);
+		if (u.swap[4] > 0) o.skills[u.swap[4] - 1] = b.skills[u.swap[1]];
+		else u.RemoveCards(new[] { o.uid });
+		b.skills[u.swap[1]] = u.swap[2];
+		u.swap = null;
+		return Ok(u, q, "basecard", UserState.CardRow(b));
 	}
 
-	List<int> fusion;
-
+	// pre-fusion: the CARD_FUSION row whose three cards (id, least level) the offered cards are, paid its coins; the card it makes
+	// (one of its results, by their weights) is shown; the fusion takes the offered cards and gives that card
 	Dictionary<string, object> Qprecardfusion(UserState u, Dictionary<string, object> q)
 	{
-		List<int> offers = Json.Ints(q, "offers");
-		if (offers.Count == 0 || offers.Any(x => u.Card(x) == null)) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		fusion = offers;
-		return Ok(u, q, "result", Json.List(data.card_ids[data.card_ids.Count - 1]));
+		List<UserState.CardRec> offers = Json.Ints(q, "offers").Select(u.Card).ToList();
+		if (offers.Count != 3 || offers.Any(c => c == null || c.status == UserState.IN_PARTY) || offers.Distinct().Count() != 3)
+			return Err(q, BAD_CARD);
+		string row = data.Ids("CARD_FUSION").FirstOrDefault(f => FusionFits(f, offers));
+		if (row == null) return Err(q, BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("CARD_FUSION", row, 4) } })) return Err(q, NOT_ENOUGH_CASH);
+		Dictionary<string, object> results = (Dictionary<string, object>)data.Cell("CARD_FUSION", row, 0);
+		int pick = rnd.Next(results.Values.Sum(w => Convert.ToInt32(w)));
+		string id = results.First(kv => (pick -= Convert.ToInt32(kv.Value)) < 0).Key;
+		u.fusion_offers = offers.Select(c => c.uid).ToList();
+		u.fusion_card = u.NewCard(int.Parse(id));
+		u.cards.Remove(u.fusion_card);
+		return Ok(u, q, "result", UserState.CardRow(u.fusion_card));
+	}
+
+	bool FusionFits(string row, List<UserState.CardRec> offers)
+	{
+		List<UserState.CardRec> left = new List<UserState.CardRec>(offers);
+		for (int i = 1; i <= 3; i++)
+		{
+			List<object> need = (List<object>)data.Cell("CARD_FUSION", row, i);
+			UserState.CardRec c = left.FirstOrDefault(x => x.id == Convert.ToInt32(need[0])
+				&& CardLevel(Rank(x.id), x.exp) >= Convert.ToInt32(need[1]));
+			if (!left.Remove(c)) return false;
+		}
+		return true;
 	}
 
 	Dictionary<string, object> Qcardfusion(UserState u, Dictionary<string, object> q)
 	{
-		if (fusion == null) return Err(q, SERVER_ERROR);
-		u.RemoveCards(fusion);
-		UserState.CardRec c = u.NewCard(data.card_ids[data.card_ids.Count - 1]);
-		List<object> offers = fusion.Cast<object>().ToList();
-		fusion = null;
-		return Ok(u, q, "result", UserState.CardRow(c), "offers", offers);
+		if (u.fusion_card == null || u.fusion_offers.Any(x => u.Card(x) == null)) return Err(q, SERVER_ERROR);
+		u.RemoveCards(u.fusion_offers);
+		u.cards.Add(u.fusion_card);
+		List<object> offers = u.fusion_offers.Cast<object>().ToList();
+		Dictionary<string, object> r = Ok(u, q, "result", UserState.CardRow(u.fusion_card), "offers", offers);
+		u.fusion_card = null;
+		return r;
 	}
 
 	Dictionary<string, object> Qitemequip(UserState u, Dictionary<string, object> q)

@@ -6,7 +6,7 @@ using System.IO;
 public class GameData
 {
 	// column numbers (DATA_DB enums of the client)
-	public const int CARD_RANK = 1, CARD_RARITY = 2, CARD_AP_MIN = 6, CARD_DP_MIN = 8, CARD_HP_MIN = 10;
+	public const int CARD_RANK = 1, CARD_RARITY = 2, CARD_KIND = 3, CARD_AP_MIN = 6, CARD_DP_MIN = 8, CARD_HP_MIN = 10;
 	public const int CASH_CHARGE_GOLD = 1;
 	public const int DUNGEON_WORLD = 0, DUNGEON_AREA = 2, DUNGEON_NAME = 3, DUNGEON_LENGTH = 5, DUNGEON_ENERGY = 6, DUNGEON_MIN_LEVEL = 7;
 	public const int STORY_CARD = 1, STORY_COIN = 2, STORY_FP = 3;

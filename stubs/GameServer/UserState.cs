@@ -60,6 +60,12 @@ public class UserState
 	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo" };
 	public string party_rank = "c";	// as the client last reported it (Qsetparty)
 	public int normal_gachas;
+	public int daily_gacha_day = -1, jackpot, count_day = -1;
+	public uint jackpot_end;
+	public readonly int[] opt_counts = new int[2];	// option recontracts left today: by option points, by cash
+	public int[] swap;	// pending skill swap: base card uid, base skill slot, new skill, victim uid, luck potion slot
+	public List<int> fusion_offers;	// pending fusion: the offered cards and the card they make
+	public CardRec fusion_card;
 
 	public UserState(GameData data, long member_no, string nickname)
 	{

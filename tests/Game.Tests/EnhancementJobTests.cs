@@ -46,4 +46,34 @@ public class EnhancementJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_ap_after [UILabel] \"40\"", result);
 		}
 	}
+
+	// members 3800-3849 begin at level 15 with spare cards (server rule): an Imp and three Slimes become a Pixie, for 300 points
+	[Fact]
+	public void UpgradeTurnsTheBaseCardIntoTheNextRank()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3800))
+		{
+			p.StartToLobby();
+			p.Run("click pnl_main_management/pnl_bottom/grp_button/btn_merge_devil");
+			p.WaitFor("screen", "pnl_devil_work [ScDevilWork]");
+			p.Run("wait 2");
+			p.Run("click btn_upgrade");
+			p.Run("wait 2");
+			p.Run("click grp_upgrade_1/grp_card/grp_btn_card_back_1");
+			p.WaitFor("dump pnl_own_card_list/pnl_mid/pnl_list/itm_own_card_list_3", "\"Imp\"");
+			p.Run("click itm_own_card_list_3");
+			p.Run("click itm_own_card_list_3");
+			string preview = p.WaitFor("dump pnl_devil_work/pnl_mid/grp_upgrade/grp_upgrade_1", "\"Slime\"");
+			Assert.Contains("lbl_point [UILabel] \"300\"", preview);
+			p.Run("wait 2");
+			p.Run("click grp_upgrade_1/grp_upgrade_btn/grp_button/btn_upgrade");
+			p.WaitFor("screen", "dlg_upgrade");
+			p.Run("wait 2");
+			p.Run("click dlg_upgrade/grp_down/btn_ok");
+			p.WaitFor("dump pnl_card_get_result/pnl_mid/grp_card/dlg_card_front", "\"Pixie\"");
+			p.Run("wait 2");
+			p.Run("click pnl_card_get_result");
+			Assert.Contains("lbl_point [UILabel] \"700\"", p.WaitFor("dump pnl_devil_work/pnl_mid/grp_upgrade/grp_upgrade_1", "\"Pixie\""));
+		}
+	}
 }
