@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J06 card gacha: a friend-point draw and a premium group draw, their result screens and the new counts on pnl_gacha
+// J06 card gacha: a friend-point draw and a premium group draw, their result screens, the new counts and the full luck gauge on pnl_gacha
 public class GachaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -54,6 +54,7 @@ public class GachaJobTests : IClassFixture<ServerFixture>
 			p.Run("wait 2");
 			p.Run("click pnl_gacha_all/pnl_bottom/grp_button/btn_back");
 			p.WaitFor("dump pnl_gacha/pnl_mid/btn_card_total", "lbl_card_now [UILabel] \"13\"");
+			p.WaitFor("dump pnl_gacha", "jacpot(Clone)");	// eight cash cards fill the luck gauge
 		}
 	}
 }
