@@ -110,7 +110,7 @@ public sealed class PlayerSession : IDisposable
 		if (!patch_asked)
 		{
 			WaitFor("screen", "dlg_confirm");
-			Run("click dlg_confirm");
+			Tap("dlg_confirm");	// once the dialog has opened (input on)
 		}
 		WaitFor("screen", "pnl_title", 180);
 		for (int i = 0; i < 60 && !Run("screen").Contains("pnl_main_explore"); i++)

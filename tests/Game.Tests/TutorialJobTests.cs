@@ -32,7 +32,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		using (PlayerSession p = new PlayerSession(server, 3500))
 		{
 			p.WaitFor("screen", "dlg_confirm");
-			p.Run("click dlg_confirm");
+			p.Tap("dlg_confirm");
 			p.WaitFor("screen", "pnl_title");
 			for (int i = 0; i < 30 && !p.Run("screen").Contains("pnl_request"); i++)
 			{
