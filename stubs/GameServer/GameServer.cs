@@ -182,9 +182,13 @@ public class GameServer
 			Answer(ctx, 999, null);
 			return;
 		}
-		// encrypted after login (whole AES blocks); a client that dropped its key sends plain text
-		Dictionary<string, object> req = (body.Length % 16 == 0 ? Json.Parse(Decrypt(body, s.key)) as Dictionary<string, object> : null)
-			?? Json.Parse(Encoding.UTF8.GetString(body)) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		// encrypted after login (whole AES blocks); a client that dropped its key (logout) sends plain text and reads plain text
+		Dictionary<string, object> req = s.key != null && body.Length % 16 == 0 ? Json.Parse(Decrypt(body, s.key)) as Dictionary<string, object> : null;
+		if (req == null)
+		{
+			s.key = null;
+			req = Json.Parse(Encoding.UTF8.GetString(body)) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		}
 		switch (parts[3])
 		{
 		case "action":

@@ -1,4 +1,5 @@
-// Stand-in for the publisher SDK's native bridge (NortatorController on ReceiverObject): one local test member, no store, no SNS.
+// Stand-in for the publisher SDK's native bridge (NortatorController on ReceiverObject): one local test member, no store, no SNS;
+// the profile page (LaunchUI PROFILE_MAIN) offers logout.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -138,6 +139,16 @@ public class NortatorController : MonoBehaviour
 	public static void nortatorLaunchUI(string uri)
 	{
 		Debug.Log("[Nortator] launch UI " + uri);
+		if (uri == "NORTATORUI://profile/main")
+			NortatorProfilePage.Open();
+	}
+
+	// the profile page's logout: signed out, the logout listeners told
+	public static void nortatorLogout()
+	{
+		logged_in = false;
+		member_no = -1;
+		AnswerListeners(afterLogoutListenerList, "OnAfterLogout", Model(0, "success"));
 	}
 
 	private static string Setting(string name, string default_value)

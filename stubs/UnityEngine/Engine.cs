@@ -20,6 +20,10 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour mb; public string name; public float at, rate; }
 
+		// what a plug-in's own thread hands to the game (UnityPlayer.UnitySendMessage): one a frame, in order
+		static readonly Queue<Action> posted = new Queue<Action>();
+		internal static void Post(Action a) { lock (posted) posted.Enqueue(a); }
+
 		public const float FrameTime = 1f / 30f;
 
 		public static string ResourcesRoot
@@ -52,6 +56,9 @@ namespace UnityEngine
 		// one frame: Start of new behaviours, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, destroys
 		public static void Frame()
 		{
+			Action handed = null;
+			lock (posted) if (posted.Count > 0) handed = posted.Dequeue();
+			if (handed != null) handed();
 			for (int pass = 0; pass < 10; pass++)
 			{
 				var fresh = Live().Where(b => !b.started).ToList();

@@ -120,24 +120,40 @@ namespace UnityEngine
 			}
 		}
 
-		// patch_server/patch_dir/file -> local_dir/file, then isComplite = true
+		// patch_server/patch_dir/file -> local_dir/file, then isComplite = true; after each file its bytes
+		// (SetPatch2_SlideValue [received, size]) and the files done (UpdatePatchStatus [done, count]: GoAndroidManager hands
+		// the first to PnlPatchDownload.UpdatePatchStatus_and as cur) go to the scene's Manager object, as the plug-in sends them
 		void DownloadAll()
 		{
 			string[] files;
 			lock (fileList) { files = fileList.ToArray(); fileList.Clear(); }
 			string server = GetStatic<string>("patch_server"), dir = GetStatic<string>("patch_dir"), local = GetStatic<string>("local_dir");
-			foreach (var f in files)
+			UnitySendMessage("UpdatePatchStatus", 0, files.Length);
+			for (int i = 0; i < files.Length; i++)
 			{
 				try
 				{
-					var bytes = WWW.Fetch(string.Format("{0}/{1}/{2}", server, dir, f), null);
-					var path = Path.Combine(local, f);
+					var bytes = WWW.Fetch(string.Format("{0}/{1}/{2}", server, dir, files[i]), null);
+					var path = Path.Combine(local, files[i]);
 					Directory.CreateDirectory(Path.GetDirectoryName(path));
 					File.WriteAllBytes(path, bytes);
+					UnitySendMessage("SetPatch2_SlideValue", bytes.Length, bytes.Length);
 				}
-				catch (Exception e) { Console.WriteLine("Error: background download " + f + ": " + e.Message); }
+				catch (Exception e) { Console.WriteLine("Error: background download " + files[i] + ": " + e.Message); }
+				UnitySendMessage("UpdatePatchStatus", i + 1, files.Length);
 			}
-			SetStatic("isComplite", true);
+			Engine.Post(() => SetStatic("isComplite", true));
+		}
+
+		static void UnitySendMessage(string method, int a, int b)
+		{
+			string arg = "[" + a + "," + b + "]";
+			Debug.Log("[background download] " + method + " " + arg);
+			Engine.Post(() =>
+			{
+				GameObject go = GameObject.Find("Manager");
+				if (go != null) go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+			});
 		}
 	}
 

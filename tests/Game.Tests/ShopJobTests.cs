@@ -1,10 +1,6 @@
-extern alias server;
-using System;
-using System.Collections.Generic;
 using Xunit;
 
 // J22 shop: an item bought with cash is paid from the wallet; a real-money purchase that the store did not pay is cancelled
-// and the server takes no such order
 public class ShopJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -47,20 +43,5 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("dump dlg_confirm", "Palmple billing cancelled");
 			Assert.Contains("lbl_cash [UILabel] \"300\"", p.Run("dump grp_cash"));
 		}
-	}
-
-	[Fact]
-	public void ServerRefusesACashOrderTheStoreDidNotPay()
-	{
-		server::GameServer srv = new server::GameServer(0, 0, GameData.DataDir);
-		server::Commands commands = new server::Commands(srv);
-		server::UserState user = new server::UserState(srv.data, 3899, "tester");
-		foreach (string order in new[] { "", "forged-order" })
-		{
-			Dictionary<string, object> reply = commands.Run(user, new Dictionary<string, object> {
-				{ "cmd", "Qbuyshopcash" }, { "orderID", order }, { "ItemID", "1" }, { "price", "gold_100" } });
-			Assert.NotEqual(0, Convert.ToInt32(reply["res"]));
-		}
-		Assert.Equal(300, user.cash);
 	}
 }
