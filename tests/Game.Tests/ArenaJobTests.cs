@@ -21,8 +21,9 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// members 3750-3799 begin at level 10 (server rule): the merge and arena tutorials offered on arrival are played first;
-	// then queue for a 15-minute duel, the result comes, the rating moves
+	// members 3750-3799 begin at level 10 (server rule): the merge and arena tutorials offered on arrival are played first
+	// (the arena one waits for a swipe to the community page, then for the arena button); then queue for a 15-minute duel,
+	// the result comes, the rating moves
 	[Fact]
 	public void LevelTenPlayerQueuesDuelsAndGetsTheResult()
 	{
@@ -35,6 +36,13 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 				p.Tap("dlg_confirm");
 				p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
 				p.Tap("pnl_start_tutorial");
+				if (offer == "Tutorial arena start")
+				{
+					p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
+					p.Run("drag pnl_main_slide_tuto/grid -400 0");
+					p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
+					p.Tap("btn_user_pvp");
+				}
 				p.WaitFor("dump pnl_request", "ani_touch_screen");
 				p.Tap("pnl_request");
 				p.WaitFor("screen", "dlg_request_clear");
