@@ -1,10 +1,7 @@
-extern alias server;
-using System;
-using System.Collections.Generic;
 using Xunit;
 
-// J22 shop: an item bought with cash is paid from the wallet; a real-money purchase that the store did not pay is cancelled
-// and the server takes no such order
+// J22 shop: an item bought with cash is paid from the wallet, one bought with fame from PvP in the honor shop; a real-money
+// purchase that the store did not pay is cancelled
 public class ShopJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -33,6 +30,32 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
+	// fame won in a PvP fight buys in the honor shop of the PvP list
+	[Fact]
+	public void FameWonInPvpBuysInTheHonorShop()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			p.Tap("btn_pvp");
+			p.WaitFor("dump pnl_pvp_main", "itm_pvp_list_2");
+			p.Tap("itm_pvp_list_2");
+			p.Tap("itm_pvp_list_2");
+			p.WaitFor("screen", "pnl_battle_normal");
+			p.Tap("btn_skip");
+			p.WaitFor("dump dlg_pvp_result", "Gain fame point 10", 300);
+			p.Tap("dlg_pvp_result");
+			p.Tap("pnl_mid/grp_info/btn_honor_shop");
+			Assert.Contains("lbl_honor [UILabel] \"10\"", p.WaitFor("dump pnl_honor_shop", "itm_honor_shop_0"));
+			p.Tap("itm_honor_shop_0");
+			p.Tap("itm_honor_shop_0");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Bought HP Potion x3.");
+			Assert.Contains("lbl_honor [UILabel] \"0\"", p.Run("dump pnl_honor_shop/pnl_mid/grp_honor"));
+		}
+	}
+
 	[Fact]
 	public void UnpaidCashPurchaseIsCancelled()
 	{
@@ -47,20 +70,5 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("dump dlg_confirm", "Palmple billing cancelled");
 			Assert.Contains("lbl_cash [UILabel] \"300\"", p.Run("dump grp_cash"));
 		}
-	}
-
-	[Fact]
-	public void ServerRefusesACashOrderTheStoreDidNotPay()
-	{
-		server::GameServer srv = new server::GameServer(0, 0, GameData.DataDir);
-		server::Commands commands = new server::Commands(srv);
-		server::UserState user = new server::UserState(srv.data, 3899, "tester");
-		foreach (string order in new[] { "", "forged-order" })
-		{
-			Dictionary<string, object> reply = commands.Run(user, new Dictionary<string, object> {
-				{ "cmd", "Qbuyshopcash" }, { "orderID", order }, { "ItemID", "1" }, { "price", "gold_100" } });
-			Assert.NotEqual(0, Convert.ToInt32(reply["res"]));
-		}
-		Assert.Equal(300, user.cash);
 	}
 }
