@@ -61,6 +61,7 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			string info = p.Run("dump pnl_arena_main");
 			Assert.Contains("lbl_count [UILabel] \"3/24\"", info);
 			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
+			Assert.Contains("itm_rank_reward_1", info);	// the rank rewards of the data, under the player's info
 			// the ranking: the player among the arena's rivals, by rating
 			p.Tap("dlg_rank_result/btn_close");
 			p.Tap("dlg_confirm");	// the "wait for the result" note under it
