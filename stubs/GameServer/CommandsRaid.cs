@@ -7,7 +7,8 @@ public partial class Commands
 {
 	const int NO_RAID_BOSS = -10051;
 
-	// a raid boss: the card of RAID_BOSS_DATA's first id, its stats from CARD_BIRTH scaled by the kind of raid
+	// a raid boss: the card of RAID_BOSS_DATA of its level (ids 100000 + level, as the client reads them), its stats from CARD_BIRTH
+	// scaled by the kind of raid
 	class Boss
 	{
 		public int uid, id, level, ap, dp, status = 1;	// status 1 alive, 2 beaten
@@ -30,7 +31,7 @@ public partial class Commands
 	Boss NewBoss(int level, int hp_times)
 	{
 		List<string> ids = data.Ids("RAID_BOSS_DATA");
-		int id = ids.Count > 0 ? int.Parse(ids[0]) : data.card_ids[data.card_ids.Count - 1];
+		int id = ids.Count > 0 ? int.Parse(ids[Math.Min(level, ids.Count) - 1]) : data.card_ids[data.card_ids.Count - 1];
 		Boss b = new Boss { uid = next_boss_uid++, id = id, level = level, found = UserState.Now };
 		b.ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * level;
 		b.dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * level;

@@ -29,7 +29,7 @@ public class GameData
 		foreach (string id in Ids("CARD_BIRTH"))
 		{
 			int n;
-			if (int.TryParse(id, out n)) card_ids.Add(n);
+			if (int.TryParse(id, out n) && n < 100000) card_ids.Add(n);	// 100000 + level: raid boss cards
 		}
 		if (card_ids.Count == 0)
 			for (int i = 1; i <= 5; i++) card_ids.Add(i);
