@@ -111,15 +111,15 @@ public partial class Commands
 		foreach (List<int> p in u.parties) members.Add(p.Cast<object>().ToList());
 		return R("Rmyinfo",
 			"userinfo", info, "server_time", UserState.Now, "timezone", 0, "cardlist", u.CardRows(), "wallet", u.Wallet(),
-			"maxcardnum", Json.List(50, 1, u.max_card_item * 5), "item_cardnum", new List<object>(), "raid_info", Json.List(0, 0, 0, 0),
+			"maxcardnum", Json.List(50, 1, u.card_items.Count * CARD_ITEM_NUM), "item_cardnum", u.card_items.Cast<object>().ToList(), "raid_info", Json.List(0, 0, 0, 0),
 			"jackpot_time", Json.List(12, 18, 21), "storage_info", Json.List(in_storage, Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade)),
-			"is_vip", 0, "maxfriendnum", Json.List(20, 1, 0), "item_friendnum", new List<object>(),
+			"is_vip", 0, "maxfriendnum", MaxFriendNum(u), "item_friendnum", u.friend_items.Cast<object>().ToList(),
 			"max_level", Math.Max(1, data.Ids("USER_EXP").Count), "title", u.title, "title_list", u.titles.Cast<object>().ToList(),
 			"event", Event(), "event_notice", EventNotice(), "achieve", Achieve(u), "rnoticetime", 60,
 			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
 			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
 			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
-			"user_pushinfo", Json.List(u.push_start, u.push_end, 0, u.push_type, u.push_detail),
+			"user_pushinfo", Json.List(u.push_start, u.push_end, u.push_switch, u.push_type, u.push_detail),
 			"gachacost", GachaCost(), "storys", u.stories.Cast<object>().ToList(), "chatchannels", 3, "cardgift_count", 5);
 	}
 
@@ -181,7 +181,7 @@ public partial class Commands
 		int rewards = u.gifts.Count, mails = u.letters.Count;
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
 			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
-			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
+			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", Boosts(u), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
 	}
@@ -364,18 +364,32 @@ public partial class Commands
 		return Ok(u, q, "cardlist", UserState.CardRow(c));
 	}
 
+	const int CARD_ITEM_NUM = 5;	// cards one LIMIT_ITEM step adds
+
+	// the request's cost when it is the cash price of step next of a LIMIT_*_ITEM table (its CASH_COST id in column col), else null
+	Dictionary<string, object> LimitPrice(Dictionary<string, object> q, string table, int col, int next)
+	{
+		int price = data.Int("CASH_COST", data.Int(table, next, col), 0, -1);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		return price >= 0 && cost != null && cost.Count == 1 && Json.I(cost, "cash", -1) == price ? cost : null;
+	}
+
 	Dictionary<string, object> Qbuyshopitemcardnum(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.max_card_item++;
-		return Ok(u, q, "itemid", Json.I(q, "itemid"), "item_cardnum", Json.List(u.max_card_item));
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_ITEM", 0, u.card_items.Count + 1);
+		if (cost == null || Json.I(q, "itemid") != u.card_items.Count + 1) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
+		u.card_items.Add(u.card_items.Count + 1);
+		return Ok(u, q, "itemid", u.card_items.Count, "extra_cardnum", Json.List(50, 1, u.card_items.Count * CARD_ITEM_NUM));
 	}
 
 	Dictionary<string, object> QupgradeStorage(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_STORAGE_ITEM", 0, u.storage_upgrade + 1);
+		if (cost == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
 		u.storage_upgrade++;
-		return Ok(u, q, "storage_info", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
+		return Ok(u, q, "upgrade", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
 	}
 
 	// merge: the offered cards' exp goes into the base card, which levels up on CARD_EXP (Fomula's merge price and exp, Card.ApplyExp)
@@ -474,22 +488,52 @@ public partial class Commands
 	static readonly object[][] shop_items = {	// id, wallet key, count, cash price
 		new object[] { 1, "hpo", 1, 10 }, new object[] { 2, "phpo", 1, 20 }, new object[] { 3, "epo", 1, 15 }, new object[] { 4, "en", 10, 10 } };
 
+	// the boost items of the game data (BOOST_ITEM "ebst_.." / "cbst_.." / "bbst_..": rate %) after the other items
+	const int BOOST_MINUTES = 60, BOOST_PRICE = 30;
+	static readonly string[] boost_types = { "ebst", "cbst", "bbst" };	// Def.BOOST_ITEM_TYPE 1, 2, 3
+
+	List<object[]> ShopItems()
+	{
+		List<object[]> l = shop_items.ToList();
+		foreach (string key in data.Ids("BOOST_ITEM").Where(k => boost_types.Contains(k.Split('_')[0])))
+			l.Add(new object[] { l.Count + 1, key, BOOST_MINUTES, BOOST_PRICE });
+		return l;
+	}
+
+	// the boosts still running
+	static List<object> Boosts(UserState u)
+	{
+		u.boosts.RemoveAll(b => Convert.ToUInt32(b[2]) <= UserState.Now);
+		return u.boosts.Cast<object>().ToList();
+	}
+
 	Dictionary<string, object> Qshoplist(UserState u, Dictionary<string, object> q)
 	{
 		// ItmShop's row: id, type, amount, cash, package; ItmExpShop's: id, type, amount, exp coins, package, buy limit, increase %
-		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
+		List<object> items = ShopItems().Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
 		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT, 0)).ToList();
 		return Ok(u, q, "shopitems", items, "expitems", exp);
 	}
 
+	// a boost bought runs for its minutes (longer when the same kind runs already); Rbuyshopitem reads "boost_item" only then
 	Dictionary<string, object> Qbuyshopitem(UserState u, Dictionary<string, object> q)
 	{
-		object[] item = shop_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
+		object[] item = ShopItems().FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
 		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
 		if (!u.Pay(new Dictionary<string, object> { { "cash", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
-		u.Add((string)item[1], (int)item[2]);
-		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { (string)item[1], item[2] } },
-			"boost_item", new List<object>());
+		string key = (string)item[1];
+		int type = Array.IndexOf(boost_types, key.Split('_')[0]) + 1;
+		if (type == 0) u.Add(key, (int)item[2]);
+		else
+		{
+			List<object> run = Boosts(u).Cast<List<object>>().FirstOrDefault(b => (int)b[0] == type);
+			uint from = run == null ? UserState.Now : Convert.ToUInt32(run[2]);
+			u.boosts.Remove(run);
+			u.boosts.Add(Json.List(type, data.Int("BOOST_ITEM", key, 0), from + (uint)(int)item[2] * 60));
+		}
+		Dictionary<string, object> d = Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { key, item[2] } });
+		if (type > 0) d["boost_item"] = Boosts(u);
+		return d;
 	}
 
 	static readonly object[][] exp_items = {	// id, wallet key, count, exp coin price
@@ -519,10 +563,19 @@ public partial class Commands
 		return R("Rbuyshopcash", "wallet", u.Wallet());
 	}
 
+	// [default, per level, extra]: LIMIT_FRIEND_ITEM's amount_item of each step bought
+	List<object> MaxFriendNum(UserState u)
+	{
+		return Json.List(20, 1, u.friend_items.Sum(i => data.Int("LIMIT_FRIEND_ITEM", i, 0)));
+	}
+
 	Dictionary<string, object> Qbuymaxfriendnum(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		return Ok(u, q, "itemid", Json.I(q, "itemid"), "extra_friendnum", Json.List(5));
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_FRIEND_ITEM", 1, u.friend_items.Count + 1);
+		if (cost == null || Json.I(q, "itemid") != u.friend_items.Count + 1) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
+		u.friend_items.Add(u.friend_items.Count + 1);
+		return Ok(u, q, "itemid", u.friend_items.Count, "extra_friendnum", MaxFriendNum(u));
 	}
 
 	// ---- gifts and mail ---------------------------------------------------------------------------------
@@ -718,17 +771,20 @@ public partial class Commands
 		return Ok(u, q);
 	}
 
+	// Def.SUPPPORT_TYPE: PROFILE (1) names a card id the player has collected (its image), SUPPORT (2) one of the player's cards
 	Dictionary<string, object> Qprofile_support(UserState u, Dictionary<string, object> q)
 	{
 		int card = Json.I(q, "setcard"), type = Json.I(q, "settype");
-		if (u.Card(card) == null) return Err(q, BAD_CARD);
-		if (type == 0)
+		if (type == 1)
 		{
-			foreach (UserState.CardRec c in u.cards) c.detail &= ~UserState.SUPPORT;
-			u.Card(card).detail |= UserState.SUPPORT;
-			u.support_card = card;
+			if (u.cards.All(c => c.id != card)) return Err(q, BAD_CARD);
+			u.profile_card = card;
+			return Ok(u, q, "setcard", card, "settype", type);
 		}
-		else u.profile_card = card;
+		if (u.Card(card) == null) return Err(q, BAD_CARD);
+		foreach (UserState.CardRec c in u.cards) c.detail &= ~UserState.SUPPORT;
+		u.Card(card).detail |= UserState.SUPPORT;
+		u.support_card = card;
 		return Ok(u, q, "setcard", card, "settype", type);
 	}
 
@@ -737,6 +793,7 @@ public partial class Commands
 		u.push_on = Json.I(q, "push");
 		u.push_start = Json.S(q, "starttime") ?? u.push_start;
 		u.push_end = Json.S(q, "endtime") ?? u.push_end;
+		u.push_switch = Json.I(q, "switch");
 		u.push_type = Json.I(q, "echo");
 		return Ok(u, q, "push", u.push_on, "echo", u.push_type);
 	}

@@ -76,7 +76,7 @@ public partial class Commands
 	int MemberCard(object m)
 	{
 		UserState s = m as UserState;
-		if (s != null) return s.Card(s.profile_card) != null ? s.Card(s.profile_card).id : data.card_ids[0];
+		if (s != null) return s.profile_card;
 		return data.card_ids[(int)((object[])m)[3] % data.card_ids.Count];
 	}
 
@@ -178,7 +178,7 @@ public partial class Commands
 		Crew c = MyCrew(u);
 		if (c == null) return Err(q, NO_CREW);
 		List<object> mails = c.applicants.Select(a => (object)Json.List(int.Parse(a.uid), int.Parse(a.uid), 0, a.nickname, a.level,
-			a.Card(a.profile_card) != null ? a.Card(a.profile_card).id : data.card_ids[0], "c", UserState.Now)).ToList();
+			a.profile_card, "c", UserState.Now)).ToList();
 		return Ok(u, q, "switch", c.apply, "echo", Json.B(q, "echo"), "crewpush_count", 0, "userlist", MemberRows(c),
 			"maillist", mails, "badge_list", new List<object>(), "badge_count", data.Int("DATA_CONST", "crew_badge_maximum", 0),
 			"c_wallet", CrewWallet(c));

@@ -376,7 +376,7 @@ public partial class Commands
 	Dictionary<string, object> DarknessRanker(UserState u, Dictionary<string, object> q)
 	{
 		List<object[]> all = UserState.others.Select(o => new object[] { o[0], (int)o[2] * 100, o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
-		all.Add(new object[] { u.uid, 0, u.nickname, u.Card(u.profile_card) == null ? data.card_ids[0] : u.Card(u.profile_card).id });
+		all.Add(new object[] { u.uid, 0, u.nickname, u.profile_card });
 		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", 0)).ToList();
 		int start = Math.Max(1, Json.I(q, "start", 1)), end = Json.I(q, "end", 30);
 		int mine = rows.FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;

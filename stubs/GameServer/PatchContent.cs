@@ -1,4 +1,4 @@
-// Stand-in for the game's server and patch server: the patch content (info.txt, the encrypted file lists, gamedata.tar) built at start from the JSON data files.
+// Stand-in for the game's server and patch server: the patch content (info.txt, the encrypted file lists, gamedata.tar) built at start from the JSON data files and the word lists.
 using System;
 using System.Collections.Generic;
 using System.Formats.Tar;
@@ -29,6 +29,11 @@ public class PatchContent
 			foreach (string f in Directory.GetFiles(folder, "*.json"))
 				inner["client_data/" + sub + "/" + Path.GetFileNameWithoutExtension(f) + ".bytes"] = Encrypt(File.ReadAllBytes(f));
 		}
+		// client_data/slang/<country>_slang.txt: the forbidden words, one a line, plain text as SlangFilter reads them
+		string slang = Path.Combine(data_dir, "slang");
+		if (Directory.Exists(slang))
+			foreach (string f in Directory.GetFiles(slang, "*.txt"))
+				inner["client_data/slang/" + Path.GetFileName(f)] = File.ReadAllBytes(f);
 
 		byte[] tar;
 		using (MemoryStream ms = new MemoryStream())

@@ -41,7 +41,7 @@ public class UserState
 	public readonly List<string> friends = new List<string> { "9001" };
 	public readonly List<string> friend_requests = new List<string> { "9002" };
 	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
-	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;
+	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;	// support_card: a card uid; profile_card: a card id (its image)
 	public int crew_uid, crew_pvp_point;
 	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
@@ -54,8 +54,10 @@ public class UserState
 	public uint dark_end;
 	public int heart_count;
 	public string push_start = "22:00", push_end = "08:00";
-	public int push_on = 1, push_type, push_detail;
-	public int storage_upgrade, max_card_item;
+	public int push_on = 1, push_switch, push_type, push_detail;	// push_switch: the quiet hours apply
+	public int storage_upgrade;
+	public readonly List<List<object>> boosts = new List<List<object>>();	// [Def.BOOST_ITEM_TYPE, rate %, end time]
+	public readonly List<int> card_items = new List<int>(), friend_items = new List<int>();	// LIMIT_ITEM / LIMIT_FRIEND_ITEM ids bought
 	public readonly Dictionary<string, int> items = new Dictionary<string, int>();	// potions: hpo, phpo, epo, wppo, rpo, lpo
 	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo" };
 	public string party_rank = "c";	// as the client last reported it (Qsetparty)
@@ -78,7 +80,7 @@ public class UserState
 		}
 		cards[0].detail = SUPPORT;
 		support_card = cards[0].uid;
-		profile_card = cards[0].uid;
+		profile_card = cards[0].id;
 		gifts.Add(NewMail(0, "9001", "Mika", "Welcome!", new Dictionary<string, object> { { "coin", 1000 } }));
 		gifts.Add(NewMail(0, "9002", "Ren", "A card for you", new Dictionary<string, object> { { "card", data.card_ids[data.card_ids.Count - 1] } }));
 		letters.Add(NewMail(0, "9003", "Sora", "Hello, let's explore together.", null));

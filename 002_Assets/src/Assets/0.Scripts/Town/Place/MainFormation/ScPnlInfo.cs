@@ -32,9 +32,13 @@ public class ScPnlInfo : MonoBehaviour
 
 	void Start()
 	{
-		UpdateMyInfo(App.my);
 		InvalidateGoldEffect();
-		InvokeRepeating("UpdateEnergy", 1f, 1f);
+	}
+
+	// the bar follows the wallet and energy that each reply brings, whether or not its handler invalidates the panel
+	void Update()
+	{
+		UpdateMyInfo(App.my);
 	}
 
 	public void UpdateMyInfo(My my)
