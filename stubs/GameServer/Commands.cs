@@ -42,7 +42,6 @@ public partial class Commands
 		map["QscanStorage"] = (u, q) => Ok(u, q, "cardlist",
 			u.cards.Where(c => c.status == UserState.STORAGE).Select(c => (object)UserState.CardRow(c)).ToList());
 		map["QdevilUpgrade2"] = (u, q) => QdevilUpgrade(u, q);
-		map["Qskillpreview"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
 		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount());
 		map["Qcashbalance"] = (u, q) => R("Rcashbalance", "balance", u.cash);
 		map["Qenergy"] = (u, q) => Ok(u, q, "energy", Json.List(u.energy, u.energy_time));

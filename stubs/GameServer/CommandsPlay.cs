@@ -55,15 +55,9 @@ public partial class Commands
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
 		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
 		map["QtradeAccept"] = (u, q) => Ok(u, q, "tokenuseruid", u.uid);
-		map["Qabsorb"] = map["QcancelAbsorb"] = (u, q) =>
-		{
-			UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
-			bool absorb = Json.S(q, "cmd") == "Qabsorb";
-			if (b == null || (absorb && (o == null || o == b))) return Err(q, BAD_CARD);
-			if (absorb && !u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-			if (absorb) u.RemoveCards(new[] { o.uid });
-			return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", "c", "mailcount", Json.List(0, 0, 0, 0, 0, 0, 0));
-		};
+		map["Qabsorb"] = Qabsorb;
+		map["QcancelAbsorb"] = QcancelAbsorb;
+		map["Qskillpreview"] = Qskillpreview;
 		// dungeon cells of other kinds (raid boss, revenge, support) do not come up here: the run goes on with a looting cell
 		map["QselectraidBoss"] = (u, q) => Ok(u, q, "cell", u.dun_cell_data ?? nothing, "select", Json.B(q, "select"));
 		map["Qselectrevenge"] = (u, q) => Ok(u, q, "cell", u.dun_cell_data ?? nothing, "type", "l", "reward", nothing);
@@ -456,13 +450,65 @@ public partial class Commands
 		return Ok(u, q, "result", UserState.CardRow(c), "offers", offers);
 	}
 
+	// the offered card's own item goes into the slot (upgraded when the slot holds the same item) at EQUIP_COIN_COST (Fomula.GetCardItemEquipCost)
 	Dictionary<string, object> Qitemequip(UserState u, Dictionary<string, object> q)
 	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || o == null || o == b || o.item_id == 0 || o.status == UserState.IN_PARTY || slot < 0 || slot > 2) return Err(q, BAD_CARD);
+		int lvl = b.items[slot * 2] == o.item_id ? b.items[slot * 2 + 1] : 0;
+		int price = data.Int("EQUIP_COIN_COST", data.Int("CARD_BIRTH", o.id, GameData.CARD_RANK, 1) * 100 + lvl, 0, -1);
+		if (price < 0 || Json.I(Json.Dic(q, "cost"), "coin", -1) != price) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", price } })) return Err(q, NOT_ENOUGH_CASH);
+		b.items[slot * 2] = o.item_id;
+		b.items[slot * 2 + 1] = Math.Min(5, lvl + 1);
+		u.RemoveCards(new[] { o.uid });
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank, "partypoint", PartyPoint(u));
+	}
+
+	// the cost (CARD_BIRTH card_cost) of the selected party's cards
+	int PartyPoint(UserState u)
+	{
+		return u.parties[u.select_party].Select(u.Card).Where(c => c != null).Sum(c => data.Int("CARD_BIRTH", c.id, 5));
+	}
+
+	// absorb slots open at levels 40, 60, 80 (Def.ABSORB_*_LEVEL_LIMIT); the offered card's stats times its CARD_BIRTH absorb rates join the base card's
+	Dictionary<string, object> Qabsorb(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || o == null || o == b || o.status == UserState.IN_PARTY || slot < 0 || slot > 2 || u.level < 40 + 20 * slot
+			|| Convert.ToInt32(b.absorbs[slot][0]) > -1) return Err(q, BAD_CARD);
+		int price = data.Int("COIN_COST", 12, 0);	// Def.COIN_COST_TYPE.ABSORB
+		if (Json.I(q, "cost", -1) != price) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", price } })) return Err(q, NOT_ENOUGH_CASH);
+		List<object> rates = data.Cell("CARD_BIRTH", o.id, 14) as List<object> ?? Json.List(0, 0, 0);
+		int ap = (int)(o.ap * Convert.ToSingle(rates[0])), dp = (int)(o.dp * Convert.ToSingle(rates[1])), hp = (int)(o.hp * Convert.ToSingle(rates[2]));
+		b.absorbs[slot] = Json.List(o.id, ap, dp, hp);
+		b.ap += ap;
+		b.dp += dp;
+		b.hp += hp;
+		u.RemoveCards(new[] { o.uid });
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank);
+	}
+
+	Dictionary<string, object> QcancelAbsorb(UserState u, Dictionary<string, object> q)
+	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecarduid"));
-		if (b == null || u.Card(Json.I(q, "offercarduid")) == null) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.RemoveCards(new[] { Json.I(q, "offercarduid") });
-		return Ok(u, q, "card", UserState.CardRow(b));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || slot < 0 || slot > 2 || Convert.ToInt32(b.absorbs[slot][0]) < 0) return Err(q, BAD_CARD);
+		b.ap -= Convert.ToInt32(b.absorbs[slot][1]);
+		b.dp -= Convert.ToInt32(b.absorbs[slot][2]);
+		b.hp -= Convert.ToInt32(b.absorbs[slot][3]);
+		b.absorbs[slot] = Json.List(-1);
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank, "mailcount", Json.List(u.gifts.Count, 0, u.letters.Count, 0, 0));
+	}
+
+	// a look at a skill not yet learnt, for CASH_COST 219 (Def.CASH_COST_TYPE.SKILL_PREVIEW)
+	Dictionary<string, object> Qskillpreview(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(new Dictionary<string, object> { { "cash", data.Int("CASH_COST", 219, 0) } })) return Err(q, NOT_ENOUGH_CASH);
+		return Ok(u, q, "echo", Json.I(q, "echo"));
 	}
 
 	Dictionary<string, object> Qitemcancel(UserState u, Dictionary<string, object> q)

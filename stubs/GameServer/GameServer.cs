@@ -29,6 +29,9 @@ public class GameServer
 	static long[] tutorial_members = { 3500, 3599 };
 	// members in this range (from-to) begin as players of level 10, past the arena's level gate
 	static long[] veteran_members = { 3750, 3799 };
+	// members in this range (from-to) begin at level 40, where the first absorb slot opens, past the lobby tutorials, with three unique cards
+	// (each with its own item) outside the party
+	static long[] level40_members = { 3800, 3849 };
 
 	public static void Main(string[] args)
 	{
@@ -40,6 +43,7 @@ public class GameServer
 			if (args[i] == "--port") port = int.Parse(args[++i]);
 			else if (args[i] == "--tutorial-members") tutorial_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--veteran-members") veteran_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
+			else if (args[i] == "--level40-members") level40_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
 			else if (args[i] == "--data") data_dir = args[++i];
 		}
@@ -143,6 +147,13 @@ public class GameServer
 			user = new UserState(data, member_no, Json.S(req, "nickName") ?? ("user" + member_no));
 			if (member_no >= tutorial_members[0] && member_no <= tutorial_members[tutorial_members.Length - 1]) user.stories.Clear();
 			if (member_no >= veteran_members[0] && member_no <= veteran_members[veteran_members.Length - 1]) user.Add("exp", data.Int("USER_EXP", 10, 0));
+			if (member_no >= level40_members[0] && member_no <= level40_members[level40_members.Length - 1])
+			{
+				user.Add("exp", data.Int("USER_EXP", 40, 0));
+				user.stories.AddRange(new[] { 10001, 10002, 10003 });	// the requests whose tutorials open at levels 5, 10, 15
+				int unique = data.card_ids.Find(id => data.Int("CARD_BIRTH", id, GameData.CARD_RARITY) == UserState.UNIQUE);
+				for (int i = 0; i < 3 && unique > 0; i++) user.NewCard(unique);
+			}
 			users[member_no] = user;
 		}
 		// a client that still holds its session (login again after the first-run tutorial) reads the reply with that session's key

@@ -9,6 +9,9 @@ public class UserState
 		public int uid, id, exp, ap, dp, hp, status, detail, power;	// power: Def.POWER, S (0) .. D (4)
 		public int[] skills = new int[3];
 		public int[] opts = new int[4];
+		public int item_id, item_cnt;	// the card's own item (CARD_ITEM_LIST), that it gives when equipped on another card
+		public int[] items = new int[6];	// the items equipped: id, upgrade of slots 1-3
+		public List<object>[] absorbs = { Json.List(-1), Json.List(-1), Json.List(-1) };	// [card id, ap, dp, hp] absorbed, or [-1]
 	}
 
 	public class Mail
@@ -25,6 +28,7 @@ public class UserState
 
 	// Def.CARD_STATE / CARD_STATE_DETAIL
 	public const int IN_PARTY = 1, STORAGE = 4, DARKEXPLORE = 5, LOCK = 1, SUPPORT = 2;
+	public const int UNIQUE = 3;	// Def.RARITY
 
 	readonly GameData data;
 	public readonly string uid;
@@ -99,6 +103,12 @@ public class UserState
 		c.hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000);
 		List<string> skills = data.Ids("CARD_SKILL");
 		for (int i = 0; i < 3 && skills.Count > 0; i++) c.skills[i] = int.Parse(skills[(id + i) % skills.Count]);
+		List<string> items = data.Ids("CARD_ITEM_LIST");
+		if (data.Int("CARD_BIRTH", id, GameData.CARD_RARITY) == UNIQUE && items.Count > 0)
+		{
+			c.item_id = int.Parse(items[id % items.Count]);
+			c.item_cnt = 1;
+		}
 		cards.Add(c);
 		return c;
 	}
@@ -117,8 +127,8 @@ public class UserState
 	public static List<object> CardRow(CardRec c)
 	{
 		return Json.List(c.uid, c.id, c.exp, c.ap, c.dp, c.hp, c.skills[0], c.skills[1], c.skills[2],
-			c.opts[0], c.opts[1], c.opts[2], c.opts[3], 0, 0, 0, 0, 0, 0, 0, 0, c.status, 0, c.power, c.detail,
-			Json.List(Json.List(-1), Json.List(-1), Json.List(-1)));
+			c.opts[0], c.opts[1], c.opts[2], c.opts[3], c.item_id, c.item_cnt, c.items[0], c.items[1], c.items[2], c.items[3], c.items[4], c.items[5],
+			c.status, 0, c.power, c.detail, Json.List(c.absorbs[0], c.absorbs[1], c.absorbs[2]));
 	}
 
 	public List<object> CardRows()

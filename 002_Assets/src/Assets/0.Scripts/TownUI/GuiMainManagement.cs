@@ -141,9 +141,10 @@ public class GuiMainManagement : MonoBehaviour
 		App.sm.PushCom<ScEditParty>("pnl_edit_party", new Dictionary<string, object>() { { "edit_cards", App.my.GetPartyCards() } });
 	}
 
+	// the card count opens the own card list to lock and unlock cards
 	private void OnBtnCardTotal()
 	{
-		App.mdm.Help(Def.HELP_DLG.bell, App.db.GetLocale(LOCALE_DB.UI_LOCALE.WHAT_CARD_LIMIT), App.db.GetLocale(LOCALE_DB.UI_LOCALE.INFO_WHEN_OVERCARD));
+		App.sm.PushCom<ScPnlOwnCardList>("pnl_own_card_list", new Dictionary<string, object>() { { "layout", ScPnlOwnCardList.LAYOUT.LOCK } });
 	}
 
 	private void OnBtnPpPoint()

@@ -61,7 +61,7 @@ public class GoCardItemInfo : MonoBehaviour {
 		// きせきのサムネイル
 		AppTools.ChangeCardItemThumbnailAtlas(dspr_thumbnail_icon, itm.id);
 
-		DATA_DB.CARD_ITEM_LIST amount_lv = (DATA_DB.CARD_ITEM_LIST)Enum.Parse(typeof(DATA_DB.CARD_ITEM_LIST), "amount_" + itm.upgrade);
+		DATA_DB.CARD_ITEM_LIST amount_lv = (DATA_DB.CARD_ITEM_LIST)Enum.Parse(typeof(DATA_DB.CARD_ITEM_LIST), "itm_amount_" + itm.upgrade);
 
 		List<float> ams = App.db.Get<List<object>>(DATA_DB.DT.CARD_ITEM_LIST, amount_lv, itm.id).ConvertAll(new Converter<object ,float>(o => Convert.ToSingle(o)));
 		List<float> ams_type = App.db.Get<List<object>>(DATA_DB.DT.CARD_ITEM_LIST, DATA_DB.CARD_ITEM_LIST.amount_type, itm.id).ConvertAll(new Converter<object ,float>(o => Convert.ToSingle(o)));
