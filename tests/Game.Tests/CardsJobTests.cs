@@ -35,4 +35,65 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_now [UILabel] \"1\"", storage);
 		}
 	}
+
+	// the lobby's card count opens the card list to lock: two cards locked, then unlocked
+	[Fact]
+	public void TwoCardsLockedAndUnlocked()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			p.Tap("pnl_main_management/pnl_mid/btn_card_total");
+			p.WaitFor("screen", "pnl_own_card_list");
+			for (int locking = 1; locking >= 0; locking--)
+			{
+				p.Tap("itm_own_card_list_0");
+				p.Tap("itm_own_card_list_1");
+				Assert.Contains("\"islock\":" + locking + ",\"cards\":[5,4]", p.Tap("pnl_own_card_list/pnl_bottom/grp_button/btn_card_seal"));
+				p.Run("wait 1");
+				Assert.Equal(locking == 1, p.Run("dump pnl_own_card_list/pnl_mid/pnl_list/itm_own_card_list_1").Contains("spr_icon_card_lock"));
+			}
+		}
+	}
+
+	// at level 40 (members 3800-3849): a unique card's own item equipped on a party card, a card absorbed into it and taken out, a skill preview paid
+	[Fact]
+	public void ItemEquippedAndCardAbsorbedAtLevel40()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3820))
+		{
+			p.StartToLobby();
+			p.Tap("btn_edit_party");
+			p.WaitFor("screen", "pnl_edit_party");
+			p.Tap("card_1");
+			p.Tap("btn_change_btn_4");
+			p.WaitFor("screen", "dlg_card_detail");
+			p.Tap("dlg_card_detail/pnl_bottom/grp_button/btn_back");
+			p.Tap("grp_card_itm_equip_1");
+			p.WaitFor("screen", "pnl_own_card_list");
+			p.Tap("itm_own_card_list_0");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump dlg_card_detail/pnl_mid/grp_grid", "lbl_item_name [UILabel] \"Devil Ring\"");
+			Assert.Contains("lbl_coin [UILabel] \"9100\"", p.Run("dump grp_coin"));
+
+			p.Tap("grp_card_absorb/spr_thumnail_bg_1");
+			p.WaitFor("screen", "dlg_select_nana_absorb");
+			p.Tap("dlg_select_nana_absorb/btn_ok");
+			p.WaitFor("screen", "pnl_own_card_list");
+			p.Tap("itm_own_card_list_0");
+			Assert.Contains("lbl_ap [UILabel] \"172\"", p.WaitFor("dump dlg_select_absorb_add/grp_rank_2", "lbl_ap"));
+			p.Tap("dlg_select_absorb_add/btn_ok");
+			Assert.Contains("lbl_ap [UILabel] \"76\"", p.WaitFor("dump grp_card_absorb", "(7_thumbnail_image)"));
+			p.Tap("grp_card_absorb/spr_thumnail_bg_1");
+			p.WaitFor("screen", "dlg_select_absorb_del");
+			p.Tap("dlg_select_absorb_del/btn_ok");
+			p.WaitFor("dump grp_card_absorb", "lbl_ap [UILabel] \"0\"");
+
+			p.Tap("grp_card_skill_box/dspr_skill_icon_2");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump grp_cash", "lbl_cash [UILabel] \"295\"");
+		}
+	}
 }

@@ -1,6 +1,7 @@
 using Xunit;
 
-// J24 profile and options: the greeting is saved on the server; the quiet hours of the push notices are edited and saved
+// J24 profile and options: the greeting is saved on the server, forbidden words hidden; the support card is chosen; the quiet hours of the push
+// notices are edited, switched on and saved
 public class ProfileJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -20,9 +21,15 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 			p.Run("click btn_myinfo");
 			Assert.Contains("lbl_party_point_info_now [UILabel] \"31\"", p.WaitFor("dump pnl_my_info/pnl_mid", "lbl_party_point_info_now"));
 			p.Run("wait 2");
-			Assert.Contains("\"cmd\":\"Rsetuserinfo\",\"res\":0", p.Run("type ipt_msg Hello from the test"));
+			Assert.Contains("\"greeting\":\"Hello **** test\"", p.Run("type ipt_msg Hello fuck test"));
 			p.Run("wait 2");
-			p.Run("click pnl_my_info/pnl_bottom/grp_button/btn_back");
+			p.Tap("btn_edit_support_card");
+			p.WaitFor("screen", "pnl_own_card_list");
+			p.Tap("itm_own_card_list_1");
+			Assert.Contains("\"settype\":2", p.Tap("itm_own_card_list_1"));
+			p.WaitFor("dump dlg_confirm", "\"Change complete\"");
+			p.Tap("dlg_confirm");
+			p.Tap("pnl_my_info/pnl_bottom/grp_button/btn_back");
 			p.WaitFor("screen", "screens:\n  pnl_main_explore");
 
 			p.Run("wait 2");
@@ -43,8 +50,9 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 			p.Run("wait 2");
 			p.Run("click dlg_push_edit/btn_ok");
 			Assert.Contains("\"20:00 ~ 08:00\"", p.WaitFor("dump pnl_option", "20:00"));
+			p.Tap("pnl_option_push/btn_push_on");
 			p.Run("wait 2");
-			Assert.Contains("\"starttime\":\"20:00:00\"", p.Run("click pnl_option/pnl_bottom/grp_button/btn_back"));
+			Assert.Contains("\"starttime\":\"20:00:00\",\"endtime\":\"08:00:00\",\"switch\":true", p.Run("click pnl_option/pnl_bottom/grp_button/btn_back"));
 			p.WaitFor("screen", "screens:\n  pnl_menu");
 		}
 		// signed in again, the member finds the greeting and the times the server kept
@@ -52,7 +60,8 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 		{
 			p.StartToLobby();
 			p.Run("click btn_myinfo");
-			Assert.Contains("lbl_msg [UILabel] \"Hello from the test\"", p.WaitFor("dump pnl_my_info/pnl_msg", "lbl_msg"));
+			Assert.Contains("lbl_msg [UILabel] \"Hello **** test\"", p.WaitFor("dump pnl_my_info/pnl_msg", "lbl_msg"));
+			Assert.Contains("(4_thumbnail_image)", p.Run("dump pnl_my_info/btn_edit_support_card"));
 			p.Run("wait 2");
 			p.Run("click pnl_my_info/pnl_bottom/grp_button/btn_back");
 			p.WaitFor("screen", "screens:\n  pnl_main_explore");
@@ -62,6 +71,9 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 			p.Run("wait 2");
 			p.Run("click btn_game_option");
 			Assert.Contains("\"20:00 ~ 08:00\"", p.WaitFor("dump pnl_option", "lbl_time"));
+			p.Tap("pnl_push/btn_push_on");
+			p.Run("wait 2");
+			Assert.Contains("\"switch\":true", p.Run("click pnl_option/pnl_bottom/grp_button/btn_back"));
 		}
 	}
 }
