@@ -514,7 +514,7 @@ public partial class Commands
 		return Ok(u, q, "shopitems", items, "expitems", exp);
 	}
 
-	// a boost bought runs for its minutes (longer when the same kind runs already); Rbuyshopitem reads "boost_item" only then
+	// a boost bought runs for its minutes (longer when the same kind runs already); Rbuyshopitem reads a "boost_item" that is not null
 	Dictionary<string, object> Qbuyshopitem(UserState u, Dictionary<string, object> q)
 	{
 		object[] item = ShopItems().FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
@@ -530,9 +530,8 @@ public partial class Commands
 			u.boosts.Remove(run);
 			u.boosts.Add(Json.List(type, data.Int("BOOST_ITEM", key, 0), from + (uint)(int)item[2] * 60));
 		}
-		Dictionary<string, object> d = Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { key, item[2] } });
-		if (type > 0) d["boost_item"] = Boosts(u);
-		return d;
+		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { key, item[2] } },
+			"boost_item", type > 0 ? Boosts(u) : null);
 	}
 
 	static readonly object[][] exp_items = {	// id, wallet key, count, exp coin price
