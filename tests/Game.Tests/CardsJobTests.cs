@@ -57,17 +57,17 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// at level 40 (members 3800-3849): a unique card's own item equipped on a party card, a card absorbed into it and taken out, a skill preview paid
+	// at level 40 (members 3800-3849), on the lobby's management page: a unique card's own item equipped on a party card, a card absorbed into
+	// it and taken out, a skill preview paid
 	[Fact]
 	public void ItemEquippedAndCardAbsorbedAtLevel40()
 	{
 		using (PlayerSession p = new PlayerSession(server, 3820))
 		{
 			p.StartToLobby();
-			p.Tap("btn_edit_party");
-			p.WaitFor("screen", "pnl_edit_party");
-			p.Tap("card_1");
-			p.Tap("btn_change_btn_4");
+			p.Run("drag pnl_main_slide/grid 400 0");
+			p.WaitFor("screen", "screens:\n  pnl_main_management");
+			p.Tap("grp_card_party_image_1");
 			p.WaitFor("screen", "dlg_card_detail");
 			p.Tap("dlg_card_detail/pnl_bottom/grp_button/btn_back");
 			p.Tap("grp_card_itm_equip_1");
