@@ -29,9 +29,11 @@ public class GameServer
 	static long[] tutorial_members = { 3500, 3599 };
 	// members in this range (from-to) begin as players of level 10, past the arena's level gate
 	static long[] veteran_members = { 3750, 3799 };
+	// members in this range (from-to) begin at level 15, where the skill swap opens, with spare cards to upgrade, fuse and swap
+	static long[] expert_members = { 3800, 3849 };
 	// members in this range (from-to) begin at level 40, where the first absorb slot opens, past the lobby tutorials, with three unique cards
 	// (each with its own item) outside the party
-	static long[] level40_members = { 3800, 3849 };
+	static long[] level40_members = { 3850, 3899 };
 
 	public static void Main(string[] args)
 	{
@@ -43,6 +45,7 @@ public class GameServer
 			if (args[i] == "--port") port = int.Parse(args[++i]);
 			else if (args[i] == "--tutorial-members") tutorial_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--veteran-members") veteran_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
+			else if (args[i] == "--expert-members") expert_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--level40-members") level40_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
 			else if (args[i] == "--data") data_dir = args[++i];
@@ -147,6 +150,7 @@ public class GameServer
 			user = new UserState(data, member_no, Json.S(req, "nickName") ?? ("user" + member_no));
 			if (member_no >= tutorial_members[0] && member_no <= tutorial_members[tutorial_members.Length - 1]) user.stories.Clear();
 			if (member_no >= veteran_members[0] && member_no <= veteran_members[veteran_members.Length - 1]) user.Add("exp", data.Int("USER_EXP", 10, 0));
+			if (member_no >= expert_members[0] && member_no <= expert_members[expert_members.Length - 1]) commands.MakeExpert(user);
 			if (member_no >= level40_members[0] && member_no <= level40_members[level40_members.Length - 1])
 			{
 				user.Add("exp", data.Int("USER_EXP", 40, 0));
@@ -193,9 +197,13 @@ public class GameServer
 			Answer(ctx, 999, null);
 			return;
 		}
-		// encrypted after login (whole AES blocks); a client that dropped its key sends plain text
-		Dictionary<string, object> req = (body.Length % 16 == 0 ? Json.Parse(Decrypt(body, s.key)) as Dictionary<string, object> : null)
-			?? Json.Parse(Encoding.UTF8.GetString(body)) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		// encrypted after login (whole AES blocks); a client that dropped its key (logout) sends plain text and reads plain text
+		Dictionary<string, object> req = s.key != null && body.Length % 16 == 0 ? Json.Parse(Decrypt(body, s.key)) as Dictionary<string, object> : null;
+		if (req == null)
+		{
+			s.key = null;
+			req = Json.Parse(Encoding.UTF8.GetString(body)) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		}
 		switch (parts[3])
 		{
 		case "action":

@@ -57,12 +57,12 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// at level 40 (members 3800-3849), on the lobby's management page: a unique card's own item equipped on a party card, a card absorbed into
+	// at level 40 (members 3850-3899), on the lobby's management page: a unique card's own item equipped on a party card, a card absorbed into
 	// it and taken out, a skill preview paid
 	[Fact]
 	public void ItemEquippedAndCardAbsorbedAtLevel40()
 	{
-		using (PlayerSession p = new PlayerSession(server, 3820))
+		using (PlayerSession p = new PlayerSession(server, 3870))
 		{
 			p.StartToLobby();
 			p.Run("drag pnl_main_slide/grid 400 0");
