@@ -614,6 +614,13 @@ public partial class Commands
 
 	// ---- friends and users ------------------------------------------------------------------------------
 
+	UserState Player(string uid)
+	{
+		long n;
+		UserState s;
+		return long.TryParse(uid, out n) && srv.users.TryGetValue(n, out s) ? s : null;
+	}
+
 	static object[] Other(string uid)
 	{
 		return UserState.others.FirstOrDefault(o => (string)o[0] == uid);
@@ -684,6 +691,7 @@ public partial class Commands
 	{
 		string who = Json.S(q, "useruid") ?? u.uid;
 		object[] o = Other(who);
+		u = Player(who) ?? u;	// another signed-in member is shown as himself
 		string name = who == u.uid ? u.nickname : o == null ? "?" : (string)o[1];
 		int level = who == u.uid ? u.level : o == null ? 1 : (int)o[2];
 		List<object> party = who == u.uid

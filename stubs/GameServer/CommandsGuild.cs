@@ -5,36 +5,45 @@ using System.Linq;
 
 public partial class Commands
 {
+	readonly Dictionary<string, int> pvp_rewards_taken = new Dictionary<string, int>();	// member uid -> reward types received (bit 1: rank, 2: crew)
+
 	class Guardian
 	{
-		public int uid, id, exp, ap, dp, hp, status;
+		public int uid, id, exp, ap, dp, hp, status, upgrades;
 		public int[] skills = new int[3];
 		public int[] opts = new int[5];
 	}
 
 	class Crew
 	{
-		public int uid, kind, level = 1, apply = 1, semileader, coin, up, fm, pvp_area;
+		public int uid, kind, level = 1, apply = 1, semileader, coin, up, fm, exp, pvp_area, push_count = PUSHES_PER_DAY, push_day, premium_draws, pvp_point;
 		public string name, greeting = string.Empty;
 		public readonly List<object> members = new List<object>();	// UserState or a made-up player (UserState.others row); [0] leads
 		public readonly List<UserState> applicants = new List<UserState>();
+		public readonly Dictionary<string, string> notes = new Dictionary<string, string>();	// applicant uid -> the message sent with the application
+		public readonly Dictionary<string, int[]> points = new Dictionary<string, int[]>();	// member uid -> contribution: total, week
 		public readonly List<Guardian> guardians = new List<Guardian>();
 	}
 
-	const int NO_CREW = -1727, GUARDIANS_PER_CREW = 3;
+	const int NO_CREW = -1727, GUARDIANS_PER_CREW = 3, PUSHES_PER_DAY = 3;
 	readonly Dictionary<int, Crew> crews = new Dictionary<int, Crew>();
 	int next_crew_uid = 100, next_guardian_uid = 1;
 
 	void AddGuild()
 	{
 		// two guilds of the made-up players; their leaders take every application at once
-		NewCrew("Night Owls", 1, UserState.others[1]).members.Add(UserState.others[0]);
-		NewCrew("Moonlight", 2, UserState.others[2]);
+		// two guilds of the made-up players, each holding an area of the battlefield with the points of its past fights
+		Crew owls = NewCrew("Night Owls", 1, UserState.others[1]), moon = NewCrew("Moonlight", 2, UserState.others[2]);
+		owls.members.Add(UserState.others[0]);
+		owls.pvp_area = 1;
+		owls.pvp_point = 120;
+		moon.pvp_area = 2;
+		moon.pvp_point = 80;
 		Fn[] fns = {
 			Qcrewcreate, Qcrewjoin, Qcrewlist, Qcrewsearch, Qcrewexplore, Qcrewinfo, Qcrewacceptjoin, Qcrewrefusejoin,
 			Qcrewwithdraw, Qcrewgreeting, Qcrewswitch, Qcrewrename, Qcrewrekind, Qcrewdonation, Qcrewlevelup, Qcrewdropout,
 			Qcrewentrust, Qcrewgexplore, Qcrewpartyselect, Qcrewcardlevelup, Qcrewbattlefield, Qcrewbattleenter,
-			Qcrewpointgacha,
+			Qcrewpointgacha, Qcrewcontact, Qcrewbattlefieldranking, Qcrewpvpreward, Qcrewpvprewardreceive, Qcrewgachacost, Qcrewgacha, Qcrewcardoption, Qcrewcardupgrade, Qcrewcardsell,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		map["Qcrewcheck"] = (u, q) => R("Rcrewcheck", "crewuid", u.crew_uid, "crewname", u.crew_name);
@@ -102,7 +111,7 @@ public partial class Commands
 			string uid = MemberUid(m);
 			int grade = m == c.members[0] ? 1 : uid == c.semileader.ToString() ? 2 : 9;
 			l.Add(Json.List(int.Parse(uid), grade, s != null ? s.nickname : ((object[])m)[1], s != null ? s.level : ((object[])m)[2],
-				MemberCard(m), "c", 0, 0, 0, MemberCard(m), 0, 0, UserState.Now, 0));
+				MemberCard(m), "c", 0, Points(c, uid)[0], Points(c, uid)[1], MemberCard(m), 0, 0, UserState.Now, 0));
 		}
 		return l;
 	}
@@ -123,7 +132,43 @@ public partial class Commands
 
 	Dictionary<string, object> CrewWallet(Crew c)
 	{
-		return new Dictionary<string, object> { { "c_coin", c.coin }, { "c_up", c.up }, { "c_fm", c.fm } };
+		return new Dictionary<string, object> { { "c_coin", c.coin }, { "c_up", c.up }, { "c_fm", c.fm }, { "c_exp", c.exp } };
+	}
+
+	int[] Points(Crew c, string uid)
+	{
+		int[] p;
+		if (!c.points.TryGetValue(uid, out p)) c.points[uid] = p = new int[2];
+		return p;
+	}
+
+	// fame and guild exp a member earns the guild (donations, dungeon clears, guild PvP fights); it counts as the member's contribution
+	void Earn(Crew c, UserState u, int fame)
+	{
+		c.fm += fame;
+		c.exp += fame;
+		Points(c, u.uid)[0] += fame;
+		Points(c, u.uid)[1] += fame;
+	}
+
+	// a guild member's dungeon clear earns the guild fame, exp and coin by the dungeon's level (ScDungeon shows them in dlg_guild_dungeon_reward)
+	void CrewClearPoint(UserState u, Dictionary<string, object> clear_point)
+	{
+		Crew c = MyCrew(u);
+		if (c == null) return;
+		int fame = 10 * data.Int("DUNGEON_DATA", u.dun_id, GameData.DUNGEON_MIN_LEVEL, 1);
+		Earn(c, u, fame);
+		c.coin += 10 * fame;
+		clear_point["c_fm"] = fame;
+		clear_point["c_exp"] = fame;
+		clear_point["c_coin"] = 10 * fame;
+	}
+
+	// the guild's member pushes: PUSHES_PER_DAY a day
+	int PushCount(Crew c)
+	{
+		if (c.push_day != (int)(UserState.Now / 86400)) { c.push_day = (int)(UserState.Now / 86400); c.push_count = PUSHES_PER_DAY; }
+		return c.push_count;
 	}
 
 	Dictionary<string, object> Qcrewlist(UserState u, Dictionary<string, object> q)
@@ -156,6 +201,7 @@ public partial class Commands
 		if (c.members[0] is UserState)
 		{
 			if (!c.applicants.Contains(u)) c.applicants.Add(u);
+			c.notes[u.uid] = Json.S(q, "message") ?? string.Empty;
 		}
 		else Enter(c, u);
 		return Ok(u, q);
@@ -169,7 +215,7 @@ public partial class Commands
 		if (c == null) return Err(q, NO_CREW);
 		Guardian lead = c.guardians.Find(g => g.status == UserState.IN_PARTY);
 		return Ok(u, q, "crewinfo", Json.List(c.name, c.kind, c.greeting, string.Empty, c.apply, c.members.Count, c.level,
-			c.semileader, int.Parse(MemberUid(c.members[0])), lead != null ? lead.id : 0, 0, c.fm, c.up, c.coin),
+			c.semileader, int.Parse(MemberUid(c.members[0])), lead != null ? lead.id : 0, c.exp, c.fm, c.up, c.coin),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>(), "lastweek_count", 0);
 	}
 
@@ -177,9 +223,10 @@ public partial class Commands
 	{
 		Crew c = MyCrew(u);
 		if (c == null) return Err(q, NO_CREW);
-		List<object> mails = c.applicants.Select(a => (object)Json.List(int.Parse(a.uid), int.Parse(a.uid), 0, a.nickname, a.level,
-			a.Card(a.profile_card) != null ? a.Card(a.profile_card).id : data.card_ids[0], "c", UserState.Now)).ToList();
-		return Ok(u, q, "switch", c.apply, "echo", Json.B(q, "echo"), "crewpush_count", 0, "userlist", MemberRows(c),
+		// UpdateJoinList's row: mail uid, -, user uid, name, card, level, message, time (as it hands them to ItmMailBox.UpdateItm)
+		List<object> mails = c.applicants.Select(a => (object)Json.List(int.Parse(a.uid), int.Parse(a.uid), int.Parse(a.uid), a.nickname,
+			a.Card(a.profile_card) != null ? a.Card(a.profile_card).id : data.card_ids[0], a.level, c.notes[a.uid], UserState.Now)).ToList();
+		return Ok(u, q, "switch", c.apply, "echo", Json.B(q, "echo"), "crewpush_count", PushCount(c), "userlist", MemberRows(c),
 			"maillist", mails, "badge_list", new List<object>(), "badge_count", data.Int("DATA_CONST", "crew_badge_maximum", 0),
 			"c_wallet", CrewWallet(c));
 	}
@@ -208,6 +255,7 @@ public partial class Commands
 		if (c == null) return Err(q, NO_CREW);
 		if (c.members[0] == (object)u && c.members.Count > 1) return Err(q, SERVER_ERROR);
 		c.members.Remove(u);
+		if (c.semileader.ToString() == u.uid) c.semileader = 0;
 		if (c.members.Count == 0) crews.Remove(c.uid);
 		u.crew_uid = 0;
 		u.crew_name = string.Empty;
@@ -225,6 +273,7 @@ public partial class Commands
 		object m = c == null ? null : c.members.Find(x => MemberUid(x) == Json.I(q, "useruid").ToString());
 		if (!IsLeader(u, c) || m == null || m == c.members[0]) return Err(q, SERVER_ERROR);
 		c.members.Remove(m);
+		if (c.semileader.ToString() == MemberUid(m)) c.semileader = 0;
 		UserState s = m as UserState;
 		if (s != null) { s.crew_uid = 0; s.crew_name = string.Empty; }
 		return Ok(u, q, "userlist", MemberRows(c));
@@ -242,6 +291,20 @@ public partial class Commands
 		if (pos == 1 || pos == 2) c.semileader = pos == 2 ? int.Parse(to) : c.semileader == int.Parse(to) ? 0 : c.semileader;
 		else if (c.semileader == int.Parse(to)) c.semileader = 0;
 		return Ok(u, q, "userlist", MemberRows(c), "echo", Json.I(q, "echo"));
+	}
+
+	// contact type 0: a push to every member, PUSHES_PER_DAY a day; 1: a letter in every other member's mail box
+	Dictionary<string, object> Qcrewcontact(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		int type = Json.I(q, "contacttype");
+		if (c == null) return Err(q, NO_CREW);
+		if (type == 0 && PushCount(c) == 0) return Err(q, SERVER_ERROR);
+		if (type == 0) c.push_count--;
+		else
+			foreach (UserState s in c.members.OfType<UserState>().Where(x => x != u))
+				s.letters.Add(s.NewMail(0, u.uid, u.nickname, Json.S(q, "message") ?? string.Empty, null));
+		return Ok(u, q, "crewpush_count", PushCount(c), "contacttype", type);
 	}
 
 	Dictionary<string, object> Qcrewgreeting(UserState u, Dictionary<string, object> q)
@@ -289,6 +352,7 @@ public partial class Commands
 		if (!u.Pay(new Dictionary<string, object> { { "up", up }, { "coin", coin } })) return Err(q, NOT_ENOUGH_CASH);
 		c.up += up;
 		c.coin += coin;
+		Earn(c, u, (up + coin) / data.Int("DATA_CONST", "crew_fame_change_variable", 0, 10));
 		return Ok(u, q, "c_wallet", CrewWallet(c));
 	}
 
@@ -333,17 +397,113 @@ public partial class Commands
 		return Ok(u, q, "echo", Json.I(q, "echo"));
 	}
 
-	// exp given from the guild's fame, one point a point
+	// exp given from the guild's exp, one point a point (DlgGuardianLevelUp checks the guild's exp)
 	Dictionary<string, object> Qcrewcardlevelup(UserState u, Dictionary<string, object> q)
 	{
 		Crew c = MyCrew(u);
 		Guardian g = c == null ? null : c.guardians.Find(x => x.uid == Json.I(q, "carduid"));
 		int exp = Json.I(q, "exp");
 		if (!IsLeader(u, c) || g == null || exp <= 0) return Err(q, BAD_CARD);
-		if (c.fm < exp) return Err(q, NOT_ENOUGH_CASH);
-		c.fm -= exp;
+		if (c.exp < exp) return Err(q, NOT_ENOUGH_CASH);
+		c.exp -= exp;
 		g.exp += exp;
-		return Ok(u, q, "card", GuardianRow(g), "c_wallet", CrewWallet(c));
+		return Ok(u, q, "cardinfo", GuardianRow(g), "c_wallet", CrewWallet(c));
+	}
+
+	// the guardian draw's price: normal from the guild's wallet (a tenth of CREW_LEVEL's up and coin costs of its level), premium
+	// in cash at the price of a premium card draw; the guild's first premium draw is marked
+	Dictionary<string, object> GachaCost(Crew c)
+	{
+		return new Dictionary<string, object> { { "premium", 30 }, { "normal", new Dictionary<string, object> {
+			{ "c_up", data.Int("CREW_LEVEL", c.level, 0) / 10 }, { "c_coin", data.Int("CREW_LEVEL", c.level, 1) / 10 } } } };
+	}
+
+	Dictionary<string, object> Qcrewgachacost(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		if (c == null) return Err(q, NO_CREW);
+		return Ok(u, q, "cost", GachaCost(c), "first", c.premium_draws == 0 ? 1 : 0);
+	}
+
+	// gachaid normal: paid {c_up, c_coin} from the guild's wallet; premium: {cash} by the member; a guardian of the game's cards at random
+	Dictionary<string, object> Qcrewgacha(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		string id = Json.S(q, "gachaid");
+		Dictionary<string, object> cost = Json.Dic(q, "cost"), price = c == null ? null : GachaCost(c);
+		if (c == null || (id != "normal" && id != "premium")) return Err(q, BAD_CARD);
+		if (id == "premium" && (Json.I(cost, "cash") != Json.I(price, "premium") || !u.Pay(cost))) return Err(q, NOT_ENOUGH_CASH);
+		if (id == "normal")
+		{
+			int up = Json.I(Json.Dic(price, "normal"), "c_up"), coin = Json.I(Json.Dic(price, "normal"), "c_coin");
+			if (Json.I(cost, "c_up") != up || Json.I(cost, "c_coin") != coin || c.up < up || c.coin < coin) return Err(q, NOT_ENOUGH_CASH);
+			c.up -= up;
+			c.coin -= coin;
+		}
+		else c.premium_draws++;
+		int card = data.card_ids[rnd.Next(data.card_ids.Count)];
+		Guardian g = new Guardian { uid = next_guardian_uid++, id = card, ap = data.Int("CARD_BIRTH", card, GameData.CARD_AP_MIN, 100),
+			dp = data.Int("CARD_BIRTH", card, GameData.CARD_DP_MIN, 100), hp = data.Int("CARD_BIRTH", card, GameData.CARD_HP_MIN, 1000) };
+		List<string> skills = data.Ids("CARD_SKILL");
+		for (int i = 0; i < 3 && skills.Count > 0; i++) g.skills[i] = int.Parse(skills[(card + i) % skills.Count]);
+		c.guardians.Add(g);
+		return Ok(u, q, "card", GuardianRow(g), "wallet", id == "premium" ? u.Wallet() : CrewWallet(c), "echo", id);
+	}
+
+	// type 2: new options drawn for the five slots for crew_guardian_option_init_cost from the guild's wallet; type 1: the slot's option kept
+	Dictionary<string, object> Qcrewcardoption(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		Guardian g = c == null ? null : c.guardians.Find(x => x.uid == Json.I(q, "carduid"));
+		int type = Json.I(q, "type"), tier = Json.I(q, "tier");
+		List<string> options = data.Ids("CARD_OPTION");
+		if (!IsLeader(u, c) || g == null || options.Count == 0) return Err(q, BAD_CARD);
+		if (type == 1)
+		{
+			if (tier < 0 || tier >= g.opts.Length || g.opts[tier] != Json.I(q, "optionid")) return Err(q, BAD_CARD);
+			return Ok(u, q, "cardinfo", GuardianRow(g), "echo", type);
+		}
+		Dictionary<string, object> price = (data.Cell("DATA_CONST", "crew_guardian_option_init_cost", 0) as Dictionary<string, object>) ?? new Dictionary<string, object>();
+		int coin = Json.I(price, "coin"), up = Json.I(price, "up");
+		if (c.coin < coin || c.up < up) return Err(q, NOT_ENOUGH_CASH);
+		c.coin -= coin;
+		c.up -= up;
+		for (int i = 0; i < g.opts.Length; i++) g.opts[i] = int.Parse(options[rnd.Next(options.Count)]);
+		return Ok(u, q, "cardinfo", GuardianRow(g), "c_wallet", CrewWallet(c), "echo", type);
+	}
+
+	// an upgrade adds a tenth of the card's birth stats, up to the crew_guardian_upgrade_limit's count, paid from the guild's wallet
+	Dictionary<string, object> Qcrewcardupgrade(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		Guardian g = c == null ? null : c.guardians.Find(x => x.uid == Json.I(q, "carduid"));
+		List<object> limit = data.Cell("DATA_CONST", "crew_guardian_upgrade_limit", 0) as List<object> ?? new List<object>();
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		int up = Json.I(cost, "c_up"), coin = Json.I(cost, "c_coin");
+		if (!IsLeader(u, c) || g == null || limit.Count == 0 || g.upgrades >= Convert.ToInt32(limit[0]) || up < 0 || coin < 0) return Err(q, BAD_CARD);
+		if (c.up < up || c.coin < coin) return Err(q, NOT_ENOUGH_CASH);
+		c.up -= up;
+		c.coin -= coin;
+		g.upgrades++;
+		g.ap += data.Int("CARD_BIRTH", g.id, GameData.CARD_AP_MIN, 100) / 10;
+		g.dp += data.Int("CARD_BIRTH", g.id, GameData.CARD_DP_MIN, 100) / 10;
+		g.hp += data.Int("CARD_BIRTH", g.id, GameData.CARD_HP_MIN, 1000) / 10;
+		return Ok(u, q, "cardinfo", GuardianRow(g), "c_wallet", CrewWallet(c));
+	}
+
+	// a sold guardian (not the leading one) gives the guild crew_guardian_sell_variable coin per birth AP point
+	Dictionary<string, object> Qcrewcardsell(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		List<int> uids = Json.Lst(q, "cardlist").Select(Convert.ToInt32).ToList();
+		List<Guardian> sold = c == null ? new List<Guardian>() : c.guardians.Where(g => uids.Contains(g.uid)).ToList();
+		if (!IsLeader(u, c) || sold.Count == 0 || sold.Count != uids.Count || sold.Any(g => g.status == UserState.IN_PARTY)) return Err(q, BAD_CARD);
+		foreach (Guardian g in sold)
+		{
+			c.guardians.Remove(g);
+			c.coin += data.Int("DATA_CONST", "crew_guardian_sell_variable", 0, 10) * data.Int("CARD_BIRTH", g.id, GameData.CARD_AP_MIN, 100);
+		}
+		return Ok(u, q, "c_wallet", CrewWallet(c), "echo", uids.Cast<object>().ToList());
 	}
 
 	// ---- crew battlefield --------------------------------------------------------------------------------
@@ -369,7 +529,7 @@ public partial class Commands
 		Crew c = MyCrew(u);
 		int area = Json.I(q, "areaid");
 		List<object> days = data.Cell("DATA_CONST", "crew_occupied_request_period", 0) as List<object> ?? new List<object>();
-		int today = ((int)DateTime.UtcNow.DayOfWeek + 6) % 7;
+		int today = ((int)DateTimeOffset.FromUnixTimeSeconds(UserState.Now).DayOfWeek + 6) % 7;
 		if (c == null || c.pvp_area != 0 || !Areas().Contains(area) || days.Count < 2 ||
 			today < Convert.ToInt32(days[0]) || today > Convert.ToInt32(days[1]))
 			return Err(q, SERVER_ERROR);
@@ -393,5 +553,69 @@ public partial class Commands
 			u.Add(kv.Key, n);
 		}
 		return Ok(u, q, "reward", reward, "crew_pvp_point", u.crew_pvp_point);
+	}
+
+	// the guilds that asked for the area, by their battle points: havoc score, area, points, guild, registration, leader card twice, name
+	Dictionary<string, object> Qcrewbattlefieldranking(UserState u, Dictionary<string, object> q)
+	{
+		int area = Json.I(q, "areaid");
+		List<object> rows = crews.Values.Where(c => c.pvp_area == area).OrderByDescending(c => c.pvp_point).Select(c => (object)Json.List(
+			c.pvp_point, area, c.pvp_point, c.uid, c.pvp_area, MemberCard(c.members[0]), MemberCard(c.members[0]), c.name)).ToList();
+		return Ok(u, q, "ranking", rows, "echo", area);
+	}
+
+	// a rank in per mille of those ranked: how many stand above
+	static int PerMille(int above, int count)
+	{
+		return count == 0 ? 0 : above * 1000 / count;
+	}
+
+	// the CREW_RANK_REWARD row of the type whose rank_range (top %, or from % to %) holds the rank
+	int RankReward(int type, int per_mille)
+	{
+		foreach (string id in data.Ids("CREW_RANK_REWARD"))
+		{
+			List<object> range = data.Cell("CREW_RANK_REWARD", id, 1) as List<object>;
+			if (data.Int("CREW_RANK_REWARD", id, 0) != type || range == null || range.Count == 0) continue;
+			double pct = per_mille / 10.0, low = range.Count > 1 ? Convert.ToDouble(range[0]) : 0, high = Convert.ToDouble(range[range.Count - 1]);
+			if (pct >= low && pct < high) return int.Parse(id);
+		}
+		return 0;
+	}
+
+	// the member's rank among all players by battle points, the guild's among the guilds by theirs; a received reward is no longer offered
+	Dictionary<string, object> PvpRewardInfo(UserState u, Dictionary<string, object> q, params object[] kv)
+	{
+		Crew c = MyCrew(u);
+		int taken;
+		pvp_rewards_taken.TryGetValue(u.uid, out taken);
+		int user_rank = PerMille(srv.users.Values.Count(x => x.crew_pvp_point > u.crew_pvp_point), srv.users.Count);
+		int crew_rank = PerMille(crews.Values.Count(x => x.pvp_point > c.pvp_point), crews.Count);
+		Dictionary<string, object> d = Ok(u, q, "user_rank", user_rank, "crew_rank", crew_rank,
+			"rank_reward_id", (taken & 1) != 0 ? 0 : RankReward(1, user_rank), "crew_reward_id", (taken & 2) != 0 ? 0 : RankReward(2, crew_rank));
+		for (int i = 0; i + 1 < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	Dictionary<string, object> Qcrewpvpreward(UserState u, Dictionary<string, object> q)
+	{
+		return MyCrew(u) == null ? Err(q, NO_CREW) : PvpRewardInfo(u, q, "echo", Json.I(q, "echo"));
+	}
+
+	// type 1: the member's rank reward, 2: the guild's; rank_reward (coin ...) and card_cnt cards of rank_reward_card's card
+	Dictionary<string, object> Qcrewpvprewardreceive(UserState u, Dictionary<string, object> q)
+	{
+		int type = Json.I(q, "type");
+		if (MyCrew(u) == null || (type != 1 && type != 2)) return Err(q, NO_CREW);
+		Dictionary<string, object> info = PvpRewardInfo(u, q);
+		int id = Json.I(info, type == 1 ? "rank_reward_id" : "crew_reward_id");
+		if (id == 0) return Err(q, SERVER_ERROR);
+		u.AddAll(data.Cell("CREW_RANK_REWARD", id, 2) as Dictionary<string, object>);
+		List<object> card = Json.Lst(data.Cell("CREW_RANK_REWARD", id, 3) as Dictionary<string, object> ?? new Dictionary<string, object>(), "card");
+		for (int i = 0; card.Count > 1 && i < data.Int("CREW_RANK_REWARD", id, 4, 1); i++) u.NewCard(Convert.ToInt32(card[1]));
+		int taken;
+		pvp_rewards_taken.TryGetValue(u.uid, out taken);
+		pvp_rewards_taken[u.uid] = taken | type;
+		return PvpRewardInfo(u, q, "cardlist", u.CardRows());
 	}
 }

@@ -16,8 +16,8 @@ public partial class Commands
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		// commands whose handlers read only the result, the wallet or the echo
-		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
-			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
+		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge",
+			"Qcrewsupport", "Qsetheartflag", "Qkakaoinvite",
 			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
 			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
@@ -42,14 +42,8 @@ public partial class Commands
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
 		map["Qcrewbattleduninfo"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
 			(u, q) => Ok(u, q);
-		map["Qcrewbattlefieldranking"] = (u, q) => Ok(u, q, "ranking", none);
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
-		map["Qcrewpvpreward"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
 		map["QdisuseCrewBonus"] = (u, q) => Ok(u, q, "disuse_crew_bonus", none);
-		map["Qcrewgachacost"] = (u, q) => Ok(u, q, "cost", new Dictionary<string, object> { { "premium", 30 },
-			{ "normal", new Dictionary<string, object> { { "coin", 1000 } } }, { "c_up", 0 }, { "c_coin", 0 }, { "first", 0 } });
-		foreach (string cmd in new[] { "Qcrewcardoption", "Qcrewcardupgrade", "Qcrewcardsell", "Qcrewgacha" })
-			map[cmd] = (u, q) => Err(q, BAD_CARD);
 		map["Qcrewraidsummon"] = (u, q) => Ok(u, q, "crew_raid_gauge", 0);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
@@ -245,16 +239,18 @@ public partial class Commands
 			u.dun_cell_data = null;
 		}
 		List<object> party = RunParty(u);
+		Dictionary<string, object> clear_point = new Dictionary<string, object> { { "coin", 500 } };
 		if (clear)
 		{
 			int clears;
 			u.dun_clears.TryGetValue(u.dun_id, out clears);
 			u.dun_clears[u.dun_id] = clears + 1;
 			u.Add("coin", 500);
+			CrewClearPoint(u, clear_point);
 			u.dun_id = 0;
 		}
 		return R("Rresultcell", "wallet", u.Wallet(), "missionclear", false, "clear", clear, "levelup", u.level > level,
-			"boost_item", new List<object>(), "clear_point", new Dictionary<string, object> { { "coin", 500 } }, "first_clear", false,
+			"boost_item", new List<object>(), "clear_point", clear_point, "first_clear", false,
 			"src_party", party);
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's server and patch server: HTTP on 127.0.0.1 (dispatch, login, the encrypted game commands, patch files) and the chat port.
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -23,7 +24,7 @@ public class GameServer
 	public readonly ChatServer chat;
 	readonly PatchContent patch;
 	readonly Commands commands;
-	readonly Dictionary<long, UserState> users = new Dictionary<long, UserState>();
+	public readonly Dictionary<long, UserState> users = new Dictionary<long, UserState>();
 	readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 	// members in this range (from-to) begin as brand-new players, at the first-run tutorial; the others begin with it done
 	static long[] tutorial_members = { 3500, 3599 };
@@ -42,6 +43,8 @@ public class GameServer
 			else if (args[i] == "--veteran-members") veteran_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
 			else if (args[i] == "--data") data_dir = args[++i];
+			else if (args[i] == "--clock")	// the server's clock (UTC, time zone 0) starts at this time, e.g. 2026-12-13T20:30, and runs on
+				UserState.clock_shift = (long)(DateTime.Parse(args[++i], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) - DateTime.UtcNow).TotalSeconds;
 		}
 		if (data_dir == null) data_dir = FindDataDir();
 		GameServer srv = new GameServer(port, chat_port == 0 ? port + 1 : chat_port, data_dir);

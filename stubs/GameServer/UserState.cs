@@ -84,9 +84,11 @@ public class UserState
 		letters.Add(NewMail(0, "9003", "Sora", "Hello, let's explore together.", null));
 	}
 
+	public static long clock_shift;	// seconds the server's clock runs ahead of this machine's (--clock)
+
 	public static uint Now
 	{
-		get { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+		get { return (uint)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() + clock_shift); }
 	}
 
 	public CardRec NewCard(int id)

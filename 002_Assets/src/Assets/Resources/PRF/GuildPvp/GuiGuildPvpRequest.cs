@@ -62,6 +62,7 @@ public class GuiGuildPvpRequest : MonoBehaviour
     {
         scroll = this.FGetComp<NScrollList>("grp_grid");
         scroll.Init(App.prefab.LoadPrefab("ScrollList/itm_guild_pvp"), 1, false);
+        scroll.AddConfirmEvt(gameObject, "SingleConfirm");
     }
 
     private void AddScrollItem()
@@ -98,6 +99,11 @@ public class GuiGuildPvpRequest : MonoBehaviour
                 itm.HideReqLabel();
             }
         }
+    }
+
+    void SingleConfirm(NScrollItem itm)
+    {
+        App.lp.ReqCrewBattleFieldRanking(((ItmGuildPvpRequest)itm).m_area_id);
     }
 
     private void OnBtnInfo()
