@@ -16,7 +16,7 @@ public partial class Commands
 
 	class Crew
 	{
-		public int uid, kind, level = 1, apply = 1, semileader, coin, up, fm, exp, pvp_area, push_count = PUSHES_PER_DAY, push_day, premium_draws, pvp_point;
+		public int uid, kind, level = 1, apply = 1, semileader, coin, up, fm, exp, pvp_area, push_count = PUSHES_PER_DAY, push_day, premium_draws, pvp_point, raid_gauge;
 		public string name, greeting = string.Empty;
 		public readonly List<object> members = new List<object>();	// UserState or a made-up player (UserState.others row); [0] leads
 		public readonly List<UserState> applicants = new List<UserState>();
@@ -25,7 +25,7 @@ public partial class Commands
 		public readonly List<Guardian> guardians = new List<Guardian>();
 	}
 
-	const int NO_CREW = -1727, GUARDIANS_PER_CREW = 3, PUSHES_PER_DAY = 3;
+	const int NO_CREW = -1727, GUARDIANS_PER_CREW = 3, PUSHES_PER_DAY = 3, CREW_RAID_GAUGE = 5000;
 	readonly Dictionary<int, Crew> crews = new Dictionary<int, Crew>();
 	int next_crew_uid = 100, next_guardian_uid = 1;
 
@@ -162,6 +162,15 @@ public partial class Commands
 		clear_point["c_fm"] = fame;
 		clear_point["c_exp"] = fame;
 		clear_point["c_coin"] = 10 * fame;
+	}
+
+	// a guild member's play fills the guild's raid gauge: 1000 for each energy point spent entering a dungeon
+	int CrewRaidGauge(UserState u, int energy)
+	{
+		Crew c = MyCrew(u);
+		if (c == null) return 0;
+		c.raid_gauge = Math.Min(CREW_RAID_GAUGE, c.raid_gauge + 1000 * energy);
+		return c.raid_gauge;
 	}
 
 	// the guild's member pushes: PUSHES_PER_DAY a day
@@ -555,12 +564,14 @@ public partial class Commands
 		return Ok(u, q, "reward", reward, "crew_pvp_point", u.crew_pvp_point);
 	}
 
-	// the guilds that asked for the area, by their battle points: havoc score, area, points, guild, registration, leader card twice, name
+	// the guilds that asked for the area, by their battle points, as ScGuildPvpRanking hands a row to PvpRankingUser: guild, leader,
+	// symbol, rank, points, members, level, name
 	Dictionary<string, object> Qcrewbattlefieldranking(UserState u, Dictionary<string, object> q)
 	{
 		int area = Json.I(q, "areaid");
-		List<object> rows = crews.Values.Where(c => c.pvp_area == area).OrderByDescending(c => c.pvp_point).Select(c => (object)Json.List(
-			c.pvp_point, area, c.pvp_point, c.uid, c.pvp_area, MemberCard(c.members[0]), MemberCard(c.members[0]), c.name)).ToList();
+		List<Crew> ranked = crews.Values.Where(c => c.pvp_area == area).OrderByDescending(c => c.pvp_point).ToList();
+		List<object> rows = ranked.Select((c, i) => (object)Json.List(c.uid, int.Parse(MemberUid(c.members[0])), c.kind, i + 1,
+			c.pvp_point, c.members.Count, c.level, c.name)).ToList();
 		return Ok(u, q, "ranking", rows, "echo", area);
 	}
 

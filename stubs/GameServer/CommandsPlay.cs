@@ -44,7 +44,6 @@ public partial class Commands
 			(u, q) => Ok(u, q);
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
 		map["QdisuseCrewBonus"] = (u, q) => Ok(u, q, "disuse_crew_bonus", none);
-		map["Qcrewraidsummon"] = (u, q) => Ok(u, q, "crew_raid_gauge", 0);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
 		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
@@ -103,7 +102,7 @@ public partial class Commands
 				data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL, 1), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL + 1, 99),
 				clears, 0, 0, new Dictionary<string, object>(), 0, 0));
 		}
-		return R("Rdunlist", "crew_raid_gauge", 0, "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
+		return R("Rdunlist", "crew_raid_gauge", CrewRaidGauge(u, 0), "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
 			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
 			"relay_cost", null, "root_of_darkness", 0, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
@@ -114,6 +113,7 @@ public partial class Commands
 		int id = Json.I(q, "dungeonid");
 		if (data.Row("DUNGEON_DATA", id) == null) return Err(q, SERVER_ERROR);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, -1908);
+		CrewRaidGauge(u, Json.I(Json.Dic(q, "cost"), "en"));
 		u.dun_id = id;
 		u.dun_cell = 0;
 		u.dun_length = Math.Max(1, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_LENGTH, 10));

@@ -10,7 +10,7 @@ public partial class Commands
 	// a raid boss: the card of RAID_BOSS_DATA's first id, its stats from CARD_BIRTH scaled by the kind of raid
 	class Boss
 	{
-		public int uid, id, level, ap, dp, status = 1;	// status 1 alive, 2 beaten
+		public int uid, id, level, ap, dp, status = 1, area;	// status 1 alive, 2 beaten; area: where a guild summoned it
 		public long hp, hp_max;
 		public int[] skills = new int[3];
 		public object[] finder;	// finder raid: the made-up player who found it
@@ -56,6 +56,7 @@ public partial class Commands
 		{
 			if (u.crew_uid == 0) return Err(q, -1727);
 			Boss b = CrewBoss(u);
+			if (b == null) return Ok(u, q, "crb", new List<object>(), "my_crb_info", Json.List(0, 0, 0, 0), "crewraid_ranking", new List<object>(), "next", 0);
 			List<object> ranking = b.damage.OrderByDescending(kv => kv.Value).Select(kv => (object)Json.List(0, data.card_ids[0], "c",
 				kv.Key == u.uid ? u.nickname : kv.Key, kv.Key == u.uid ? u.level : 1, b.tries[kv.Key], kv.Value)).ToList();
 			long mine;
@@ -63,10 +64,13 @@ public partial class Commands
 			return Ok(u, q, "crb", Json.List(b.id, b.level, b.hp_max, b.hp, b.found, b.status == 1 ? 1 : 0),
 				"my_crb_info", Json.List(0, mine, Tries(b, u), 0), "crewraid_ranking", ranking, "next", 0);
 		};
-		map["Qcrewraident"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : EnterRaid(u, q, CrewBoss(u));
+		map["Qcrewraident"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : CrewBoss(u) == null ? Err(q, NO_RAID_BOSS) : EnterRaid(u, q, CrewBoss(u));
 		map["Qcrewraidresult"] = (u, q) => RaidResult(u, q, "crb");
-		map["Qcrewraidlist"] = (u, q) => Ok(u, q, "crewraidlist", u.crew_uid == 0 || CrewBoss(u).status != 1 ? new List<object>()
-			: Json.List(Json.List(CrewBoss(u).uid, CrewBoss(u).id, CrewBoss(u).level, CrewBoss(u).hp_max, CrewBoss(u).hp)));
+		// DlgGuildRaid's rows: an area of the dungeons, the guild's boss there (0: none summoned)
+		map["Qcrewraidlist"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : Ok(u, q, "crewraidlist", data.Ids("DUNGEON_DATA")
+			.Select(id => data.Int("DUNGEON_DATA", id, GameData.DUNGEON_AREA)).Distinct().Take(5)
+			.Select(a => (object)Json.List(a, CrewBoss(u) != null && CrewBoss(u).area == a ? CrewBoss(u).id : 0)).ToList());
+		map["Qcrewraidsummon"] = QcrewraidSummon;
 	}
 
 	// every player finds one raid boss of a made-up player; a beaten one is followed by a stronger one
@@ -140,11 +144,27 @@ public partial class Commands
 		return global_boss;
 	}
 
+	// the guild's summoned boss while it lives
 	Boss CrewBoss(UserState u)
 	{
 		Boss b;
-		if (!crew_bosses.TryGetValue(u.crew_uid, out b) || b.status != 1) crew_bosses[u.crew_uid] = b = NewBoss(b == null ? 1 : b.level + 1, 5);
-		return b;
+		return crew_bosses.TryGetValue(u.crew_uid, out b) && b.status == 1 ? b : null;
+	}
+
+	// a full gauge (CREW_RAID_GAUGE, as ScExplore reads it) summons the guild's boss in the area; each summon is a level stronger
+	Dictionary<string, object> QcrewraidSummon(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		int area = Json.I(q, "areaid");
+		if (c == null) return Err(q, NO_CREW);
+		if (c.raid_gauge < CREW_RAID_GAUGE || CrewBoss(u) != null) return Err(q, SERVER_ERROR);
+		Boss last;
+		crew_bosses.TryGetValue(c.uid, out last);
+		Boss b = NewBoss(last == null ? 1 : last.level + 1, 5);
+		b.area = area;
+		crew_bosses[c.uid] = b;
+		c.raid_gauge -= CREW_RAID_GAUGE;
+		return Ok(u, q, "crew_raid_gauge", c.raid_gauge);
 	}
 
 	int Tries(Boss b, UserState u)
@@ -190,8 +210,10 @@ public partial class Commands
 		b.damage.TryGetValue(u.uid, out last);
 		Dictionary<string, object> reward = new Dictionary<string, object> { { "fp", 10 * b.level }, { "coin", 100 * b.level }, { "exp", 10 * b.level } };
 		List<object> fighter = Json.List(b.uid, 1, Json.List(b.id), b.ap, b.dp, b.hp_max, b.hp, b.skills[0], b.skills[1], b.skills[2], 0, 0, 0, 0, 0);
+		// Rcrewraident reads the boss as: card id, level, -, ap, dp, max hp, hp, 3 skills, 5 skill effects
+		List<object> crew_fighter = Json.List(b.id, b.level, 0, b.ap, b.dp, b.hp_max, b.hp, b.skills[0], b.skills[1], b.skills[2], 0, 0, 0, 0, 0);
 		return Ok(u, q, "hit", 0, "last_one_dmg", last, "w_reward", reward, "l_reward", reward, "src_party", PartyRows(u),
-			"part_d1", Json.List(0, 0), "part_d2", Json.List(0, 0), "grb", fighter, "crb", fighter);
+			"part_d1", Json.List(0, 0), "part_d2", Json.List(0, 0), "grb", fighter, "crb", crew_fighter);
 	}
 
 	// Qresultglobalraid / Qcrewraidresult: key [boss uid, damage]; the boss loses that HP, the player gets the reward
