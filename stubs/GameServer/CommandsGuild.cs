@@ -164,12 +164,12 @@ public partial class Commands
 		clear_point["c_coin"] = 10 * fame;
 	}
 
-	// a guild member's play fills the guild's raid gauge: 1000 for each energy point spent entering a dungeon
+	// a guild member's play fills the guild's raid gauge: 1250 for each energy point spent entering a dungeon (the first dungeon's 4 fill it)
 	int CrewRaidGauge(UserState u, int energy)
 	{
 		Crew c = MyCrew(u);
 		if (c == null) return 0;
-		c.raid_gauge = Math.Min(CREW_RAID_GAUGE, c.raid_gauge + 1000 * energy);
+		c.raid_gauge = Math.Min(CREW_RAID_GAUGE, c.raid_gauge + 1250 * energy);
 		return c.raid_gauge;
 	}
 

@@ -58,7 +58,7 @@ public partial class Commands
 			Boss b = CrewBoss(u);
 			if (b == null) return Ok(u, q, "crb", new List<object>(), "my_crb_info", Json.List(0, 0, 0, 0), "crewraid_ranking", new List<object>(), "next", 0);
 			List<object> ranking = b.damage.OrderByDescending(kv => kv.Value).Select(kv => (object)Json.List(0, data.card_ids[0], "c",
-				kv.Key == u.uid ? u.nickname : kv.Key, kv.Key == u.uid ? u.level : 1, b.tries[kv.Key], kv.Value)).ToList();
+				Player(kv.Key) != null ? Player(kv.Key).nickname : kv.Key, Player(kv.Key) != null ? Player(kv.Key).level : 1, b.tries[kv.Key], kv.Value)).ToList();
 			long mine;
 			b.damage.TryGetValue(u.uid, out mine);
 			return Ok(u, q, "crb", Json.List(b.id, b.level, b.hp_max, b.hp, b.found, b.status == 1 ? 1 : 0),

@@ -44,6 +44,49 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 		TapGuildButton(p, "pnl_guild\n");
 	}
 
+	// a level-10 member (the server's 3750-3799 range) makes a guild and stands on its home
+	public static void CreateGuild(PlayerSession p, string name)
+	{
+		TapGuildButton(p, "dlg_guild_join_check");
+		Tap(p, "dlg_guild_join_check/btn_crew_create");
+		p.WaitFor("dump dlg_guild_set_up", "Crew insert crew name");
+		p.Run("type dlg_guild_set_up/grp_guild_name/ipt_guild_name " + name);
+		Tap(p, "dlg_guild_set_up/btn_ok");
+		p.WaitFor("dump dlg_confirm", "Crew create " + name);
+		TapGuildButton(p, "pnl_guild\n");
+	}
+
+	// the leader sees the application with its message and takes it: the applicant is a member
+	[Fact]
+	public void LeaderCreatesAGuildAndAcceptsAnApplication()
+	{
+		using (PlayerSession lead = new PlayerSession(server, 3760))
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			lead.StartToLobby();
+			CreateGuild(lead, "Larks");
+			p.StartToLobby();
+			TapGuildButton(p, "dlg_guild_join_check");
+			Tap(p, "dlg_guild_join_check/btn_crew_search");
+			p.WaitFor("dump pnl_guild_search", "\"Larks\"");
+			Tap(p, "itm_guild_list_2");
+			Tap(p, "pnl_guild_search/pnl_bottom/grp_button/btn_join");
+			p.WaitFor("screen", "dlg_guild_join");
+			p.Run("type dlg_guild_join/ipt_msg I explore every day");
+			Tap(p, "dlg_guild_join/btn_basic_set");
+			p.WaitFor("dump dlg_confirm", "Application completed");
+			Tap(lead, "pnl_guild/pnl_bottom/grp_button/btn_guild_management");
+			Tap(lead, "pnl_guild_management/pnl_mid/btn_crew_join_list");
+			Assert.Contains("lbl_msg [UILabel] \"I explore every day\"", lead.WaitFor("dump pnl_crew_join_list", "itm_mail_list_0"));
+			Tap(lead, "pnl_guild_management/pnl_bottom/grp_button/grp_tab_3/btn_accept");
+			Tap(lead, "dlg_select/btn_ok");
+			lead.WaitFor("dump dlg_confirm", "Crew join approve");
+			Assert.DoesNotContain("itm_mail_list_0", lead.Run("dump pnl_crew_join_list"));
+			Tap(lead, "pnl_guild_management/pnl_mid/btn_crew_user_information");
+			lead.WaitFor("dump pnl_crew_user_information", "itm_guild_user_1");
+		}
+	}
+
 	[Fact]
 	public void PlayerJoinsAGuildAndSeesItsHomeAndMembers()
 	{

@@ -1,32 +1,36 @@
 using Xunit;
 
-// J14 guild PvP (crew battlefield): the areas to ask for, the request days, and the battle-point gacha
-public class GuildPvpJobTests : IClassFixture<ServerFixture>
+// J14 guild PvP (crew battlefield): a guild leader asks for an area on a request day, and takes the rank reward
+public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>
 {
 	readonly ServerFixture server;
 
-	public GuildPvpJobTests(ServerFixture server)
+	public GuildPvpJobTests(RequestDayServerFixture server)
 	{
 		this.server = server;
 	}
 
 	[Fact]
-	public void MemberSeesTheAreasAndCannotPullWithoutBattlePoints()
+	public void LeaderAsksForAnAreaAndReceivesTheRankReward()
 	{
-		using (PlayerSession p = new PlayerSession(server))
+		using (PlayerSession p = new PlayerSession(server, 3761))
 		{
 			p.StartToLobby();
-			GuildJobTests.JoinGuild(p, "itm_guild_list_1");
+			GuildJobTests.CreateGuild(p, "Herons");
 			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_pvp");
-			string areas = p.WaitFor("dump pnl_guild_pvp/pnl_mid/pnl_occupied_request_list", "itm_guild_pvp_1");
-			Assert.Contains("\"Forest of Beginnings\"", areas);
-			Assert.Contains("\"Tuesday ~ Wednesday\"", areas);
-			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_mid/btn_occupied_point_gacha");
-			Assert.Contains("lbl_point [UILabel] \"0\"", p.Run("dump pnl_guild_pvp/pnl_mid/pnl_occupied_point_gacha_list/grp_info"));
-			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_bottom/grp_button/btn_pull");
-			p.WaitFor("screen", "dlg_guild_point_gacha");
-			GuildJobTests.Tap(p, "dlg_guild_point_gacha/btn_item_gacha");
-			p.WaitFor("dump dlg_confirm", "\"Crew pvp point not enough\"");
+			Assert.Contains("\"Tuesday ~ Wednesday\"", p.WaitFor("dump pnl_guild_pvp/pnl_mid/pnl_occupied_request_list", "itm_guild_pvp_1"));
+			GuildJobTests.Tap(p, "itm_guild_pvp_0");
+			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_bottom/grp_button/btn_guild_occupy");
+			GuildJobTests.Tap(p, "dlg_guild_leave/btn_ok");
+			p.WaitFor("dump pnl_occupied_request_list/grp_grid/itm_guild_pvp_0", "spr_ready");
+			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_bottom/grp_button/btn_reward");
+			string rewards = p.WaitFor("dump pnl_guild_pvp_reward/pnl_mid/pnl_rank_reward", "itm_guild_pvp_reward_1");
+			Assert.Contains("\"Guardian (1) + Silver (10000)\"", rewards);
+			Assert.Contains("spr_get", rewards);
+			GuildJobTests.Tap(p, "pnl_guild_pvp_reward/pnl_bottom/grp_button/btn_receive");
+			GuildJobTests.Tap(p, "dlg_guild_leave/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Guild reward complete");
+			Assert.DoesNotContain("spr_get", p.Run("dump pnl_guild_pvp_reward/pnl_mid/pnl_rank_reward"));
 		}
 	}
 }

@@ -9,19 +9,24 @@ using System.Text;
 using Xunit;
 
 // The game-server stand-in on a free port of this machine, one for each job test class (the classes run in parallel); each test signs in as its own member
-public sealed class ServerFixture : IDisposable
+public class ServerFixture : IDisposable
 {
 	public readonly string Url;
 	readonly Process server;
 	static int next_member = 2000;
 
-	public ServerFixture()
+	public ServerFixture() : this(string.Empty)
+	{
+	}
+
+	// args: more of the server's command-line options (as --clock)
+	protected ServerFixture(string args)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		server = PlayerSession.Start("GameServer.dll", "--port " + port, null);
+		server = PlayerSession.Start("GameServer.dll", "--port " + port + " " + args, null);
 		string line;
 		while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("game server on")) { }
 		Assert.NotNull(line);
