@@ -44,15 +44,32 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 		TapGuildButton(p, "pnl_guild\n");
 	}
 
-	// a level-10 member (the server's 3750-3799 range) makes a guild and stands on its home
+	// a level-10 member (the server's 3750-3799 range) plays the merge and arena tutorials offered on arrival, makes a guild and
+	// stands on its home
 	public static void CreateGuild(PlayerSession p, string name)
 	{
+		foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
+		{
+			p.WaitFor("dump dlg_confirm", offer);
+			p.Tap("dlg_confirm");
+			p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
+			p.Tap("pnl_start_tutorial");
+			p.WaitFor("dump pnl_request", "ani_touch_screen");
+			p.Tap("pnl_request");
+			p.WaitFor("screen", "dlg_request_clear");
+			p.Tap("dlg_request_clear");
+		}
+		p.WaitFor("screen", "dlg_login_event");
+		p.PassLoginEvent();
 		TapGuildButton(p, "dlg_guild_join_check");
 		Tap(p, "dlg_guild_join_check/btn_crew_create");
 		p.WaitFor("dump dlg_guild_set_up", "Crew insert crew name");
+		p.WaitFor("screen", "input on");
 		p.Run("type dlg_guild_set_up/grp_guild_name/ipt_guild_name " + name);
+		Tap(p, "dlg_guild_set_up/grp_guild_simbol/btn_simbol_devil");
 		Tap(p, "dlg_guild_set_up/btn_ok");
 		p.WaitFor("dump dlg_confirm", "Crew create " + name);
+		Tap(p, "dlg_confirm");
 		TapGuildButton(p, "pnl_guild\n");
 	}
 
@@ -72,6 +89,7 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 			Tap(p, "itm_guild_list_2");
 			Tap(p, "pnl_guild_search/pnl_bottom/grp_button/btn_join");
 			p.WaitFor("screen", "dlg_guild_join");
+			p.WaitFor("screen", "input on");
 			p.Run("type dlg_guild_join/ipt_msg I explore every day");
 			Tap(p, "dlg_guild_join/btn_basic_set");
 			p.WaitFor("dump dlg_confirm", "Application completed");
@@ -81,6 +99,7 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 			Tap(lead, "pnl_guild_management/pnl_bottom/grp_button/grp_tab_3/btn_accept");
 			Tap(lead, "dlg_select/btn_ok");
 			lead.WaitFor("dump dlg_confirm", "Crew join approve");
+			Tap(lead, "dlg_confirm");
 			Assert.DoesNotContain("itm_mail_list_0", lead.Run("dump pnl_crew_join_list"));
 			Tap(lead, "pnl_guild_management/pnl_mid/btn_crew_user_information");
 			lead.WaitFor("dump pnl_crew_user_information", "itm_guild_user_1");

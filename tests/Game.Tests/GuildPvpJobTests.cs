@@ -22,7 +22,9 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>
 			GuildJobTests.Tap(p, "itm_guild_pvp_0");
 			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_bottom/grp_button/btn_guild_occupy");
 			GuildJobTests.Tap(p, "dlg_guild_leave/btn_ok");
-			p.WaitFor("dump pnl_occupied_request_list/grp_grid/itm_guild_pvp_0", "spr_ready");
+			p.WaitFor("dump dlg_confirm", "Guild occupied req complete Forest of Beginnings");
+			GuildJobTests.Tap(p, "dlg_confirm");
+			Assert.Contains("spr_ready", p.Run("dump pnl_occupied_request_list/grp_grid/itm_guild_pvp_0"));
 			GuildJobTests.Tap(p, "pnl_guild_pvp/pnl_bottom/grp_button/btn_reward");
 			string rewards = p.WaitFor("dump pnl_guild_pvp_reward/pnl_mid/pnl_rank_reward", "itm_guild_pvp_reward_1");
 			Assert.Contains("\"Guardian (1) + Silver (10000)\"", rewards);

@@ -35,4 +35,50 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_hit [UILabel] \"1\"", p.WaitFor("dump pnl_raid_main_list", "lbl_hit"));
 		}
 	}
+
+	// a guild member's dungeon entry fills the guild's raid gauge; the boss is summoned from the explore map and fought: its damage counts
+	[Fact]
+	public void GuildMemberSummonsTheGuildBossAndDamagesIt()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			GuildJobTests.JoinGuild(p, "itm_guild_list_0");
+			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_back");
+			p.Tap("pnl_main_explore/pnl_bottom/grp_button/btn_explore");
+			p.WaitFor("screen", "pnl_explore");
+			p.Tap("btn_dungeon_1");
+			p.WaitFor("dump grp_dungeon_list", "itm_dungeon_0");
+			p.Tap("itm_dungeon_0");
+			p.Tap("itm_dungeon_0");
+			p.WaitFor("screen", "dlg_dungeon_num_result");
+			p.Tap("dlg_dungeon_num_result/dlg_select_yuki/btn_set");
+			p.WaitFor("screen", "dlg_dungeon_mission");
+			p.Tap("dlg_dungeon_mission");
+			for (int i = 0; i < 10 && !p.Run("screen").Contains("dlg_select"); i++)
+			{
+				p.Run("wait 1");
+				p.Run("click pnl_dungeon/pnl_bottom/grp_button/btn_exit");
+			}
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("dump pnl_explore/pnl_bottom/grp_button", "grp_crew_raid_neon");
+			p.Tap("pnl_explore/pnl_bottom/grp_button/btn_crew_raid");
+			p.WaitFor("dump dlg_guild_raid", "lbl_gauge [UILabel] \"5000\"");
+			p.Tap("dlg_guild_raid/grp_raid_1/btn_raid");
+			p.Tap("pnl_explore/pnl_bottom/grp_button/btn_back");
+			GuildJobTests.Tap(p, "pnl_main_community/pnl_bottom/grp_button/btn_guild");
+			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_raid");
+			p.WaitFor("dump pnl_guild_raid", "\"Labyrinth Keeper\"");
+			p.Tap("pnl_guild_raid/pnl_bottom/grp_button/btn_join");
+			p.Tap("dlg_raid_boss_join_yuki/btn_ok");
+			p.WaitFor("screen", "pnl_battle_raid_boss_big");
+			p.Run("click btn_skip");
+			p.Run("click btn_result_check");
+			p.WaitFor("screen", "pnl_battle_result_");
+			p.Run("wait 2");
+			p.Run("click grp_button_battle_raid/btn_request_explore_stop");
+			p.Run("click pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
+			Assert.Matches("lbl_damage_num \\[UILabel\\] \"[1-9]", p.WaitFor("dump pnl_guild_raid", "itm_raid_rank_info_0", 120));
+		}
+	}
 }
