@@ -44,8 +44,8 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 		TapGuildButton(p, "pnl_guild\n");
 	}
 
-	// a level-10 member (the server's 3750-3799 range) plays the merge and arena tutorials offered on arrival, makes a guild and
-	// stands on its home
+	// a level-10 member (the server's 3750-3799 range) plays the merge and arena tutorials offered on arrival (as the arena job
+	// test does), makes a guild and stands on its home
 	public static void CreateGuild(PlayerSession p, string name)
 	{
 		foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
@@ -54,6 +54,13 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 			p.Tap("dlg_confirm");
 			p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
 			p.Tap("pnl_start_tutorial");
+			if (offer == "Tutorial arena start")
+			{
+				p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
+				p.Run("drag pnl_main_slide_tuto/grid -400 0");
+				p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
+				p.Tap("btn_user_pvp");
+			}
 			p.WaitFor("dump pnl_request", "ani_touch_screen");
 			p.Tap("pnl_request");
 			p.WaitFor("screen", "dlg_request_clear");

@@ -78,7 +78,8 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			p.Run("wait 2");
 			p.Run("click grp_button_battle_raid/btn_request_explore_stop");
 			p.Run("click pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
-			Assert.Matches("lbl_damage_num \\[UILabel\\] \"[1-9]", p.WaitFor("dump pnl_guild_raid", "itm_raid_rank_info_0", 120));
+			string raid = p.WaitFor("dump pnl_guild_raid", "itm_raid_rank_info_0", 120);
+			Assert.Matches("lbl_damage_num \\[UILabel\\] \"[1-9]", raid);
 		}
 	}
 }
