@@ -85,7 +85,7 @@ public partial class Commands
 	int MemberCard(object m)
 	{
 		UserState s = m as UserState;
-		if (s != null) return s.Card(s.profile_card) != null ? s.Card(s.profile_card).id : data.card_ids[0];
+		if (s != null) return s.profile_card;
 		return data.card_ids[(int)((object[])m)[3] % data.card_ids.Count];
 	}
 
@@ -234,7 +234,7 @@ public partial class Commands
 		if (c == null) return Err(q, NO_CREW);
 		// UpdateJoinList's row: mail uid, -, user uid, name, card, level, message, time (as it hands them to ItmMailBox.UpdateItm)
 		List<object> mails = c.applicants.Select(a => (object)Json.List(int.Parse(a.uid), int.Parse(a.uid), int.Parse(a.uid), a.nickname,
-			a.Card(a.profile_card) != null ? a.Card(a.profile_card).id : data.card_ids[0], a.level, c.notes[a.uid], UserState.Now)).ToList();
+			a.profile_card, a.level, c.notes[a.uid], UserState.Now)).ToList();
 		return Ok(u, q, "switch", c.apply, "echo", Json.B(q, "echo"), "crewpush_count", PushCount(c), "userlist", MemberRows(c),
 			"maillist", mails, "badge_list", new List<object>(), "badge_count", data.Int("DATA_CONST", "crew_badge_maximum", 0),
 			"c_wallet", CrewWallet(c));
