@@ -39,6 +39,8 @@ static class Program
 		Engine.PersistentDataPath = data ?? Path.Combine(Path.GetTempPath(), "player_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Engine.PersistentDataPath);
 
+		// as on the engine's runtime, an exception on another thread (a socket callback) is logged and the game goes on
+		System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Console.WriteLine(e); return true; });
 		PointAt(server.TrimEnd('/'));
 		MakeScene();
 

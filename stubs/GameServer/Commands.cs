@@ -52,12 +52,13 @@ public partial class Commands
 		map["Qreceivegift"] = (u, q) => Receive(u, q, Json.Ints(q, "mailuid"));
 		map["QreceivegiftAll"] = (u, q) => Receive(u, q, u.gifts.Select(m => m.uid).ToList());
 		map["Qfriendlist"] = (u, q) => R("Rfriendlist", "friends",
-			u.friends.Select(Other).Where(o => o != null).Select(o => (object)FriendRow(o)).ToList());
+			u.friends.Select(Person).Where(o => o != null).Select(o => (object)FriendRow(o)).ToList());
 		map["Qdeletepushid"] = (u, q) => Ok(u, q);
 		map["Qwithdraw"] = (u, q) => Ok(u, q);
 		map["Qminialbumlist"] = (u, q) => Ok(u, q, "albumlist", u.albums.Cast<object>().ToList());
 		AddPlay();
 		AddRaid();
+		AddTrade();
 	}
 
 	public Dictionary<string, object> Run(UserState u, Dictionary<string, object> q)
@@ -558,36 +559,49 @@ public partial class Commands
 	Dictionary<string, object> Qdeletegift(UserState u, Dictionary<string, object> q)
 	{
 		List<int> uids = Json.Ints(q, "mailuid");
-		List<object> fail = uids.Where(x => u.gifts.All(g => g.uid != x)).Cast<object>().ToList();
+		List<object> fail = uids.Where(x => u.gifts.All(g => g.uid != x) && u.letters.All(g => g.uid != x)).Cast<object>().ToList();
 		u.gifts.RemoveAll(g => uids.Contains(g.uid));
+		u.letters.RemoveAll(g => uids.Contains(g.uid));
 		return R("Rdeletegift", "mailuid", uids.Cast<object>().ToList(), "res_fail", fail);
 	}
 
-	// ScLetterList's row: mailuid, type, useruid, level, nickname, text, item_id, item_qty, time, -, status, leader, currently
+	// ScLetterList's row: mailuid, type, useruid, level, nickname, text, item_id, item_qty, time, -, status, leader, currently;
+	// a card gift's: the card id for item_id and leader, item_qty 1 once a card went back to the sender
 	List<object> LetterRow(UserState.Mail m)
 	{
-		object[] o = Other(m.from_uid);
-		return Json.List(m.uid, m.type, m.from_uid, o == null ? 1 : o[2], m.from_name, m.text, m.item_id, m.item_qty, m.time, 0, 0,
-			data.card_ids[0], 0);
+		object[] o = Person(m.from_uid);
+		return Json.List(m.uid, m.type, m.from_uid, o == null ? 1 : o[2], m.from_name, m.text, m.item_id, m.item_qty, m.time, 0, m.status,
+			m.type == 7 ? m.item_id : data.card_ids[(o == null ? 0 : (int)o[3]) % data.card_ids.Count], 0);
 	}
 
 	Dictionary<string, object> Qmaillist(UserState u, Dictionary<string, object> q)
 	{
 		int type = Json.I(q, "mailtype");
-		return R("Rmaillist", "maillist", u.letters.Where(m => m.type == type || type == 0).Select(m => (object)LetterRow(m)).ToList(),
+		// type 1: the friend requests, as letters (the letters' friend tab)
+		IEnumerable<UserState.Mail> mails = type == 1 ? u.friend_requests.Select(Person).Where(o => o != null).Select(o =>
+			new UserState.Mail { uid = int.Parse((string)o[0]), type = 1, from_uid = (string)o[0], from_name = (string)o[1], text = "", time = UserState.Now })
+			: u.letters.Where(m => m.type == type || (type == 0 && m.type != 6 && m.type != 7));
+		return R("Rmaillist", "maillist", mails.Select(m => (object)LetterRow(m)).ToList(),
 			"mailtype", type, "echo", Json.B(q, "echo"));
 	}
 
 	Dictionary<string, object> Qalldeletemail(UserState u, Dictionary<string, object> q)
 	{
 		int type = Json.I(q, "mailtype");
-		u.letters.RemoveAll(m => m.type == type || type == 0);
+		u.letters.RemoveAll(m => m.type == type || (type == 0 && m.type != 6 && m.type != 7));
+		if (type == 1) u.friend_requests.Clear();
 		return R("Ralldeletemail", "mailtype", type);
 	}
 
 	Dictionary<string, object> Qwritemail(UserState u, Dictionary<string, object> q)
 	{
 		string to = Json.S(q, "ruseruid");
+		UserState m = Member(to);
+		if (m != null && m != u)
+		{
+			m.letters.Add(m.NewMail(0, u.uid, u.nickname, Json.S(q, "msg") ?? "", null));
+			return Ok(u, q, "ruseruid", to);
+		}
 		if (Other(to) == null && to != u.uid) return Err(q, -809);
 		// the made-up players answer at once
 		u.letters.Add(u.NewMail(0, to, (string)(Other(to) ?? new object[] { "", u.nickname })[1], "Thanks for your letter!", null));
@@ -599,16 +613,26 @@ public partial class Commands
 		int card = Json.I(q, "carduid");
 		if (u.Card(card) == null || u.Card(card).status == UserState.IN_PARTY) return Err(q, BAD_CARD);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		string to = Json.S(q, "ruseruid");
+		UserState m = Member(to);
+		if (m != null && m != u)
+		{
+			UserState.Mail g = m.NewMail(7, u.uid, u.nickname, Json.S(q, "msg") ?? "", null);
+			g.item_id = u.Card(card).id;
+			g.status = 2;
+			m.letters.Add(g);
+		}
+		u.letters.FindAll(x => x.type == 7 && x.from_uid == to).ForEach(x => x.item_qty = 1);
 		u.RemoveCards(new[] { card });
-		return Ok(u, q, "echo", card, "useruid", Json.S(q, "ruseruid"));
+		return Ok(u, q, "echo", card, "useruid", to);
 	}
 
 	Dictionary<string, object> Qreceivefriendgiftmail(UserState u, Dictionary<string, object> q)
 	{
-		UserState.Mail m = u.letters.Find(x => x.uid == Json.I(q, "mailuid"));
+		UserState.Mail m = u.letters.Find(x => x.uid == Json.I(q, "mailuid") && x.type == 7 && x.status == 2);
 		if (m == null) return Err(q, BAD_MAIL_ID);
-		if (m.item_id > 0) u.NewCard(m.item_id);
-		u.letters.Remove(m);
+		u.NewCard(m.item_id);
+		m.status = 0;
 		return Ok(u, q);
 	}
 
@@ -617,6 +641,23 @@ public partial class Commands
 	static object[] Other(string uid)
 	{
 		return UserState.others.FirstOrDefault(o => (string)o[0] == uid);
+	}
+
+	// a signed-in member by uid, else null
+	UserState Member(string uid)
+	{
+		long n;
+		UserState m;
+		return long.TryParse(uid, out n) && srv.users.TryGetValue(n, out m) ? m : null;
+	}
+
+	// a made-up player or a signed-in member as Other's row: uid, nickname, level, leader card index
+	object[] Person(string uid)
+	{
+		UserState m = Member(uid);
+		if (m == null) return Other(uid);
+		UserState.CardRec leader = m.Card(m.parties[m.select_party][0]) ?? m.cards.FirstOrDefault();
+		return new object[] { m.uid, m.nickname, m.level, Math.Max(0, data.card_ids.IndexOf(leader == null ? 0 : leader.id)) };
 	}
 
 	// ScFriendSearch's row as its readers hand it on: uid, nickname, -, party rank, level, friends, trades, time, leader card id, wish 1,
@@ -630,7 +671,8 @@ public partial class Commands
 	Dictionary<string, object> Qwho(UserState u, Dictionary<string, object> q)
 	{
 		string nick = Json.S(q, "nickname") ?? string.Empty;
-		return R("Rwho", "users", UserState.others.Where(o => ((string)o[1]).IndexOf(nick, StringComparison.OrdinalIgnoreCase) >= 0)
+		IEnumerable<object[]> all = UserState.others.Concat(srv.users.Values.Where(m => m != u).Select(m => Person(m.uid)));
+		return R("Rwho", "users", all.Where(o => ((string)o[1]).IndexOf(nick, StringComparison.OrdinalIgnoreCase) >= 0)
 			.Select(o => (object)FriendRow(o)).ToList());
 	}
 
@@ -638,7 +680,7 @@ public partial class Commands
 	// leader card, party rank, -
 	Dictionary<string, object> Qfriendmaillist(UserState u, Dictionary<string, object> q)
 	{
-		List<object> rows = u.friend_requests.Select(Other).Where(o => o != null).Select(o => (object)Json.List(int.Parse((string)o[0]),
+		List<object> rows = u.friend_requests.Select(Person).Where(o => o != null).Select(o => (object)Json.List(int.Parse((string)o[0]),
 			int.Parse((string)o[0]), o[1], o[2], "", "c", 0, 0, 0, UserState.Now, data.card_ids[(int)o[3] % data.card_ids.Count], 3, 0)).ToList();
 		return R("Rfriendmaillist", "maillist", rows);
 	}
@@ -648,8 +690,13 @@ public partial class Commands
 		List<string> to = Json.Get(q, "ruseruid") is List<object>
 			? Json.Lst(q, "ruseruid").Select(x => x.ToString()).ToList() : new List<string> { Json.S(q, "ruseruid") };
 		if (to.Any(x => u.friends.Contains(x))) return R("Rwritefriendmail", "res", ALREADY_FRIEND, "echo", Json.B(q, "echo"), "type", 0);
-		// the made-up players accept at once
-		foreach (string x in to) if (Other(x) != null) u.friends.Add(x);
+		if (to.Contains(u.uid)) return R("Rwritefriendmail", "res", -806, "echo", Json.B(q, "echo"), "type", 0);
+		// the made-up players accept at once; a member finds the request in his list
+		foreach (string x in to)
+		{
+			if (Other(x) != null) u.friends.Add(x);
+			else if (Member(x) != null && !Member(x).friend_requests.Contains(u.uid)) Member(x).friend_requests.Add(u.uid);
+		}
 		return R("Rwritefriendmail", "echo", Json.B(q, "echo"), "type", 0);
 	}
 
@@ -658,6 +705,7 @@ public partial class Commands
 		string who = Json.S(q, "useruid");
 		if (!u.friend_requests.Remove(who)) return Err(q, -850);
 		if (!u.friends.Contains(who)) u.friends.Add(who);
+		if (Member(who) != null && !Member(who).friends.Contains(u.uid)) Member(who).friends.Add(u.uid);
 		return Ok(u, q, "useruid", who);
 	}
 
@@ -669,13 +717,15 @@ public partial class Commands
 
 	Dictionary<string, object> Qrefusefriendall(UserState u, Dictionary<string, object> q)
 	{
-		u.friend_requests.Clear();
+		List<string> uids = Json.Lst(q, "uidlist").Select(x => x.ToString()).ToList();
+		u.friend_requests.RemoveAll(uids.Contains);
 		return Ok(u, q);
 	}
 
 	Dictionary<string, object> Qremovefriend(UserState u, Dictionary<string, object> q)
 	{
 		u.friends.Remove(Json.S(q, "useruid"));
+		if (Member(Json.S(q, "useruid")) != null) Member(Json.S(q, "useruid")).friends.Remove(u.uid);
 		return Ok(u, q, "useruid", Json.S(q, "useruid"));
 	}
 
@@ -684,17 +734,18 @@ public partial class Commands
 	{
 		string who = Json.S(q, "useruid") ?? u.uid;
 		object[] o = Other(who);
-		string name = who == u.uid ? u.nickname : o == null ? "?" : (string)o[1];
-		int level = who == u.uid ? u.level : o == null ? 1 : (int)o[2];
-		List<object> party = who == u.uid
-			? u.parties[u.select_party].Select(x => u.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
+		UserState t = Member(who) ?? u;
+		bool me = who == t.uid;
+		string name = me ? t.nickname : o == null ? "?" : (string)o[1];
+		int level = me ? t.level : o == null ? 1 : (int)o[2];
+		List<object> party = me
+			? t.parties[t.select_party].Select(x => t.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
 			: Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
 				id = data.card_ids[(i + (o == null ? 0 : (int)o[3])) % data.card_ids.Count], ap = 100, dp = 100, hp = 1000 })).ToList();
 		// as Ruserinfo hands it to User's constructor: nickname, level, exp, fp, friends, cards, maxcardnum, pp, tradebox, arena class,
 		// rating, rank, win, lose, greeting, dungeon record, -, party rank, [storage, max], vip, profile card, maxfriendnum
-		bool me = who == u.uid;
-		List<object> info = Json.List(name, level, me ? u.exp : 0, me ? u.fp : 0, me ? u.friends.Count : 1, me ? u.cards.Count : party.Count,
-			Json.List(50, 1, 0), 0, 0, 0, 1000, 0, me ? u.arena_win : 0, me ? u.arena_lose : 0, me ? u.greeting : "Hi!", 0, 0, "c",
+		List<object> info = Json.List(name, level, me ? t.exp : 0, me ? t.fp : 0, me ? t.friends.Count : 1, me ? t.cards.Count : party.Count,
+			Json.List(50, 1, 0), 0, 0, 0, 1000, 0, me ? t.arena_win : 0, me ? t.arena_lose : 0, me ? t.greeting : "Hi!", 0, 0, "c",
 			Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
 		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0,
 			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0), "support", party[0]);

@@ -1,4 +1,4 @@
-// Stand-in for the game's server and patch server: the game commands (Q... -> R...): stories, dungeons, arena, raids, dark explore, guild, SNS, trade.
+// Stand-in for the game's server and patch server: the game commands (Q... -> R...): stories, dungeons, arena, raids, dark explore, guild, SNS.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,7 @@ public partial class Commands
 		// commands whose handlers read only the result, the wallet or the echo
 		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
 			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
-			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
+			"Qkakaoinvitedeny", "Qfacebookinvite", "Qbuyfameshopitem",
 			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
@@ -26,12 +26,11 @@ public partial class Commands
 		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
 		map["QdarknessRanker"] = (u, q) => DarknessRanker(u, q);
 		map["Qpvplist"] = (u, q) => R("Rpvplist", "pvp_last_value", PvpLeft(u), "pvp_last_update", UserState.Now, "pvp_end_time", UserState.Now + 86400,
-			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
+			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Concat(srv.users.Values.Where(m => m != u).Select(m => Person(m.uid))).Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
 				data.card_ids[(int)o[3] % data.card_ids.Count], o[2])).ToList(),
 			"echo", Json.B(q, "echo"));
 		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : u.dark_hours,
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
-		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", new List<object>());
 		map["Qfameshoplist"] = (u, q) => Ok(u, q, "items", new List<object>());
 		// the player's Facebook friends come from the SDK, which has none: no friend rows (the client adds the player itself)
 		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", new List<object>(), "heartcooltime", 3600, "invitecooltime", 86400,
@@ -54,7 +53,6 @@ public partial class Commands
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
 		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
-		map["QtradeAccept"] = (u, q) => Ok(u, q, "tokenuseruid", u.uid);
 		map["Qabsorb"] = map["QcancelAbsorb"] = (u, q) =>
 		{
 			UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
@@ -396,18 +394,21 @@ public partial class Commands
 
 	Dictionary<string, object> Qpvpbattle(UserState u, Dictionary<string, object> q)
 	{
-		object[] o = Other(Json.S(q, "useruid"));
+		object[] o = Person(Json.S(q, "useruid"));
 		if (o == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
-		List<object> party = Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
+		List<object> party = Member((string)o[0]) != null ? PartyRows(Member((string)o[0])) : Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
 			id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], ap = 10 * (int)o[2], dp = 10 * (int)o[2], hp = 100 * (int)o[2] })).ToList();
 		return Ok(u, q, "src_party", PartyRows(u), "dst_party", party, "title", 0, "enemy_crew_name", "", "enemy_crew_bonus", new List<object>());
 	}
 
 	Dictionary<string, object> Qpvpresult(UserState u, Dictionary<string, object> q)
 	{
-		if (Other(Json.S(q, "useruid")) == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
+		if (Person(Json.S(q, "useruid")) == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
 		pvp_fights[u.uid + "/" + UserState.Now / 86400] = PVP_PER_DAY - PvpLeft(u) + 1;
 		u.fm = Math.Max(0, u.fm + (Json.I(q, "result") == 1 ? 10 : -5));
+		// the defender's PvP log (letters of type 6)
+		UserState d = Member(Json.S(q, "useruid"));
+		if (d != null) d.letters.Add(d.NewMail(6, u.uid, u.nickname, Json.I(q, "result") == 1 ? "PvP: you lost the defence" : "PvP: you won the defence", null));
 		return Ok(u, q, "user_fame_point", u.fm);
 	}
 

@@ -23,7 +23,7 @@ public class GameServer
 	public readonly ChatServer chat;
 	readonly PatchContent patch;
 	readonly Commands commands;
-	readonly Dictionary<long, UserState> users = new Dictionary<long, UserState>();
+	public readonly Dictionary<long, UserState> users = new Dictionary<long, UserState>();
 	readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
 	// members in this range (from-to) begin as brand-new players, at the first-run tutorial; the others begin with it done
 	static long[] tutorial_members = { 3500, 3599 };

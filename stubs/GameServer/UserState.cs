@@ -13,7 +13,7 @@ public class UserState
 
 	public class Mail
 	{
-		public int uid, type, item_id, item_qty;
+		public int uid, type, item_id, item_qty, status;	// card gifts (type 7): status 2 waiting, 0 received
 		public string from_uid, from_name, text;
 		public Dictionary<string, object> reward;	// gifts: {"coin": n} / {"card": card id} ...
 		public uint time;

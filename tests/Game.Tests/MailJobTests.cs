@@ -49,4 +49,43 @@ public class MailJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_user_name [UILabel] \"Sora\"", box);
 		}
 	}
+
+	// friend search: the player of that name found (the first row once the search answered), his profile opened (a first tap may only focus the row)
+	internal static void OpenProfile(PlayerSession p, string name)
+	{
+		p.WaitFor("dump grp_search_list", "itm_friend_0 [NScrollItem ItmFriend]\n    lbl_user_name [UILabel] \"" + name + "\"");
+		for (int i = 0; i < 3 && !p.Run("screen").Contains("pnl_user_info"); i++)
+		{
+			p.Tap("grp_search_list/itm_friend_0");
+			p.Run("wait 2");
+		}
+		p.WaitFor("dump pnl_user_info/grp_detail_info_top", "\"" + name + "\"");
+	}
+
+	// one player finds the other, writes him a letter from his profile; the other reads it in his letters
+	[Fact]
+	public void ALetterWrittenToAnotherPlayerArrivesInHisLetters()
+	{
+		using (PlayerSession aki = new PlayerSession(server, 0, "Aki"))
+		using (PlayerSession bo = new PlayerSession(server, 0, "Bo"))
+		{
+			aki.StartToLobby();
+			bo.StartToLobby();
+			aki.Tap("btn_menu");
+			aki.Tap("btn_search_user");
+			aki.Run("type grp_id/ipt_id Bo");
+			aki.Tap("btn_basic_search");
+			OpenProfile(aki, "Bo");
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_mail");
+			aki.WaitFor("screen", "dlg_send_letter_eng");
+			aki.Run("type dlg_send_letter_eng/grp_send_letter/ipt_msg Shall we explore together?");
+			aki.Tap("dlg_send_letter_eng/grp_send_letter/btn_send");
+			aki.WaitFor("dump dlg_confirm", "Send mail");
+			bo.Tap("btn_phone");
+			bo.WaitFor("screen", "pnl_mail_list");
+			bo.Tap("btn_mail_box");
+			string box = bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "Shall we explore together?");
+			Assert.Contains("lbl_user_name [UILabel] \"Aki\"", box);
+		}
+	}
 }

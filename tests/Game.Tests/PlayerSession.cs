@@ -46,10 +46,11 @@ public sealed class PlayerSession : IDisposable
 	readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "job_" + Guid.NewGuid().ToString("N"));
 
-	// member: a given member number (the server begins some ranges differently), else a new one
-	public PlayerSession(ServerFixture server, long member = 0)
+	// member: a given member number (the server begins some ranges differently), else a new one; nickname: the member's name
+	public PlayerSession(ServerFixture server, long member = 0, string nickname = null)
 	{
 		var env = new Dictionary<string, string> { { "NORTATOR_MEMBER_NO", (member > 0 ? member : server.NewMember()).ToString() } };
+		if (nickname != null) env["NORTATOR_NICKNAME"] = nickname;
 		player = Start("Player.dll", "--server " + server.Url + " --data " + DataDir, env);
 		player.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); else lines.CompleteAdding(); };
 		player.BeginOutputReadLine();

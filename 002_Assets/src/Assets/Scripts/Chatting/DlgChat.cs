@@ -42,6 +42,7 @@ public class DlgChat : DlgComp {
 		noModal = true;
 	}
 	private void Start () {
+		OnBtnRenew();
 		App.cm.UpdateViewText_chat();
 		App.cm.UpdateViewText_noti();
 		this.Invalidate();

@@ -123,6 +123,7 @@ public class ScUserInfo : MonoBehaviour
 		btn_friend_request = btn_friend_request.AddEvent (this, prefix + "/btn_friend_request", "OnBtnFriendRequest");
 		btn_mail = btn_mail.AddEvent (this, prefix + "/btn_mail", "OnBtnMail");
 		btn_test_battle = btn_test_battle.AddEvent (this, prefix + "/btn_test_battle", "OnBtnTestBattle");
+		this.AddEvent(null, prefix + "/btn_trade", "OnBtnTrade");
 
 		lbl_raid_info_seasondamage = gameObject.GetComp<UILabel>("pnl_mid/grp_user_info/grp_raid_info/lbl_raid_info_seasondamage");
 		lbl_raid_info_tophit = gameObject.GetComp<UILabel>("pnl_mid/grp_user_info/grp_raid_info/lbl_raid_info_tophit");

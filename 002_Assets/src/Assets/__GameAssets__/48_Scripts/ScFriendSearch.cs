@@ -101,6 +101,7 @@ public class ScFriendSearch : MonoBehaviour
         btn_reject = btn_reject.AddEvent(this, path_btn + "/grp_button_get_all/btn_reject", "OnBtnReject");
         btn_deny_all = btn_deny_all.AddEvent(this, path_btn + "/btn_all_deny", "SelecteDlgRejectAll");
         btn_send_gift = btn_send_gift.AddEvent(this, path_btn + "/btn_send_gift", "OnBtnSendGift");
+        this.AddEvent(null, path_btn + "/btn_trade", "OnBtnTrade");
 
         string path_tab_btn = "pnl_mid";
         btn_friend_list = btn_friend_list.AddEvent(this, path_tab_btn + "/btn_friend_list", "OnBtnFriendList");

@@ -107,6 +107,7 @@ public class ScLetterList : MonoBehaviour {
         btn_mate_box = btn_mate_box.AddEvent(this, root_addr + "/btn_mate_box", "OnBtnMateBox");
         btn_pvp_box = btn_pvp_box.AddEvent(this, root_addr + "/btn_pvp_box", "OnBtnPvpBox");
         btn_card_box = btn_pvp_box.AddEvent(this, root_addr + "/btn_card_box", "OnBtnCardBox");
+        this.AddEvent(null, root_addr + "/btn_trade_box", "OnBtnTradeBox");
 
         // tab select
         grp_mail_box_select = Extensions.GetGobj(this, root_addr + "/grp_mail_box_select");
@@ -202,7 +203,7 @@ public class ScLetterList : MonoBehaviour {
 
             case Def.LETTER_LIST_STATE.MATE_BOX:
                 grid.Init(App.prefab.LoadPrefab("ScrollList/itm_mail_list"), 1, false);
-                App.lp.ReqFriendMailList();
+                App.lp.ReqMailList(1);
                 break;
 
             case Def.LETTER_LIST_STATE.PVP_BOX:
@@ -392,6 +393,10 @@ public class ScLetterList : MonoBehaviour {
 
     void OnBtnTradeBox()
     {
+        grid.Clear();
+        grid.Init(App.prefab.LoadPrefab("ScrollList/itm_trade_box"), 1, false);
+        btn_decision_trade.SetActiveR(true);
+        App.lp.ReqTradeList();
     }
 
     // Bottom Button Event
@@ -536,14 +541,14 @@ public class ScLetterList : MonoBehaviour {
             uint rtime = list.Get<uint>(field_idx++);
             field_idx++;
 
-            int status = list.Get<int>(field_idx);
+            int status = list.Get<int>(field_idx++);
             int card_id = list.Get<int>(field_idx++);
 
 
             DebugEmptyLogger.Log(mailuid + "," + item_id + "," + item_qty + "," + reword);
 
             ItmCardMailBox itm = grid.Add().GetComponent<ItmCardMailBox>();
-            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, rtime, status, (inbox_new_cnt-- > 0), item_id, item_qty, card_id);
+            itm.UpdateItm(mailuid, useruid, nickname, user_level, reword, rtime, card_id, (inbox_new_cnt-- > 0), status, item_id, item_qty);
             idx++;
         }
 

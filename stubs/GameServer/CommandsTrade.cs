@@ -1,0 +1,114 @@
+// Stand-in for the game's server and patch server: the trade box between two signed-in members (Qtradelist, QtradeApply/Reply/Accept/Cancel).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class Commands
+{
+	// one trade: the writer offers a card (its uid) or coins, the receiver answers with coins or a card; the token holder acts next
+	class Trade
+	{
+		public int id, wqty, rqty, status;	// status 1 offered, 3 answered
+		public UserState w, r, token;
+		public string wtype, rtype, wmsg, rmsg = "";
+		public uint time;
+	}
+
+	const int IN_TRADE = 2, TRADE_BAD = -2612, TRADE_SHORT_COIN = -2641;
+	readonly List<Trade> trades = new List<Trade>();
+	int next_trade = 1;
+
+	void AddTrade()
+	{
+		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", trades.Where(t => t.w == u || t.r == u).Select(t => (object)TradeRow(t)).ToList());
+		map["QtradeApply"] = QtradeApply;
+		map["QtradeReply"] = QtradeReply;
+		map["QtradeAccept"] = QtradeAccept;
+		map["QtradeCancel"] = QtradeCancel;
+	}
+
+	// ItmTradeBox's row: id, writer (uid, name, leader, level, goods, qty, card row, msg), receiver (the same), status, time, token uid
+	List<object> TradeRow(Trade t)
+	{
+		List<object> row = Json.List(t.id);
+		foreach (object[] side in new[] { new object[] { t.w, t.wtype, t.wqty, t.wmsg }, new object[] { t.r, t.rtype, t.rqty, t.rmsg } })
+		{
+			UserState s = (UserState)side[0];
+			object[] p = Person(s.uid);
+			UserState.CardRec c = (string)side[1] == "card" ? s.Card((int)side[2]) : null;
+			row.AddRange(new object[] { s.uid, s.nickname, data.card_ids[(int)p[3] % data.card_ids.Count], s.level, side[1], side[2],
+				c == null ? new List<object>() : UserState.CardRow(c), side[3] });
+		}
+		row.AddRange(new object[] { t.status, t.time, t.token == null ? "" : t.token.uid });
+		return row;
+	}
+
+	// the offered goods {"card": card uid} or {"coin": n}: false when the member cannot give them
+	static bool Goods(UserState u, Dictionary<string, object> q, out string type, out int qty)
+	{
+		KeyValuePair<string, object> item = Json.Dic(q, "tradeitem").FirstOrDefault();
+		type = item.Key ?? "";
+		qty = item.Value == null ? 0 : Convert.ToInt32(item.Value);
+		if (type == "coin") return qty > 0 && qty <= u.coin;
+		UserState.CardRec c = u.Card(qty);
+		if (type != "card" || c == null || c.status != 0) return false;
+		c.status = IN_TRADE;
+		return true;
+	}
+
+	Dictionary<string, object> QtradeApply(UserState u, Dictionary<string, object> q)
+	{
+		UserState r = Member(Json.S(q, "ruseruid"));
+		string type;
+		int qty;
+		if (r == null || r == u || !Goods(u, q, out type, out qty)) return Err(q, TRADE_BAD);
+		Trade t = new Trade { id = next_trade++, w = u, r = r, token = r, wtype = type, wqty = qty, wmsg = Json.S(q, "msg") ?? "",
+			rtype = type == "card" ? "coin" : "card", status = 1, time = UserState.Now };
+		trades.Add(t);
+		return Ok(u, q, "trade", TradeRow(t));
+	}
+
+	Dictionary<string, object> QtradeReply(UserState u, Dictionary<string, object> q)
+	{
+		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.r == u && x.status == 1);
+		string type;
+		int qty;
+		if (t == null || !Goods(u, q, out type, out qty) || type != t.rtype) return Err(q, TRADE_BAD);
+		t.rqty = qty;
+		t.rmsg = Json.S(q, "msg") ?? "";
+		t.status = 3;
+		t.token = t.w;
+		return Ok(u, q, "trade", TradeRow(t));
+	}
+
+	// the writer accepts the answer: the card goes one way, the coins the other
+	Dictionary<string, object> QtradeAccept(UserState u, Dictionary<string, object> q)
+	{
+		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.status == 3);
+		if (t == null) return Err(q, TRADE_BAD);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		UserState coin_from = t.wtype == "coin" ? t.w : t.r, card_from = t.wtype == "card" ? t.w : t.r;
+		int coins = t.wtype == "coin" ? t.wqty : t.rqty;
+		if (coin_from.coin < coins) return Err(q, TRADE_SHORT_COIN);
+		List<object> row = TradeRow(t);
+		UserState.CardRec c = card_from.Card(t.wtype == "card" ? t.wqty : t.rqty);
+		UserState.CardRec moved = (card_from == t.w ? t.r : t.w).NewCard(c.id);
+		moved.exp = c.exp; moved.ap = c.ap; moved.dp = c.dp; moved.hp = c.hp; moved.power = c.power; moved.skills = c.skills; moved.opts = c.opts;
+		card_from.RemoveCards(new[] { c.uid });
+		coin_from.coin -= coins;
+		(coin_from == t.w ? t.r : t.w).coin += coins;
+		trades.Remove(t);
+		return Ok(u, q, "trade", row, "tokenuseruid", "");
+	}
+
+	Dictionary<string, object> QtradeCancel(UserState u, Dictionary<string, object> q)
+	{
+		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && (x.w == u || x.r == u));
+		if (t == null) return Err(q, TRADE_BAD);
+		foreach (UserState.CardRec c in t.w.cards.Concat(t.r.cards))
+			if ((c.uid == t.wqty && t.wtype == "card" && t.w.cards.Contains(c)) || (c.uid == t.rqty && t.rtype == "card" && t.r.cards.Contains(c)))
+				c.status = 0;
+		trades.Remove(t);
+		return Ok(u, q);
+	}
+}
