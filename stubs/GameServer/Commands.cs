@@ -665,7 +665,8 @@ public partial class Commands
 	List<object> FriendRow(object[] o)
 	{
 		int leader = data.card_ids[(int)o[3] % data.card_ids.Count];
-		return Json.List(int.Parse((string)o[0]), o[1], leader, "c", o[2], 3, 0, UserState.Now, leader, 0, 0, 0, 0, 0, 20);
+		UserState m = Member((string)o[0]);
+		return Json.List(int.Parse((string)o[0]), o[1], leader, "c", o[2], m == null ? 3 : m.friends.Count, 0, UserState.Now, leader, 0, 0, 0, 0, 0, 20);
 	}
 
 	Dictionary<string, object> Qwho(UserState u, Dictionary<string, object> q)

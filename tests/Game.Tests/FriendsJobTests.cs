@@ -33,4 +33,73 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_level [UILabel] \"Lv.25\"", info);
 		}
 	}
+
+	// a trade between two players: Aki offers a card to Bo, Bo answers with coins, Aki accepts; Bo's profile then counts one card more
+	[Fact]
+	public void OnePlayerTradesACardForTheOthersCoins()
+	{
+		using (PlayerSession aki = new PlayerSession(server, 0, "Aki"))
+		using (PlayerSession bo = new PlayerSession(server, 0, "Bo"))
+		{
+			aki.StartToLobby();
+			bo.StartToLobby();
+			aki.Tap("btn_gift");	// the gift box's card is one outside the party, free to trade
+			aki.WaitFor("dump pnl_gift_list/pnl_mid/grp_grid", "itm_gift_list_1");
+			aki.Tap("btn_accept_all");
+			aki.WaitFor("screen", "dlg_select");
+			aki.Tap("dlg_select/btn_ok");
+			aki.WaitFor("dump dlg_confirm", "Gift all receive");
+			aki.Tap("dlg_confirm");
+			aki.Tap("btn_back");
+			aki.WaitFor("screen", "pnl_main_explore");
+			MailJobTests.OpenProfile(aki, "Bo");
+			Assert.Contains("lbl_card_info_now [UILabel] \"5\"", aki.Run("dump pnl_user_info/pnl_mid/grp_user_info/grp_asset_info"));
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_trade");
+			aki.Tap("dlg_trade_select/btn_card");
+			aki.WaitFor("screen", "pnl_trade_user");
+			aki.Tap("pnl_mid/btn_card_back_my");
+			aki.WaitFor("screen", "pnl_own_card_list");
+			aki.Tap("itm_own_card_list_0");
+			aki.WaitFor("dump pnl_trade_user/pnl_mid/grp_my_trade_card", "lbl_card_level [UILabel] \"Lv. 1\"");
+			aki.Tap("pnl_trade_user/pnl_bottom/btn_send");
+			aki.WaitFor("dump dlg_confirm", "Trade send btn");
+			aki.Tap("dlg_confirm");
+
+			bo.Tap("btn_phone");
+			bo.WaitFor("screen", "pnl_mail_list");
+			bo.Tap("btn_trade_box");
+			bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "lbl_user_name [UILabel] \"Aki\"");
+			bo.Tap("itm_trade_box_0");
+			bo.Tap("grp_button_get_2/btn_decision");
+			bo.WaitFor("screen", "pnl_trade_user");
+			bo.Tap("pnl_mid/grp_my_trade_coin/grp_coin");
+			bo.WaitFor("screen", "dlg_input_coin");
+			MailJobTests.Type(bo, "dlg_input_coin/ipt_coin", "500");
+			bo.Tap("dlg_input_coin/btn_ok");
+			bo.Tap("pnl_trade_user/pnl_bottom/btn_send");
+			bo.WaitFor("dump dlg_confirm", "Trade send btn");
+
+			aki.WaitFor("screen", "pnl_user_info");
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_back");
+			aki.Tap("pnl_friend_search/pnl_bottom/grp_button/btn_back");
+			aki.Tap("btn_exit");
+			aki.WaitFor("screen", "pnl_main_explore");
+			aki.Tap("btn_phone");
+			aki.WaitFor("screen", "pnl_mail_list");
+			aki.Tap("btn_trade_box");
+			aki.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "lbl_item_right [UILabel] \"500\"");
+			aki.Tap("itm_trade_box_0");
+			aki.Tap("grp_button_get_2/btn_decision");
+			aki.WaitFor("dump pnl_trade_user/pnl_mid/grp_user_trade_coin", "lbl_coin [UILabel] \"500\"");
+			aki.Tap("pnl_trade_user/pnl_bottom/btn_ok");
+			aki.WaitFor("screen", "dlg_select");
+			aki.Tap("dlg_select/btn_ok");
+			aki.WaitFor("dump dlg_confirm", "Trade complete");
+			aki.Tap("dlg_confirm");
+			aki.Tap("pnl_mail_list/pnl_bottom/btn_back");
+			aki.WaitFor("screen", "pnl_main_explore");
+			MailJobTests.OpenProfile(aki, "Bo");
+			Assert.Contains("lbl_card_info_now [UILabel] \"6\"", aki.Run("dump pnl_user_info/pnl_mid/grp_user_info/grp_asset_info"));
+		}
+	}
 }

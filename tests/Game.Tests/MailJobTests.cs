@@ -50,9 +50,22 @@ public class MailJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// friend search: the player of that name found (the first row once the search answered), his profile opened (a first tap may only focus the row)
+	// typing is refused while the game holds input off, as during a dialog's opening or a request
+	internal static void Type(PlayerSession p, string path, string text)
+	{
+		p.WaitFor("screen", "input on");
+		Assert.Contains("typed", p.Run("type " + path + " " + text));
+	}
+
+	// from the lobby: the friend search finds the player of that name (the first row once it answered); his profile opens
+	// (a first tap on a row may only focus it)
 	internal static void OpenProfile(PlayerSession p, string name)
 	{
+		p.Tap("btn_menu");
+		p.Tap("btn_search_user");
+		p.WaitFor("dump grp_search_list", "itm_friend_0");
+		Type(p, "grp_id/ipt_id", name);
+		p.Tap("btn_basic_search");
 		p.WaitFor("dump grp_search_list", "itm_friend_0 [NScrollItem ItmFriend]\n    lbl_user_name [UILabel] \"" + name + "\"");
 		for (int i = 0; i < 3 && !p.Run("screen").Contains("pnl_user_info"); i++)
 		{
@@ -71,14 +84,10 @@ public class MailJobTests : IClassFixture<ServerFixture>
 		{
 			aki.StartToLobby();
 			bo.StartToLobby();
-			aki.Tap("btn_menu");
-			aki.Tap("btn_search_user");
-			aki.Run("type grp_id/ipt_id Bo");
-			aki.Tap("btn_basic_search");
 			OpenProfile(aki, "Bo");
 			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_mail");
 			aki.WaitFor("screen", "dlg_send_letter_eng");
-			aki.Run("type dlg_send_letter_eng/grp_send_letter/ipt_msg Shall we explore together?");
+			Type(aki, "dlg_send_letter_eng/grp_send_letter/ipt_msg", "Shall we explore together?");
 			aki.Tap("dlg_send_letter_eng/grp_send_letter/btn_send");
 			aki.WaitFor("dump dlg_confirm", "Send mail");
 			bo.Tap("btn_phone");
