@@ -57,7 +57,7 @@ public class MailJobTests : IClassFixture<ServerFixture>
 		Assert.Contains("typed", p.Run("type " + path + " " + text));
 	}
 
-	// from the lobby: the friend search finds the player of that name (the first row once it answered); his profile opens
+	// from the lobby: the friend search finds the player of that name (the only row once it answered); his profile opens
 	// (a first tap on a row may only focus it)
 	internal static void OpenProfile(PlayerSession p, string name)
 	{
@@ -66,7 +66,12 @@ public class MailJobTests : IClassFixture<ServerFixture>
 		p.WaitFor("dump grp_search_list", "itm_friend_0");
 		Type(p, "grp_id/ipt_id", name);
 		p.Tap("btn_basic_search");
-		p.WaitFor("dump grp_search_list", "itm_friend_0 [NScrollItem ItmFriend]\n    lbl_user_name [UILabel] \"" + name + "\"");
+		string found = "";
+		for (int i = 0; i < 30 && !(found.Contains("\"" + name + "\"") && !found.Contains("itm_friend_1")); i++)
+		{
+			p.Run("wait 1");
+			found = p.Run("dump grp_search_list");
+		}
 		for (int i = 0; i < 3 && !p.Run("screen").Contains("pnl_user_info"); i++)
 		{
 			p.Tap("grp_search_list/itm_friend_0");
