@@ -73,7 +73,7 @@ public partial class Commands
 		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.r == u && x.status == 1);
 		string type;
 		int qty;
-		if (t == null || !Goods(u, q, out type, out qty) || type != t.rtype) return Err(q, TRADE_BAD);
+		if (t == null || !Json.Dic(q, "tradeitem").ContainsKey(t.rtype) || !Goods(u, q, out type, out qty)) return Err(q, TRADE_BAD);
 		t.rqty = qty;
 		t.rmsg = Json.S(q, "msg") ?? "";
 		t.status = 3;
@@ -86,10 +86,10 @@ public partial class Commands
 	{
 		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.status == 3);
 		if (t == null) return Err(q, TRADE_BAD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		UserState coin_from = t.wtype == "coin" ? t.w : t.r, card_from = t.wtype == "card" ? t.w : t.r;
 		int coins = t.wtype == "coin" ? t.wqty : t.rqty;
 		if (coin_from.coin < coins) return Err(q, TRADE_SHORT_COIN);
+		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		List<object> row = TradeRow(t);
 		UserState.CardRec c = card_from.Card(t.wtype == "card" ? t.wqty : t.rqty);
 		UserState.CardRec moved = (card_from == t.w ? t.r : t.w).NewCard(c.id);
@@ -105,9 +105,8 @@ public partial class Commands
 	{
 		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && (x.w == u || x.r == u));
 		if (t == null) return Err(q, TRADE_BAD);
-		foreach (UserState.CardRec c in t.w.cards.Concat(t.r.cards))
-			if ((c.uid == t.wqty && t.wtype == "card" && t.w.cards.Contains(c)) || (c.uid == t.rqty && t.rtype == "card" && t.r.cards.Contains(c)))
-				c.status = 0;
+		UserState.CardRec c = t.wtype == "card" ? t.w.Card(t.wqty) : t.r.Card(t.rqty);
+		if (c != null) c.status = 0;
 		trades.Remove(t);
 		return Ok(u, q);
 	}
