@@ -9,6 +9,9 @@ public class UserState
 		public int uid, id, exp, ap, dp, hp, status, detail, power;	// power: Def.POWER, S (0) .. D (4)
 		public int[] skills = new int[3];
 		public int[] opts = new int[4];
+		public int item_id, item_cnt;	// the card's own item (CARD_ITEM_LIST), that it gives when equipped on another card
+		public int[] items = new int[6];	// the items equipped: id, upgrade of slots 1-3
+		public List<object>[] absorbs = { Json.List(-1), Json.List(-1), Json.List(-1) };	// [card id, ap, dp, hp] absorbed, or [-1]
 	}
 
 	public class Mail
@@ -25,6 +28,7 @@ public class UserState
 
 	// Def.CARD_STATE / CARD_STATE_DETAIL
 	public const int IN_PARTY = 1, STORAGE = 4, DARKEXPLORE = 5, LOCK = 1, SUPPORT = 2;
+	public const int UNIQUE = 3;	// Def.RARITY
 
 	readonly GameData data;
 	public readonly string uid;
@@ -42,7 +46,7 @@ public class UserState
 	public readonly List<string> friends = new List<string> { "9001" };
 	public readonly List<string> friend_requests = new List<string> { "9002" };
 	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
-	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;
+	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;	// support_card: a card uid; profile_card: a card id (its image)
 	public int crew_uid, crew_pvp_point;
 	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
@@ -58,8 +62,10 @@ public class UserState
 	public readonly Dictionary<string, int> bought = new Dictionary<string, int>();	// limited shop items ("exp 1", "fame 2"): how many bought
 	public readonly Dictionary<string, uint> heart_times = new Dictionary<string, uint>();	// player uid: when a heart was last sent there
 	public string push_start = "22:00", push_end = "08:00";
-	public int push_on = 1, push_type, push_detail;
-	public int storage_upgrade, max_card_item;
+	public int push_on = 1, push_switch, push_type, push_detail;	// push_switch: the quiet hours apply
+	public int storage_upgrade;
+	public readonly List<List<object>> boosts = new List<List<object>>();	// [Def.BOOST_ITEM_TYPE, rate %, end time]
+	public readonly List<int> card_items = new List<int>(), friend_items = new List<int>();	// LIMIT_ITEM / LIMIT_FRIEND_ITEM ids bought
 	public readonly Dictionary<string, int> items = new Dictionary<string, int>();	// potions: hpo, phpo, epo, wppo, rpo, lpo; gacha and raid tickets: gti, rti
 	static readonly string[] item_keys = { "hpo", "phpo", "epo", "wppo", "rpo", "lpo", "gti", "rti" };
 	public string party_rank = "c";	// as the client last reported it (Qsetparty)
@@ -88,7 +94,7 @@ public class UserState
 		}
 		cards[0].detail = SUPPORT;
 		support_card = cards[0].uid;
-		profile_card = cards[0].uid;
+		profile_card = cards[0].id;
 		gifts.Add(NewMail(0, "9001", "Mika", "Welcome!", new Dictionary<string, object> { { "coin", 1000 } }));
 		gifts.Add(NewMail(0, "9002", "Ren", "A card for you", new Dictionary<string, object> { { "card", data.card_ids[data.card_ids.Count - 1] } }));
 		letters.Add(NewMail(0, "9003", "Sora", "Hello, let's explore together.", null));
@@ -107,6 +113,12 @@ public class UserState
 		c.hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000);
 		List<string> skills = data.Ids("CARD_SKILL");
 		for (int i = 0; i < 3 && skills.Count > 0; i++) c.skills[i] = int.Parse(skills[(id + i) % skills.Count]);
+		List<string> items = data.Ids("CARD_ITEM_LIST");
+		if (data.Int("CARD_BIRTH", id, GameData.CARD_RARITY) == UNIQUE && items.Count > 0)
+		{
+			c.item_id = int.Parse(items[id % items.Count]);
+			c.item_cnt = 1;
+		}
 		cards.Add(c);
 		collection.Add(id);
 		return c;
@@ -126,8 +138,8 @@ public class UserState
 	public static List<object> CardRow(CardRec c)
 	{
 		return Json.List(c.uid, c.id, c.exp, c.ap, c.dp, c.hp, c.skills[0], c.skills[1], c.skills[2],
-			c.opts[0], c.opts[1], c.opts[2], c.opts[3], 0, 0, 0, 0, 0, 0, 0, 0, c.status, 0, c.power, c.detail,
-			Json.List(Json.List(-1), Json.List(-1), Json.List(-1)));
+			c.opts[0], c.opts[1], c.opts[2], c.opts[3], c.item_id, c.item_cnt, c.items[0], c.items[1], c.items[2], c.items[3], c.items[4], c.items[5],
+			c.status, 0, c.power, c.detail, Json.List(c.absorbs[0], c.absorbs[1], c.absorbs[2]));
 	}
 
 	public List<object> CardRows()
