@@ -22,13 +22,18 @@ public class ServerFixture : IDisposable
 	// args: more of the server's command-line options (as --clock)
 	protected ServerFixture(string args)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		server = PlayerSession.Start("GameServer.dll", "--port " + port + " " + args, null);
-		string line;
-		while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("game server on")) { }
+		// a free port, and the next one for chat; another server or a client socket may take them first: then again on others
+		string line = null;
+		int port = 0;
+		for (int i = 0; i < 5 && line == null; i++)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = PlayerSession.Start("GameServer.dll", "--port " + port + " " + args, null);
+			while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("game server on")) { }
+		}
 		Assert.NotNull(line);
 		Url = "http://127.0.0.1:" + port;
 	}
