@@ -57,10 +57,14 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			p.Run("wait 1");
 			p.Run("click pnl_fifteen_min/btn_start");
 			p.WaitFor("screen", "dlg_rank_result", 40);
-			Assert.Contains("itm_arena_rank_2", p.Run("dump dlg_rank_result"));
+			string duels = p.Run("dump dlg_rank_result");
+			Assert.Contains("itm_arena_rank_2", duels);
+			int wins = duels.Split("text_image_win").Length - 1;
+			Assert.Equal(3, wins + duels.Split("text_image_lose").Length - 1);
+			Assert.InRange(wins, 0, 2);	// Ren, three times as strong as the party, wins
 			string info = p.Run("dump pnl_arena_main");
 			Assert.Contains("lbl_count [UILabel] \"3/24\"", info);
-			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
+			Assert.Contains("lbl_rating [UILabel] \"" + (1000 + 20 * wins - 10 * (3 - wins)) + "\"", info);
 			Assert.Contains("itm_rank_reward_1", info);	// the rank rewards of the data, under the player's info
 			// the ranking: the player among the arena's rivals, by rating
 			p.Tap("dlg_rank_result/btn_close");

@@ -42,7 +42,7 @@ public class DataRulesTests
 	{
 		Assert.Equal(2, App.db.Get<int>(DATA_DB.DT.CARD_BIRTH, DATA_DB.CARD_BIRTH.card_rank, 2));
 		Assert.Equal(4, App.db.Get<int>(DATA_DB.DT.CARD_BIRTH, DATA_DB.CARD_BIRTH.card_cost, 2));
-		Assert.Equal(0.5f, App.db.Get<float>(DATA_DB.DT.STATE_VARIABLE, DATA_DB.STATE_VARIABLE.defense_arg, 1));
+		Assert.Equal(1000f, App.db.Get<float>(DATA_DB.DT.STATE_VARIABLE, DATA_DB.STATE_VARIABLE.defense_arg, 1));
 	}
 
 	[Fact]
