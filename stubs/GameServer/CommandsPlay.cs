@@ -64,13 +64,9 @@ public partial class Commands
 			if (absorb) u.RemoveCards(new[] { o.uid });
 			return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", "c", "mailcount", Json.List(0, 0, 0, 0, 0, 0, 0));
 		};
-		// dungeon cells of other kinds (raid boss, revenge, support) do not come up here: the run goes on with a looting cell
+		// raid boss cells do not come up here: the run goes on with a looting cell
 		map["QselectraidBoss"] = (u, q) => Ok(u, q, "cell", u.dun_cell_data ?? nothing, "select", Json.B(q, "select"));
-		map["Qselectrevenge"] = (u, q) => Ok(u, q, "cell", u.dun_cell_data ?? nothing, "type", "l", "reward", nothing);
-		map["Qresultrevenge"] = (u, q) => Ok(u, q, "levelup", false, "missionclear", false, "clear", false,
-			"echo", Json.B(q, "echo"), "src_party", none);
-		map["Qselectsupport"] = (u, q) => u.Pay(Json.Dic(q, "cost")) ? Ok(u, q, "cell", u.dun_cell_data ?? nothing, "src_party", PartyRows(u),
-			"dst_party", none, "support_party", none) : Err(q, NOT_ENOUGH_CASH);
+		AddDungeon();
 		AddGuild();
 	}
 
@@ -125,6 +121,8 @@ public partial class Commands
 		u.dun_length = Math.Max(1, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_LENGTH, 10));
 		u.dun_cell_data = null;
 		u.dun_hp = new Dictionary<int, int>();
+		u.dun_wins = u.dun_loots = 0;
+		u.dun_mission_done = false;
 		return R("Rentdun", "echo", Json.Get(q, "echo") ?? Json.List(id, 0, 1, 1, 0), "wallet", u.Wallet(), "duntype", 0,
 			"cellnum", 0, "cellmeter", 0, "missionid", 1);
 	}
@@ -153,7 +151,7 @@ public partial class Commands
 	}
 
 	// cells are drawn on the dungeon's DUNGEON_ANOTHER_EVENTVIEW chances: nothing, looting coin/exp, healing, battles
-	// (normal "n": 1-3 devils, rare "r": one stronger devil); the last cell is always a battle
+	// (normal "n": 1-3 devils, rare "r": one stronger devil, boss "b"), meeting a friend; the last cell is always the boss
 	Dictionary<string, object> Qnextcell(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dun_id == 0) return R("Rnextcell", "res", -1702);
@@ -166,7 +164,7 @@ public partial class Commands
 			acc += Convert.ToDouble(chances[i]);
 			if (roll < acc) { col = i; break; }
 		}
-		if (u.dun_cell >= u.dun_length) col = 14;
+		if (u.dun_cell >= u.dun_length) col = 16;
 		int level = data.Int("DUNGEON_DATA", u.dun_id, GameData.DUNGEON_MIN_LEVEL, 1);
 		Dictionary<string, object> cell = new Dictionary<string, object> { { "dst_user_info", null } };
 		switch (col)
@@ -181,25 +179,33 @@ public partial class Commands
 			cell["d_info"] = Json.List(2, 100);
 			cell["reward"] = CellReward(0, 0);
 			break;
+		case 18:	// nothing_friend: one of the made-up players passes by; "user" as NextCell_Find_Friend hands it to UserInfo.Init:
+			// uid, nickname, greeting, -, level, friends, friends max, -, leader card
+			object[] f = UserState.others[rnd.Next(UserState.others.Length)];
+			cell["type"] = "f";
+			cell["user"] = Json.List(f[0], f[1], "Hello!", 0, f[2], 1, 25, string.Empty, data.card_ids[(int)f[3] % data.card_ids.Count]);
+			cell["reward"] = CellReward(0, 0);
+			break;
 		case 14: case 15: case 16:
-			bool rare = col != 14;
+			bool boss = col == 16, rare = col != 14;
 			int n = rare ? 1 : 1 + rnd.Next(3);
 			List<object> enemies = new List<object>();
 			for (int i = 0; i < n; i++)
 			{
 				// the dungeon's devils: weaker cards in the first dungeons, growing with the dungeon's level
-				int id = data.card_ids[(u.dun_id - 1 + i + (rare ? 3 : 0)) % data.card_ids.Count];
-				int pct = (rare ? 100 : 60) + 10 * (level - 1);
+				int id = data.card_ids[(u.dun_id - 1 + i + (boss ? 6 : rare ? 3 : 0)) % data.card_ids.Count];
+				int pct = (boss ? 150 : rare ? 100 : 60) + 10 * (level - 1);
 				UserState.CardRec e = new UserState.CardRec { uid = i + 1, id = id, ap = pct * data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) / 100,
 					dp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) / 100, hp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) / 400 };
 				List<object> row = UserState.CardRow(e);
 				row.Add(e.hp);	// hp left, read on a retry
 				enemies.Add(row);
 			}
-			cell["type"] = rare ? "r" : "n";
+			cell["type"] = boss ? "b" : rare ? "r" : "n";
 			cell["src_party"] = RunParty(u);
 			cell["dst_party"] = enemies;
-			cell["reward"] = CellReward((rare ? 150 : 60) * n, (rare ? 40 : 15) * n);
+			cell["reward"] = CellReward((boss ? 300 : rare ? 150 : 60) * n, (boss ? 80 : rare ? 40 : 15) * n);
+			if (boss) BossCell(u, cell, Convert.ToInt32(((List<object>)enemies[0])[1]));
 			// a won battle recruits the first devil: its card is made (uid kept) and given on the win
 			u.dun_drop = u.NewCard(Convert.ToInt32(((List<object>)enemies[0])[1]));
 			u.cards.Remove(u.dun_drop);
@@ -236,25 +242,14 @@ public partial class Commands
 		}
 		else if (Json.S(u.dun_cell_data, "type") == "d") u.dun_hp.Clear();
 		bool clear = won && u.dun_cell >= u.dun_length;
-		if (won)
-		{
-			Dictionary<string, object> reward = new Dictionary<string, object>(Json.Dic(u.dun_cell_data, "reward"));
-			reward.Remove("card");
-			u.AddAll(reward);
-			if (battle) u.cards.Add(u.dun_drop);
-			u.dun_cell_data = null;
-		}
+		if (won) WinCell(u, battle);
+		else LoseShare(u);	// a lost battle still gives a quarter of its silver and exp (Fn.GetLost)
+		bool mission = MissionMet(u);
 		List<object> party = RunParty(u);
-		if (clear)
-		{
-			int clears;
-			u.dun_clears.TryGetValue(u.dun_id, out clears);
-			u.dun_clears[u.dun_id] = clears + 1;
-			u.Add("coin", 500);
-			u.dun_id = 0;
-		}
-		return R("Rresultcell", "wallet", u.Wallet(), "missionclear", false, "clear", clear, "levelup", u.level > level,
-			"boost_item", new List<object>(), "clear_point", new Dictionary<string, object> { { "coin", 500 } }, "first_clear", false,
+		Dictionary<string, object> point = new Dictionary<string, object>();
+		List<object> first = clear ? ClearDungeon(u, point) : null;
+		return R("Rresultcell", "wallet", u.Wallet(), "missionclear", mission, "clear", clear, "levelup", u.level > level,
+			"boost_item", new List<object>(), "clear_point", point, "first_clear", first != null, "clear_reward", first,
 			"src_party", party);
 	}
 
@@ -268,21 +263,13 @@ public partial class Commands
 	{
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		return Ok(u, q, "act", Json.S(q, "act") ?? string.Empty, "cell", u.dun_cell_data ?? new Dictionary<string, object> { { "type", "l" } },
-			"type", "l", "revengelist", new List<object>());
+			"type", "l", "revengelist", RevengeList(u));
 	}
 
 	Dictionary<string, object> Qresultfromlose(UserState u, Dictionary<string, object> q)
 	{
 		u.dun_id = 0;
 		return Ok(u, q);
-	}
-
-	// items: hpo, phpo, epo (energy), wppo, lpo ...
-	Dictionary<string, object> Quseitem(UserState u, Dictionary<string, object> q)
-	{
-		Dictionary<string, object> cost = Json.Dic(q, "cost");
-		if (cost.ContainsKey("epo")) u.Add("en", 10);
-		return Ok(u, q, "cell", u.dun_cell_data ?? new Dictionary<string, object>(), "target", Json.I(q, "target"));
 	}
 
 	Dictionary<string, object> QexploreCardpreview(UserState u, Dictionary<string, object> q)

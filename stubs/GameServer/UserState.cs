@@ -50,6 +50,8 @@ public class UserState
 	public readonly Dictionary<int, int> dun_clears = new Dictionary<int, int>();
 	public Dictionary<int, int> dun_hp = new Dictionary<int, int>();
 	public CardRec dun_drop;
+	public int dun_wins, dun_loots;	// this run's battles won and loot found, for its mission
+	public bool dun_mission_done;
 	public int dark_card, dark_dun, dark_hours;
 	public uint dark_end;
 	public int heart_count;
