@@ -17,7 +17,7 @@ public partial class Commands
 	UserState.CardRec HelperCard(object[] o, int i)
 	{
 		return new UserState.CardRec { uid = int.Parse((string)o[0]) * 10 + i, id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count],
-			ap = 10 * (int)o[2], dp = 10 * (int)o[2], hp = 100 * (int)o[2] };
+			ap = 40 * (int)o[2], dp = 40 * (int)o[2], hp = 400 * (int)o[2] };
 	}
 
 	// the boss cell's helpers: the player's friends ("friend_support") and the other players ("mercenary"):

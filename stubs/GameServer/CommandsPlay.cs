@@ -193,8 +193,8 @@ public partial class Commands
 			for (int i = 0; i < n; i++)
 			{
 				// the dungeon's devils: weaker cards in the first dungeons, growing with the dungeon's level
-				int id = data.card_ids[(u.dun_id - 1 + i + (boss ? 6 : rare ? 3 : 0)) % data.card_ids.Count];
-				int pct = (boss ? 150 : rare ? 100 : 60) + 10 * (level - 1);
+				int id = data.card_ids[(u.dun_id - 1 + i + (boss ? 5 : rare ? 3 : 0)) % data.card_ids.Count];
+				int pct = (boss ? 80 : rare ? 100 : 60) + 10 * (level - 1);
 				UserState.CardRec e = new UserState.CardRec { uid = i + 1, id = id, ap = pct * data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) / 100,
 					dp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) / 100, hp = pct * data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) / 400 };
 				List<object> row = UserState.CardRow(e);

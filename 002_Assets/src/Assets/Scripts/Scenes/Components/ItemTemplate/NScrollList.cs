@@ -32,6 +32,7 @@ public class NScrollList : MonoBehaviour
 		this.prefab = prefab;
 		this.select_max = select_max;
 		this.is_lazy_load = is_lazy_load;
+		gameObject.SetActive(true);	// a list set up shows
 	}
 
 	public bool IsSingleSelect()
