@@ -53,16 +53,17 @@ public class DungeonJobTests : IClassFixture<ServerFixture>
 				new[] { "dlg_boss_support", "itm_friend_card_0" }, new[] { "pnl_battle_start_boss", "pnl_battle_start_boss" },
 				new[] { "pnl_battle_result_win", "pnl_battle_result_win/pnl_bottom/grp_button/btn_ok" }, new[] { "dlg_level_up", "dlg_level_up" },
 				new[] { "dlg_select", "dlg_select/btn_cancel" }, new[] { "pnl_result_getcard", "btn_decision" }, new[] { "dlg_meet_friend", "btn_ignore" },
-				new[] { "dlg_dungeon_mission", "dlg_dungeon_mission" }, new[] { "pnl_battle_", "btn_quickly" }, new[] { "pnl_dungeon", "btn_card_0" } };
+				new[] { "dlg_dungeon_mission", "dlg_dungeon_mission" }, new[] { "pnl_battle_", "btn_quickly" }, new[] { "\"100%\"", null }, new[] { "pnl_dungeon", "btn_card_0" } };
 			for (int i = 0; i < 60 && !p.Run("dump pnl_dungeon").Contains("ani_container"); i++)
 			{
-				string screen = p.Run("screen") + p.Run("dump pnl_battle_start_boss");
+				string screen = p.Run("screen") + p.Run("dump pnl_battle_start_boss") + p.Run("dump pgb_dungeon_progress");
 				string[] tap = taps.First(t => screen.Contains(t[0]));
-				p.Tap(tap[1]);
+				if (tap[1] != null) p.Tap(tap[1]);
 				if (tap[0] == "dlg_boss_support")
 					p.Tap("dlg_boss_support/btn_ok");
 				p.Run("wait 3");
 			}
+			p.WaitFor("dump pnl_dungeon", "ani_touch_screen");
 			p.Tap("ani_container");
 			Assert.Contains("lbl_coin [UILabel] \"500\"", p.WaitFor("dump dlg_dungeon_clear", "lbl_item_name"));
 			p.Tap("dlg_dungeon_clear");
