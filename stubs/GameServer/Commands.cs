@@ -9,7 +9,8 @@ public partial class Commands
 
 	// "res" codes that the client's CheckError and handlers know
 	const int SERVER_ERROR = -1903, NOT_ENOUGH_CASH = -903, GACHA_SHORT = -502, SHOP_BAD_PARAMETER = -2301, BAD_MAIL_ID = -602,
-		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303, GACHA_PRICE_CHANGED = -501, GACHA_UNAVAILABLE = -506;
+		ALREADY_FRIEND = -802, ALREADY_ATTENDED = -2801, BAD_CARD = -1303, GACHA_PRICE_CHANGED = -501,
+		GACHA_UNAVAILABLE = -506, DAILY_GACHA_USED = -510;
 
 	readonly GameServer srv;
 	readonly GameData data;
@@ -42,8 +43,7 @@ public partial class Commands
 		map["QscanStorage"] = (u, q) => Ok(u, q, "cardlist",
 			u.cards.Where(c => c.status == UserState.STORAGE).Select(c => (object)UserState.CardRow(c)).ToList());
 		map["QdevilUpgrade2"] = (u, q) => QdevilUpgrade(u, q);
-		map["Qskillpreview"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
-		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount());
+		map["Qdevilwork"] = (u, q) => Ok(u, q, "rec_count", DailyCount(u));
 		map["Qcashbalance"] = (u, q) => R("Rcashbalance", "balance", u.cash);
 		map["Qenergy"] = (u, q) => Ok(u, q, "energy", Json.List(u.energy, u.energy_time));
 		map["Qgiftlist"] = (u, q) => R("Rgiftlist", "giftlist", u.gifts.Select(m => (object)GiftRow(m)).ToList(),
@@ -104,30 +104,39 @@ public partial class Commands
 		// userinfo, in Rmyinfo's order
 		info.AddRange(new object[] { u.nickname, u.greeting, u.energy_time, "1", u.regist_time, UserState.Now, u.level, u.exp,
 			u.ec, u.sticker, u.ec, u.coin, u.cash, u.fp, u.friends.Count, u.energy,
-			u.arena_win, u.arena_lose, 0, 0, 0, u.arena_point, 0, 0, 0, 0, 0, 0, 0, u.up, 0, 0, 0, u.support_card });
+			u.arena_win, u.arena_lose, 0, 0, 0, u.arena_point, 0, 0, 0, 0, 0, 0, 0, u.up, 0, 0, DailyGachaLeft(u), u.support_card });
 		for (int i = 0; i < 9; i++) info.Add(0);
 		info.AddRange(new object[] { u.profile_card, 0, 0, u.expc });
 		List<object> members = new List<object>();
 		foreach (List<int> p in u.parties) members.Add(p.Cast<object>().ToList());
 		return R("Rmyinfo",
 			"userinfo", info, "server_time", UserState.Now, "timezone", 0, "cardlist", u.CardRows(), "wallet", u.Wallet(),
-			"maxcardnum", Json.List(50, 1, u.max_card_item * 5), "item_cardnum", new List<object>(), "raid_info", Json.List(0, 0, 0, 0),
+			"maxcardnum", Json.List(50, 1, u.card_items.Count * CARD_ITEM_NUM), "item_cardnum", u.card_items.Cast<object>().ToList(), "raid_info", Json.List(0, 0, 0, 0),
 			"jackpot_time", Json.List(12, 18, 21), "storage_info", Json.List(in_storage, Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade)),
-			"is_vip", 0, "maxfriendnum", Json.List(20, 1, 0), "item_friendnum", new List<object>(),
+			"is_vip", 0, "maxfriendnum", MaxFriendNum(u), "item_friendnum", u.friend_items.Cast<object>().ToList(),
 			"max_level", Math.Max(1, data.Ids("USER_EXP").Count), "title", u.title, "title_list", u.titles.Cast<object>().ToList(),
 			"event", Event(), "event_notice", EventNotice(), "achieve", Achieve(u), "rnoticetime", 60,
 			"members", members, "selectpartyslot", u.select_party, "partyslotlist", u.open_slots.Cast<object>().ToList(),
-			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.cards.Select(c => (object)c.id).Distinct().ToList(),
-			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(),
-			"user_pushinfo", Json.List(u.push_start, u.push_end, 0, u.push_type, u.push_detail),
+			"friendsuidlist", u.friends.Cast<object>().ToList(), "collections", u.collection.Cast<object>().ToList(),
+			"albumlist", u.albums.Cast<object>().ToList(), "dailycount", DailyCount(u),
+			"user_pushinfo", Json.List(u.push_start, u.push_end, u.push_switch, u.push_type, u.push_detail),
 			"gachacost", GachaCost(), "storys", u.stories.Cast<object>().ToList(), "chatchannels", 3, "cardgift_count", 5);
 	}
 
-	static Dictionary<string, object> Event()
+	Dictionary<string, object> Event()
 	{
+		// the event gachas: EVENT_RESOURCE's rows 1 and 2 (gacha ids, whose buttons EventManager names), one card a draw, for cash
+		Dictionary<string, object> gacha = new Dictionary<string, object>(), type = new Dictionary<string, object>(),
+			cost = new Dictionary<string, object>();
+		foreach (int id in new[] { 1, 2 })
+		{
+			bool on = data.Row("EVENT_RESOURCE", id) != null;
+			gacha["event" + id] = on ? id : 0;
+			type["event" + id] = 0;
+			cost["event" + id] = new Dictionary<string, object> { { "cash", GachaCost()["premium_solo"] } };
+		}
 		return new Dictionary<string, object> { { "main", -1 }, { "event_banner_id", 0 }, { "daily_card_exp", 0 }, { "main_event_type", 0 },
-			{ "daily_devilpoint", -1 }, { "gacha", new Dictionary<string, object> { { "event1", 0 }, { "event2", 0 } } },
-			{ "event_gacha_type", new Dictionary<string, object>() }, { "event_gacha_cost", new Dictionary<string, object>() } };
+			{ "daily_devilpoint", -1 }, { "gacha", gacha }, { "event_gacha_type", type }, { "event_gacha_cost", cost } };
 	}
 
 	// one value per event type (EventManager reads them by index): -1, no event running
@@ -162,9 +171,15 @@ public partial class Commands
 		return p;
 	}
 
-	static Dictionary<string, object> DailyCount()
+	// option recontracts left today {"1": by option points, "2": by cash}, five of each a day
+	static Dictionary<string, object> DailyCount(UserState u)
 	{
-		return new Dictionary<string, object> { { "1", 5 }, { "2", 5 } };
+		if (u.count_day != UserState.Now / 86400)
+		{
+			u.count_day = (int)(UserState.Now / 86400);
+			u.opt_counts[0] = u.opt_counts[1] = 5;
+		}
+		return new Dictionary<string, object> { { "1", u.opt_counts[0] }, { "2", u.opt_counts[1] } };
 	}
 
 	static Dictionary<string, object> GachaCost()
@@ -180,8 +195,9 @@ public partial class Commands
 		for (int i = 0; i < 41; i++) flags.Add(1);
 		int rewards = u.gifts.Count, mails = u.letters.Count;
 		return R("Rmainexplore", "mailcount", Json.List(rewards, mails, u.friend_requests.Count, 0, 0, 0, 0), "tradecount", 0,
-			"raidbosscount", RaidBossCount(u), "jackpot", 0, "crew_division", 0, "root_of_darkness", 0, "server_time", UserState.Now,
-			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", new List<object>(), "crewuid", u.crew_uid,
+			"raidbosscount", RaidBossCount(u), "jackpot", Jackpot(u) >= JACKPOT_FULL ? 1 : 0, "crew_division", 0,
+			"root_of_darkness", u.darkness_record, "server_time", UserState.Now,
+			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", Boosts(u), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
 	}
@@ -197,8 +213,8 @@ public partial class Commands
 		if (reward != null && reward[0] is Dictionary<string, object>) u.NewCard(Convert.ToInt32(Json.Lst(reward[0], "card")[1]));
 		else if (reward != null && reward[1] is Dictionary<string, object>)
 			foreach (KeyValuePair<string, object> kv in (Dictionary<string, object>)reward[1]) u.Add(kv.Key, Convert.ToInt32(kv.Value));
-		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(),
-			"first_daily_gacha", 1, "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
+		return R("Rcheckattendance", "attendance", u.attendance, "firstdarkness", 0, "sticker", u.sticker, "dailycount", DailyCount(u),
+			"first_daily_gacha", DailyGachaLeft(u), "cardgift_count", 5, "crew_division", 0, "achieve", Achieve(u));
 	}
 
 	// ---- gacha ------------------------------------------------------------------------------------------
@@ -214,17 +230,28 @@ public partial class Commands
 	{
 		int cnt = Json.I(q, "cnt", 1);
 		string id = Json.S(q, "gachaid");
-		if (id != "fp" && id != "premium" && id != "premium_daily_gacha") return R("Rgacha", "res", GACHA_UNAVAILABLE);
+		bool evt = id != null && id.StartsWith("event_gacha") && Json.I(Json.Dic(Event(), "gacha"), "event" + id.Substring(11)) > 0;
+		if (id != "fp" && id != "premium" && id != "premium_daily_gacha" && !evt) return R("Rgacha", "res", GACHA_UNAVAILABLE);
 		Dictionary<string, object> price = GachaPrice(id, Json.Dic(q, "cost"), cnt);
 		if (price == null) return R("Rgacha", "res", GACHA_PRICE_CHANGED);
+		if (id == "premium_daily_gacha" && DailyGachaLeft(u) == 0) return R("Rgacha", "res", DAILY_GACHA_USED);
 		if (!u.Pay(price)) return R("Rgacha", "res", GACHA_SHORT);
+		if (id == "premium_daily_gacha") u.daily_gacha_day = (int)(UserState.Now / 86400);
+		u.jackpot = Math.Min(JACKPOT_FULL, Jackpot(u) + (id == "fp" ? 250 : 2500) * cnt);
 		u.mileage += cnt;
 		if (Json.S(q, "gachaid") == "fp") u.normal_gachas += cnt;
 		return R("Rgacha", "reward", new Dictionary<string, object> { { "card", DrawCards(u, cnt) } }, "gachaid", Json.S(q, "gachaid"),
 			"wallet", u.Wallet(), "mileage", u.mileage);
 	}
 
-	// the draw's price by the server's own table (fp per draw; premium: one, or a group of 8/11 at any combo step; daily); null: not its price
+	// 1 while today's daily draw is not taken (Rmyinfo's comeback_confirm_num, Rcheckattendance's first_daily_gacha)
+	static int DailyGachaLeft(UserState u)
+	{
+		return u.daily_gacha_day == (int)(UserState.Now / 86400) ? 0 : 1;
+	}
+
+	// the draw's price by the server's own table (fp per draw; premium: one, or a group of 8/11 at any combo step; daily; event: one);
+	// null: not its price
 	static Dictionary<string, object> GachaPrice(string id, Dictionary<string, object> cost, int cnt)
 	{
 		Dictionary<string, object> table = GachaCost();
@@ -240,24 +267,30 @@ public partial class Commands
 			ok = key == "cash" && (cnt == 1 ? offered == (int)table["premium_solo"]
 				: (cnt == 8 || cnt == 11) && ((List<object>)table["premium_group"]).Contains(offered));
 		else
-			ok = key == "cash" && cnt == 1 && offered == (int)table["premium_daily_gacha"];
+			ok = key == "cash" && cnt == 1 && offered == (int)table[id == "premium_daily_gacha" ? id : "premium_solo"];
 		return ok ? new Dictionary<string, object> { { key, offered } } : null;
 	}
 
-	// "sg1"/"sg8", "cg1"/"cg8": items (potions) for coin or cash; reward: one {item: count} a draw
+	// "sg1"/"sg8", "cg1"/"cg8": items for coin or cash at ScShop's prices (COIN_COST 4/10, CASH_COST 119/75), drawn from the prize
+	// table the shop shows (COIN_GETITEM_LIST / CASH_GETITEM_LIST: item, count); reward: one {item: count} a draw
 	Dictionary<string, object> ShopGacha(UserState u, Dictionary<string, object> q, string money)
 	{
 		string id = Json.S(q, "gachaid") ?? "1";
-		Dictionary<string, object> cost = Json.Dic(q, "cost");
-		if (cost == null || !cost.ContainsKey(money) || !u.Pay(cost)) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
 		int n = id.EndsWith("8") ? 8 : 1;
-		string[] items = { "hpo", "phpo", "epo", "wppo" };
+		int price = money == "coin" ? data.Int("COIN_COST", n == 8 ? 10 : 4, 0) : data.Int("CASH_COST", n == 8 ? 75 : 119, 0);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		if (cost == null || Json.I(cost, money, -1) != price) return Err(q, GACHA_PRICE_CHANGED);
+		if (!u.Pay(cost)) return R(Reply(Json.S(q, "cmd")), "res", GACHA_SHORT);
+		string table = money == "coin" ? "COIN_GETITEM_LIST" : "CASH_GETITEM_LIST";
+		List<string> prizes = data.Ids(table);
 		List<object> got = new List<object>();
 		for (int i = 0; i < n; i++)
 		{
-			string item = items[rnd.Next(items.Length)];
-			u.Add(item, 1);
-			got.Add(new Dictionary<string, object> { { item, 1 } });
+			string prize = prizes[rnd.Next(prizes.Count)];
+			string item = (string)data.Cell(table, prize, 0);
+			int count = data.Int(table, prize, 1, 1);
+			u.Add(item, count);
+			got.Add(new Dictionary<string, object> { { item, count } });
 		}
 		return Ok(u, q, "gachaid", id, "reward", got);
 	}
@@ -364,18 +397,32 @@ public partial class Commands
 		return Ok(u, q, "cardlist", UserState.CardRow(c));
 	}
 
+	const int CARD_ITEM_NUM = 5;	// cards one LIMIT_ITEM step adds
+
+	// the request's cost when it is the cash price of step next of a LIMIT_*_ITEM table (its CASH_COST id in column col), else null
+	Dictionary<string, object> LimitPrice(Dictionary<string, object> q, string table, int col, int next)
+	{
+		int price = data.Int("CASH_COST", data.Int(table, next, col), 0, -1);
+		Dictionary<string, object> cost = Json.Dic(q, "cost");
+		return price >= 0 && cost != null && cost.Count == 1 && Json.I(cost, "cash", -1) == price ? cost : null;
+	}
+
 	Dictionary<string, object> Qbuyshopitemcardnum(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.max_card_item++;
-		return Ok(u, q, "itemid", Json.I(q, "itemid"), "item_cardnum", Json.List(u.max_card_item));
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_ITEM", 0, u.card_items.Count + 1);
+		if (cost == null || Json.I(q, "itemid") != u.card_items.Count + 1) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
+		u.card_items.Add(u.card_items.Count + 1);
+		return Ok(u, q, "itemid", u.card_items.Count, "extra_cardnum", Json.List(50, 1, u.card_items.Count * CARD_ITEM_NUM));
 	}
 
 	Dictionary<string, object> QupgradeStorage(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_STORAGE_ITEM", 0, u.storage_upgrade + 1);
+		if (cost == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
 		u.storage_upgrade++;
-		return Ok(u, q, "storage_info", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
+		return Ok(u, q, "upgrade", Json.List(u.storage_upgrade, 50 + 10 * u.storage_upgrade));
 	}
 
 	// merge: the offered cards' exp goes into the base card, which levels up on CARD_EXP (Fomula's merge price and exp, Card.ApplyExp)
@@ -420,20 +467,64 @@ public partial class Commands
 		return level;
 	}
 
+	// upgrade: the CARD_UPGRADE row of the base card (by rank, rarity and kind, as CardUpgradeManager finds it) names the points,
+	// the coins and the material cards; the base card gives way to a new card, the first of the next rank, with its exp and level-ups
 	Dictionary<string, object> QdevilUpgrade(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecarduids"));
 		List<int> offers = Json.Ints(q, "offercardinfo");
-		if (b == null || offers.Contains(b.uid) || offers.Any(x => u.Card(x) == null)) return R("RdevilUpgrade", "res", BAD_CARD);
-		Dictionary<string, object> cost = Json.Dic(q, "cost");
-		if (Json.I(q, "up") > 0) cost["up"] = Json.I(q, "up");
-		if (!u.Pay(cost)) return R("RdevilUpgrade", "res", NOT_ENOUGH_CASH);
-		u.RemoveCards(offers);
-		b.ap += b.ap / 10;
-		b.dp += b.dp / 10;
-		b.hp += b.hp / 10;
-		return R("RdevilUpgrade", "wallet", u.Wallet(), "reward", new Dictionary<string, object>(), "card", UserState.CardRow(b),
+		int row = b == null ? 0 : UpgradeRow(b.id);
+		int next = data.card_ids.FirstOrDefault(id => b != null && Rank(id) == Rank(b.id) + 1);
+		if (row == 0 || next == 0 || offers.Contains(b.uid) || offers.Count != data.Int("CARD_UPGRADE", row, 3)
+			|| offers.Any(x => u.Card(x) == null || u.Card(x).id != data.Int("CARD_UPGRADE", row, 2) || u.Card(x).status == UserState.IN_PARTY))
+			return R("RdevilUpgrade", "res", BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("CARD_UPGRADE", row, 1) }, { "up", data.Int("CARD_UPGRADE", row, 0) } }))
+			return R("RdevilUpgrade", "res", NOT_ENOUGH_CASH);
+		UserState.CardRec c = u.NewCard(next);
+		c.exp = b.exp;
+		c.ap += b.ap - data.Int("CARD_BIRTH", b.id, GameData.CARD_AP_MIN);
+		c.dp += b.dp - data.Int("CARD_BIRTH", b.id, GameData.CARD_DP_MIN);
+		c.hp += b.hp - data.Int("CARD_BIRTH", b.id, GameData.CARD_HP_MIN);
+		u.RemoveCards(offers.Concat(new[] { b.uid }));
+		return R("RdevilUpgrade", "wallet", u.Wallet(), "reward", new Dictionary<string, object> { { "card", UserState.CardRow(c) } },
 			"offercarduids", offers.Cast<object>().ToList());
+	}
+
+	int Rank(int id)
+	{
+		return data.Int("CARD_BIRTH", id, GameData.CARD_RANK, 1);
+	}
+
+	// CardUpgradeManager.CalUpgradeTableIndex; 0: no upgrade
+	int UpgradeRow(int id)
+	{
+		int rarity = data.Int("CARD_BIRTH", id, GameData.CARD_RARITY);
+		if ((Rank(id) == 6 || Rank(id) == 7) && rarity == 2) return 0;
+		int row = (Rank(id) - 1) * 9 + rarity * 3 + data.Int("CARD_BIRTH", id, GameData.CARD_KIND) + 1;
+		return data.Row("CARD_UPGRADE", row) == null ? 0 : row;
+	}
+
+	// members of the expert range: level 15 with the tutorial requests of levels 5, 10 and 15 done, upgrade points, coins, and
+	// spare cards out of the party: six materials of the first upgrade row, the first fusion's cards at their levels, and two cards
+	// to upgrade
+	public void MakeExpert(UserState u)
+	{
+		u.Add("exp", data.Int("USER_EXP", 15, 0));
+		u.stories.AddRange(new[] { 10001, 10002, 10003 });
+		u.up += 1000;
+		u.coin += 20000;
+		for (int i = 0; i < 6; i++) u.NewCard(data.Int("CARD_UPGRADE", 1, 2));
+		string f = data.Ids("CARD_FUSION").FirstOrDefault();
+		for (int i = 1; f != null && i <= 3; i++)
+		{
+			List<object> need = (List<object>)data.Cell("CARD_FUSION", f, i);
+			UserState.CardRec c = u.NewCard(Convert.ToInt32(need[0]));
+			c.exp = data.Int("CARD_EXP", need[1], Rank(c.id) - 1);
+			c.ap += Rank(c.id) * 10 * (Convert.ToInt32(need[1]) - 1);
+			c.hp += Rank(c.id) * 10 * (Convert.ToInt32(need[1]) - 1);
+		}
+		u.NewCard(data.card_ids[0]);
+		u.NewCard(data.card_ids[0]);
 	}
 
 	Dictionary<string, object> Qrecontract(UserState u, Dictionary<string, object> q)
@@ -462,11 +553,19 @@ public partial class Commands
 	Dictionary<string, object> QoptionRecontract(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid"));
-		if (b == null) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
+		int type = Json.I(q, "type");
+		if (b == null || type < 1 || type > 2) return Err(q, BAD_CARD);
+		if (Convert.ToInt32(DailyCount(u)[type.ToString()]) <= 0) return Err(q, SERVER_ERROR);
+		// the price (GuiRecontract's): option points by OPTION_POINT_COST 1, or cash by CASH_COST 47
+		Dictionary<string, object> price = type == 1 ? new Dictionary<string, object> { { "orp", data.Int("OPTION_POINT_COST", 1, 0) } }
+			: new Dictionary<string, object> { { "cash", data.Int("CASH_COST", 47, 0) } };
+		if (!u.Pay(price)) return Err(q, NOT_ENOUGH_CASH);
+		u.opt_counts[type - 1]--;
 		List<string> opts = data.Ids("CARD_OPTION");
 		for (int i = 0; i < 4 && opts.Count > 0; i++) b.opts[i] = rnd.Next(2) == 0 ? 0 : int.Parse(opts[rnd.Next(opts.Count)]);
-		return Ok(u, q, "card", UserState.CardRow(b), "partyrank", "c", "count", DailyCount(), "echo", Json.S(q, "echo") ?? string.Empty);
+		// RoptionRecontract's card: uid, ap, dp, hp, options
+		return Ok(u, q, "card", Json.List(b.uid, b.ap, b.dp, b.hp, b.opts[0], b.opts[1], b.opts[2], b.opts[3]), "partyrank", u.party_rank,
+			"count", DailyCount(u), "echo", Json.S(q, "echo") ?? string.Empty);
 	}
 
 	// ---- shop -------------------------------------------------------------------------------------------
@@ -474,36 +573,73 @@ public partial class Commands
 	static readonly object[][] shop_items = {	// id, wallet key, count, cash price
 		new object[] { 1, "hpo", 1, 10 }, new object[] { 2, "phpo", 1, 20 }, new object[] { 3, "epo", 1, 15 }, new object[] { 4, "en", 10, 10 } };
 
+	// the boost items of the game data (BOOST_ITEM "ebst_.." / "cbst_.." / "bbst_..": rate %) after the other items
+	const int BOOST_MINUTES = 60, BOOST_PRICE = 30;
+	static readonly string[] boost_types = { "ebst", "cbst", "bbst" };	// Def.BOOST_ITEM_TYPE 1, 2, 3
+
+	List<object[]> ShopItems()
+	{
+		List<object[]> l = shop_items.ToList();
+		foreach (string key in data.Ids("BOOST_ITEM").Where(k => boost_types.Contains(k.Split('_')[0])))
+			l.Add(new object[] { l.Count + 1, key, BOOST_MINUTES, BOOST_PRICE });
+		return l;
+	}
+
+	// the boosts still running
+	static List<object> Boosts(UserState u)
+	{
+		u.boosts.RemoveAll(b => Convert.ToUInt32(b[2]) <= UserState.Now);
+		return u.boosts.Cast<object>().ToList();
+	}
+
 	Dictionary<string, object> Qshoplist(UserState u, Dictionary<string, object> q)
 	{
 		// ItmShop's row: id, type, amount, cash, package; ItmExpShop's: id, type, amount, exp coins, package, buy limit, increase %
-		List<object> items = shop_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
-		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT, 0)).ToList();
+		List<object> items = ShopItems().Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0)).ToList();
+		List<object> exp = exp_items.Select(i => (object)Json.List(i[0], i[1], i[2], i[3], 0, EXP_ITEM_LIMIT - Bought(u, "exp " + i[0]), 0)).ToList();
 		return Ok(u, q, "shopitems", items, "expitems", exp);
 	}
 
+	// a boost bought runs for its minutes (longer when the same kind runs already); Rbuyshopitem reads a "boost_item" that is not null
 	Dictionary<string, object> Qbuyshopitem(UserState u, Dictionary<string, object> q)
 	{
-		object[] item = shop_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
+		object[] item = ShopItems().FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
 		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
 		if (!u.Pay(new Dictionary<string, object> { { "cash", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
-		u.Add((string)item[1], (int)item[2]);
-		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { (string)item[1], item[2] } },
-			"boost_item", new List<object>());
+		string key = (string)item[1];
+		int type = Array.IndexOf(boost_types, key.Split('_')[0]) + 1;
+		if (type == 0) u.Add(key, (int)item[2]);
+		else
+		{
+			List<object> run = Boosts(u).Cast<List<object>>().FirstOrDefault(b => (int)b[0] == type);
+			uint from = run == null ? UserState.Now : Convert.ToUInt32(run[2]);
+			u.boosts.Remove(run);
+			u.boosts.Add(Json.List(type, data.Int("BOOST_ITEM", key, 0), from + (uint)(int)item[2] * 60));
+		}
+		return Ok(u, q, "today_energy_potion", 0, "reward", new Dictionary<string, object> { { key, item[2] } },
+			"boost_item", type > 0 ? Boosts(u) : null);
 	}
 
 	static readonly object[][] exp_items = {	// id, wallet key, count, exp coin price
 		new object[] { 1, "hpo", 1, 100 }, new object[] { 2, "epo", 1, 150 } };
 	const int EXP_ITEM_LIMIT = 10;
 
+	static int Bought(UserState u, string item)
+	{
+		int n;
+		u.bought.TryGetValue(item, out n);
+		return n;
+	}
+
 	Dictionary<string, object> Qbuyexpitem(UserState u, Dictionary<string, object> q)
 	{
 		object[] item = exp_items.FirstOrDefault(i => (int)i[0] == Json.I(q, "shopitemid"));
-		if (item == null) return Err(q, SHOP_BAD_PARAMETER);
+		if (item == null || Bought(u, "exp " + item[0]) >= EXP_ITEM_LIMIT) return Err(q, SHOP_BAD_PARAMETER);
 		if (!u.Pay(new Dictionary<string, object> { { "expc", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
 		u.Add((string)item[1], (int)item[2]);
-		return Ok(u, q, "newlimit", EXP_ITEM_LIMIT, "newcost", item[3], "newratio", 0, "today_energy_potion", 0,
-			"reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", new List<object>());
+		u.bought["exp " + item[0]] = Bought(u, "exp " + item[0]) + 1;
+		return Ok(u, q, "newlimit", EXP_ITEM_LIMIT - Bought(u, "exp " + item[0]), "newcost", item[3], "newratio", 0, "today_energy_potion", 0,
+			"reward", new Dictionary<string, object> { { (string)item[1], item[2] } }, "boost_item", null);
 	}
 
 	// real-money purchase: only an order that the SDK stand-in marked paid ("paid-...") is accepted, once
@@ -519,10 +655,19 @@ public partial class Commands
 		return R("Rbuyshopcash", "wallet", u.Wallet());
 	}
 
+	// [default, per level, extra]: LIMIT_FRIEND_ITEM's amount_item of each step bought
+	List<object> MaxFriendNum(UserState u)
+	{
+		return Json.List(20, 1, u.friend_items.Sum(i => data.Int("LIMIT_FRIEND_ITEM", i, 0)));
+	}
+
 	Dictionary<string, object> Qbuymaxfriendnum(UserState u, Dictionary<string, object> q)
 	{
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		return Ok(u, q, "itemid", Json.I(q, "itemid"), "extra_friendnum", Json.List(5));
+		Dictionary<string, object> cost = LimitPrice(q, "LIMIT_FRIEND_ITEM", 1, u.friend_items.Count + 1);
+		if (cost == null || Json.I(q, "itemid") != u.friend_items.Count + 1) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(cost)) return Err(q, NOT_ENOUGH_CASH);
+		u.friend_items.Add(u.friend_items.Count + 1);
+		return Ok(u, q, "itemid", u.friend_items.Count, "extra_friendnum", MaxFriendNum(u));
 	}
 
 	// ---- gifts and mail ---------------------------------------------------------------------------------
@@ -718,17 +863,20 @@ public partial class Commands
 		return Ok(u, q);
 	}
 
+	// Def.SUPPPORT_TYPE: PROFILE (1) names a card id the player has collected (its image), SUPPORT (2) one of the player's cards
 	Dictionary<string, object> Qprofile_support(UserState u, Dictionary<string, object> q)
 	{
 		int card = Json.I(q, "setcard"), type = Json.I(q, "settype");
-		if (u.Card(card) == null) return Err(q, BAD_CARD);
-		if (type == 0)
+		if (type == 1)
 		{
-			foreach (UserState.CardRec c in u.cards) c.detail &= ~UserState.SUPPORT;
-			u.Card(card).detail |= UserState.SUPPORT;
-			u.support_card = card;
+			if (u.cards.All(c => c.id != card)) return Err(q, BAD_CARD);
+			u.profile_card = card;
+			return Ok(u, q, "setcard", card, "settype", type);
 		}
-		else u.profile_card = card;
+		if (u.Card(card) == null) return Err(q, BAD_CARD);
+		foreach (UserState.CardRec c in u.cards) c.detail &= ~UserState.SUPPORT;
+		u.Card(card).detail |= UserState.SUPPORT;
+		u.support_card = card;
 		return Ok(u, q, "setcard", card, "settype", type);
 	}
 
@@ -737,6 +885,7 @@ public partial class Commands
 		u.push_on = Json.I(q, "push");
 		u.push_start = Json.S(q, "starttime") ?? u.push_start;
 		u.push_end = Json.S(q, "endtime") ?? u.push_end;
+		u.push_switch = Json.I(q, "switch");
 		u.push_type = Json.I(q, "echo");
 		return Ok(u, q, "push", u.push_on, "echo", u.push_type);
 	}
@@ -782,9 +931,10 @@ public partial class Commands
 	Dictionary<string, object> Qalbumreward(UserState u, Dictionary<string, object> q)
 	{
 		int id = Json.I(q, "albumid");
-		if (u.albums.Contains(id)) return Err(q, SERVER_ERROR);
+		// MINI_ALBUM: terms_id (the cards the album asks for, each owned once), reward card {"card": [id]}, then coin, event coin, fp and item rewards {key: n}
+		List<object> terms = data.Cell("MINI_ALBUM", id, 0) as List<object>;
+		if (u.albums.Contains(id) || terms == null || terms.Any(t => !u.collection.Contains(Convert.ToInt32(t)))) return Err(q, SERVER_ERROR);
 		u.albums.Add(id);
-		// MINI_ALBUM: terms_id, reward card {"card": [id]}, then coin, event coin, fp and item rewards {key: n}
 		List<object> card = Json.Lst(data.Cell("MINI_ALBUM", id, 1), "card");
 		if (card.Count > 0) u.NewCard(Convert.ToInt32(card[card.Count - 1]));
 		for (int col = 2; col <= 5; col++)
@@ -793,8 +943,27 @@ public partial class Commands
 		return Ok(u, q, "echo", id);
 	}
 
+	// the luck gauge: each draw fills it (a cash draw's card 2500, a friend-point draw's 250), full at 10000; it empties when the
+	// jackpot time (Rmyinfo's jackpot_time hours) that it filled in ends
+	const int JACKPOT_FULL = 10000;
+
+	int Jackpot(UserState u)
+	{
+		if (UserState.Now >= u.jackpot_end) u.jackpot = 0;
+		u.jackpot_end = JackpotEnd();
+		return u.jackpot;
+	}
+
+	static uint JackpotEnd()
+	{
+		uint day = UserState.Now / 86400 * 86400;
+		foreach (int h in new[] { 12, 18, 21, 36 })
+			if (day + h * 3600 > UserState.Now) return (uint)(day + h * 3600);
+		return 0;
+	}
+
 	Dictionary<string, object> Qjackpot(UserState u, Dictionary<string, object> q)
 	{
-		return Ok(u, q, "jackpot", 0, "jackpot_time", UserState.Now + 3600);
+		return Ok(u, q, "jackpot", Jackpot(u), "jackpot_time", u.jackpot_end);
 	}
 }

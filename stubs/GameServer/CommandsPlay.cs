@@ -12,13 +12,13 @@ public partial class Commands
 			QexploreCardpreview, Qtouchresult, QarenaParticipation, QarenaDuel, QarenaResult, Qpvpbattle, Qpvpresult, QpreSkillswap,
 			Qskillswap, Qprecardfusion, Qcardfusion, Qitemequip, Qitemcancel, Qenterdarkexplore,
 			Qcanceldarkexplore, Qlistdarkexplore, Qcompletedarkexplore, Qfriendheart,
-			Qkakaofriendrating,
+			Qkakaofriendrating, Qfacebookinvite, Qfameshoplist, Qbuyfameshopitem,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		// commands whose handlers read only the result, the wallet or the echo
 		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
 			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
-			"Qkakaoinvitedeny", "Qfacebookinvite", "QtradeApply", "QtradeReply", "QtradeCancel", "Qbuyfameshopitem",
+			"Qkakaoinvitedeny", "QtradeApply", "QtradeReply", "QtradeCancel",
 			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
@@ -32,11 +32,12 @@ public partial class Commands
 		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : u.dark_hours,
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
 		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", new List<object>());
-		map["Qfameshoplist"] = (u, q) => Ok(u, q, "items", new List<object>());
-		// the player's Facebook friends come from the SDK, which has none: no friend rows (the client adds the player itself)
-		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", new List<object>(), "heartcooltime", 3600, "invitecooltime", 86400,
-			"heartcnt", u.heart_count, "totalinvitecnt", 0, "invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400,
-			"invite_time", 0, "gift_cnt", u.gifts.Count);
+		// the player's friends, as GoFacebookFriendRank reads a row: uid, name, darkness record, when the player last sent them a heart,
+		// profile card, Facebook id (the client adds the player itself)
+		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", u.friends.Select(Other).Where(o => o != null).Select(o => (object)Json.List(o[0], o[1],
+				DarknessRecord(o), HeartTime(u, (string)o[0]), data.card_ids[(int)o[3] % data.card_ids.Count], "")).ToList(),
+			"heartcooltime", HEART_COOL, "invitecooltime", INVITE_COOL, "heartcnt", u.heart_count, "totalinvitecnt", u.invite_count,
+			"invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400, "invite_time", u.invite_time, "gift_cnt", u.gifts.Count);
 		// guild extras, guild raid, global raid: state-less answers with the fields their handlers read
 		List<object> none = new List<object>();
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
@@ -55,15 +56,9 @@ public partial class Commands
 		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
 		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
 		map["QtradeAccept"] = (u, q) => Ok(u, q, "tokenuseruid", u.uid);
-		map["Qabsorb"] = map["QcancelAbsorb"] = (u, q) =>
-		{
-			UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
-			bool absorb = Json.S(q, "cmd") == "Qabsorb";
-			if (b == null || (absorb && (o == null || o == b))) return Err(q, BAD_CARD);
-			if (absorb && !u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-			if (absorb) u.RemoveCards(new[] { o.uid });
-			return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", "c", "mailcount", Json.List(0, 0, 0, 0, 0, 0, 0));
-		};
+		map["Qabsorb"] = Qabsorb;
+		map["QcancelAbsorb"] = QcancelAbsorb;
+		map["Qskillpreview"] = Qskillpreview;
 		// raid boss cells do not come up here: the run goes on with a looting cell
 		map["QselectraidBoss"] = (u, q) => Ok(u, q, "cell", u.dun_cell_data ?? nothing, "select", Json.B(q, "select"));
 		AddDungeon();
@@ -107,7 +102,7 @@ public partial class Commands
 		}
 		return R("Rdunlist", "crew_raid_gauge", 0, "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
 			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
-			"relay_cost", null, "root_of_darkness", 0, "root_of_darkness_relay", 0, "crack_reward", 0,
+			"relay_cost", null, "root_of_darkness", u.darkness_record, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
 	}
 
@@ -156,6 +151,7 @@ public partial class Commands
 	{
 		if (u.dun_id == 0) return R("Rnextcell", "res", -1702);
 		u.dun_cell++;
+		if (u.dun_id == DARKNESS_DUNGEON) u.darkness_record = Math.Max(u.darkness_record, u.dun_cell * 10);	// the darkness ranking's score: meters gone down
 		List<object> chances = data.Row("DUNGEON_ANOTHER_EVENTVIEW", u.dun_id) ?? data.Row("DUNGEON_ANOTHER_EVENTVIEW", 1) ?? new List<object>();
 		int col = 1;
 		double roll = rnd.NextDouble(), acc = 0;
@@ -358,13 +354,21 @@ public partial class Commands
 		return l;
 	}
 
-	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time;
-	// the made-up players' records go by their level, the player has none yet
+	const int DARKNESS_DUNGEON = 10000;
+
+	// the made-up players' darkness records go by their level
+	static int DarknessRecord(object[] o)
+	{
+		return (int)o[2] * 100;
+	}
+
+	// RdarknessRanker's rows (as UserInfo.Init takes them): rank, uid, darkness record, name, profile card, party rank, heart time
 	Dictionary<string, object> DarknessRanker(UserState u, Dictionary<string, object> q)
 	{
-		List<object[]> all = UserState.others.Select(o => new object[] { o[0], (int)o[2] * 100, o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
-		all.Add(new object[] { u.uid, 0, u.nickname, u.Card(u.profile_card) == null ? data.card_ids[0] : u.Card(u.profile_card).id });
-		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", 0)).ToList();
+		List<object[]> all = UserState.others.Select(o => new object[] { o[0], DarknessRecord(o), o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
+		all.Add(new object[] { u.uid, u.darkness_record, u.nickname, u.profile_card });
+		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c",
+			HeartTime(u, (string)r[0]))).ToList();
 		int start = Math.Max(1, Json.I(q, "start", 1)), end = Json.I(q, "end", 30);
 		int mine = rows.FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;
 		return Ok(u, q, "ranker", rows.Skip(start - 1).Take(end - start + 1).ToList(), "next", rows.Count > end ? 1 : 0, "mydarknessrank", mine);
@@ -400,56 +404,143 @@ public partial class Commands
 
 	// ---- card work (skill swap, fusion, items) ----------------------------------------------------------
 
-	int[] swap;	// base card uid, base skill slot, new skill
-
+	// pre-swap: paid (COIN_COST 2, CostInfo.GetCoinSkillSwap), the base card's row with the victim's skill in the chosen slot (the
+	// luck potion's slot, else one of its open ones, Fomula.GetCardSkillCnt);
+	// the swap: the base card takes it, the victim goes (with a luck potion it stays, with the base card's old skill)
 	Dictionary<string, object> QpreSkillswap(UserState u, Dictionary<string, object> q)
 	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecardid")), o = u.Card(Json.I(q, "offercardid"));
-		int bs = Json.I(q, "baseskill") - 1, os = Json.I(q, "offerskill");
-		if (b == null || o == null || b == o || bs < 0 || bs > 2 || os < 0 || os > 2) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		swap = new[] { b.uid, bs, o.skills[os] };
-		u.RemoveCards(new[] { o.uid });
-		return Ok(u, q, "card", UserState.CardRow(b), "skill", swap[2]);
+		int bs = Json.I(q, "baseskill") - 1, potion = Json.I(q, "offerskill");
+		if (b == null || o == null || b == o || o.status == UserState.IN_PARTY || bs < 0 || bs > 2 || potion < 0 || potion > 3)
+			return Err(q, BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("COIN_COST", 2, 0) } })) return Err(q, NOT_ENOUGH_CASH);
+		int level = CardLevel(Rank(o.id), o.exp);
+		u.swap = new[] { b.uid, bs, o.skills[potion > 0 ? potion - 1 : rnd.Next(level >= 40 ? 3 : level >= 20 ? 2 : 1)], o.uid, potion };
+		return Ok(u, q, "basecard", SwappedRow(b, u.swap));
+	}
+
+	static List<object> SwappedRow(UserState.CardRec b, int[] swap)
+	{
+		int old = b.skills[swap[1]];
+		b.skills[swap[1]] = swap[2];
+		List<object> row = UserState.CardRow(b);
+		b.skills[swap[1]] = old;
+		return row;
 	}
 
 	Dictionary<string, object> Qskillswap(UserState u, Dictionary<string, object> q)
 	{
-		UserState.CardRec b = swap == null ? null : u.Card(swap[0]);
-		if (b == null) return Err(q, SERVER_ERROR);
-		b.skills[swap[1]] = swap[2];
-		swap = null;
-		return Ok(u, q, "card", UserState.CardRow(b));
+		UserState.CardRec b = u.swap == null ? null : u.Card(u.swap[0]), o = u.swap == null ? null : u.Card(u.swap[3]);
+		if (b == null || o == null) return Err(q, SERVER_ERROR);
+		if (u.swap[4] > 0) o.skills[u.swap[4] - 1] = b.skills[u.swap[1]];
+		else u.RemoveCards(new[] { o.uid });
+		b.skills[u.swap[1]] = u.swap[2];
+		u.swap = null;
+		return Ok(u, q, "basecard", UserState.CardRow(b));
 	}
 
-	List<int> fusion;
-
+	// pre-fusion: the CARD_FUSION row whose three cards (id, least level) the offered cards are, paid its coins; the card it makes
+	// (one of its results, by their weights) is shown; the fusion takes the offered cards and gives that card
 	Dictionary<string, object> Qprecardfusion(UserState u, Dictionary<string, object> q)
 	{
-		List<int> offers = Json.Ints(q, "offers");
-		if (offers.Count == 0 || offers.Any(x => u.Card(x) == null)) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		fusion = offers;
-		return Ok(u, q, "result", Json.List(data.card_ids[data.card_ids.Count - 1]));
+		List<UserState.CardRec> offers = Json.Ints(q, "offers").Select(u.Card).ToList();
+		if (offers.Count != 3 || offers.Any(c => c == null || c.status == UserState.IN_PARTY) || offers.Distinct().Count() != 3)
+			return Err(q, BAD_CARD);
+		string row = data.Ids("CARD_FUSION").FirstOrDefault(f => FusionFits(f, offers));
+		if (row == null) return Err(q, BAD_CARD);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", data.Int("CARD_FUSION", row, 4) } })) return Err(q, NOT_ENOUGH_CASH);
+		Dictionary<string, object> results = (Dictionary<string, object>)data.Cell("CARD_FUSION", row, 0);
+		int pick = rnd.Next(results.Values.Sum(w => Convert.ToInt32(w)));
+		string id = results.First(kv => (pick -= Convert.ToInt32(kv.Value)) < 0).Key;
+		u.fusion_offers = offers.Select(c => c.uid).ToList();
+		u.fusion_card = u.NewCard(int.Parse(id));
+		u.cards.Remove(u.fusion_card);
+		return Ok(u, q, "result", UserState.CardRow(u.fusion_card));
+	}
+
+	bool FusionFits(string row, List<UserState.CardRec> offers)
+	{
+		List<UserState.CardRec> left = new List<UserState.CardRec>(offers);
+		for (int i = 1; i <= 3; i++)
+		{
+			List<object> need = (List<object>)data.Cell("CARD_FUSION", row, i);
+			UserState.CardRec c = left.FirstOrDefault(x => x.id == Convert.ToInt32(need[0])
+				&& CardLevel(Rank(x.id), x.exp) >= Convert.ToInt32(need[1]));
+			if (!left.Remove(c)) return false;
+		}
+		return true;
 	}
 
 	Dictionary<string, object> Qcardfusion(UserState u, Dictionary<string, object> q)
 	{
-		if (fusion == null) return Err(q, SERVER_ERROR);
-		u.RemoveCards(fusion);
-		UserState.CardRec c = u.NewCard(data.card_ids[data.card_ids.Count - 1]);
-		List<object> offers = fusion.Cast<object>().ToList();
-		fusion = null;
-		return Ok(u, q, "result", UserState.CardRow(c), "offers", offers);
+		if (u.fusion_card == null || u.fusion_offers.Any(x => u.Card(x) == null)) return Err(q, SERVER_ERROR);
+		u.RemoveCards(u.fusion_offers);
+		u.cards.Add(u.fusion_card);
+		List<object> offers = u.fusion_offers.Cast<object>().ToList();
+		Dictionary<string, object> r = Ok(u, q, "result", UserState.CardRow(u.fusion_card), "offers", offers);
+		u.fusion_card = null;
+		return r;
 	}
 
+	// the offered card's own item goes into the slot (upgraded when the slot holds the same item) at EQUIP_COIN_COST (Fomula.GetCardItemEquipCost)
 	Dictionary<string, object> Qitemequip(UserState u, Dictionary<string, object> q)
 	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || o == null || o == b || o.item_id == 0 || o.status == UserState.IN_PARTY || slot < 0 || slot > 2) return Err(q, BAD_CARD);
+		int lvl = b.items[slot * 2] == o.item_id ? b.items[slot * 2 + 1] : 0;
+		int price = data.Int("EQUIP_COIN_COST", data.Int("CARD_BIRTH", o.id, GameData.CARD_RANK, 1) * 100 + lvl, 0, -1);
+		if (price < 0 || Json.I(Json.Dic(q, "cost"), "coin", -1) != price) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", price } })) return Err(q, NOT_ENOUGH_CASH);
+		b.items[slot * 2] = o.item_id;
+		b.items[slot * 2 + 1] = Math.Min(5, lvl + 1);
+		u.RemoveCards(new[] { o.uid });
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank, "partypoint", PartyPoint(u));
+	}
+
+	// the cost (CARD_BIRTH card_cost) of the selected party's cards
+	int PartyPoint(UserState u)
+	{
+		return u.parties[u.select_party].Select(u.Card).Where(c => c != null).Sum(c => data.Int("CARD_BIRTH", c.id, 5));
+	}
+
+	// absorb slots open at levels 40, 60, 80 (Def.ABSORB_*_LEVEL_LIMIT); the offered card's stats times its CARD_BIRTH absorb rates join the base card's
+	Dictionary<string, object> Qabsorb(UserState u, Dictionary<string, object> q)
+	{
+		UserState.CardRec b = u.Card(Json.I(q, "basecarduid")), o = u.Card(Json.I(q, "offercarduid"));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || o == null || o == b || o.status == UserState.IN_PARTY || slot < 0 || slot > 2 || u.level < 40 + 20 * slot
+			|| Convert.ToInt32(b.absorbs[slot][0]) > -1) return Err(q, BAD_CARD);
+		int price = data.Int("COIN_COST", 12, 0);	// Def.COIN_COST_TYPE.ABSORB
+		if (Json.I(q, "cost", -1) != price) return Err(q, SHOP_BAD_PARAMETER);
+		if (!u.Pay(new Dictionary<string, object> { { "coin", price } })) return Err(q, NOT_ENOUGH_CASH);
+		List<object> rates = data.Cell("CARD_BIRTH", o.id, 14) as List<object> ?? Json.List(0, 0, 0);
+		int ap = (int)(o.ap * Convert.ToSingle(rates[0])), dp = (int)(o.dp * Convert.ToSingle(rates[1])), hp = (int)(o.hp * Convert.ToSingle(rates[2]));
+		b.absorbs[slot] = Json.List(o.id, ap, dp, hp);
+		b.ap += ap;
+		b.dp += dp;
+		b.hp += hp;
+		u.RemoveCards(new[] { o.uid });
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank);
+	}
+
+	Dictionary<string, object> QcancelAbsorb(UserState u, Dictionary<string, object> q)
+	{
 		UserState.CardRec b = u.Card(Json.I(q, "basecarduid"));
-		if (b == null || u.Card(Json.I(q, "offercarduid")) == null) return Err(q, BAD_CARD);
-		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
-		u.RemoveCards(new[] { Json.I(q, "offercarduid") });
-		return Ok(u, q, "card", UserState.CardRow(b));
+		int slot = Json.I(q, "slot") - 1;
+		if (b == null || slot < 0 || slot > 2 || Convert.ToInt32(b.absorbs[slot][0]) < 0) return Err(q, BAD_CARD);
+		b.ap -= Convert.ToInt32(b.absorbs[slot][1]);
+		b.dp -= Convert.ToInt32(b.absorbs[slot][2]);
+		b.hp -= Convert.ToInt32(b.absorbs[slot][3]);
+		b.absorbs[slot] = Json.List(-1);
+		return Ok(u, q, "basecard", UserState.CardRow(b), "partyrank", u.party_rank, "mailcount", Json.List(u.gifts.Count, 0, u.letters.Count, 0, 0));
+	}
+
+	// a look at a skill not yet learnt, for CASH_COST 219 (Def.CASH_COST_TYPE.SKILL_PREVIEW)
+	Dictionary<string, object> Qskillpreview(UserState u, Dictionary<string, object> q)
+	{
+		if (!u.Pay(new Dictionary<string, object> { { "cash", data.Int("CASH_COST", 219, 0) } })) return Err(q, NOT_ENOUGH_CASH);
+		return Ok(u, q, "echo", Json.I(q, "echo"));
 	}
 
 	Dictionary<string, object> Qitemcancel(UserState u, Dictionary<string, object> q)
@@ -522,12 +613,62 @@ public partial class Commands
 
 	// ---- the rest ---------------------------------------------------------------------------------------
 
+	static readonly object[][] fame_items = {	// id, wallet key, count, fame price, buys allowed
+		new object[] { 1, "hpo", 3, 10, 5 }, new object[] { 2, "epo", 1, 30, 3 }, new object[] { 3, "gti", 1, 100, 1 } };
+
+	// what is left to buy of each item
+	static List<object> FameLimits(UserState u)
+	{
+		return fame_items.Select(i => (object)((int)i[4] - Bought(u, "fame " + i[0]))).ToList();
+	}
+
+	// ItmExpShop's row: id, type, amount, fame, package, buy limit, increase %
+	Dictionary<string, object> Qfameshoplist(UserState u, Dictionary<string, object> q)
+	{
+		List<object> limits = FameLimits(u);
+		return Ok(u, q, "items", fame_items.Select((i, n) => (object)Json.List(i[0], i[1], i[2], i[3], 0, limits[n], 0)).ToList());
+	}
+
+	Dictionary<string, object> Qbuyfameshopitem(UserState u, Dictionary<string, object> q)
+	{
+		int id = Json.I(q, "itemid"), at = Array.FindIndex(fame_items, i => (int)i[0] == id);
+		if (at < 0 || (int)FameLimits(u)[at] <= 0) return Err(q, SHOP_BAD_PARAMETER);
+		object[] item = fame_items[at];
+		if (!u.Pay(new Dictionary<string, object> { { "fm", item[3] } })) return Err(q, NOT_ENOUGH_CASH);
+		u.bought["fame " + id] = Bought(u, "fame " + id) + 1;
+		u.Add((string)item[1], (int)item[2]);
+		return Ok(u, q, "item_type", item[1], "item_cnt", item[2], "limit", FameLimits(u));
+	}
+
+	const int HEART_COOL = 3600, INVITE_COOL = 86400;
+
+	static uint HeartTime(UserState u, string to)
+	{
+		uint t;
+		return u.heart_times.TryGetValue(to, out t) ? t : 0;
+	}
+
+	// hearts to the players whose cooldown has run out; each gives the sender KAKAO_REWARD's yuki_send (fp), counted up to its limit
 	Dictionary<string, object> Qfriendheart(UserState u, Dictionary<string, object> q)
 	{
-		int n = Json.Lst(q, "useruid").Count;
-		u.heart_count += n;
-		u.Add("fp", 10 * n);
-		return Ok(u, q, "heartcnt", u.heart_count, "fp", u.fp);
+		uint now = UserState.Now;
+		List<object> to = Json.Lst(q, "useruid").Where(x => HeartTime(u, x.ToString()) + HEART_COOL <= now).ToList();
+		Dictionary<string, object> reward = new Dictionary<string, object>();
+		foreach (KeyValuePair<string, object> kv in data.Cell("KAKAO_REWARD", 1, 2) as Dictionary<string, object> ?? reward)
+			reward[kv.Key] = Convert.ToInt32(kv.Value) * to.Count;
+		foreach (object x in to) u.heart_times[x.ToString()] = now;
+		foreach (KeyValuePair<string, object> kv in reward) u.Add(kv.Key, (int)kv.Value);
+		u.heart_count += reward.Values.Sum(v => (int)v);
+		return Ok(u, q, "useruid", to, "heart_time", now, "heartcnt", u.heart_count, "reward", reward);
+	}
+
+	// an invitation feed posted: counted, and the next one waits for the cooldown
+	Dictionary<string, object> Qfacebookinvite(UserState u, Dictionary<string, object> q)
+	{
+		if (u.invite_time + INVITE_COOL > UserState.Now) return Err(q, SERVER_ERROR);
+		u.invite_time = UserState.Now;
+		u.invite_count++;
+		return Ok(u, q, "invite_time", u.invite_time, "totalinvitecnt", u.invite_count, "reward", new Dictionary<string, object>());
 	}
 
 	Dictionary<string, object> Qkakaofriendrating(UserState u, Dictionary<string, object> q)
