@@ -1,4 +1,4 @@
-// Stand-in for the game's server and patch server: the game commands (Q... -> R...): stories, dungeons, arena, raids, dark explore, guild, SNS, trade.
+// Stand-in for the game's server and patch server: the game commands (Q... -> R...): stories, dungeons, arena, raids, dark explore, guild, SNS.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,22 +16,23 @@ public partial class Commands
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		// commands whose handlers read only the result, the wallet or the echo
-		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge", "Qcrewcontact",
-			"Qcrewsupport", "Qcrewpvprewardreceive", "Qsetheartflag", "Qkakaoinvite",
-			"Qkakaoinvitedeny", "QtradeApply", "QtradeReply", "QtradeCancel",
-			"Quserbattle", "QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
+		foreach (string cmd in new[] { "Qcrewnotice", "Qcrewgiftbadge",
+			"Qcrewsupport", "Qsetheartflag", "Qkakaoinvite", "Qkakaoinvitedeny",
+			"QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
-		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, 100, 0, u.arena_win,
-			u.arena_lose, 1, u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
-		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u), "next", 0);
+		map["Quserbattle"] = (u, q) => Ok(u, q, "dst_party", RivalParty(Other(Json.S(q, "useruid")) ?? UserState.others[0]), "src_party",
+			PartyRows(u), "title", 0, "enemy_crew_bonus", new List<object>(), "enemy_crew_name", "");
+		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, ArenaRank(u), 0, u.arena_win,
+			u.arena_lose, ArenaClass(u.arena_point), u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
+		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u).Skip(Json.I(q, "start", 1) - 1).Take(Json.I(q, "end", 30) -
+			Json.I(q, "start", 1) + 1).ToList(), "next", Ranking(u).Count > Json.I(q, "end", 30) ? 1 : 0);
 		map["QdarknessRanker"] = (u, q) => DarknessRanker(u, q);
 		map["Qpvplist"] = (u, q) => R("Rpvplist", "pvp_last_value", PvpLeft(u), "pvp_last_update", UserState.Now, "pvp_end_time", UserState.Now + 86400,
-			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
+			"user_fame_point", u.fm, "pvp_userlist", UserState.others.Concat(srv.users.Values.Where(m => m != u).Select(m => Person(m.uid))).Select(o => (object)Json.List(int.Parse((string)o[0]), 0, o[1],
 				data.card_ids[(int)o[3] % data.card_ids.Count], o[2])).ToList(),
 			"echo", Json.B(q, "echo"));
 		map["Qdarkexploreinfo"] = (u, q) => R("Rdarkexploreinfo", "complete_time", u.dark_end, "explore_time", u.dark_card == 0 ? 0 : u.dark_hours,
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
-		map["Qtradelist"] = (u, q) => Ok(u, q, "trade", new List<object>());
 		// the player's friends, as GoFacebookFriendRank reads a row: uid, name, darkness record, when the player last sent them a heart,
 		// profile card, Facebook id (the client adds the player itself)
 		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", u.friends.Select(Other).Where(o => o != null).Select(o => (object)Json.List(o[0], o[1],
@@ -43,19 +44,11 @@ public partial class Commands
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
 		map["Qcrewbattleduninfo"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
 			(u, q) => Ok(u, q);
-		map["Qcrewbattlefieldranking"] = (u, q) => Ok(u, q, "ranking", none);
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
-		map["Qcrewpvpreward"] = (u, q) => Ok(u, q, "echo", Json.I(q, "echo"));
 		map["QdisuseCrewBonus"] = (u, q) => Ok(u, q, "disuse_crew_bonus", none);
-		map["Qcrewgachacost"] = (u, q) => Ok(u, q, "cost", new Dictionary<string, object> { { "premium", 30 },
-			{ "normal", new Dictionary<string, object> { { "coin", 1000 } } }, { "c_up", 0 }, { "c_coin", 0 }, { "first", 0 } });
-		foreach (string cmd in new[] { "Qcrewcardoption", "Qcrewcardupgrade", "Qcrewcardsell", "Qcrewgacha" })
-			map[cmd] = (u, q) => Err(q, BAD_CARD);
-		map["Qcrewraidsummon"] = (u, q) => Ok(u, q, "crew_raid_gauge", 0);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
-		map["QbonusGacha"] = (u, q) => Ok(u, q, "reward", nothing);
-		map["Qpiecegacha"] = (u, q) => Ok(u, q, "reward", nothing, "remain_piece", 0);
-		map["QtradeAccept"] = (u, q) => Ok(u, q, "tokenuseruid", u.uid);
+		map["QbonusGacha"] = QbonusGacha;
+		map["Qpiecegacha"] = Qpiecegacha;
 		map["Qabsorb"] = Qabsorb;
 		map["QcancelAbsorb"] = QcancelAbsorb;
 		map["Qskillpreview"] = Qskillpreview;
@@ -100,7 +93,7 @@ public partial class Commands
 				data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL, 1), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL + 1, 99),
 				clears, 0, 0, new Dictionary<string, object>(), 0, 0));
 		}
-		return R("Rdunlist", "crew_raid_gauge", 0, "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
+		return R("Rdunlist", "crew_raid_gauge", CrewRaidGauge(u, 0), "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
 			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
 			"relay_cost", null, "root_of_darkness", u.darkness_record, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
@@ -111,6 +104,7 @@ public partial class Commands
 		int id = Json.I(q, "dungeonid");
 		if (data.Row("DUNGEON_DATA", id) == null) return Err(q, SERVER_ERROR);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, -1908);
+		CrewRaidGauge(u, Json.I(Json.Dic(q, "cost"), "en"));
 		u.dun_id = id;
 		u.dun_cell = 0;
 		u.dun_length = Math.Max(1, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_LENGTH, 10));
@@ -243,6 +237,7 @@ public partial class Commands
 		bool mission = MissionMet(u);
 		List<object> party = RunParty(u);
 		Dictionary<string, object> point = new Dictionary<string, object>();
+		if (clear) CrewClearPoint(u, point);
 		List<object> first = clear ? ClearDungeon(u, point) : null;
 		return R("Rresultcell", "wallet", u.Wallet(), "missionclear", mission, "clear", clear, "levelup", u.level > level,
 			"boost_item", new List<object>(), "clear_point", point, "first_clear", first != null, "clear_reward", first,
@@ -285,6 +280,7 @@ public partial class Commands
 
 	// a duel's result comes when its time is up: here one second for each minute of the chosen duel (type 1: 15, 2: 60)
 	readonly Dictionary<string, uint> arena_until = new Dictionary<string, uint>();
+	readonly Dictionary<string, int> arena_battles = new Dictionary<string, int>();	// the duel's battles, as the client counts them: 3 or 12
 	const int ARENA_NOT_NOW = -2521;
 
 	uint ArenaUntil(UserState u)
@@ -298,6 +294,7 @@ public partial class Commands
 		if (ArenaUntil(u) != 0) return Err(q, ARENA_NOT_NOW);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		arena_until[u.uid] = UserState.Now + (Json.I(q, "type") == 2 ? 60u : 15u);
+		arena_battles[u.uid] = Json.I(q, "type") == 2 ? 12 : 3;
 		return Ok(u, q, "resulttime", ArenaUntil(u));
 	}
 
@@ -311,14 +308,28 @@ public partial class Commands
 	{
 		if (ArenaUntil(u) == 0 || UserState.Now < ArenaUntil(u)) return Err(q, ARENA_NOT_NOW);
 		List<object> enemies = new List<object>();
-		foreach (object[] o in UserState.others)
+		for (int i = 0; i < arena_battles[u.uid]; i++)
 		{
-			List<object> party = Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
-				id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], ap = 50, dp = 50, hp = 500 })).ToList();
+			object[] o = UserState.others[i % UserState.others.Length];
+			List<object> party = RivalParty(o);
 			int leader = data.card_ids[(int)o[3] % data.card_ids.Count];
-			enemies.Add(Json.List(o[0], 0, o[1], leader, o[2], 1, 1000, 0, 0, rnd.Next(1000000), "Hi!", 0, party, new List<object>(), "", leader));
+			enemies.Add(Json.List(o[0], 0, o[1], leader, o[2], ArenaClass(500 + 40 * (int)o[2]), 500 + 40 * (int)o[2], 0, 0, rnd.Next(1000000), "Hi!", 0, party, new List<object>(), "", leader));
 		}
 		return Ok(u, q, "src_party", PartyRows(u), "enemylist", enemies);
+	}
+
+	// a made-up player's party: three cards of the game with their birth stats, stronger the higher the player's level
+	List<object> RivalParty(object[] o)
+	{
+		List<string> skills = data.Ids("CARD_SKILL");
+		return Enumerable.Range(0, 3).Select(i =>
+		{
+			int id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], lv = (int)o[2];
+			UserState.CardRec c = new UserState.CardRec { uid = i + 1, id = id, ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * lv / 5,
+				dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * lv / 5, hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) * lv / 5,
+				skills = Enumerable.Range(0, 3).Select(k => int.Parse(skills[(id + k) % skills.Count])).ToArray() };
+			return (object)UserState.CardRow(c);
+		}).ToList();
 	}
 
 	// arena_result: [[enemy uid, 1 won / 0 lost], ...] as the client's battle came out
@@ -334,7 +345,7 @@ public partial class Commands
 			count++;
 			if (Convert.ToInt32(l[1]) == 1) wins++;
 		}
-		u.arena_count++;
+		u.arena_count += count;
 		u.arena_win += wins;
 		u.arena_lose += count - wins;
 		u.arena_point = Math.Max(0, u.arena_point + 20 * wins - 10 * (count - wins));
@@ -342,16 +353,34 @@ public partial class Commands
 		u.Add("fp", 10 * count);
 		Dictionary<string, object> wallet = u.Wallet();
 		wallet["arep"] = u.arena_point;
-		return R("RarenaResult", "wallet", wallet, "arenarank", 1, "arenaclass", 1, "reward", new Dictionary<string, object> { { "coin", 100 * wins }, { "arep", 20 * wins - 10 * (count - wins) },
+		return R("RarenaResult", "wallet", wallet, "arenarank", ArenaRank(u), "arenaclass", ArenaClass(u.arena_point), "reward", new Dictionary<string, object> { { "coin", 100 * wins }, { "arep", 20 * wins - 10 * (count - wins) },
 			{ "en", 0 }, { "fp", 10 * count } }, "dailycount", u.arena_count);
 	}
 
-	// rank, uid, nickname, level, points, leader card
+	// the arena's players: everyone who opened it and the made-up players (their rating by their level)
+	readonly Dictionary<string, UserState> arena_players = new Dictionary<string, UserState>();
+
+	// RarenaRanker's rows by rating: rank, uid, rating, nickname, leader card, party rank, level, class, wins, losses, vip
 	List<object> Ranking(UserState u)
 	{
-		List<object> l = new List<object> { Json.List(1, u.uid, u.nickname, u.level, u.arena_point, data.card_ids[0]) };
-		foreach (object[] o in UserState.others) l.Add(Json.List(l.Count + 1, o[0], o[1], o[2], 900 - 100 * l.Count, data.card_ids[(int)o[3] % data.card_ids.Count]));
-		return l;
+		arena_players[u.uid] = u;
+		List<object[]> all = arena_players.Values.Select(p => new object[] { p.uid, p.arena_point, p.nickname, MemberCard(p), p.level, p.arena_win,
+			p.arena_lose }).ToList();
+		foreach (object[] o in UserState.others)
+			all.Add(new object[] { o[0], 500 + 40 * (int)o[2], o[1], data.card_ids[(int)o[3] % data.card_ids.Count], o[2], (int)o[2], 10 });
+		return all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c", r[4],
+			ArenaClass((int)r[1]), r[5], r[6], 0)).ToList();
+	}
+
+	int ArenaRank(UserState u)
+	{
+		return Ranking(u).FindIndex(r => ((List<object>)r)[1].ToString() == u.uid) + 1;
+	}
+
+	// a class for every 500 rating points
+	static int ArenaClass(int rating)
+	{
+		return 1 + rating / 500;
 	}
 
 	const int DARKNESS_DUNGEON = 10000;
@@ -387,18 +416,21 @@ public partial class Commands
 
 	Dictionary<string, object> Qpvpbattle(UserState u, Dictionary<string, object> q)
 	{
-		object[] o = Other(Json.S(q, "useruid"));
+		object[] o = Person(Json.S(q, "useruid"));
 		if (o == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
-		List<object> party = Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
+		List<object> party = Player((string)o[0]) != null ? PartyRows(Player((string)o[0])) : Enumerable.Range(0, 3).Select(i => (object)UserState.CardRow(new UserState.CardRec { uid = i + 1,
 			id = data.card_ids[(i + (int)o[3]) % data.card_ids.Count], ap = 10 * (int)o[2], dp = 10 * (int)o[2], hp = 100 * (int)o[2] })).ToList();
 		return Ok(u, q, "src_party", PartyRows(u), "dst_party", party, "title", 0, "enemy_crew_name", "", "enemy_crew_bonus", new List<object>());
 	}
 
 	Dictionary<string, object> Qpvpresult(UserState u, Dictionary<string, object> q)
 	{
-		if (Other(Json.S(q, "useruid")) == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
+		if (Person(Json.S(q, "useruid")) == null || PvpLeft(u) <= 0) return Err(q, SERVER_ERROR);
 		pvp_fights[u.uid + "/" + UserState.Now / 86400] = PVP_PER_DAY - PvpLeft(u) + 1;
 		u.fm = Math.Max(0, u.fm + (Json.I(q, "result") == 1 ? 10 : -5));
+		// the defender's PvP log (letters of type 6)
+		UserState d = Player(Json.S(q, "useruid"));
+		if (d != null) d.letters.Add(d.NewMail(6, u.uid, u.nickname, Json.I(q, "result") == 1 ? "PvP: you lost the defence" : "PvP: you won the defence", null));
 		return Ok(u, q, "user_fame_point", u.fm);
 	}
 
@@ -574,6 +606,7 @@ public partial class Commands
 		int card = u.dark_card;
 		if (u.Card(card) != null) u.Card(card).status = 0;
 		u.dark_card = 0;
+		u.dark_end = 0;
 		return Ok(u, q, "carduid", card);
 	}
 
@@ -608,6 +641,7 @@ public partial class Commands
 			if (i >= 0 && i < rewards.Count) u.gifts.Add(u.NewMail(0, "0", "Dark explore", "Dark explore reward", rewards[i]));
 		if (u.Card(card) != null) u.Card(card).status = 0;
 		u.dark_card = 0;
+		u.dark_end = 0;
 		return Ok(u, q, "carduid", card);
 	}
 

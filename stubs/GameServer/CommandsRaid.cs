@@ -7,16 +7,19 @@ public partial class Commands
 {
 	const int NO_RAID_BOSS = -10051;
 
-	// a raid boss: the card of RAID_BOSS_DATA's first id, its stats from CARD_BIRTH scaled by the kind of raid
+	// a raid boss: the card of RAID_BOSS_DATA of its level (ids 100000 + level, as the client reads them), its stats from CARD_BIRTH
+	// scaled by the kind of raid
 	class Boss
 	{
-		public int uid, id, level, ap, dp, status = 1;	// status 1 alive, 2 beaten
+		public int uid, id, level, ap, dp, status = 1, area;	// status 1 alive, 2 beaten; area: where a guild summoned it
 		public long hp, hp_max;
 		public int[] skills = new int[3];
 		public object[] finder;	// finder raid: the made-up player who found it
 		public uint found;
 		public readonly Dictionary<string, long> damage = new Dictionary<string, long>();
 		public readonly Dictionary<string, int> tries = new Dictionary<string, int>();
+		public readonly Dictionary<string, int> last_hits = new Dictionary<string, int>(), top_hits = new Dictionary<string, int>();
+		public readonly Dictionary<string, UserState> who = new Dictionary<string, UserState>();
 	}
 
 	int next_boss_uid = 1;
@@ -28,7 +31,7 @@ public partial class Commands
 	Boss NewBoss(int level, int hp_times)
 	{
 		List<string> ids = data.Ids("RAID_BOSS_DATA");
-		int id = ids.Count > 0 ? int.Parse(ids[0]) : data.card_ids[data.card_ids.Count - 1];
+		int id = ids.Count > 0 ? int.Parse(ids[Math.Min(level, ids.Count) - 1]) : data.card_ids[data.card_ids.Count - 1];
 		Boss b = new Boss { uid = next_boss_uid++, id = id, level = level, found = UserState.Now };
 		b.ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * level;
 		b.dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100) * level;
@@ -46,27 +49,32 @@ public partial class Commands
 		map["QresultraidBoss"] = QresultraidBoss;
 		map["Qglobalraidinfo"] = (u, q) => Ok(u, q, "grb", GlobalBoss() == null ? new List<object>() : Json.List(global_boss.id, global_boss.level,
 			global_boss.hp, global_boss.hp_max, global_boss.found, global_boss.status == 1 ? 1 : 0), "my_rank", MyRank(u, global_boss),
-			"ranker_list", Rankers(global_boss, Json.I(q, "ranker_count", 20)), "remain_piece", 0, "piece", new List<object>(), "next", 0,
+			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", u.pieces, "piece", new List<object>(),
+			"next", NextRank(global_boss, 1, Json.I(q, "ranker_count", 20)),
 			"friend_rank", new List<object>());
-		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start_rank", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "ranker_count", 20)),
-			"next", 0);
+		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "start", 1),
+			Json.I(q, "end", 20)), "next", NextRank(GlobalBoss(), Json.I(q, "start", 1), Json.I(q, "end", 20)));
 		map["Qentglobalraid"] = (u, q) => EnterRaid(u, q, GlobalBoss());
 		map["Qresultglobalraid"] = (u, q) => RaidResult(u, q, "grb");
 		map["Qcrewraidinfo"] = (u, q) =>
 		{
 			if (u.crew_uid == 0) return Err(q, -1727);
 			Boss b = CrewBoss(u);
+			if (b == null) return Ok(u, q, "crb", new List<object>(), "my_crb_info", Json.List(0, 0, 0, 0), "crewraid_ranking", new List<object>(), "next", 0);
 			List<object> ranking = b.damage.OrderByDescending(kv => kv.Value).Select(kv => (object)Json.List(0, data.card_ids[0], "c",
-				kv.Key == u.uid ? u.nickname : kv.Key, kv.Key == u.uid ? u.level : 1, b.tries[kv.Key], kv.Value)).ToList();
+				b.who[kv.Key].nickname, b.who[kv.Key].level, b.tries[kv.Key], kv.Value)).ToList();
 			long mine;
 			b.damage.TryGetValue(u.uid, out mine);
 			return Ok(u, q, "crb", Json.List(b.id, b.level, b.hp_max, b.hp, b.found, b.status == 1 ? 1 : 0),
 				"my_crb_info", Json.List(0, mine, Tries(b, u), 0), "crewraid_ranking", ranking, "next", 0);
 		};
-		map["Qcrewraident"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : EnterRaid(u, q, CrewBoss(u));
+		map["Qcrewraident"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : CrewBoss(u) == null ? Err(q, NO_RAID_BOSS) : EnterRaid(u, q, CrewBoss(u));
 		map["Qcrewraidresult"] = (u, q) => RaidResult(u, q, "crb");
-		map["Qcrewraidlist"] = (u, q) => Ok(u, q, "crewraidlist", u.crew_uid == 0 || CrewBoss(u).status != 1 ? new List<object>()
-			: Json.List(Json.List(CrewBoss(u).uid, CrewBoss(u).id, CrewBoss(u).level, CrewBoss(u).hp_max, CrewBoss(u).hp)));
+		// DlgGuildRaid's rows: an area of the dungeons, the guild's boss there (0: none summoned)
+		map["Qcrewraidlist"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : Ok(u, q, "crewraidlist", data.Ids("DUNGEON_DATA")
+			.Select(id => data.Int("DUNGEON_DATA", id, GameData.DUNGEON_AREA)).Distinct().Take(5)
+			.Select(a => (object)Json.List(a, CrewBoss(u) != null && CrewBoss(u).area == a ? CrewBoss(u).id : 0)).ToList());
+		map["Qcrewraidsummon"] = QcrewraidSummon;
 	}
 
 	// every player finds one raid boss of a made-up player; a beaten one is followed by a stronger one
@@ -105,7 +113,8 @@ public partial class Commands
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, -1908);
 		fighting[u.uid] = b;
 		UserState.CardRec c = new UserState.CardRec { uid = b.uid, id = b.id, ap = b.ap, dp = b.dp, hp = (int)b.hp, skills = b.skills };
-		return Ok(u, q, "dst_party", Json.List(UserState.CardRow(c)));
+		return Ok(u, q, "dst_party", Json.List(UserState.CardRow(c)), "w_reward", new Dictionary<string, object> { { "coin", 500 * b.level },
+			{ "exp", 50 * b.level }, { "fp", 0 } });
 	}
 
 	// cres {"bres": "win"} or {"bres": "lose", "dst_party": [[card id, hp left], ...]}
@@ -134,17 +143,54 @@ public partial class Commands
 		return Ok(u, q, "echo", Json.B(q, "echo"), "levelup", u.level > level);
 	}
 
+	// a bonus item draw (a full gauge): a potion or coin; a piece draw: a card of the game
+	Dictionary<string, object> QbonusGacha(UserState u, Dictionary<string, object> q)
+	{
+		if (u.bonus_count == 0) return Err(q, SERVER_ERROR);
+		u.bonus_count--;
+		string[] kinds = { "hpo", "epo", "coin" };
+		string kind = kinds[rnd.Next(kinds.Length)];
+		if (kind == "coin") u.Add("coin", 1000);
+		else u.items[kind] = u.Item(kind) + 1;
+		return Ok(u, q, "reward", new Dictionary<string, object> { { kind, kind == "coin" ? 1000 : 1 } });
+	}
+
+	Dictionary<string, object> Qpiecegacha(UserState u, Dictionary<string, object> q)
+	{
+		if (u.pieces == 0) return Err(q, SERVER_ERROR);
+		u.pieces--;
+		int id = data.card_ids[rnd.Next(data.card_ids.Count)];
+		u.NewCard(id);
+		return Ok(u, q, "reward", new Dictionary<string, object> { { "card", id } }, "remain_piece", u.pieces);
+	}
+
 	Boss GlobalBoss()
 	{
 		if (global_boss == null || global_boss.status != 1) global_boss = NewBoss(global_boss == null ? 1 : global_boss.level + 1, 10);
 		return global_boss;
 	}
 
+	// the guild's summoned boss while it lives
 	Boss CrewBoss(UserState u)
 	{
 		Boss b;
-		if (!crew_bosses.TryGetValue(u.crew_uid, out b) || b.status != 1) crew_bosses[u.crew_uid] = b = NewBoss(b == null ? 1 : b.level + 1, 5);
-		return b;
+		return crew_bosses.TryGetValue(u.crew_uid, out b) && b.status == 1 ? b : null;
+	}
+
+	// a full gauge (CREW_RAID_GAUGE, as ScExplore reads it) summons the guild's boss in the area; each summon is a level stronger
+	Dictionary<string, object> QcrewraidSummon(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		int area = Json.I(q, "areaid");
+		if (c == null) return Err(q, NO_CREW);
+		if (c.raid_gauge < CREW_RAID_GAUGE || CrewBoss(u) != null) return Err(q, SERVER_ERROR);
+		Boss last;
+		crew_bosses.TryGetValue(c.uid, out last);
+		Boss b = NewBoss(last == null ? 1 : last.level + 1, 5);
+		b.area = area;
+		crew_bosses[c.uid] = b;
+		c.raid_gauge -= CREW_RAID_GAUGE;
+		return Ok(u, q, "crew_raid_gauge", c.raid_gauge);
 	}
 
 	int Tries(Boss b, UserState u)
@@ -160,23 +206,32 @@ public partial class Commands
 		b.damage.TryGetValue(u.uid, out d);
 		b.damage[u.uid] = d + Math.Max(0, dmg);
 		b.tries[u.uid] = Tries(b, u) + 1;
+		b.who[u.uid] = u;
 	}
 
-	// Rglobalraidinfo's my_rank: damage, rank, last rank, record, tries, date, server time, average
+	// Rglobalraidinfo's my_rank in RaidInfo.Init's order (Protocol_Game hands it on as it comes): season damage, top hits, rank,
+	// day's damage, last hits, tries, combo end time (none), season rank in tenths of a percent
 	List<object> MyRank(UserState u, Boss b)
 	{
 		long d;
+		int last, top;
 		b.damage.TryGetValue(u.uid, out d);
+		b.last_hits.TryGetValue(u.uid, out last);
+		b.top_hits.TryGetValue(u.uid, out top);
 		int rank = d == 0 ? 0 : 1 + b.damage.Values.Count(x => x > d);
-		int n = Tries(b, u);
-		return Json.List(d, rank, 0, d, n, 0, UserState.Now, n == 0 ? 0 : (int)(d / n));
+		return Json.List(d, top, rank, d, last, Tries(b, u), 0, rank == 0 ? 0 : rank * 1000 / b.damage.Count);
 	}
 
-	// ranker rows: uid, name, level, leader card, party rank, damage, tries, vip
-	List<object> Rankers(Boss b, int count)
+	// ranker rows from rank start on: uid, name, level, leader card, party rank, damage, tries, vip
+	List<object> Rankers(Boss b, int start, int count)
 	{
-		return b.damage.OrderByDescending(kv => kv.Value).Take(Math.Max(1, count)).Select(kv => (object)Json.List(int.Parse(kv.Key),
-			kv.Key, 1, data.card_ids[0], "c", kv.Value, b.tries[kv.Key], 0)).ToList();
+		return b.damage.OrderByDescending(kv => kv.Value).Skip(Math.Max(0, start - 1)).Take(Math.Max(1, count)).Select(kv => (object)Json.List(
+			int.Parse(kv.Key), b.who[kv.Key].nickname, b.who[kv.Key].level, MemberCard(b.who[kv.Key]), "c", kv.Value, b.tries[kv.Key], 0)).ToList();
+	}
+
+	int NextRank(Boss b, int start, int count)
+	{
+		return b.damage.Count >= start + count ? 1 : 0;
 	}
 
 	// Rentglobalraid / Rcrewraident: the player's party and the boss as a fighter (grb: uid, type, [ids], ap, dp, max hp, hp, 3 skills,
@@ -206,10 +261,24 @@ public partial class Commands
 		b.hp -= dmg;
 		if (b.hp == 0) b.status = 2;
 		Hit(u, b, dmg);
-		int level = u.level;
+		int hits = Json.I(q, "hits", 0), top;
+		b.last_hits[u.uid] = hits;
+		b.top_hits[u.uid] = Math.Max(hits, b.top_hits.TryGetValue(u.uid, out top) ? top : 0);
+		int level = u.level, piece = 0;
+		if (key == "grb")
+		{
+			u.bonus_gauge += data.Int("DATA_CONST", "bonus_gauge_max", 0, 100) / 2;
+			if (u.bonus_gauge >= data.Int("DATA_CONST", "bonus_gauge_max", 0, 100))
+			{
+				u.bonus_gauge = 0;
+				u.bonus_count = Math.Min(u.bonus_count + 1, data.Int("DATA_CONST", "bonus_get_item_max", 0, 3));
+			}
+			u.pieces++;
+			piece = 1 + (Tries(b, u) - 1) % 4;
+		}
 		u.Add("coin", 100 * b.level);
 		u.Add("exp", 10 * b.level);
 		u.Add("fp", 10 * b.level);
-		return Ok(u, q, "echo", Json.Get(q, "echo"), "levelup", u.level > level, "complete_piece", 0, "piece_id", 0, "event_reward", 0);
+		return Ok(u, q, "echo", Json.Get(q, "echo"), "levelup", u.level > level, "complete_piece", 0, "piece_id", piece, "event_reward", 0);
 	}
 }

@@ -16,7 +16,7 @@ public class UserState
 
 	public class Mail
 	{
-		public int uid, type, item_id, item_qty;
+		public int uid, type, item_id, item_qty, status;	// card gifts (type 7): status 2 waiting, 0 received
 		public string from_uid, from_name, text;
 		public Dictionary<string, object> reward;	// gifts: {"coin": n} / {"card": card id} ...
 		public uint time;
@@ -48,6 +48,7 @@ public class UserState
 	public readonly List<int> titles = new List<int>(), albums = new List<int>(), achieve_done = new List<int>();
 	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;	// support_card: a card uid; profile_card: a card id (its image)
 	public int crew_uid, crew_pvp_point;
+	public int bonus_count, bonus_gauge, pieces;	// raid fights fill the bonus gauge (a full one is a bonus item draw) and give pieces
 	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
 	public int dun_id, dun_cell, dun_length, dun_mission;
@@ -102,9 +103,11 @@ public class UserState
 		letters.Add(NewMail(0, "9003", "Sora", "Hello, let's explore together.", null));
 	}
 
+	public static long clock_shift;	// seconds the server's clock runs ahead of this machine's (--clock)
+
 	public static uint Now
 	{
-		get { return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+		get { return (uint)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() + clock_shift); }
 	}
 
 	public CardRec NewCard(int id)
@@ -156,7 +159,8 @@ public class UserState
 	{
 		Dictionary<string, object> w = new Dictionary<string, object> {
 			{ "coin", coin }, { "cash", cash }, { "fp", fp }, { "en", Json.List(energy, energy_time) }, { "exp", exp },
-			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc } };
+			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc },
+			{ "bgi", Json.List(bonus_count, bonus_gauge, 0) } };
 		foreach (string k in item_keys) w[k] = Item(k);
 		return w;
 	}

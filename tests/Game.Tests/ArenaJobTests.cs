@@ -59,8 +59,17 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("screen", "dlg_rank_result", 40);
 			Assert.Contains("itm_arena_rank_2", p.Run("dump dlg_rank_result"));
 			string info = p.Run("dump pnl_arena_main");
-			Assert.Contains("lbl_count [UILabel] \"1/5\"", info);
+			Assert.Contains("lbl_count [UILabel] \"3/24\"", info);
 			Assert.DoesNotContain("lbl_rating [UILabel] \"1000\"", info);
+			Assert.Contains("itm_rank_reward_1", info);	// the rank rewards of the data, under the player's info
+			// the ranking: the player among the arena's rivals, by rating
+			p.Tap("dlg_rank_result/btn_close");
+			p.Tap("dlg_confirm");	// the "wait for the result" note under it
+			p.WaitFor("screen", "dialogs:\ninput");
+			p.Tap("pnl_arena_main/pnl_bottom/grp_button/btn_rank");
+			string rank = p.WaitFor("dump pnl_rank_info", "itm_arena_ranker_3");
+			Assert.Contains("lbl_name [UILabel] \"Ren\"", rank);
+			Assert.Contains("lbl_rating [UILabel] \"1500\"", rank);
 		}
 	}
 

@@ -49,4 +49,57 @@ public class MailJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_user_name [UILabel] \"Sora\"", box);
 		}
 	}
+
+	// typing is refused while the game holds input off, as during a dialog's opening or a request
+	internal static void Type(PlayerSession p, string path, string text)
+	{
+		p.WaitFor("screen", "input on");
+		Assert.Contains("typed", p.Run("type " + path + " " + text));
+	}
+
+	// from the lobby: the friend search finds the player of that name (the only row once it answered); his profile opens
+	// (a first tap on a row may only focus it)
+	internal static void OpenProfile(PlayerSession p, string name)
+	{
+		p.Tap("btn_menu");
+		p.Tap("btn_search_user");
+		p.WaitFor("dump grp_search_list", "itm_friend_0");
+		Type(p, "grp_id/ipt_id", name);
+		p.Tap("btn_basic_search");
+		string found = "";
+		for (int i = 0; i < 30 && !(found.Contains("\"" + name + "\"") && !found.Contains("itm_friend_1")); i++)
+		{
+			p.Run("wait 1");
+			found = p.Run("dump grp_search_list");
+		}
+		for (int i = 0; i < 3 && !p.Run("screen").Contains("pnl_user_info"); i++)
+		{
+			p.Tap("grp_search_list/itm_friend_0");
+			p.Run("wait 2");
+		}
+		p.WaitFor("dump pnl_user_info/grp_detail_info_top", "\"" + name + "\"");
+	}
+
+	// one player finds the other, writes him a letter from his profile; the other reads it in his letters
+	[Fact]
+	public void ALetterWrittenToAnotherPlayerArrivesInHisLetters()
+	{
+		using (PlayerSession aki = new PlayerSession(server, 0, "Aki"))
+		using (PlayerSession bo = new PlayerSession(server, 0, "Bo"))
+		{
+			aki.StartToLobby();
+			bo.StartToLobby();
+			OpenProfile(aki, "Bo");
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_mail");
+			aki.WaitFor("screen", "dlg_send_letter_eng");
+			Type(aki, "dlg_send_letter_eng/grp_send_letter/ipt_msg", "Shall we explore together?");
+			aki.Tap("dlg_send_letter_eng/grp_send_letter/btn_send");
+			aki.WaitFor("dump dlg_confirm", "Send mail");
+			bo.Tap("btn_phone");
+			bo.WaitFor("screen", "pnl_mail_list");
+			bo.Tap("btn_mail_box");
+			string box = bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "Shall we explore together?");
+			Assert.Contains("lbl_user_name [UILabel] \"Aki\"", box);
+		}
+	}
 }
