@@ -16,11 +16,13 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		using (PlayerSession p = new PlayerSession(server))
 		{
 			DungeonJobTests.EnterFirstDungeon(p);
-			// cells are drawn on the dungeon's chances; the last of its ten is always a battle
+			// cells are drawn on the dungeon's chances; the last of its ten is the boss
 			for (int i = 0; i < 10 && !p.Run("screen").Contains("pnl_battle_normal"); i++)
 			{
 				p.Tap("btn_card_0");
 				p.Run("wait 6");
+				// a passer-by met on the way asks to be invited: passed by
+				if (p.Run("screen").Contains("dlg_meet_friend")) p.Tap("dlg_meet_friend/btn_ignore");
 			}
 			p.Tap("btn_quickly");
 			string win = p.WaitFor("dump pnl_battle_result_win", "lbl_coin", 90);
