@@ -200,7 +200,7 @@ public partial class Commands
 			"root_of_darkness", u.darkness_record, "server_time", UserState.Now,
 			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", Boosts(u), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
-			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>());
+			"crew_bonus", BonusRows(u), "disuse_crew_bonus", DisusedBonus(u));
 	}
 
 	Dictionary<string, object> Qcheckattendance(UserState u, Dictionary<string, object> q)

@@ -23,11 +23,13 @@ public partial class Commands
 		public readonly Dictionary<string, string> notes = new Dictionary<string, string>();	// applicant uid -> the message sent with the application
 		public readonly Dictionary<string, int[]> points = new Dictionary<string, int[]>();	// member uid -> contribution: total, week
 		public readonly List<Guardian> guardians = new List<Guardian>();
+		public readonly Dictionary<int, int> bonus = new Dictionary<int, int>();	// CREW_BONUS id -> level
 	}
 
 	const int NO_CREW = -1727, GUARDIANS_PER_CREW = 3, PUSHES_PER_DAY = 3, CREW_RAID_GAUGE = 5000;
 	readonly Dictionary<int, Crew> crews = new Dictionary<int, Crew>();
 	int next_crew_uid = 100, next_guardian_uid = 1;
+	readonly Dictionary<string, List<object>> disused_bonus = new Dictionary<string, List<object>>();	// member uid -> bonus ids turned off
 
 	void AddGuild()
 	{
@@ -47,8 +49,8 @@ public partial class Commands
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
 		map["Qcrewcheck"] = (u, q) => R("Rcrewcheck", "crewuid", u.crew_uid, "crewname", u.crew_name);
-		map["Qcrewbonusupgrade"] = (u, q) => MyCrew(u) == null ? Err(q, NO_CREW) : Ok(u, q, "c_wallet", CrewWallet(MyCrew(u)),
-			"crew_bonus", Json.List(Json.I(q, "bonus_id"), Json.I(q, "next_level")));
+		map["Qcrewbonusupgrade"] = Qcrewbonusupgrade;
+		map["QdisuseCrewBonus"] = QdisuseCrewBonus;
 	}
 
 	Crew NewCrew(string name, int kind, object leader)
@@ -225,7 +227,7 @@ public partial class Commands
 		Guardian lead = c.guardians.Find(g => g.status == UserState.IN_PARTY);
 		return Ok(u, q, "crewinfo", Json.List(c.name, c.kind, c.greeting, string.Empty, c.apply, c.members.Count, c.level,
 			c.semileader, int.Parse(MemberUid(c.members[0])), lead != null ? lead.id : 0, c.exp, c.fm, c.up, c.coin),
-			"crew_bonus", new List<object>(), "disuse_crew_bonus", new List<object>(), "lastweek_count", 0);
+			"crew_bonus", BonusRows(u), "disuse_crew_bonus", DisusedBonus(u), "lastweek_count", 0);
 	}
 
 	Dictionary<string, object> Qcrewinfo(UserState u, Dictionary<string, object> q)
@@ -378,6 +380,53 @@ public partial class Commands
 		c.fm -= fm;
 		c.level = next;
 		return Ok(u, q, "c_wallet", CrewWallet(c));
+	}
+
+	// a CREW_BONUS bought (level 1) or upgraded at the CREW_LEVEL costs of its next level, less crew_bonus_discount
+	// for a bonus of the guild's own symbol (bonus type - 1, as ScGuildBonus makes its kind)
+	Dictionary<string, object> Qcrewbonusupgrade(UserState u, Dictionary<string, object> q)
+	{
+		Crew c = MyCrew(u);
+		if (c == null) return Err(q, NO_CREW);
+		int id = Json.I(q, "bonus_id"), next = Json.I(q, "next_level"), level;
+		c.bonus.TryGetValue(id, out level);
+		if (data.Row("CREW_BONUS", id) == null || data.Row("CREW_LEVEL", next) == null || next != level + 1) return Err(q, SERVER_ERROR);
+		double discount = data.Int("CREW_BONUS", id, 0) - 1 == c.kind ? Convert.ToDouble(data.Cell("DATA_CONST", "crew_bonus_discount", 0)) : 0;
+		int[] cost = new int[3];
+		for (int i = 0; i < 3; i++) cost[i] = data.Int("CREW_LEVEL", next, i) - (int)(data.Int("CREW_LEVEL", next, i) * discount);
+		if (c.up < cost[0] || c.coin < cost[1] || c.fm < cost[2]) return Err(q, NOT_ENOUGH_CASH);
+		c.up -= cost[0];
+		c.coin -= cost[1];
+		c.fm -= cost[2];
+		c.bonus[id] = next;
+		return Ok(u, q, "c_wallet", CrewWallet(c), "crew_bonus", Json.List(id, next));
+	}
+
+	// the guild's bonuses as [id, level] rows, and the ones this member turned off
+	List<object> BonusRows(UserState u)
+	{
+		List<object> rows = new List<object>();
+		Crew c = MyCrew(u);
+		if (c != null) foreach (KeyValuePair<int, int> b in c.bonus) rows.Add(Json.List(b.Key, b.Value));
+		return rows;
+	}
+
+	List<object> DisusedBonus(UserState u)
+	{
+		List<object> ids;
+		if (!disused_bonus.TryGetValue(u.uid, out ids)) disused_bonus[u.uid] = ids = new List<object>();
+		return ids;
+	}
+
+	Dictionary<string, object> QdisuseCrewBonus(UserState u, Dictionary<string, object> q)
+	{
+		List<object> ids = DisusedBonus(u);
+		foreach (int id in Json.Ints(q, "bonusids"))
+		{
+			ids.Remove(id);
+			if (!Json.B(q, "type")) ids.Add(id);
+		}
+		return Ok(u, q, "disuse_crew_bonus", ids);
 	}
 
 	// ---- guardian cards ----------------------------------------------------------------------------------

@@ -45,7 +45,6 @@ public partial class Commands
 		map["Qcrewbattleduninfo"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
 			(u, q) => Ok(u, q);
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
-		map["QdisuseCrewBonus"] = (u, q) => Ok(u, q, "disuse_crew_bonus", none);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
 		map["QbonusGacha"] = QbonusGacha;
 		map["Qpiecegacha"] = Qpiecegacha;

@@ -130,6 +130,35 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
+	// a level-15 member (the server's 3800-3849 range: 1000 upgrade points) donates; the guild buys the bonus of its own symbol
+	// at the next level's CREW_LEVEL cost less the data's discount
+	[Fact]
+	public void MemberDonatesAndTheGuildBuysABonus()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3801))
+		{
+			p.StartToLobby();
+			JoinGuild(p, "itm_guild_list_0");
+			Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_management");
+			Tap(p, "pnl_guild_management/pnl_mid/btn_crew_user_information");
+			Tap(p, "pnl_guild_management/pnl_bottom/grp_button/grp_tab_2/btn_guild_donate");
+			p.WaitFor("screen", "input on");
+			p.Run("type dlg_guild_donate/grp_guild_up 1000");
+			p.Run("type dlg_guild_donate/grp_guild_coin 9000");
+			Tap(p, "dlg_guild_donate/btn_ok");
+			Tap(p, "dlg_confirm");
+			Tap(p, "pnl_guild_management/pnl_bottom/grp_button/btn_back");
+			Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_bonus");
+			Tap(p, "pnl_guild_bonus/pnl_mid/btn_skypia_bonus");
+			Tap(p, "itm_guild_bonus_0");
+			Tap(p, "itm_guild_bonus_0");
+			Assert.Contains("lbl_guild_up [UILabel] \"900\"", p.WaitFor("dump dlg_guild_bonus_first", "lbl_guild_up"));
+			Tap(p, "dlg_guild_bonus_first/btn_ok");
+			p.WaitFor("dump dlg_confirm", "Crew bonus upgrade Banner of Guard Lv1");
+			Assert.Contains("lbl_level [UILabel] \"Lv.1\"", p.Run("dump pnl_guild_bonus/pnl_mid/grp_grid"));
+		}
+	}
+
 	[Fact]
 	public void CreatingAGuildBelowItsLevelIsRefused()
 	{
