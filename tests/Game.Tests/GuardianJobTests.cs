@@ -26,4 +26,40 @@ public class GuardianJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_level [UILabel] \"Lv.1\"", list);
 		}
 	}
+
+	// a level-15 leader (the server's 3800-3849 range: 1000 upgrade points) makes a guild, donates and draws a guardian with the
+	// guild's points at the price Rcrewgachacost gives
+	[Fact]
+	public void LeaderDrawsAGuardian()
+	{
+		using (PlayerSession p = new PlayerSession(server, 3803))
+		{
+			p.StartToLobby();
+			GuildJobTests.Tap(p, "pnl_main_community/pnl_bottom/grp_button/btn_guild");
+			GuildJobTests.Tap(p, "dlg_guild_join_check/btn_crew_create");
+			p.WaitFor("screen", "input on");
+			p.Run("type dlg_guild_set_up/grp_guild_name/ipt_guild_name Larks");
+			GuildJobTests.Tap(p, "dlg_guild_set_up/grp_guild_simbol/btn_simbol_devil");
+			GuildJobTests.Tap(p, "dlg_guild_set_up/btn_ok");
+			GuildJobTests.Tap(p, "dlg_confirm");
+			GuildJobTests.Tap(p, "pnl_main_community/pnl_bottom/grp_button/btn_guild");
+			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_management");
+			GuildJobTests.Tap(p, "pnl_guild_management/pnl_mid/btn_crew_user_information");
+			GuildJobTests.Tap(p, "pnl_guild_management/pnl_bottom/grp_button/grp_tab_2/btn_guild_donate");
+			p.WaitFor("screen", "input on");
+			p.Run("type dlg_guild_donate/grp_guild_up 1000");
+			p.Run("type dlg_guild_donate/grp_guild_coin 1000");
+			GuildJobTests.Tap(p, "dlg_guild_donate/btn_ok");
+			GuildJobTests.Tap(p, "dlg_confirm");
+			GuildJobTests.Tap(p, "pnl_guild_management/pnl_bottom/grp_button/btn_back");
+			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guardian_devil");
+			GuildJobTests.Tap(p, "pnl_guild_guardian_devil/pnl_bottom/btn_gacha");
+			Assert.Contains("lbl_guild_up [UILabel] \"100\"", p.WaitFor("dump pnl_gacha_guardian_devil", "lbl_guild_up"));
+			GuildJobTests.Tap(p, "pnl_gacha_guardian_devil/pnl_mid/grp_normal/btn_gacha");
+			p.WaitFor("screen", "pnl_card_get_result [ScGuardianGetResult]");
+			GuildJobTests.Tap(p, "pnl_card_get_result");
+			GuildJobTests.Tap(p, "pnl_guardian_result_gacha/pnl_bottom/grp_button/btn_back");
+			p.WaitFor("dump pnl_guild_guardian_devil/pnl_mid/grp_guild_card", "lbl_card_now [UILabel] \"4\"");
+		}
+	}
 }
