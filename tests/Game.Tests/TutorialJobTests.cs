@@ -26,6 +26,13 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
 	}
 
+	// a swipe on the tutorial lobby, then its dump once it holds the text
+	static void Swipe(PlayerSession p, int dx, string text)
+	{
+		p.Run("drag pnl_main_slide_tuto/grid " + dx + " 0");
+		p.WaitFor("dump pnl_main_slide_tuto", text);
+	}
+
 	[Fact]
 	public void NewMemberPlaysTheFirstRunStoriesThenReachesTheLobby()
 	{
@@ -47,7 +54,14 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_item_name [UILabel] \"Pixie\"", story1);
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
 			Tap(p, "dlg_confirm", "dump pnl_start_tutorial", "GuiTutoStart");
-			PlayStory(p, "pnl_start_tutorial");
+			// the guided lobby tour (Tutorial_1-17): a swipe to each page an arrow points to; that page's buttons are shown
+			Tap(p, "pnl_start_tutorial", "dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
+			Swipe(p, -400, "pnl_main_management(Clone)");
+			Swipe(p, 400, "ani_tutorial_effect_arrow_left");
+			Swipe(p, 400, "(Clone)\n      ani_tutorial_effect_arrow_left");
+			p.Run("drag pnl_main_slide_tuto/grid -400 0");
+			p.WaitFor("dump pnl_request", "ani_touch_screen");
+			Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
 			// the tutorial done: the full patch, the title again, login, the lobby
 			Tap(p, "dlg_request_clear", "screen", "pnl_title");
 			p.StartToLobby(true);
