@@ -30,26 +30,7 @@ public class ArenaJobTests : IClassFixture<ServerFixture>
 		using (PlayerSession p = new PlayerSession(server, 3750))
 		{
 			p.StartToLobby();
-			foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
-			{
-				p.WaitFor("dump dlg_confirm", offer);
-				p.Tap("dlg_confirm");
-				p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
-				p.Tap("pnl_start_tutorial");
-				if (offer == "Tutorial arena start")
-				{
-					p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
-					p.Run("drag pnl_main_slide_tuto/grid -400 0");
-					p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
-					p.Tap("btn_user_pvp");
-				}
-				p.WaitFor("dump pnl_request", "ani_touch_screen");
-				p.Tap("pnl_request");
-				p.WaitFor("screen", "dlg_request_clear");
-				p.Tap("dlg_request_clear");
-			}
-			p.WaitFor("screen", "dlg_login_event");
-			p.PassLoginEvent();
+			p.PlayLevelTenTutorials();
 			p.Run("click btn_user_pvp");
 			Assert.Contains("lbl_rating [UILabel] \"1000\"", p.WaitFor("dump pnl_arena_main", "lbl_rating"));
 			p.Run("click btn_battle");

@@ -48,26 +48,7 @@ public class GuildJobTests : IClassFixture<ServerFixture>
 	// test does), makes a guild and stands on its home
 	public static void CreateGuild(PlayerSession p, string name)
 	{
-		foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
-		{
-			p.WaitFor("dump dlg_confirm", offer);
-			p.Tap("dlg_confirm");
-			p.WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
-			p.Tap("pnl_start_tutorial");
-			if (offer == "Tutorial arena start")
-			{
-				p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
-				p.Run("drag pnl_main_slide_tuto/grid -400 0");
-				p.WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
-				p.Tap("btn_user_pvp");
-			}
-			p.WaitFor("dump pnl_request", "ani_touch_screen");
-			p.Tap("pnl_request");
-			p.WaitFor("screen", "dlg_request_clear");
-			p.Tap("dlg_request_clear");
-		}
-		p.WaitFor("screen", "dlg_login_event");
-		p.PassLoginEvent();
+		p.PlayLevelTenTutorials();
 		TapGuildButton(p, "dlg_guild_join_check");
 		Tap(p, "dlg_guild_join_check/btn_crew_create");
 		p.WaitFor("dump dlg_guild_set_up", "Crew insert crew name");

@@ -152,6 +152,32 @@ public sealed class PlayerSession : IDisposable
 		}
 	}
 
+	// a level-10 member's first lobby offers the merge tutorial, then the arena one (a swipe to the community page and a tap
+	// on btn_user_pvp): each is played; then the day's login event
+	public void PlayLevelTenTutorials()
+	{
+		foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
+		{
+			WaitFor("dump dlg_confirm", offer);
+			Tap("dlg_confirm");
+			WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
+			Tap("pnl_start_tutorial");
+			if (offer == "Tutorial arena start")
+			{
+				WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
+				Run("drag pnl_main_slide_tuto/grid -400 0");
+				WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
+				Tap("btn_user_pvp");
+			}
+			WaitFor("dump pnl_request", "ani_touch_screen");
+			Tap("pnl_request");
+			WaitFor("screen", "dlg_request_clear");
+			Tap("dlg_request_clear");
+		}
+		WaitFor("screen", "dlg_login_event");
+		PassLoginEvent();
+	}
+
 	public void Dispose()
 	{
 		try { player.StandardInput.WriteLine("quit"); player.WaitForExit(10000); } catch (IOException) { }
