@@ -30,6 +30,8 @@ public class GameServer
 	static long[] tutorial_members = { 3500, 3599 };
 	// members in this range (from-to) begin as players of level 10, past the arena's level gate
 	static long[] veteran_members = { 3750, 3799 };
+	// members in this range (from-to) begin at level 15 with none of the level tutorials done: merge, arena and skill swap are offered in turn
+	static long[] level15_members = { 3740, 3749 };
 	// members in this range (from-to) begin at level 15, where the skill swap opens, with spare cards to upgrade, fuse and swap
 	static long[] expert_members = { 3800, 3849 };
 	// members in this range (from-to) begin at level 40, where the first absorb slot opens, past the lobby tutorials, with three unique cards
@@ -46,6 +48,7 @@ public class GameServer
 			if (args[i] == "--port") port = int.Parse(args[++i]);
 			else if (args[i] == "--tutorial-members") tutorial_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--veteran-members") veteran_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
+			else if (args[i] == "--level15-members") level15_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--expert-members") expert_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--level40-members") level40_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
@@ -153,6 +156,7 @@ public class GameServer
 			user = new UserState(data, member_no, Json.S(req, "nickName") ?? ("user" + member_no));
 			if (member_no >= tutorial_members[0] && member_no <= tutorial_members[tutorial_members.Length - 1]) user.stories.Clear();
 			if (member_no >= veteran_members[0] && member_no <= veteran_members[veteran_members.Length - 1]) user.Add("exp", data.Int("USER_EXP", 10, 0));
+			if (member_no >= level15_members[0] && member_no <= level15_members[level15_members.Length - 1]) user.Add("exp", data.Int("USER_EXP", 15, 0));
 			if (member_no >= expert_members[0] && member_no <= expert_members[expert_members.Length - 1]) commands.MakeExpert(user);
 			if (member_no >= level40_members[0] && member_no <= level40_members[level40_members.Length - 1])
 			{

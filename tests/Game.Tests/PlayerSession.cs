@@ -152,30 +152,99 @@ public sealed class PlayerSession : IDisposable
 		}
 	}
 
-	// a level-10 member's first lobby offers the merge tutorial, then the arena one (a swipe to the community page and a tap
-	// on btn_user_pvp): each is played; then the day's login event
+	// a level-10 member's first lobby offers the merge tutorial, then the arena one: each is played; then the day's login event
 	public void PlayLevelTenTutorials()
 	{
-		foreach (string offer in new[] { "Tutorial merge start", "Tutorial arena start" })
-		{
-			WaitFor("dump dlg_confirm", offer);
-			Tap("dlg_confirm");
-			WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
-			Tap("pnl_start_tutorial");
-			if (offer == "Tutorial arena start")
-			{
-				WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
-				Run("drag pnl_main_slide_tuto/grid -400 0");
-				WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect(Clone)");
-				Tap("btn_user_pvp");
-			}
-			WaitFor("dump pnl_request", "ani_touch_screen");
-			Tap("pnl_request");
-			WaitFor("screen", "dlg_request_clear");
-			Tap("dlg_request_clear");
-		}
+		PlayMergeTutorial();
+		PlayArenaTutorial();
 		WaitFor("screen", "dlg_login_event");
 		PassLoginEvent();
+	}
+
+	// a level tutorial offered on arrival in the lobby: the offer, then the tutorial's start panel
+	void StartTutorial(string offer)
+	{
+		WaitFor("dump dlg_confirm", offer);
+		Tap("dlg_confirm");
+		WaitFor("dump pnl_start_tutorial", "GuiTutoStart");
+		Tap("pnl_start_tutorial");
+	}
+
+	// taps, each once its screen shows the tutorial's pointer: pairs of that screen and the object tapped
+	void GuidedTaps(params string[] screen_path)
+	{
+		for (int i = 0; i < screen_path.Length; i += 2)
+		{
+			WaitFor("dump " + screen_path[i] + "/ani_tutorial_effect", "ani_tutorial_effect(Clone)");
+			Tap(screen_path[i + 1]);
+		}
+	}
+
+	// a tutorial's result screen: its dump once shown, then a tap on it (or on its button)
+	string ResultTap(string screen, string path)
+	{
+		string shown = WaitFor("dump " + screen, "GuiTuto");
+		Run("wait 1");
+		Tap(path);
+		return shown;
+	}
+
+	// the tutorial's clear mark, then its reward dialog, back to the lobby
+	void ClearTutorial()
+	{
+		WaitFor("dump pnl_request", "ani_touch_screen");
+		Tap("pnl_request");
+		WaitFor("screen", "dlg_request_clear");
+		Tap("dlg_request_clear");
+	}
+
+	// the merge tutorial (10001): a swipe to the management page, its merge button; on the merge screen the base card and the
+	// material picked from the tutorial's card list, the merge (its result returned); the recontract tab: the card, the
+	// recontract, its result, the option tab; the upgrade tab
+	public string PlayMergeTutorial()
+	{
+		StartTutorial("Tutorial merge start");
+		WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_left");
+		Run("drag pnl_main_slide_tuto/grid 400 0");
+		const string list = "pnl_own_card_list/pnl_mid/grp_tuto/grp_card_front";
+		GuidedTaps("pnl_main_slide_tuto", "btn_merge_devil", "pnl_devil_work", "grp_btn_left", "pnl_own_card_list", list,
+			"pnl_devil_work", "grp_btn_right", "pnl_own_card_list", list, "pnl_devil_work", "grp_merge_devil_btn/grp_button/btn_decision");
+		string merged = ResultTap("pnl_merge_devil_result", "pnl_merge_devil_result");
+		GuidedTaps("pnl_devil_work", "grp_tap_btn/btn_recontract", "pnl_devil_work", "card_select_outline", "pnl_own_card_list", list,
+			"pnl_devil_work", "grp_recontract_btn/grp_button/btn_recontract");
+		ResultTap("pnl_recontract_result", "pnl_recontract_result");
+		GuidedTaps("pnl_devil_work", "grp_tab_btn/btn_option_recontract", "pnl_devil_work", "grp_tap_btn/btn_upgrade");
+		ClearTutorial();
+		return merged;
+	}
+
+	// the arena tutorial (10002): a swipe to the community page, the arena button; the tutorial's arena screen (returned)
+	public string PlayArenaTutorial()
+	{
+		StartTutorial("Tutorial arena start");
+		WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_right");
+		Run("drag pnl_main_slide_tuto/grid -400 0");
+		GuidedTaps("pnl_main_slide_tuto", "btn_user_pvp");
+		string arena = WaitFor("dump pnl_arena_main", "GuiTutoArena");
+		ClearTutorial();
+		return arena;
+	}
+
+	// the skill-swap tutorial (10003): a swipe to the management page, the merge button, the skill-swap tab; the base card and
+	// the sub card picked from the tutorial's card list, the sub card's skill, the swap, the decision; its result (returned)
+	public string PlaySkillSwapTutorial()
+	{
+		StartTutorial("Tutorial skillswap start");
+		WaitFor("dump pnl_main_slide_tuto", "ani_tutorial_effect_arrow_left");
+		Run("drag pnl_main_slide_tuto/grid 400 0");
+		const string list = "pnl_own_card_list/pnl_mid/grp_tuto/grp_card_front";
+		GuidedTaps("pnl_main_slide_tuto", "btn_merge_devil", "pnl_devil_work", "grp_tap_btn/btn_skill_swap",
+			"pnl_devil_work", "btn_base_card_select", "pnl_own_card_list", list, "pnl_devil_work", "btn_victim_card_select",
+			"pnl_own_card_list", list, "pnl_devil_work", "dlg_card_front_2/dspr_icon_skill_1", "pnl_devil_work", "btn_skill_select",
+			"pnl_devil_work", "btn_skill_learn");
+		string swapped = ResultTap("pnl_skill_swap_result", "pnl_skill_swap_result/pnl_mid/btn_ok");
+		ClearTutorial();
+		return swapped;
 	}
 
 	public void Dispose()

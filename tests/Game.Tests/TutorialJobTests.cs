@@ -69,17 +69,19 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// a level-10 member (the server's 3750-3799 range) is offered the merge tutorial on arrival; once played, the arena one
+	// a level-15 member (the server's 3740-3749 range) is offered the merge, arena and skill-swap tutorials in turn on arrival; each
+	// plays its guided steps to its clear and back to the lobby
 	[Fact]
-	public void LevelTenMemberPlaysTheMergeTutorialThenIsOfferedTheArenaOne()
+	public void LevelFifteenMemberPlaysTheMergeArenaAndSkillSwapTutorials()
 	{
-		using (PlayerSession p = new PlayerSession(server, 3798))
+		using (PlayerSession p = new PlayerSession(server, 3740))
 		{
 			p.StartToLobby();
-			Assert.Contains("Tutorial merge start", p.WaitFor("dump dlg_confirm", "lbl_content"));
-			Tap(p, "dlg_confirm", "dump pnl_start_tutorial", "GuiTutoStart");
-			PlayStory(p, "pnl_start_tutorial");
-			Assert.Contains("Tutorial arena start", Tap(p, "dlg_request_clear", "dump dlg_confirm", "Tutorial arena start"));
+			Assert.Contains("lbl_ap_total [UILabel] \"1125\"", p.PlayMergeTutorial());	// the evolved card
+			Assert.Contains("lbl_level [UILabel] \"Lv.15\"", p.PlayArenaTutorial());
+			string swapped = p.PlaySkillSwapTutorial();	// the base card's skill 10 swapped for the sub card's skill 2
+			Assert.Contains("dspr_skill_icon_1 [UISprite] (skill_10)\n      dspr_skill_icon_2 [UISprite] (skill_2)", swapped);
+			p.WaitFor("screen", "dlg_login_event");
 		}
 	}
 }
