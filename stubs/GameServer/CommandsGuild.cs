@@ -51,6 +51,7 @@ public partial class Commands
 		map["Qcrewcheck"] = (u, q) => R("Rcrewcheck", "crewuid", u.crew_uid, "crewname", u.crew_name);
 		map["Qcrewbonusupgrade"] = Qcrewbonusupgrade;
 		map["QdisuseCrewBonus"] = QdisuseCrewBonus;
+		AddCrewPvp();
 	}
 
 	Crew NewCrew(string name, int kind, object leader)

@@ -42,7 +42,7 @@ public partial class Commands
 		// guild extras, guild raid, global raid: state-less answers with the fields their handlers read
 		List<object> none = new List<object>();
 		Dictionary<string, object> nothing = new Dictionary<string, object>();
-		map["Qcrewbattleduninfo"] = map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
+		map["Qcrewpreskillswap"] = map["Qcrewskillswap"] =
 			(u, q) => Ok(u, q);
 		map["Qcrewgiftbadgemulty"] = (u, q) => Ok(u, q, "badge_count", 0, "badge_userlist", none);
 		map["Qkakaoheart"] = (u, q) => Ok(u, q, "heartcnt", u.heart_count);
@@ -83,6 +83,7 @@ public partial class Commands
 		foreach (string id in data.Ids("DUNGEON_DATA"))
 		{
 			if (data.Int("DUNGEON_DATA", id, GameData.DUNGEON_WORLD, 1) != world) continue;
+			if (CrewPvpDungeon(int.Parse(id)) && Occupier(data.Int("DUNGEON_DATA", id, GameData.DUNGEON_AREA)) == null) continue;
 			// DungeonData's order: id, name id, area, cleared, event, energy, fp, ec, silver, min/max level, clears, entries, limit,
 			// clear point, hidden, type
 			int clears;
@@ -90,10 +91,10 @@ public partial class Commands
 			rows.Add(Json.List(int.Parse(id), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_NAME), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_AREA),
 				clears > 0 ? 1 : 0, 0, data.Int("DUNGEON_DATA", id, GameData.DUNGEON_ENERGY), 0, 0, 0,
 				data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL, 1), data.Int("DUNGEON_DATA", id, GameData.DUNGEON_MIN_LEVEL + 1, 99),
-				clears, 0, 0, new Dictionary<string, object>(), 0, 0));
+				clears, 0, 0, new Dictionary<string, object>(), 0, CrewPvpDungeon(int.Parse(id)) ? CREW_PVP_TYPE : 0));
 		}
 		return R("Rdunlist", "crew_raid_gauge", CrewRaidGauge(u, 0), "dungeon", rows, "echo", Json.I(q, "echo"), "world_id", world,
-			"area_leader", new Dictionary<string, object>(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
+			"area_leader", AreaLeaders(), "event_area", new Dictionary<string, object>(), "boost_item", new List<object>(),
 			"relay_cost", null, "root_of_darkness", u.darkness_record, "root_of_darkness_relay", 0, "crack_reward", 0,
 			"crack_retry", 0, "time_dungeon_flag", false, "time_dungeon_end_time", 0);
 	}
@@ -111,7 +112,7 @@ public partial class Commands
 		u.dun_hp = new Dictionary<int, int>();
 		u.dun_wins = u.dun_loots = 0;
 		u.dun_mission_done = false;
-		return R("Rentdun", "echo", Json.Get(q, "echo") ?? Json.List(id, 0, 1, 1, 0), "wallet", u.Wallet(), "duntype", 0,
+		return R("Rentdun", "echo", Json.Get(q, "echo") ?? Json.List(id, 0, 1, 1, 0), "wallet", u.Wallet(), "duntype", CrewPvpDungeon(id) ? CREW_PVP_TYPE : 0,
 			"cellnum", 0, "cellmeter", 0, "missionid", 1);
 	}
 
@@ -143,6 +144,7 @@ public partial class Commands
 	Dictionary<string, object> Qnextcell(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dun_id == 0) return R("Rnextcell", "res", -1702);
+		if (CrewPvpDungeon(u.dun_id)) return CrewPvpCell(u);
 		u.dun_cell++;
 		if (u.dun_id == DARKNESS_DUNGEON) u.darkness_record = Math.Max(u.darkness_record, u.dun_cell * 10);	// the darkness ranking's score: meters gone down
 		List<object> chances = data.Row("DUNGEON_ANOTHER_EVENTVIEW", u.dun_id) ?? data.Row("DUNGEON_ANOTHER_EVENTVIEW", 1) ?? new List<object>();
@@ -213,6 +215,7 @@ public partial class Commands
 	Dictionary<string, object> Qresultcell(UserState u, Dictionary<string, object> q)
 	{
 		if (u.dun_id == 0 || u.dun_cell_data == null) return R("Rresultcell", "res", -1702);
+		if (CrewPvpDungeon(u.dun_id)) return CrewPvpResult(u, q);
 		Dictionary<string, object> cres = Json.Dic(q, "cres");
 		bool battle = u.dun_cell_data.ContainsKey("dst_party");
 		bool won = !battle || Json.S(cres, "bres") == "win";
