@@ -26,6 +26,18 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
 	}
 
+	// story 1: its walk (a card picked at each cell, a battle among them), its boss shown and fought (lost, as the story has it)
+	static string PlayStoryWalk(PlayerSession p)
+	{
+		Tap(p, "pnl_start_story", "dump pnl_dungeon", "btn_card_0");
+		for (int i = 0; i < 40 && !p.Run("dump pnl_request").Contains("ani_touch_screen"); i++)
+		{
+			p.Run("click " + (p.Run("dump pnl_battle_start_boss").Contains("GoBattleStartBoss") ? "pnl_battle_start_boss" : "btn_card_0"));
+			p.Run("wait 2");
+		}
+		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
+	}
+
 	// a swipe on the tutorial lobby, then its dump once it holds the text
 	static void Swipe(PlayerSession p, int dx, string text)
 	{
@@ -46,10 +58,12 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 				p.Run("click pnl_title");
 				p.Run("wait 1");
 			}
-			Assert.Contains("lbl_fp [UILabel] \"10\"", PlayStory(p, "pnl_start_story"));
+			Tap(p, "pnl_start_story", "dump pnl_battle_normal", "ScBattleNormal");	// story 0's battle
+			p.WaitFor("dump pnl_request", "ani_touch_screen");
+			Assert.Contains("lbl_fp [UILabel] \"10\"", Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp"));
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
 			Tap(p, "dlg_confirm", "dump pnl_start_story", "GuiTutoStart");
-			string story1 = PlayStory(p, "pnl_start_story");	// its reward: silver and a card
+			string story1 = PlayStoryWalk(p);	// its reward: silver and a card
 			Assert.Contains("lbl_coin [UILabel] \"300\"", story1);
 			Assert.Contains("lbl_item_name [UILabel] \"Pixie\"", story1);
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");

@@ -356,6 +356,7 @@ public class GoScreenManager : MonoBehaviour
 
     public GameObject StartReqSwap(string pnl_name, List<string> atlas_lst)
     {
+        req_pnl = TutoInstantiatePanelPrefab(pnl_name);
         StartCoroutine(TutorialPreLoading(pnl_name, atlas_lst));
         return req_pnl;
     }
