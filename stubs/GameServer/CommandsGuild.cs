@@ -61,7 +61,7 @@ public partial class Commands
 		// its guardian cards: card ids of the game data picked by the guild's number, base stats from CARD_BIRTH; the first leads
 		for (int i = 0; i < GUARDIANS_PER_CREW; i++)
 		{
-			int id = data.card_ids[(c.uid * GUARDIANS_PER_CREW + i) % data.card_ids.Count];
+			int id = data.card_ids[((c.uid - 100) * GUARDIANS_PER_CREW + i) % data.card_ids.Count];	// from the first guild's number: the same cards whatever cards the data adds
 			Guardian g = new Guardian { uid = next_guardian_uid++, id = id, status = i == 0 ? UserState.IN_PARTY : 0,
 				ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100), dp = data.Int("CARD_BIRTH", id, GameData.CARD_DP_MIN, 100),
 				hp = data.Int("CARD_BIRTH", id, GameData.CARD_HP_MIN, 1000) };
