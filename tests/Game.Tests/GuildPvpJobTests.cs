@@ -39,7 +39,6 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 	}
 
 	// the occupied dungeon of area 1 (held by the made-up Night Owls): its guardian fought and beaten, the points in the area's ranking
-	// (the guardian's stats a hundredth: its card is picked from the card data by the guild's number)
 	[Fact]
 	public void MemberFightsTheOccupyingGuildsGuardianForPoints()
 	{
@@ -75,7 +74,7 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.Tap("itm_guild_pvp_0");
 			p.Tap("itm_guild_pvp_0");
 			string ranking = p.WaitFor("dump pnl_guild_pvp_ranking", "itm_guild_pvp_ranking_1");
-			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"18\"", ranking);
+			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"8\"", ranking);
 		}
 	}
 }
