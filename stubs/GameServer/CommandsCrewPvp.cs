@@ -72,7 +72,26 @@ public partial class Commands
 		return r;
 	}
 
-	// the cells of an occupied dungeon: the occupying guild's members, at random, and on the last cell its leading guardian
+	// a guild member as a fight shows it: name, level, party (made-up players: their PvP party)
+	string MemberName(object m)
+	{
+		return m is UserState ? ((UserState)m).nickname : (string)((object[])m)[1];
+	}
+
+	int MemberLevel(object m)
+	{
+		return m is UserState ? ((UserState)m).level : (int)((object[])m)[2];
+	}
+
+	List<object> MemberParty(object m)
+	{
+		UserState s = m as UserState;
+		return s == null ? RivalParty((object[])m) : s.parties[s.select_party].Select(s.Card).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList();
+	}
+
+	// the cells of an occupied dungeon: the occupying guild's member nearest the player's level, and on the last cell its leading
+	// guardian (dst_user_info: -, name, level, leader card, greeting, as SetCellData hands them to PvpUserInfo.Init); the member's
+	// own guild's other members may help in a member fight (crew_support: [[uid, -, name, level, cooldown], card])
 	Dictionary<string, object> CrewPvpCell(UserState u)
 	{
 		int area = data.Int("DUNGEON_DATA", u.dun_id, GameData.DUNGEON_AREA);
@@ -80,16 +99,27 @@ public partial class Commands
 		if (foe == null) return Err(new Dictionary<string, object> { { "cmd", "Qnextcell" } }, CREW_PVP_NOT_AREA);
 		if (!CrewPvpTime()) return Err(new Dictionary<string, object> { { "cmd", "Qnextcell" } }, CREW_PVP_NOT_TIME);
 		u.dun_cell++;
+		bool suho = u.dun_cell >= u.dun_length;
 		Guardian g = Lead(foe);
-		object lead = foe.members[0];
-		int points = (g.ap + g.dp + g.hp) / 100;
-		Dictionary<string, object> cell = new Dictionary<string, object> { { "type", "cp_suho" }, { "src_party", RunParty(u) },
-			{ "my_suho", GuardianRow(Lead(c)) }, { "enemy_suho", GuardianRow(g) }, { "enemy_hp", (long)g.hp },
-			{ "dst_user_info", Json.List(0, MemberUid(lead), MemberCard(lead), lead is UserState ? ((UserState)lead).level : ((object[])lead)[2],
-				lead is UserState ? ((UserState)lead).nickname : ((object[])lead)[1]) },
+		object m = suho ? foe.members[0] : foe.members.OrderBy(x => Math.Abs(MemberLevel(x) - u.level)).First();
+		int points = suho ? (g.ap + g.dp + g.hp) / 100 : MemberLevel(m);
+		Dictionary<string, object> cell = new Dictionary<string, object> { { "type", suho ? "cp_suho" : "cp_member" }, { "src_party", RunParty(u) },
+			{ "dst_user_info", Json.List(0, MemberName(m), MemberLevel(m), MemberCard(m), m is UserState ? ((UserState)m).greeting : string.Empty) },
 			{ "title", 0 }, { "enemy_crew_name", foe.name }, { "enemy_crew_bonus", foe.bonus.Select(b => (object)Json.List(b.Key, b.Value)).ToList() },
 			{ "enemy_class_info", Json.List(0, foe.pvp_point) }, { "my_class_info", Json.List(0, c.pvp_point) }, { "is_show_rate", 1 },
 			{ "w_reward", CrewPvpReward(points, true) }, { "l_reward", CrewPvpReward(points, false) } };
+		if (suho)
+		{
+			cell["my_suho"] = GuardianRow(Lead(c));
+			cell["enemy_suho"] = GuardianRow(g);
+			cell["enemy_hp"] = (long)g.hp;
+		}
+		else
+		{
+			cell["dst_party"] = MemberParty(m);
+			cell["crew_support"] = c.members.Where(x => x != (object)u).Select(x => (object)Json.List(Json.List(int.Parse(MemberUid(x)), 0, MemberName(x),
+				MemberLevel(x), 0), x is UserState ? MemberParty(x)[0] : UserState.CardRow(HelperCard((object[])x, 0)))).ToList();
+		}
 		u.dun_cell_data = cell;
 		return R("Rnextcell", "cellnum", u.dun_cell, "cellmeter", u.dun_cell * 10, "cell", cell, "is_jackpot", 0);
 	}

@@ -38,9 +38,10 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 		}
 	}
 
-	// the occupied dungeon of area 1 (held by the made-up Night Owls): its guardian fought and beaten, the points in the area's ranking
+	// the occupied dungeon of area 1 (held by the made-up Night Owls): a member and the guardian fought and beaten, the points in the
+	// area's ranking
 	[Fact]
-	public void MemberFightsTheOccupyingGuildsGuardianForPoints()
+	public void MemberFightsTheOccupyingGuildForPoints()
 	{
 		using (PlayerSession p = new PlayerSession(sunday, 3763))
 		{
@@ -58,6 +59,14 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.WaitFor("screen", "dlg_dungeon_mission");
 			p.Tap("dlg_dungeon_mission");
 			p.Tap("btn_card_0");
+			Assert.Contains("\"Mika\"", p.WaitFor("dump pnl_battle_start_arena_replay", "ani_touch_screen"));
+			p.Tap("pnl_battle_start_arena_replay");
+			p.WaitFor("screen", "dlg_guild_support");
+			p.Tap("dlg_guild_support/btn_ok");
+			Assert.Contains("lbl_point [UILabel] \"12\"", p.WaitFor("dump pnl_battle_result_win", "grp_battle_guild_pvp"));
+			p.Tap("pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
+			p.WaitFor("dump pnl_dungeon", "\"50%\"");
+			p.Tap("btn_card_0");
 			p.WaitFor("dump pnl_battle_start_boss", "ani_touch_screen");
 			p.Tap("pnl_battle_start_boss");
 			p.WaitFor("screen", "pnl_battle_result_win");
@@ -74,7 +83,7 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.Tap("itm_guild_pvp_0");
 			p.Tap("itm_guild_pvp_0");
 			string ranking = p.WaitFor("dump pnl_guild_pvp_ranking", "itm_guild_pvp_ranking_1");
-			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"8\"", ranking);
+			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"20\"", ranking);
 		}
 	}
 }
