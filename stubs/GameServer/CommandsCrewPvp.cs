@@ -72,6 +72,12 @@ public partial class Commands
 		return r;
 	}
 
+	// the fight's start shows each guild's rank among the guilds by battle points as a top percentage (class_info: tier, rank)
+	int RankPercent(Crew c)
+	{
+		return (crews.Values.Count(x => x.pvp_point > c.pvp_point) + 1) * 100 / crews.Count;
+	}
+
 	// a guild member as a fight shows it: name, level, party (made-up players: their PvP party)
 	string MemberName(object m)
 	{
@@ -106,7 +112,7 @@ public partial class Commands
 		Dictionary<string, object> cell = new Dictionary<string, object> { { "type", suho ? "cp_suho" : "cp_member" }, { "src_party", RunParty(u) },
 			{ "dst_user_info", Json.List(0, MemberName(m), MemberLevel(m), MemberCard(m), m is UserState ? ((UserState)m).greeting : string.Empty) },
 			{ "title", 0 }, { "enemy_crew_name", foe.name }, { "enemy_crew_bonus", foe.bonus.Select(b => (object)Json.List(b.Key, b.Value)).ToList() },
-			{ "enemy_class_info", Json.List(0, foe.pvp_point) }, { "my_class_info", Json.List(0, c.pvp_point) }, { "is_show_rate", 1 },
+			{ "enemy_class_info", Json.List(0, RankPercent(foe)) }, { "my_class_info", Json.List(0, RankPercent(c)) }, { "is_show_rate", 1 },
 			{ "w_reward", CrewPvpReward(points, true) }, { "l_reward", CrewPvpReward(points, false) } };
 		if (suho)
 		{
