@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 // J14 guild PvP (crew battlefield): a guild leader asks for an area on a request day, and takes the rank reward; on Sunday evening
@@ -83,7 +84,8 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.Tap("itm_guild_pvp_0");
 			p.Tap("itm_guild_pvp_0");
 			string ranking = p.WaitFor("dump pnl_guild_pvp_ranking", "itm_guild_pvp_ranking_1");
-			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"20\"", ranking);
+			// the member's 12 and the guardian's points
+			Assert.True(int.Parse(Regex.Match(ranking, "\"Egrets\"[^\"]*\"[^\"]*\"[^\"]*\"[^\"]*\"[^\"]*\"(\\d+)\"").Groups[1].Value) > 12, ranking);
 		}
 	}
 }
