@@ -33,6 +33,18 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		p.WaitFor("dump pnl_main_slide_tuto", text);
 	}
 
+	// taps one after another, each "PATH|COMMAND|TEXT": the tap, then what the command shows once it holds the text;
+	// a dungeon's cards take their turn up before they can be picked
+	static void Walk(PlayerSession p, params string[] steps)
+	{
+		foreach (string step in steps)
+		{
+			string[] s = step.Split('|');
+			if (s[0].StartsWith("btn_card")) p.Run("wait 4");
+			Tap(p, s[0], s[1], s[2]);
+		}
+	}
+
 	[Fact]
 	public void NewMemberPlaysTheFirstRunStoriesThenReachesTheLobby()
 	{
@@ -59,9 +71,32 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 			Swipe(p, -400, "pnl_main_management(Clone)");
 			Swipe(p, 400, "ani_tutorial_effect_arrow_left");
 			Swipe(p, 400, "(Clone)\n      ani_tutorial_effect_arrow_left");
-			p.Run("drag pnl_main_slide_tuto/grid -400 0");
-			p.WaitFor("dump pnl_request", "ani_touch_screen");
-			Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
+			Swipe(p, -400, "ani_tutorial_effect(Clone)");
+			// the guided first dungeon (Tutorial_18-21, 51-53, 60-62): three cells, a battle and its drop, the party potion, a battle, the clear
+			Walk(p, "btn_explore|dump pnl_explore|ani_tutorial_effect", "btn_dungeon_1|dump pnl_explore|itm_dungeon",
+				"itm_dungeon|dump pnl_dungeon|198_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"25%\"", "btn_card_0|dump pnl_dungeon|\"50%\"",
+				"btn_card_0|dump pnl_result_getcard|\"Goblin\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"75%\"",
+				"btn_party_potion|dump dlg_select_yuki|btn_ok", "dlg_select_yuki/btn_ok|dump pnl_dungeon|ani_tutorial_effect(Clone)\n  ani_tutorial_effect(Clone)",
+				"btn_card_0|dump pnl_result_getcard|\"Kobold\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|ani_touch_screen",
+				"ani_container|dump dlg_dungeon_clear|\"Gacha Ticket\"", "dlg_dungeon_clear|dump pnl_main_slide_tuto|ani_tutorial_effect(Clone)");
+			// the gacha (22-24, 56-58), the party (25-27, 59): a drawn card into the party
+			Walk(p, "btn_gacha|dump pnl_gacha|ani_tutorial_effect", "btn_premium_gachax1|dump pnl_card_get_result|\"Succubus\"");
+			p.Run("wait 3");
+			Walk(p, "pnl_card_get_result|dump pnl_main_slide_tuto|ani_tutorial_effect_arrow_left");
+			Swipe(p, 400, "ani_tutorial_effect(Clone)");
+			Walk(p, "btn_edit_party|dump pnl_edit_party|\"Belial\"", "pnl_edit_party/pnl_mid/grp_top/grp_card/card_2|dump pnl_edit_party|btn_change_btn_2",
+				"btn_change_btn_2|dump pnl_own_card_list|\"Succubus\"", "grp_tuto/grp_card_front|dump pnl_edit_party|\"6470\"",
+				"pnl_edit_party/pnl_bottom/grp_button/btn_decision|dump dlg_confirm|Save party", "dlg_confirm|screen|input on",
+				"pnl_edit_party/pnl_bottom/grp_button/btn_back|dump pnl_main_slide_tuto|pnl_main_explore(Clone)");
+			// the second dungeon (28-31): a battle, the boss with a supporter, the level-up, the clear
+			Swipe(p, -400, "ani_tutorial_effect(Clone)");
+			Walk(p, "btn_explore|dump pnl_explore|ani_tutorial_effect", "btn_dungeon_1|dump pnl_explore|itm_dungeon",
+				"itm_dungeon|dump pnl_dungeon|207_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"33%\"", "btn_card_0|dump pnl_result_getcard|\"Ghoul\"",
+				"btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"66%\"", "btn_card_0|dump pnl_battle_start_boss|\"Behemoth\"",
+				"pnl_battle_start_boss|dump dlg_boss_support|itm_mercenary", "itm_mercenary|dump dlg_boss_support|btn_ok",
+				"dlg_boss_support/btn_ok|dump pnl_result_getcard|\"Cerberus\"", "btn_decision|dump dlg_level_up|\"Lv.2\"",
+				"dlg_level_up|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|ani_touch_screen", "ani_container|dump dlg_dungeon_clear|\"HP Potion\"",
+				"dlg_dungeon_clear|dump pnl_request|ani_touch_screen", "pnl_request|dump dlg_request_clear|lbl_fp");
 			// the tutorial done: the full patch, the title again, login, the lobby
 			Tap(p, "dlg_request_clear", "screen", "pnl_title");
 			p.StartToLobby(true);

@@ -1,7 +1,7 @@
 namespace DUNGEON
 {
-	// the mission of the dungeon being explored: a row of the DUNGEON_MISSION_<colum> sheet
-	public class Mission
+	// the mission of the dungeon being explored: a row of the DUNGEON_MISSION_<colum> sheet; a value (the tutorial sets default(Mission).is_checked)
+	public struct Mission
 	{
 		public int id;
 		public int colum;
