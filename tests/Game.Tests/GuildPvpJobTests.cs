@@ -74,7 +74,8 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.Tap("itm_guild_pvp_0");
 			p.Tap("itm_guild_pvp_0");
 			string ranking = p.WaitFor("dump pnl_guild_pvp_ranking", "itm_guild_pvp_ranking_1");
-			Assert.Contains("lbl_guild_name [UILabel] \"Egrets\"\n        lbl_level [UILabel] \"Lv.1\"\n        lbl_member [UILabel] \"1\"\n        lbl_point [UILabel] \"8\"", ranking);
+			// the points follow the occupying guild's guardian, a card of the game data picked by the guild's number
+			Assert.Matches("lbl_guild_name \\[UILabel\\] \"Egrets\"\n        lbl_level \\[UILabel\\] \"Lv.1\"\n        lbl_member \\[UILabel\\] \"1\"\n        lbl_point \\[UILabel\\] \"[1-9][0-9]*\"", ranking);
 		}
 	}
 }
