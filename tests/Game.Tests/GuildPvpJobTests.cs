@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 // J14 guild PvP (crew battlefield): a guild leader asks for an area on a request day, and takes the rank reward; on Sunday evening
@@ -38,9 +39,10 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 		}
 	}
 
-	// the occupied dungeon of area 1 (held by the made-up Night Owls): its guardian fought and beaten, the points in the area's ranking
+	// the occupied dungeon of area 1 (held by the made-up Night Owls): a member and the guardian fought and beaten, the points in the
+	// area's ranking
 	[Fact]
-	public void MemberFightsTheOccupyingGuildsGuardianForPoints()
+	public void MemberFightsTheOccupyingGuildForPoints()
 	{
 		using (PlayerSession p = new PlayerSession(sunday, 3763))
 		{
@@ -58,6 +60,14 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.WaitFor("screen", "dlg_dungeon_mission");
 			p.Tap("dlg_dungeon_mission");
 			p.Tap("btn_card_0");
+			Assert.Contains("\"Mika\"", p.WaitFor("dump pnl_battle_start_arena_replay", "ani_touch_screen"));
+			p.Tap("pnl_battle_start_arena_replay");
+			p.WaitFor("screen", "dlg_guild_support");
+			p.Tap("dlg_guild_support/btn_ok");
+			Assert.Contains("lbl_point [UILabel] \"12\"", p.WaitFor("dump pnl_battle_result_win", "grp_battle_guild_pvp"));
+			p.Tap("pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
+			p.WaitFor("dump pnl_dungeon", "\"50%\"");
+			p.Tap("btn_card_0");
 			p.WaitFor("dump pnl_battle_start_boss", "ani_touch_screen");
 			p.Tap("pnl_battle_start_boss");
 			p.WaitFor("screen", "pnl_battle_result_win");
@@ -74,8 +84,8 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			p.Tap("itm_guild_pvp_0");
 			p.Tap("itm_guild_pvp_0");
 			string ranking = p.WaitFor("dump pnl_guild_pvp_ranking", "itm_guild_pvp_ranking_1");
-			// the points follow the occupying guild's guardian, a card of the game data picked by the guild's number
-			Assert.Matches("lbl_guild_name \\[UILabel\\] \"Egrets\"\n        lbl_level \\[UILabel\\] \"Lv.1\"\n        lbl_member \\[UILabel\\] \"1\"\n        lbl_point \\[UILabel\\] \"[1-9][0-9]*\"", ranking);
+			// the member's 12 and the guardian's points
+			Assert.True(int.Parse(Regex.Match(ranking, "\"Egrets\"[^\"]*\"[^\"]*\"[^\"]*\"[^\"]*\"[^\"]*\"(\\d+)\"").Groups[1].Value) > 12, ranking);
 		}
 	}
 }

@@ -26,6 +26,18 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
 	}
 
+	// story 1: its walk (a card picked at each cell, a battle among them), its boss shown and fought (lost, as the story has it)
+	static string PlayStoryWalk(PlayerSession p)
+	{
+		Tap(p, "pnl_start_story", "dump pnl_dungeon", "btn_card_0");
+		for (int i = 0; i < 40 && !p.Run("dump pnl_request").Contains("ani_touch_screen"); i++)
+		{
+			p.Run("click " + (p.Run("dump pnl_battle_start_boss").Contains("GoBattleStartBoss") ? "pnl_battle_start_boss" : "btn_card_0"));
+			p.Run("wait 2");
+		}
+		return Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp");
+	}
+
 	// a swipe on the tutorial lobby, then its dump once it holds the text
 	static void Swipe(PlayerSession p, int dx, string text)
 	{
@@ -58,10 +70,12 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 				p.Run("click pnl_title");
 				p.Run("wait 1");
 			}
-			Assert.Contains("lbl_fp [UILabel] \"10\"", PlayStory(p, "pnl_start_story"));
+			Tap(p, "pnl_start_story", "dump pnl_battle_normal", "ScBattleNormal");	// story 0's battle
+			p.WaitFor("dump pnl_request", "ani_touch_screen");
+			Assert.Contains("lbl_fp [UILabel] \"10\"", Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp"));
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
 			Tap(p, "dlg_confirm", "dump pnl_start_story", "GuiTutoStart");
-			string story1 = PlayStory(p, "pnl_start_story");	// its reward: silver and a card
+			string story1 = PlayStoryWalk(p);	// its reward: silver and a card
 			Assert.Contains("lbl_coin [UILabel] \"300\"", story1);
 			Assert.Contains("lbl_item_name [UILabel] \"Pixie\"", story1);
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
@@ -75,7 +89,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 			// the guided first dungeon (Tutorial_18-21, 51-53, 60-62): three cells, a battle and its drop, the party potion, a battle, the clear
 			Walk(p, "btn_explore|dump pnl_explore|ani_tutorial_effect", "btn_dungeon_1|dump pnl_explore|itm_dungeon",
 				"itm_dungeon|dump pnl_dungeon|198_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"25%\"", "btn_card_0|dump pnl_dungeon|\"50%\"",
-				"btn_card_0|dump pnl_result_getcard|\"Goblin\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"75%\"",
+				"btn_card_0|dump pnl_result_getcard|\"Gargoyle\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"75%\"",
 				"btn_party_potion|dump dlg_select_yuki|btn_ok", "dlg_select_yuki/btn_ok|dump pnl_dungeon|ani_tutorial_effect(Clone)\n  ani_tutorial_effect(Clone)",
 				"btn_card_0|dump pnl_result_getcard|\"Kobold\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|ani_touch_screen",
 				"ani_container|dump dlg_dungeon_clear|\"Gacha Ticket\"", "dlg_dungeon_clear|dump pnl_main_slide_tuto|ani_tutorial_effect(Clone)");
@@ -91,10 +105,10 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 			// the second dungeon (28-31): a battle, the boss with a supporter, the level-up, the clear
 			Swipe(p, -400, "ani_tutorial_effect(Clone)");
 			Walk(p, "btn_explore|dump pnl_explore|ani_tutorial_effect", "btn_dungeon_1|dump pnl_explore|itm_dungeon",
-				"itm_dungeon|dump pnl_dungeon|207_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"33%\"", "btn_card_0|dump pnl_result_getcard|\"Ghoul\"",
+				"itm_dungeon|dump pnl_dungeon|207_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"33%\"", "btn_card_0|dump pnl_result_getcard|\"Wraith\"",
 				"btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"66%\"", "btn_card_0|dump pnl_battle_start_boss|\"Behemoth\"",
 				"pnl_battle_start_boss|dump dlg_boss_support|itm_mercenary", "itm_mercenary|dump dlg_boss_support|btn_ok",
-				"dlg_boss_support/btn_ok|dump pnl_result_getcard|\"Cerberus\"", "btn_decision|dump dlg_level_up|\"Lv.2\"",
+				"dlg_boss_support/btn_ok|dump pnl_result_getcard|\"Goblin\"", "btn_decision|dump dlg_level_up|\"Lv.2\"",
 				"dlg_level_up|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|ani_touch_screen", "ani_container|dump dlg_dungeon_clear|\"HP Potion\"",
 				"dlg_dungeon_clear|dump pnl_request|ani_touch_screen", "pnl_request|dump dlg_request_clear|lbl_fp");
 			// the tutorial done: the full patch, the title again, login, the lobby
