@@ -89,7 +89,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 			// the guided first dungeon (Tutorial_18-21, 51-53, 60-62): three cells, a battle and its drop, the party potion, a battle, the clear
 			Walk(p, "btn_explore|dump pnl_explore|ani_tutorial_effect", "btn_dungeon_1|dump pnl_explore|itm_dungeon",
 				"itm_dungeon|dump pnl_dungeon|198_thumbnail_image", "btn_card_0|dump pnl_dungeon|\"25%\"", "btn_card_0|dump pnl_dungeon|\"50%\"",
-				"btn_card_0|dump pnl_result_getcard|\"Gargoyle\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|\"75%\"",
+				"btn_card_0|dump pnl_result_getcard|\"Gargoyle\"", "btn_decision|dump pnl_battle_result_win|lbl_exp [UILabel] \"200\"", "btn_ok|dump pnl_dungeon|\"75%\"",
 				"btn_party_potion|dump dlg_select_yuki|btn_ok", "dlg_select_yuki/btn_ok|dump pnl_dungeon|ani_tutorial_effect(Clone)\n  ani_tutorial_effect(Clone)",
 				"btn_card_0|dump pnl_result_getcard|\"Kobold\"", "btn_decision|dump pnl_battle_result_win|btn_ok", "btn_ok|dump pnl_dungeon|ani_touch_screen",
 				"ani_container|dump dlg_dungeon_clear|\"Gacha Ticket\"", "dlg_dungeon_clear|dump pnl_main_slide_tuto|ani_tutorial_effect(Clone)");
