@@ -15,6 +15,12 @@ public class DungeonJobTests : IClassFixture<ServerFixture>
 	internal static void EnterFirstDungeon(PlayerSession p)
 	{
 		p.StartToLobby();
+		EnterFirstDungeonFromLobby(p);
+	}
+
+	// the same from the lobby already reached
+	internal static void EnterFirstDungeonFromLobby(PlayerSession p)
+	{
 		p.Tap("pnl_main_explore/pnl_bottom/grp_button/btn_explore");
 		p.WaitFor("screen", "pnl_explore");
 		p.Tap("btn_dungeon_1");

@@ -66,16 +66,7 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			p.StartToLobby();
 			GuildJobTests.JoinGuild(p, "itm_guild_list_0");
 			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_back");
-			p.Tap("pnl_main_explore/pnl_bottom/grp_button/btn_explore");
-			p.WaitFor("screen", "pnl_explore");
-			p.Tap("btn_dungeon_1");
-			p.WaitFor("dump grp_dungeon_list", "itm_dungeon_0");
-			p.Tap("itm_dungeon_0");
-			p.Tap("itm_dungeon_0");
-			p.WaitFor("screen", "dlg_dungeon_num_result");
-			p.Tap("dlg_dungeon_num_result/dlg_select_yuki/btn_set");
-			p.WaitFor("screen", "dlg_dungeon_mission");
-			p.Tap("dlg_dungeon_mission");
+			DungeonJobTests.EnterFirstDungeonFromLobby(p);
 			for (int i = 0; i < 10 && !p.Run("screen").Contains("dlg_select"); i++)
 			{
 				p.Run("wait 1");
