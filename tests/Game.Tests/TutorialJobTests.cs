@@ -70,7 +70,9 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 				p.Run("click pnl_title");
 				p.Run("wait 1");
 			}
-			Tap(p, "pnl_start_story", "dump pnl_battle_normal", "ScBattleNormal");	// story 0's battle
+			// the prologue's scripted battle, won as its sequence has it, then story 0 and its battle
+			p.WaitFor("dump pnl_battle_boss", "\"0%\"\n        dspr_card_battle [UISprite] (461_battle_image)");
+			Tap(p, "pnl_start_story", "dump pnl_battle_normal", "ScBattleNormal");
 			p.WaitFor("dump pnl_request", "ani_touch_screen");
 			Assert.Contains("lbl_fp [UILabel] \"10\"", Tap(p, "pnl_request", "dump dlg_request_clear", "lbl_fp"));
 			Tap(p, "dlg_request_clear", "dump dlg_confirm", "lbl_content");
