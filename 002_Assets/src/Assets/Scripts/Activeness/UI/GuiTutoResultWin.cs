@@ -9,7 +9,6 @@ public class GuiTutoResultWin : MonoBehaviour
 
 	void Awake()
 	{
-		Destroy(GetComponent<ScBattleResultWin>());	// the tutorial's copy of the screen: its own rewards and OK, not the battle's
 		EUIImageButton btn = null;
 		btn.AddEvent(this, "pnl_bottom/grp_button/btn_ok", "OnBtnOk");
 		foreach (string g in new string[] { "grp_battle_raid", "grp_battle_raid_boss", "grp_battle_guild_pvp" })
