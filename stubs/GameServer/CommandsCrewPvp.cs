@@ -30,7 +30,10 @@ public partial class Commands
 	{
 		Dictionary<string, object> d = new Dictionary<string, object>();
 		foreach (int a in Areas())
-			if (Occupier(a) != null) d[a.ToString()] = Occupier(a).name;
+		{
+			Crew c = Occupier(a);
+			if (c != null) d[a.ToString()] = c.name;
+		}
 		return d;
 	}
 
