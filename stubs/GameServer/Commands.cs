@@ -14,7 +14,8 @@ public partial class Commands
 
 	readonly GameServer srv;
 	readonly GameData data;
-	readonly Random rnd = new Random();
+	public static int? seed;	// --seed: the chances (cells, draws, rolls) drawn from this seed, the same each run
+	readonly Random rnd = seed == null ? new Random() : new Random(seed.Value);
 	readonly Dictionary<string, Fn> map = new Dictionary<string, Fn>();
 
 	public Commands(GameServer srv)

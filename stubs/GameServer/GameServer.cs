@@ -52,6 +52,7 @@ public class GameServer
 			else if (args[i] == "--expert-members") expert_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--level40-members") level40_members = Array.ConvertAll(args[++i].Split('-'), long.Parse);
 			else if (args[i] == "--chat-port") chat_port = int.Parse(args[++i]);
+			else if (args[i] == "--seed") Commands.seed = int.Parse(args[++i]);
 			else if (args[i] == "--data") data_dir = args[++i];
 			else if (args[i] == "--clock")	// the server's clock (UTC, time zone 0) starts at this time, e.g. 2026-12-13T20:30, and runs on
 				UserState.clock_shift = (long)(DateTime.Parse(args[++i], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) - DateTime.UtcNow).TotalSeconds;

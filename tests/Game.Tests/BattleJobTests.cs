@@ -1,11 +1,11 @@
 using Xunit;
 
 // J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil
-public class BattleJobTests : IClassFixture<ServerFixture>
+public class BattleJobTests : IClassFixture<SeededServerFixture>
 {
 	readonly ServerFixture server;
 
-	public BattleJobTests(ServerFixture server)
+	public BattleJobTests(SeededServerFixture server)
 	{
 		this.server = server;
 	}
@@ -16,7 +16,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		using (PlayerSession p = new PlayerSession(server))
 		{
 			DungeonJobTests.EnterFirstDungeon(p);
-			// cells are drawn on the dungeon's chances; the last of its ten is the boss
+			// cells are drawn on the dungeon's chances (the server's seed fixed: the same cells each run); the last of its ten is the boss
 			for (int i = 0; i < 10 && !p.Run("screen").Contains("pnl_battle_normal"); i++)
 			{
 				p.Tap("btn_card_0");
