@@ -152,10 +152,11 @@ static class Program
 				case "type": TypeText(arg); break;
 				case "drag": Drag(arg); break;
 				case "wait": Wait(arg); break;
+				case "back": Engine.PressKey(KeyCode.Escape); Step(); Console.WriteLine("pressed back"); break;
 				case "dump": Dump(arg); break;
 				case "screen": ShowScreens(); break;
 				case "quit": return false;
-				default: Console.WriteLine("unknown command: " + parts[0] + " (click, type, drag, wait, dump, screen, quit)"); break;
+				default: Console.WriteLine("unknown command: " + parts[0] + " (click, type, drag, back, wait, dump, screen, quit)"); break;
 			}
 		}
 		catch (Exception e)

@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static int frameCount;
 		internal static float time;
+		internal static KeyCode keyDown;
 		static string resourcesRoot, persistentDataPath;
 
 		internal class Invocation { public MonoBehaviour mb; public string name; public float at, rate; }
@@ -80,9 +81,13 @@ namespace UnityEngine
 			StepCoroutines(true);
 			foreach (var d in destroyQueue.ToArray())
 				if (d.Value <= time) { destroyQueue.Remove(d); d.Key.DoDestroy(); }
+			keyDown = KeyCode.None;
 			time += FrameTime;
 			frameCount++;
 		}
+
+		// a key pressed for the next frame (Input.GetKeyDown answers true for it in that frame only)
+		public static void PressKey(KeyCode key) { keyDown = key; }
 
 		// what NGUI's camera does on a tap
 		public static void Tap(GameObject go)

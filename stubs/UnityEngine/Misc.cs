@@ -72,7 +72,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == Engine.keyDown; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 

@@ -58,7 +58,7 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 	}
 
 	// at level 40 (members 3850-3899), on the lobby's management page: a unique card's own item equipped on a party card, a card absorbed into
-	// it and taken out, a skill preview paid
+	// it and taken out (the back key closes the detail), a skill preview paid
 	[Fact]
 	public void ItemEquippedAndCardAbsorbedAtLevel40()
 	{
@@ -90,6 +90,11 @@ public class CardsJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("screen", "dlg_select_absorb_del");
 			p.Tap("dlg_select_absorb_del/btn_ok");
 			p.WaitFor("dump grp_card_absorb", "lbl_ap [UILabel] \"0\"");
+			p.WaitFor("screen", "input on");
+			p.Run("back");	// the phone's back key closes the reopened detail, whose bottom bar stays hidden; the lobby goes on
+			p.WaitFor("screen", "dialogs:\ninput on");
+			p.Tap("grp_card_party_image_1");
+			p.Tap("dlg_card_detail/pnl_bottom/grp_button/btn_back");
 
 			p.Tap("grp_card_skill_box/dspr_skill_icon_2");
 			p.WaitFor("screen", "dlg_select");
