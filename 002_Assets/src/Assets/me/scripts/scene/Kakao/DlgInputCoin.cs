@@ -15,7 +15,7 @@ public class DlgInputCoin : DlgComp
 
 	void OnBtnOk()
 	{
-		App.sm.PeekComp<DlgTrade>().trade_my_coin.SetCoin(System.Convert.ToInt32(ipt_coin.text));
+		App.sm.PeekComp<DlgTrade>().trade_my_coin.SetCoin(ipt_coin.text == string.Empty ? 0 : System.Convert.ToInt32(ipt_coin.text));
 		App.mdm.Pop();
 	}
 
