@@ -74,6 +74,11 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			bo.WaitFor("screen", "pnl_trade_user");
 			bo.Tap("pnl_mid/grp_my_trade_coin/grp_coin");
 			bo.WaitFor("screen", "dlg_input_coin");
+			bo.Tap("dlg_input_coin/btn_ok");	// an empty field offers no coins
+			bo.Tap("pnl_trade_user/pnl_bottom/btn_send");
+			bo.WaitFor("dump dlg_confirm", "Select trade coin");
+			bo.Tap("dlg_confirm");
+			bo.Tap("pnl_mid/grp_my_trade_coin/grp_coin");
 			MailJobTests.Type(bo, "dlg_input_coin/ipt_coin", "500");
 			bo.Tap("dlg_input_coin/btn_ok");
 			bo.Tap("pnl_trade_user/pnl_bottom/btn_send");

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J06 card gacha: a friend-point draw and a premium group draw, their result screens, the new counts and the full luck gauge on pnl_gacha
+// J06 card gacha: a friend-point draw, an event draw and its one-more question, and a premium group draw, their result screens, the new counts and the full luck gauge on pnl_gacha
 public class GachaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -30,6 +30,14 @@ public class GachaJobTests : IClassFixture<ServerFixture>
 			p.Run("click pnl_result_gacha/pnl_bottom/grp_button/btn_back");
 			p.WaitFor("dump pnl_gacha/pnl_mid/btn_fp_point", "lbl_friend_now [UILabel] \"400\"");
 			Assert.Contains("lbl_card_now [UILabel] \"6\"", p.Run("dump pnl_gacha/pnl_mid/btn_card_total"));
+			p.Tap("grp_event_banner/btn_event_gacha");	// the event gacha, and its one-more question
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("screen", "pnl_card_get_result");
+			p.Tap("pnl_card_get_result");
+			p.WaitFor("screen", "pnl_result_gacha");
+			p.Tap("pnl_result_gacha/pnl_bottom/grp_button/btn_onemore");
+			p.WaitFor("dump dlg_select", "\"Draw the event gacha once more?\"");
 		}
 	}
 

@@ -80,7 +80,7 @@ public class MailJobTests : IClassFixture<ServerFixture>
 		p.WaitFor("dump pnl_user_info/grp_detail_info_top", "\"" + name + "\"");
 	}
 
-	// one player finds the other, writes him a letter from his profile; the other reads it in his letters
+	// one player finds the other, writes him a letter from his profile (and backs out of a card letter's card picker); the other reads it in his letters
 	[Fact]
 	public void ALetterWrittenToAnotherPlayerArrivesInHisLetters()
 	{
@@ -95,6 +95,13 @@ public class MailJobTests : IClassFixture<ServerFixture>
 			Type(aki, "dlg_send_letter_eng/grp_send_letter/ipt_msg", "Shall we explore together?");
 			aki.Tap("dlg_send_letter_eng/grp_send_letter/btn_send");
 			aki.WaitFor("dump dlg_confirm", "Send mail");
+			aki.Tap("dlg_confirm");	// a card letter: back out of its card picker to the search as it was
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_back");
+			aki.Tap("btn_send_gift");
+			aki.Tap("dlg_send_letter_card/grp_send_letter/btn_card");
+			aki.WaitFor("screen", "pnl_own_card_list");
+			aki.Tap("pnl_own_card_list/pnl_bottom/grp_button/btn_back");
+			aki.WaitFor("dump grp_search_list", "\"Bo\"");
 			bo.Tap("btn_phone");
 			bo.WaitFor("screen", "pnl_mail_list");
 			bo.Tap("btn_mail_box");
