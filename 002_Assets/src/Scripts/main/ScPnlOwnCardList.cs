@@ -397,7 +397,8 @@ public class ScPnlOwnCardList : MonoBehaviour
             });
             App.mdm.PeekComp<DlgCardDetail>().ShowBackFromCardList();
         }
-        App.sm.Pop(null);
+        Dictionary<string, object> ctx = App.sm.PeekCTX();
+        App.sm.Pop(ctx != null && ctx.ContainsKey("ctx") ? ctx["ctx"] as Dictionary<string, object> : null);
     }
 
     void OnFocusEvt(ItmOwnCardList itm)
