@@ -65,6 +65,7 @@ public class DlgSendLetter : DlgComp
 			{ "ctx", App.sm.PeekCTX() }
 		};
 		App.mdm.Pop();
+		App.sm.SetCTX(pnl_ctx);
 		App.sm.PushCom<ScPnlOwnCardList>("pnl_own_card_list", pnl_ctx);
 	}
 
