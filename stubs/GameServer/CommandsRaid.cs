@@ -7,8 +7,8 @@ public partial class Commands
 {
 	const int NO_RAID_BOSS = -10051;
 
-	// a raid boss: the card of RAID_BOSS_DATA of its level (ids 100000 + level, as the client reads them), its stats from CARD_BIRTH
-	// scaled by the kind of raid
+	// a raid boss: the card of its level of the raid's kind (finder raid: RAID_BOSS_DATA, ids 100000 + level, as the client reads them,
+	// class R; global and guild raid: class RD), its stats from CARD_BIRTH scaled by the kind of raid
 	class Boss
 	{
 		public int uid, id, level, ap, dp, status = 1, area;	// status 1 alive, 2 beaten; area: where a guild summoned it
@@ -28,9 +28,8 @@ public partial class Commands
 	readonly Dictionary<int, Boss> crew_bosses = new Dictionary<int, Boss>();
 	readonly Dictionary<string, Boss> fighting = new Dictionary<string, Boss>();
 
-	Boss NewBoss(int level, int hp_times)
+	Boss NewBoss(int level, int hp_times, List<string> ids)
 	{
-		List<string> ids = data.Ids("RAID_BOSS_DATA");
 		int id = ids.Count > 0 ? int.Parse(ids[Math.Min(level, ids.Count) - 1]) : data.card_ids[data.card_ids.Count - 1];
 		Boss b = new Boss { uid = next_boss_uid++, id = id, level = level, found = UserState.Now };
 		b.ap = data.Int("CARD_BIRTH", id, GameData.CARD_AP_MIN, 100) * level;
@@ -85,7 +84,7 @@ public partial class Commands
 			finder_bosses[u.uid] = l = new List<Boss>();
 		if (l.All(b => b.status != 1))
 		{
-			Boss b = NewBoss(l.Count + 1, 1);
+			Boss b = NewBoss(l.Count + 1, 1, data.Ids("RAID_BOSS_DATA"));
 			b.finder = UserState.others[l.Count % UserState.others.Length];
 			l.Insert(0, b);
 		}
@@ -164,9 +163,15 @@ public partial class Commands
 		return Ok(u, q, "reward", new Dictionary<string, object> { { "card", id } }, "remain_piece", u.pieces);
 	}
 
+	// the boss raids' cards: class RD, whose damage BattleLogic counts in a boss raid
+	List<string> RaidBossCards()
+	{
+		return data.Ids("CARD_BIRTH").FindAll(id => "RD".Equals(data.Cell("CARD_BIRTH", id, GameData.CARD_CLASSIFY)));
+	}
+
 	Boss GlobalBoss()
 	{
-		if (global_boss == null || global_boss.status != 1) global_boss = NewBoss(global_boss == null ? 1 : global_boss.level + 1, 10);
+		if (global_boss == null || global_boss.status != 1) global_boss = NewBoss(global_boss == null ? 1 : global_boss.level + 1, 10, RaidBossCards());
 		return global_boss;
 	}
 
@@ -186,7 +191,7 @@ public partial class Commands
 		if (c.raid_gauge < CREW_RAID_GAUGE || CrewBoss(u) != null) return Err(q, SERVER_ERROR);
 		Boss last;
 		crew_bosses.TryGetValue(c.uid, out last);
-		Boss b = NewBoss(last == null ? 1 : last.level + 1, 5);
+		Boss b = NewBoss(last == null ? 1 : last.level + 1, 5, RaidBossCards());
 		b.area = area;
 		crew_bosses[c.uid] = b;
 		c.raid_gauge -= CREW_RAID_GAUGE;

@@ -6,7 +6,7 @@ using System.IO;
 public class GameData
 {
 	// column numbers (DATA_DB enums of the client)
-	public const int CARD_RANK = 1, CARD_RARITY = 2, CARD_KIND = 3, CARD_AP_MIN = 6, CARD_DP_MIN = 8, CARD_HP_MIN = 10;
+	public const int CARD_RANK = 1, CARD_RARITY = 2, CARD_KIND = 3, CARD_CLASSIFY = 4, CARD_AP_MIN = 6, CARD_DP_MIN = 8, CARD_HP_MIN = 10;
 	public const int CASH_CHARGE_GOLD = 1;
 	public const int DUNGEON_WORLD = 0, DUNGEON_AREA = 2, DUNGEON_NAME = 3, DUNGEON_LENGTH = 5, DUNGEON_ENERGY = 6, DUNGEON_MIN_LEVEL = 7;
 	public const int STORY_CARD = 1, STORY_COIN = 2, STORY_FP = 3;
@@ -29,7 +29,7 @@ public class GameData
 		foreach (string id in Ids("CARD_BIRTH"))
 		{
 			int n;
-			if (int.TryParse(id, out n) && n < 100000) card_ids.Add(n);	// 100000 + level: raid boss cards
+			if (int.TryParse(id, out n) && n < 100000) card_ids.Add(n);	// 100000 + level, 200000 + level: raid boss cards
 		}
 		if (card_ids.Count == 0)
 			for (int i = 1; i <= 5; i++) card_ids.Add(i);

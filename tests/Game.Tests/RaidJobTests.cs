@@ -10,7 +10,8 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 		this.server = server;
 	}
 
-	// the found boss is listed, a fight against it is reported to the server, the list comes back with the fight counted
+	// the found boss is listed, a fight against it plays to its result (skipped) and is reported to the server, the list comes back with
+	// the fight counted
 	[Fact]
 	public void FinderRaidListFightAndResult()
 	{
@@ -27,8 +28,7 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			p.Run("click dlg_select/btn_ok");
 			p.WaitFor("screen", "pnl_battle_raid_boss");
 			p.Run("click btn_skip");
-			p.Run("click btn_result_check");
-			p.WaitFor("screen", "pnl_battle_result_");
+			p.WaitFor("screen", "pnl_battle_result_", 120);	// the fight's own end
 			p.Run("wait 2");
 			p.Run("click grp_button_battle_raid/btn_request_explore_stop");
 			p.WaitFor("screen", "pnl_raid_main_list\n");
