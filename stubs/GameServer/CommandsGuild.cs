@@ -465,8 +465,26 @@ public partial class Commands
 		if (!IsLeader(u, c) || g == null || exp <= 0) return Err(q, BAD_CARD);
 		if (c.exp < exp) return Err(q, NOT_ENOUGH_CASH);
 		c.exp -= exp;
+		int level = GuardianLevel(g);
 		g.exp += exp;
+		// each level gained raises AP and HP as Fomula.GetGuardianLevelUpVauleAp/Hp do from the card's rank and rarity
+		float r = new float[] { -99f, 1f, 1.5f, 3f, 4f, 5f, 6f, 7f }[data.Int("CARD_BIRTH", g.id, GameData.CARD_RANK, 1)];
+		float s = new float[] { 0.5f, 1f, 2f, 1f }[data.Int("CARD_BIRTH", g.id, GameData.CARD_RARITY, 0)];
+		for (int l = GuardianLevel(g); level < l; level++)
+		{
+			g.ap += (int)(20f * r + s * 50f);
+			g.hp += (int)(500000f * r + 1000000f * s);
+		}
 		return Ok(u, q, "cardinfo", GuardianRow(g), "c_wallet", CrewWallet(c));
+	}
+
+	// the guardian's level as Fomula.GetGuardianCardLevel reads it: the highest CREW_CARD_EXP level whose exp of its rank it has
+	int GuardianLevel(Guardian g)
+	{
+		int rank = data.Int("CARD_BIRTH", g.id, GameData.CARD_RANK, 1), level = 1;
+		foreach (string id in data.Ids("CREW_CARD_EXP"))
+			if (g.exp >= data.Int("CREW_CARD_EXP", id, rank - 1) && int.Parse(id) > level) level = int.Parse(id);
+		return level;
 	}
 
 	// the guardian draw's price: normal from the guild's wallet (a tenth of CREW_LEVEL's up and coin costs of its level), premium

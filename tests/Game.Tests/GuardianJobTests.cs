@@ -28,7 +28,7 @@ public class GuardianJobTests : IClassFixture<ServerFixture>
 	}
 
 	// a level-15 leader (the server's 3800-3849 range: 1000 upgrade points) makes a guild, donates and draws a guardian with the
-	// guild's points at the price Rcrewgachacost gives
+	// guild's points at the price Rcrewgachacost gives, then levels the leading guardian up with the guild's exp
 	[Fact]
 	public void LeaderDrawsAGuardian()
 	{
@@ -48,7 +48,7 @@ public class GuardianJobTests : IClassFixture<ServerFixture>
 			GuildJobTests.Tap(p, "pnl_guild_management/pnl_bottom/grp_button/grp_tab_2/btn_guild_donate");
 			p.WaitFor("screen", "input on");
 			p.Run("type dlg_guild_donate/grp_guild_up 1000");
-			p.Run("type dlg_guild_donate/grp_guild_coin 1000");
+			p.Run("type dlg_guild_donate/grp_guild_coin 2000");
 			GuildJobTests.Tap(p, "dlg_guild_donate/btn_ok");
 			GuildJobTests.Tap(p, "dlg_confirm");
 			GuildJobTests.Tap(p, "pnl_guild_management/pnl_bottom/grp_button/btn_back");
@@ -60,6 +60,12 @@ public class GuardianJobTests : IClassFixture<ServerFixture>
 			GuildJobTests.Tap(p, "pnl_card_get_result");
 			GuildJobTests.Tap(p, "pnl_guardian_result_gacha/pnl_bottom/grp_button/btn_back");
 			p.WaitFor("dump pnl_guild_guardian_devil/pnl_mid/grp_guild_card", "lbl_card_now [UILabel] \"4\"");
+			// the donation's 300 guild exp levels the leading guardian (Lucifer, AP 760) up: it gains the AP the level-up dialog promises
+			GuildJobTests.Tap(p, "pnl_guild_guardian_devil/pnl_bottom/btn_merge_devil");
+			GuildJobTests.Tap(p, "pnl_guild_guardian_devil_work/pnl_bottom/grp_button/btn_guardian_level_up");
+			Assert.Contains("lbl_ap [UILabel] \"190\"", p.WaitFor("dump dlg_guardian_level_up/grp_result", "lbl_ap"));
+			GuildJobTests.Tap(p, "dlg_guardian_level_up/btn_guardian_level_up");
+			Assert.Contains("lbl_ap [UILabel] \"950\"", p.WaitFor("dump pnl_guild_guardian_devil_work/pnl_mid/pnl_card_info", "\"Lv.2\""));
 		}
 	}
 }
