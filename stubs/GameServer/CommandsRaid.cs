@@ -64,9 +64,12 @@ public partial class Commands
 			List<object> ranking = b.damage.OrderByDescending(kv => kv.Value).Select(kv => (object)Json.List(0, data.card_ids[0], "c",
 				b.who[kv.Key].nickname, b.who[kv.Key].level, b.tries[kv.Key], kv.Value)).ToList();
 			long mine;
+			int hits;
 			b.damage.TryGetValue(u.uid, out mine);
+			b.last_hits.TryGetValue(u.uid, out hits);
+			// as Rcrewraidinfo hands them to RaidInfo.Init: damage rank, damage, last hits, tries
 			return Ok(u, q, "crb", Json.List(b.id, b.level, b.hp_max, b.hp, b.found, b.status == 1 ? 1 : 0),
-				"my_crb_info", Json.List(0, mine, Tries(b, u), 0), "crewraid_ranking", ranking, "next", 0);
+				"my_crb_info", Json.List(mine == 0 ? 0 : 1 + b.damage.Values.Count(x => x > mine), mine, hits, Tries(b, u)), "crewraid_ranking", ranking, "next", 0);
 		};
 		map["Qcrewraident"] = (u, q) => u.crew_uid == 0 ? Err(q, -1727) : CrewBoss(u) == null ? Err(q, NO_RAID_BOSS) : EnterRaid(u, q, CrewBoss(u));
 		map["Qcrewraidresult"] = (u, q) => RaidResult(u, q, "crb");

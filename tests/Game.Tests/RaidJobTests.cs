@@ -57,7 +57,8 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// a guild member's dungeon entry fills the guild's raid gauge; the boss is summoned from the explore map and fought: its damage counts
+	// a guild member's dungeon entry fills the guild's raid gauge; the boss is summoned from the explore map and fought: its damage counts,
+	// and so does the try count
 	[Fact]
 	public void GuildMemberSummonsTheGuildBossAndDamagesIt()
 	{
@@ -92,6 +93,7 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			p.Run("click pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
 			string raid = p.WaitFor("dump pnl_guild_raid", "itm_raid_rank_info_0", 120);
 			Assert.Matches("lbl_damage_num \\[UILabel\\] \"[1-9]", raid);
+			Assert.Contains("\"Raid try count 1\"", raid);
 		}
 	}
 }
