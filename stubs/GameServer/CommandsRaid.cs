@@ -49,9 +49,9 @@ public partial class Commands
 		map["QresultraidBoss"] = QresultraidBoss;
 		map["Qglobalraidinfo"] = (u, q) => Ok(u, q, "grb", GlobalBoss() == null ? new List<object>() : Json.List(global_boss.id, global_boss.level,
 			global_boss.hp, global_boss.hp_max, global_boss.found, global_boss.status == 1 ? 1 : 0), "my_rank", MyRank(u, global_boss),
-			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", u.pieces, "piece", new List<object>(),
+			"ranker_list", Rankers(global_boss, 1, Json.I(q, "ranker_count", 20)), "remain_piece", u.pieces, "piece", u.piece_ids.OrderBy(x => x).Cast<object>().ToList(),
 			"next", NextRank(global_boss, 1, Json.I(q, "ranker_count", 20)),
-			"friend_rank", new List<object>());
+			"friend_rank", FriendRank(u, global_boss));
 		map["Qglobalranker"] = (u, q) => Ok(u, q, "echo", Json.I(q, "start", 1), "ranker_list", Rankers(GlobalBoss(), Json.I(q, "start", 1),
 			Json.I(q, "end", 20)), "next", NextRank(GlobalBoss(), Json.I(q, "start", 1), Json.I(q, "end", 20)));
 		map["Qentglobalraid"] = (u, q) => EnterRaid(u, q, GlobalBoss());
@@ -225,6 +225,21 @@ public partial class Commands
 		return Json.List(d, top, rank, d, last, Tries(b, u), 0, rank == 0 ? 0 : rank * 1000 / b.damage.Count);
 	}
 
+	// GoRaidFriendRank's rows: the player's friends (members and made-up players) with their damage and tries on the boss: uid, name,
+	// level, leader card, party rank, damage, tries, vip, profile card
+	List<object> FriendRank(UserState u, Boss b)
+	{
+		return u.friends.Select(Person).Where(o => o != null).Select(o =>
+		{
+			object m = (object)Player((string)o[0]) ?? o;
+			long d;
+			int t;
+			b.damage.TryGetValue((string)o[0], out d);
+			b.tries.TryGetValue((string)o[0], out t);
+			return (object)Json.List(int.Parse((string)o[0]), o[1], o[2], MemberCard(m), "c", d, t, 0, MemberCard(m));
+		}).ToList();
+	}
+
 	// ranker rows from rank start on: uid, name, level, leader card, party rank, damage, tries, vip
 	List<object> Rankers(Boss b, int start, int count)
 	{
@@ -278,6 +293,7 @@ public partial class Commands
 			}
 			u.pieces++;
 			piece = 1 + (Tries(b, u) - 1) % 4;
+			if (!u.piece_ids.Contains(piece)) u.piece_ids.Add(piece);
 		}
 		u.Add("coin", 100 * b.level);
 		u.Add("exp", 10 * b.level);

@@ -49,6 +49,7 @@ public class UserState
 	public int title, attendance, last_attendance_day = -1, wish1, wish2, support_card, profile_card;	// support_card: a card uid; profile_card: a card id (its image)
 	public int crew_uid, crew_pvp_point;
 	public int bonus_count, bonus_gauge, pieces;	// raid fights fill the bonus gauge (a full one is a bonus item draw) and give pieces
+	public readonly List<int> piece_ids = new List<int>();	// the boss card's puzzle pieces (1-4) that global raid fights gave
 	public string crew_name = string.Empty;
 	public int arena_point = 1000, arena_win, arena_lose, arena_count;
 	public int dun_id, dun_cell, dun_length, dun_mission;

@@ -54,6 +54,7 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 			p.Tap("grp_button_battle_raid/btn_request_explore_stop");
 			string info = p.WaitFor("dump pnl_raid_boss/pnl_mid/grp_my_info", "\"Raid try count 1\"");
 			Assert.Contains("lbl_rank [UILabel] \"1\"", info);
+			Assert.Contains("lbl_name [UILabel] \"Mika\"", p.Run("dump pnl_raid_boss/pnl_mid/grp_friend_rank"));	// the player's friend
 		}
 	}
 

@@ -60,7 +60,9 @@ public class ScBRaidMain : MonoBehaviour
 		this.FGetComp<UILabel>("pnl_mid/grp_my_info/lbl_try_count").SetText(string.Format(App.db.GetLocale(LOCALE_DB.UI_LOCALE.RAID_TRY_COUNT), ri.Get_try_count()));
 		this.FGetComp<UILabel>("pnl_mid/grp_my_info/lbl_piece").SetText(App.my.bonus_piece_count);
 
-		this.FGetComp<GoRaidFriendRank>("pnl_mid/grp_friend_rank").UpdateFriendRank(ctx.Get<List<object>>("friend_rank"));
+		GoRaidFriendRank friend_rank = this.FGetComp<GoRaidFriendRank>("pnl_mid/grp_friend_rank");
+		friend_rank.UpdateFriendRank(ctx.Get<List<object>>("friend_rank"));
+		friend_rank.UpdateScrollListPage(0);
 
 		InvalidateRankList();
 	}
