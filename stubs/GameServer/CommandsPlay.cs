@@ -398,6 +398,7 @@ public partial class Commands
 	{
 		List<object[]> all = UserState.others.Select(o => new object[] { o[0], DarknessRecord(o), o[1], data.card_ids[(int)o[3] % data.card_ids.Count] }).ToList();
 		all.Add(new object[] { u.uid, u.darkness_record, u.nickname, u.profile_card });
+		all.AddRange(srv.users.Values.Where(p => p != u && p.darkness_record > 0).Select(p => new object[] { p.uid, p.darkness_record, p.nickname, p.profile_card }));
 		List<object> rows = all.OrderByDescending(r => (int)r[1]).Select((r, i) => (object)Json.List(i + 1, int.Parse((string)r[0]), r[1], r[2], r[3], "c",
 			HeartTime(u, (string)r[0]))).ToList();
 		int start = Math.Max(1, Json.I(q, "start", 1)), end = Json.I(q, "end", 30);
