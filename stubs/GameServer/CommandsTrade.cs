@@ -8,13 +8,14 @@ public partial class Commands
 	// one trade: the writer offers a card (its uid) or coins, the receiver answers with coins or a card; the token holder acts next
 	class Trade
 	{
-		public int id, wqty, rqty, status;	// status 1 offered, 3 answered
+		public int id, wqty, rqty, status;	// status 1 offered, 3 answered, 5 accepted by the writer
 		public UserState w, r, token;
 		public string wtype, rtype, wmsg, rmsg = "";
+		public List<object> card_row;	// the card's row once its owner gave it (the first accept), shown to him until he accepts too
 		public uint time;
 	}
 
-	const int IN_TRADE = 2, TRADE_BAD = -2612, TRADE_SHORT_COIN = -2641;
+	const int IN_TRADE = 2, ACCEPTED = 5, TRADE_BAD = -2612, TRADE_SHORT_COIN = -2641;
 	readonly List<Trade> trades = new List<Trade>();
 	int next_trade = 1;
 
@@ -37,7 +38,7 @@ public partial class Commands
 			object[] p = Person(s.uid);
 			UserState.CardRec c = (string)side[1] == "card" ? s.Card((int)side[2]) : null;
 			row.AddRange(new object[] { s.uid, s.nickname, data.card_ids[(int)p[3] % data.card_ids.Count], s.level, side[1], side[2],
-				c == null ? new List<object>() : UserState.CardRow(c), side[3] });
+				c != null ? UserState.CardRow(c) : (string)side[1] == "card" && t.card_row != null ? t.card_row : new List<object>(), side[3] });
 		}
 		row.AddRange(new object[] { t.status, t.time, t.token == null ? "" : t.token.uid });
 		return row;
@@ -81,29 +82,40 @@ public partial class Commands
 		return Ok(u, q, "trade", TradeRow(t));
 	}
 
-	// the writer accepts the answer: the card goes one way, the coins the other
+	// the writer accepts the answer and takes the receiver's goods (the coins leave their owner now); the trade stays, ACCEPTED, with
+	// the receiver's token (RtradeAccept: TRADE_ACCEPT) until the receiver accepts too and takes the writer's goods (TRADE_COMPLETE):
+	// each side's reply carries its own new coins, and a card it takes in the wallet's "card"
 	Dictionary<string, object> QtradeAccept(UserState u, Dictionary<string, object> q)
 	{
-		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.status == 3);
+		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && x.token == u && x.status == (x.w == u ? 3 : ACCEPTED));
 		if (t == null) return Err(q, TRADE_BAD);
-		UserState coin_from = t.wtype == "coin" ? t.w : t.r, card_from = t.wtype == "card" ? t.w : t.r;
+		UserState from = u == t.w ? t.r : t.w, coin_from = t.wtype == "coin" ? t.w : t.r;
 		int coins = t.wtype == "coin" ? t.wqty : t.rqty;
-		if (coin_from.coin < coins) return Err(q, TRADE_SHORT_COIN);
+		if (t.status == 3 && coin_from.coin < coins) return Err(q, TRADE_SHORT_COIN);
 		if (!u.Pay(Json.Dic(q, "cost"))) return Err(q, NOT_ENOUGH_CASH);
 		List<object> row = TradeRow(t);
-		UserState.CardRec c = card_from.Card(t.wtype == "card" ? t.wqty : t.rqty);
-		UserState.CardRec moved = (card_from == t.w ? t.r : t.w).NewCard(c.id);
-		moved.exp = c.exp; moved.ap = c.ap; moved.dp = c.dp; moved.hp = c.hp; moved.power = c.power; moved.skills = c.skills; moved.opts = c.opts;
-		card_from.RemoveCards(new[] { c.uid });
-		coin_from.coin -= coins;
-		(coin_from == t.w ? t.r : t.w).coin += coins;
-		trades.Remove(t);
-		return Ok(u, q, "trade", row, "tokenuseruid", "");
+		if (t.status == 3) coin_from.coin -= coins;
+		UserState.CardRec moved = null;
+		if (from == coin_from) u.coin += coins;
+		else
+		{
+			UserState.CardRec c = from.Card(from == t.w ? t.wqty : t.rqty);
+			t.card_row = UserState.CardRow(c);
+			moved = u.NewCard(c.id);
+			moved.exp = c.exp; moved.ap = c.ap; moved.dp = c.dp; moved.hp = c.hp; moved.power = c.power; moved.skills = c.skills; moved.opts = c.opts;
+			from.RemoveCards(new[] { c.uid });
+		}
+		Dictionary<string, object> wallet = u.Wallet();
+		if (moved != null) wallet["card"] = UserState.CardRow(moved);
+		t.token = t.status == 3 ? t.r : null;
+		t.status = ACCEPTED;
+		if (t.token == null) trades.Remove(t);
+		return Ok(u, q, "wallet", wallet, "trade", row, "tokenuseruid", t.token == null ? "" : t.token.uid);
 	}
 
 	Dictionary<string, object> QtradeCancel(UserState u, Dictionary<string, object> q)
 	{
-		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && (x.w == u || x.r == u));
+		Trade t = trades.Find(x => x.id == Json.I(q, "tradeid") && (x.w == u || x.r == u) && x.status != ACCEPTED);
 		if (t == null) return Err(q, TRADE_BAD);
 		UserState.CardRec c = t.wtype == "card" ? t.w.Card(t.wqty) : t.r.Card(t.rqty);
 		if (c != null) c.status = 0;

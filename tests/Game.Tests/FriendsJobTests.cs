@@ -34,7 +34,8 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// a trade between two players: Aki offers a card to Bo, Bo answers with coins, Aki accepts; Bo's profile then counts one card more
+	// a trade between two players: Aki offers a card to Bo, Bo answers with coins, Aki accepts and takes them, Bo accepts and takes
+	// the card (his coins and card count show it); Bo's profile then counts one card more
 	[Fact]
 	public void OnePlayerTradesACardForTheOthersCoins()
 	{
@@ -94,10 +95,25 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			aki.Tap("pnl_trade_user/pnl_bottom/btn_ok");
 			aki.WaitFor("screen", "dlg_select");
 			aki.Tap("dlg_select/btn_ok");
-			aki.WaitFor("dump dlg_confirm", "Trade complete");
+			aki.WaitFor("dump dlg_confirm", "Trade accept");	// Aki has Bo's coins; Bo still takes the card
 			aki.Tap("dlg_confirm");
 			aki.Tap("pnl_mail_list/pnl_bottom/btn_back");
 			aki.WaitFor("screen", "pnl_main_explore");
+
+			bo.Tap("dlg_confirm");
+			bo.Tap("btn_trade_box");
+			bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "lbl_user_name [UILabel] \"Aki\"");
+			bo.Tap("itm_trade_box_0");
+			bo.Tap("grp_button_get_2/btn_decision");
+			bo.WaitFor("dump pnl_trade_user/pnl_mid/grp_user_trade_card", "lbl_card_level");
+			bo.Tap("pnl_trade_user/pnl_bottom/btn_ok");
+			bo.WaitFor("screen", "dlg_select");
+			bo.Tap("dlg_select/btn_ok");
+			bo.WaitFor("dump dlg_confirm", "Trade complete");
+			Assert.Contains("lbl_coin [UILabel] \"10000\"", bo.Run("dump pnl_info"));
+			bo.Tap("dlg_confirm");
+			bo.Tap("pnl_mail_list/pnl_bottom/btn_back");
+			bo.WaitFor("dump pnl_main_management/pnl_mid/btn_card_total", "lbl_card_now [UILabel] \"6\"");
 			MailJobTests.OpenProfile(aki, "Bo");
 			Assert.Contains("lbl_card_info_now [UILabel] \"6\"", aki.Run("dump pnl_user_info/pnl_mid/grp_user_info/grp_asset_info"));
 		}
