@@ -988,11 +988,14 @@ public partial class Commands
 		if (u.albums.Contains(id) || terms == null || terms.Any(t => !u.collection.Contains(Convert.ToInt32(t)))) return Err(q, SERVER_ERROR);
 		u.albums.Add(id);
 		List<object> card = Json.Lst(data.Cell("MINI_ALBUM", id, 1), "card");
-		if (card.Count > 0) u.NewCard(Convert.ToInt32(card[card.Count - 1]));
+		UserState.CardRec got = card.Count > 0 ? u.NewCard(Convert.ToInt32(card[card.Count - 1])) : null;
 		for (int col = 2; col <= 5; col++)
 			foreach (KeyValuePair<string, object> kv in data.Cell("MINI_ALBUM", id, col) as Dictionary<string, object> ?? new Dictionary<string, object>())
 				u.Add(kv.Key, Convert.ToInt32(kv.Value));
-		return Ok(u, q, "echo", id);
+		// Ralbumreward reads only the wallet: the card comes in its "card" (My.SetWallet adds it to the card list)
+		Dictionary<string, object> wallet = u.Wallet();
+		if (got != null) wallet["card"] = UserState.CardRow(got);
+		return Ok(u, q, "wallet", wallet, "echo", id);
 	}
 
 	// the luck gauge: each draw fills it (a cash draw's card 2500, a friend-point draw's 250), full at 10000; it empties when the

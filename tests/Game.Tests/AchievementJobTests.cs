@@ -49,7 +49,7 @@ public class AchievementJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// the mini album of the starting cards is complete: its reward raises the coins on the top bar
+	// the mini album of the starting cards is complete: its reward raises the coins on the top bar and adds its card
 	[Fact]
 	public void MiniAlbumReward()
 	{
@@ -70,6 +70,10 @@ public class AchievementJobTests : IClassFixture<ServerFixture>
 			p.Run("click dlg_album_complete/btn_get");
 			p.WaitFor("screen", "dlg_confirm");
 			Assert.Contains("lbl_coin [UILabel] \"11500\"", p.Run("dump pnl_info"));
+			p.Tap("dlg_confirm");	// the reward card, too, is in the card list
+			p.Tap("pnl_mini_album/pnl_bottom/grp_button/btn_back");
+			p.Tap("btn_exit");
+			p.WaitFor("dump pnl_main_management/pnl_mid/btn_card_total", "lbl_card_now [UILabel] \"6\"");
 		}
 	}
 }
