@@ -32,7 +32,7 @@ public partial class Commands
 			QoptionRecontract, Qbuyshopitemcardnum, QupgradeStorage,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
-		map["Qnavigation"] = (u, q) => R("Rnavigation", "flag", new List<object>());
+		map["Qnavigation"] = Qnavigation;
 		map["Qrollingnotice"] = (u, q) => R("Rrollingnotice", "public_notice", Json.List("Welcome to the local test server."),
 			"rolling_notice", new List<object>());
 		map["Qservertime"] = (u, q) => R("Rservertime", "server_time", UserState.Now, "timezone", 0);
@@ -202,6 +202,21 @@ public partial class Commands
 			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", Boosts(u), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", BonusRows(u), "disuse_crew_bonus", DisusedBonus(u));
+	}
+
+	// the navigator's Def.NAVIGATOR_TYPE flags of what waits for the player (the client adds the others itself): friend requests
+	// (INVITE_MAIL 5), letters in the mail box (NEW_MAIL 6), the arena open and no duel running or its result ready (GO_ARENA 8),
+	// the guild PvP rank rewards not received (PVP_PRIVATE_RANK_REWARD 19, PVP_CREW_RANK_REWARD 20)
+	Dictionary<string, object> Qnavigation(UserState u, Dictionary<string, object> q)
+	{
+		List<object> flags = new List<object>();
+		if (u.friend_requests.Count > 0) flags.Add(5);
+		if (u.letters.Any(m => m.type != 6 && m.type != 7)) flags.Add(6);
+		if (u.level >= 10 && UserState.Now >= ArenaUntil(u)) flags.Add(8);
+		Dictionary<string, object> pvp = MyCrew(u) == null ? new Dictionary<string, object>() : PvpRewardInfo(u, q);
+		if (Json.I(pvp, "rank_reward_id") != 0) flags.Add(19);
+		if (Json.I(pvp, "crew_reward_id") != 0) flags.Add(20);
+		return R("Rnavigation", "flag", flags);
 	}
 
 	Dictionary<string, object> Qcheckattendance(UserState u, Dictionary<string, object> q)

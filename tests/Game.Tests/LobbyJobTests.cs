@@ -22,7 +22,9 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("lbl_get [UILabel] \"Silver\"", p.WaitFor("dump dlg_login_event_sub", "lbl_get"));
 			p.Run("wait 2");
 			p.Run("click dlg_login_event_sub");
-			Assert.Contains("lbl_title [UILabel] \"Use your FP\"", p.WaitFor("dump dlg_navigator", "itm_navigator_0"));
+			string navigator = p.WaitFor("dump dlg_navigator", "itm_navigator_0");
+			Assert.Contains("lbl_title [UILabel] \"Use your FP\"", navigator);
+			Assert.Contains("lbl_title [UILabel] \"New mail\"", navigator);	// the server's flag: the starting letter waits
 			p.Run("wait 2");
 			p.Run("click dlg_navigator/btn_cancel");
 			p.Run("wait 2");
