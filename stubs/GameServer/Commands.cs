@@ -903,12 +903,15 @@ public partial class Commands
 		List<object> party = me
 			? t.parties[t.select_party].Select(x => t.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
 			: RivalParty(o ?? UserState.others[0]);
+		// the arena's rank, rating, class, wins and losses as its ranking has them; one who never opened the arena is out of rank
+		List<object> arena = Ranking(null).Cast<List<object>>().FirstOrDefault(r => r[1].ToString() == who)
+			?? Json.List(0, who, t.arena_point, null, null, null, null, ArenaClass(t.arena_point), t.arena_win, t.arena_lose);
 		// as Ruserinfo hands it to User's constructor: nickname, level, exp, fp, friends, cards, maxcardnum, pp, tradebox, arena class,
-		// rating, rank, win, lose, greeting, dungeon record, -, party rank, [storage, max], vip, profile card, maxfriendnum
+		// rating, rank, win, lose, greeting, dungeon record (the darkness record), -, party rank, [storage, max], vip, profile card, maxfriendnum
 		List<object> info = Json.List(name, level, me ? t.exp : 0, me ? t.fp : 0, me ? t.friends.Count : 1, me ? t.cards.Count : party.Count,
-			Json.List(50, 1, 0), 0, 0, 0, 1000, 0, me ? t.arena_win : 0, me ? t.arena_lose : 0, me ? t.greeting : "Hi!", 0, 0, "c",
-			Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
-		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0,
+			Json.List(50, 1, 0), 0, 0, arena[7], arena[2], arena[0], arena[8], arena[9], me ? t.greeting : "Hi!",
+			me ? t.darkness_record : o == null ? 0 : DarknessRecord(o), 0, "c", Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
+		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", me ? t.title : 0,
 			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0), "support", party[0]);
 	}
 

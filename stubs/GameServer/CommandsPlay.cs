@@ -362,10 +362,10 @@ public partial class Commands
 	// the arena's players: everyone who opened it and the made-up players (their rating by their level)
 	readonly Dictionary<string, UserState> arena_players = new Dictionary<string, UserState>();
 
-	// RarenaRanker's rows by rating: rank, uid, rating, nickname, leader card, party rank, level, class, wins, losses, vip
+	// RarenaRanker's rows by rating: rank, uid, rating, nickname, leader card, party rank, level, class, wins, losses, vip (u: the asker, now one of the arena's players)
 	List<object> Ranking(UserState u)
 	{
-		arena_players[u.uid] = u;
+		if (u != null) arena_players[u.uid] = u;
 		List<object[]> all = arena_players.Values.Select(p => new object[] { p.uid, p.arena_point, p.nickname, MemberCard(p), p.level, p.arena_win,
 			p.arena_lose }).ToList();
 		foreach (object[] o in UserState.others)

@@ -31,6 +31,7 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			p.Tap("grp_friend_list/itm_friend_1");
 			string info = p.WaitFor("dump pnl_user_info/grp_detail_info_top", "\"Ren\"");
 			Assert.Contains("lbl_level [UILabel] \"Lv.25\"", info);
+			Assert.Contains("lbl_rank_info [UILabel] \"1500\"", p.Run("dump grp_arena_info"));	// Ren's own rating, as the arena ranking has it
 		}
 	}
 
