@@ -163,7 +163,7 @@ public partial class Commands
 			foreach (int cuid in u.dun_hp.Where(kv => kv.Value > 0).Select(kv => kv.Key).ToList()) u.dun_hp.Remove(cuid);
 		else if (item == "epo")
 		{
-			u.Add("en", Math.Max(0, 42 + 2 * (Math.Min(u.level, 70) - 1) - u.energy));	// UserInfo.GetMaxEnerge
+			u.Add("en", Math.Max(0, u.MaxEnergy - u.energy));
 			wallet["en"] = Json.List(u.energy, u.energy_time);
 		}
 		return R("Ruseitem", "wallet", wallet, "cell", new Dictionary<string, object> { { "src_party", RunParty(u) } }, "target", target);

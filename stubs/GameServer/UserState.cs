@@ -33,8 +33,39 @@ public class UserState
 	readonly GameData data;
 	public readonly string uid;
 	public string nickname, greeting = "Nice to meet you!";
-	public int level = 1, exp, coin = 10000, cash = 300, fp = 500, energy = 30, up, fm, ec, sticker, mileage, expc;
-	public uint energy_time, regist_time;
+	public int level = 1, exp, coin = 10000, cash = 300, fp = 500, up, fm, ec, sticker, mileage, expc;
+	public uint regist_time;
+	int energy_value = 30;
+	uint energy_stamp;
+	const int ENERGY_INTERVAL = 180;	// EnergyInfo.GetCurrEnerge: one energy point every 3 minutes, up to the level's maximum
+
+	// energy and its stamp, regenerated whenever they are read as the client's label does (the stamp moves on by whole intervals)
+	public int energy
+	{
+		get { RegenEnergy(); return energy_value; }
+		set { energy_value = value; }
+	}
+
+	public uint energy_time
+	{
+		get { RegenEnergy(); return energy_stamp; }
+		set { energy_stamp = value; }
+	}
+
+	// UserInfo.GetMaxEnerge
+	public int MaxEnergy
+	{
+		get { return 42 + 2 * (Math.Min(level, 70) - 1) + Math.Max(0, level - 70); }
+	}
+
+	void RegenEnergy()
+	{
+		uint now = Now;
+		if (energy_stamp > now) return;
+		int n = (int)((now - energy_stamp) / ENERGY_INTERVAL);
+		if (energy_value < MaxEnergy) energy_value = Math.Min(MaxEnergy, energy_value + n);
+		energy_stamp += (uint)(n * ENERGY_INTERVAL);
+	}
 	public readonly List<CardRec> cards = new List<CardRec>();
 	public readonly HashSet<int> collection = new HashSet<int>();	// every card id the player has owned
 	int next_card_uid = 1, next_mail_uid = 1;
@@ -224,7 +255,12 @@ public class UserState
 		case "exp":	// exp earned is also earned as exp coins, the exp shop's money
 			exp += n;
 			expc += n;
-			while (data.Row("USER_EXP", level + 1) != null && exp >= data.Int("USER_EXP", level + 1, 0)) level++;
+			while (data.Row("USER_EXP", level + 1) != null && exp >= data.Int("USER_EXP", level + 1, 0))
+			{
+				level++;
+				energy = MaxEnergy;	// EnergyInfo.ApplyLevelup: a level-up fills the energy
+				energy_time = Now;
+			}
 			break;
 		case "card": NewCard(n); break;
 		case "expc": expc += n; break;
