@@ -32,7 +32,7 @@ public partial class Commands
 			QoptionRecontract, Qbuyshopitemcardnum, QupgradeStorage,
 		};
 		foreach (Fn f in fns) map[f.Method.Name] = f;
-		map["Qnavigation"] = (u, q) => R("Rnavigation", "flag", new List<object>());
+		map["Qnavigation"] = Qnavigation;
 		map["Qrollingnotice"] = (u, q) => R("Rrollingnotice", "public_notice", Json.List("Welcome to the local test server."),
 			"rolling_notice", new List<object>());
 		map["Qservertime"] = (u, q) => R("Rservertime", "server_time", UserState.Now, "timezone", 0);
@@ -202,6 +202,21 @@ public partial class Commands
 			"globalraid", GlobalBoss().status, "grb_season_id", 1, "control_flag", flags, "boost_item", Boosts(u), "crewuid", u.crew_uid,
 			"crewname", u.crew_name, "crb_status", u.crew_uid == 0 ? 0 : 1, "event", Event(), "event_notice", EventNotice(),
 			"crew_bonus", BonusRows(u), "disuse_crew_bonus", DisusedBonus(u));
+	}
+
+	// the navigator's Def.NAVIGATOR_TYPE flags of what waits for the player (the client adds the others itself): friend requests
+	// (INVITE_MAIL 5), letters in the mail box (NEW_MAIL 6), the arena open and no duel running or its result ready (GO_ARENA 8),
+	// the guild PvP rank rewards not received (PVP_PRIVATE_RANK_REWARD 19, PVP_CREW_RANK_REWARD 20)
+	Dictionary<string, object> Qnavigation(UserState u, Dictionary<string, object> q)
+	{
+		List<object> flags = new List<object>();
+		if (u.friend_requests.Count > 0) flags.Add(5);
+		if (u.letters.Any(m => m.type != 6 && m.type != 7)) flags.Add(6);
+		if (u.level >= 10 && UserState.Now >= ArenaUntil(u)) flags.Add(8);
+		Dictionary<string, object> pvp = MyCrew(u) == null ? new Dictionary<string, object>() : PvpRewardInfo(u, q);
+		if (Json.I(pvp, "rank_reward_id") != 0) flags.Add(19);
+		if (Json.I(pvp, "crew_reward_id") != 0) flags.Add(20);
+		return R("Rnavigation", "flag", flags);
 	}
 
 	Dictionary<string, object> Qcheckattendance(UserState u, Dictionary<string, object> q)
@@ -888,12 +903,15 @@ public partial class Commands
 		List<object> party = me
 			? t.parties[t.select_party].Select(x => t.Card(x)).Where(c => c != null).Select(c => (object)UserState.CardRow(c)).ToList()
 			: RivalParty(o ?? UserState.others[0]);
+		// the arena's rank, rating, class, wins and losses as its ranking has them; one who never opened the arena is out of rank
+		List<object> arena = Ranking(null).Cast<List<object>>().FirstOrDefault(r => r[1].ToString() == who)
+			?? Json.List(0, who, t.arena_point, null, null, null, null, ArenaClass(t.arena_point), t.arena_win, t.arena_lose);
 		// as Ruserinfo hands it to User's constructor: nickname, level, exp, fp, friends, cards, maxcardnum, pp, tradebox, arena class,
-		// rating, rank, win, lose, greeting, dungeon record, -, party rank, [storage, max], vip, profile card, maxfriendnum
+		// rating, rank, win, lose, greeting, dungeon record (the darkness record), -, party rank, [storage, max], vip, profile card, maxfriendnum
 		List<object> info = Json.List(name, level, me ? t.exp : 0, me ? t.fp : 0, me ? t.friends.Count : 1, me ? t.cards.Count : party.Count,
-			Json.List(50, 1, 0), 0, 0, 0, 1000, 0, me ? t.arena_win : 0, me ? t.arena_lose : 0, me ? t.greeting : "Hi!", 0, 0, "c",
-			Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
-		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", 0,
+			Json.List(50, 1, 0), 0, 0, arena[7], arena[2], arena[0], arena[8], arena[9], me ? t.greeting : "Hi!",
+			me ? t.darkness_record : o == null ? 0 : DarknessRecord(o), 0, "c", Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
+		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", me ? t.title : 0,
 			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0), "support", party[0]);
 	}
 
