@@ -236,12 +236,12 @@ public partial class Commands
 	{
 		return u.friends.Select(Person).Where(o => o != null).Select(o =>
 		{
-			object m = (object)Player((string)o[0]) ?? o;
+			int card = MemberCard((object)Player((string)o[0]) ?? o);
 			long d;
 			int t;
 			b.damage.TryGetValue((string)o[0], out d);
 			b.tries.TryGetValue((string)o[0], out t);
-			return (object)Json.List(int.Parse((string)o[0]), o[1], o[2], MemberCard(m), "c", d, t, 0, MemberCard(m));
+			return (object)Json.List(int.Parse((string)o[0]), o[1], o[2], card, "c", d, t, 0, card);
 		}).ToList();
 	}
 
