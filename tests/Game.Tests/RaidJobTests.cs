@@ -58,8 +58,8 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// a guild member's dungeon entry fills the guild's raid gauge; the boss is summoned from the explore map and fought: its damage counts,
-	// and so does the try count
+	// a guild member opens the guild raid before any boss: no boss to name; his dungeon entry fills the guild's raid gauge; the boss is
+	// summoned from the explore map and fought: its damage counts, and so does the try count
 	[Fact]
 	public void GuildMemberSummonsTheGuildBossAndDamagesIt()
 	{
@@ -67,6 +67,12 @@ public class RaidJobTests : IClassFixture<ServerFixture>
 		{
 			p.StartToLobby();
 			GuildJobTests.JoinGuild(p, "itm_guild_list_0");
+			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_guild_raid");
+			p.WaitFor("screen", "pnl_guild_raid");
+			p.Run("wait 1");
+			Assert.DoesNotContain("dlg_confirm", p.Run("screen"));
+			GuildJobTests.Tap(p, "pnl_guild_raid/pnl_bottom/grp_button/btn_back");
+			p.WaitFor("screen", "pnl_guild\n");
 			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_back");
 			DungeonJobTests.EnterFirstDungeonFromLobby(p);
 			for (int i = 0; i < 10 && !p.Run("screen").Contains("dlg_select"); i++)

@@ -37,8 +37,11 @@ public class ScGuildRaid : MonoBehaviour
 		Dictionary<string, object> ctx = App.sm.PeekCTX();
 		boss = ctx.Get<CrewRaidBoss>("BossInfo");
 
-		this.FGetComp<UILabel>("pnl_mid/grp_boss/lbl_boss_name").SetText(App.fn.GetCardName(boss.id));
-		this.FGetComp<UILabel>("pnl_mid/grp_boss/lbl_boss_level").SetText("Lv." + boss.level);
+		if (boss.id != 0)	// no boss summoned yet: none to name
+		{
+			this.FGetComp<UILabel>("pnl_mid/grp_boss/lbl_boss_name").SetText(App.fn.GetCardName(boss.id));
+			this.FGetComp<UILabel>("pnl_mid/grp_boss/lbl_boss_level").SetText("Lv." + boss.level);
+		}
 		this.FGetComp<UISlider>("pnl_mid/grp_boss/pgb_hp").sliderValue = boss.hp_total == 0 ? 0f : (float)boss.hp / boss.hp_total;
 		btn_join.SetActiveR(ctx.Get<RAID_STATE>("RAIDSTATE") == RAID_STATE.ING);
 
