@@ -20,8 +20,13 @@ public partial class Commands
 			"Qcrewsupport", "Qsetheartflag", "Qkakaoinvite", "Qkakaoinvitedeny",
 			"QreviewReward", "Qcrackdungeonreward", "QtodaycardReward", "Qcrewdivision" })
 			map[cmd] = (u, q) => Ok(u, q);
-		map["Quserbattle"] = (u, q) => Ok(u, q, "dst_party", RivalParty(Other(Json.S(q, "useruid")) ?? UserState.others[0]), "src_party",
-			PartyRows(u), "title", 0, "enemy_crew_bonus", new List<object>(), "enemy_crew_name", "");
+		// the other player's own party and title (a signed-in member's as his profile shows them)
+		map["Quserbattle"] = (u, q) =>
+		{
+			object m = (object)Player(Json.S(q, "useruid")) ?? Other(Json.S(q, "useruid")) ?? UserState.others[0];
+			return Ok(u, q, "dst_party", MemberParty(m), "src_party", PartyRows(u), "title", m is UserState ? ((UserState)m).title : 0,
+				"enemy_crew_bonus", new List<object>(), "enemy_crew_name", "");
+		};
 		map["QarenaMyinfo"] = (u, q) => R("RarenaMyinfo", "myinfo", Json.List(u.uid, u.nickname, u.level, 0, ArenaRank(u), 0, u.arena_win,
 			u.arena_lose, ArenaClass(u.arena_point), u.arena_point), "resulttime", ArenaUntil(u), "dailycount", u.arena_count);
 		map["QarenaRanker"] = (u, q) => Ok(u, q, "ranker", Ranking(u).Skip(Json.I(q, "start", 1) - 1).Take(Json.I(q, "end", 30) -
@@ -35,8 +40,8 @@ public partial class Commands
 			"cardid", u.Card(u.dark_card) == null ? 0 : u.Card(u.dark_card).id);
 		// the player's friends, as GoFacebookFriendRank reads a row: uid, name, darkness record, when the player last sent them a heart,
 		// profile card, Facebook id (the client adds the player itself)
-		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", u.friends.Select(Other).Where(o => o != null).Select(o => (object)Json.List(o[0], o[1],
-				DarknessRecord(o), HeartTime(u, (string)o[0]), data.card_ids[(int)o[3] % data.card_ids.Count], "")).ToList(),
+		map["Qfriendrating"] = (u, q) => Ok(u, q, "userratinglist", u.friends.Select(x => (object)Player(x) ?? Other(x)).Where(m => m != null).Select(m => (object)Json.List(MemberUid(m),
+				MemberName(m), m is UserState ? ((UserState)m).darkness_record : DarknessRecord((object[])m), HeartTime(u, MemberUid(m)), MemberCard(m), "")).ToList(),
 			"heartcooltime", HEART_COOL, "invitecooltime", INVITE_COOL, "heartcnt", u.heart_count, "totalinvitecnt", u.invite_count,
 			"invitereward", new List<object>(), "seasonovertime", UserState.Now + 86400, "invite_time", u.invite_time, "gift_cnt", u.gifts.Count);
 		// guild extras, guild raid, global raid: state-less answers with the fields their handlers read

@@ -35,8 +35,8 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
-	// a trade between two players: Aki offers a card to Bo, Bo answers with coins, Aki accepts and takes them, Bo accepts and takes
-	// the card (his coins and card count show it); Bo's profile then counts one card more
+	// Aki's test battle against Bo's own party of five; a trade between two players: Aki offers a card to Bo, Bo answers with coins, Aki
+	// accepts and takes them, Bo accepts and takes the card (his coins and card count show it); Bo's profile then counts one card more
 	[Fact]
 	public void OnePlayerTradesACardForTheOthersCoins()
 	{
@@ -56,6 +56,17 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			aki.WaitFor("screen", "pnl_main_explore");
 			MailJobTests.OpenProfile(aki, "Bo");
 			Assert.Contains("lbl_card_info_now [UILabel] \"5\"", aki.Run("dump pnl_user_info/pnl_mid/grp_user_info/grp_asset_info"));
+			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_test_battle");
+			aki.WaitFor("screen", "dlg_select");
+			aki.Tap("dlg_select/btn_ok");
+			aki.WaitFor("dump pnl_battle_start_arena_replay", "ani_touch_screen");
+			aki.Tap("pnl_battle_start_arena_replay");
+			aki.WaitFor("dump pnl_battle_normal/grp_anc/E_5", "grp_card_battle_normal");	// his fifth card
+			for (int i = 0; i < 60 && !aki.Run("screen").Contains("pnl_user_info\n"); i++)
+			{
+				aki.Run("wait 2");
+				aki.Run("click btn_skip");
+			}
 			aki.Tap("pnl_user_info/pnl_bottom/grp_button/btn_trade");
 			aki.Tap("dlg_trade_select/btn_card");
 			aki.WaitFor("screen", "pnl_trade_user");

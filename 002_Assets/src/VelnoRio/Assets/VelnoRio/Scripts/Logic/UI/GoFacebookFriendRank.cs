@@ -21,6 +21,7 @@ public class GoFacebookFriendRank : MonoBehaviour
     private void Awake()
     {
         this.btn_mate_ask.AddEvent(this, "btn_facebook_record", "OnRecordFeed");
+        this.AddEvent(null, "btn_sns_yuki_allsend", "OnBtnYukiAllSend");
         this.scroll_list = this.FGetComp<NScrollList>("grp_grid");
 		this.scroll_list.Init(App.prefab.LoadPrefab("ScrollList/itm_facebook_rank_cover"), 30, true);
     }
