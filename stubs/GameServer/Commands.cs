@@ -910,9 +910,13 @@ public partial class Commands
 		// rating, rank, win, lose, greeting, dungeon record (the darkness record), -, party rank, [storage, max], vip, profile card, maxfriendnum
 		List<object> info = Json.List(name, level, me ? t.exp : 0, me ? t.fp : 0, me ? t.friends.Count : 1, me ? t.cards.Count : party.Count,
 			Json.List(50, 1, 0), 0, 0, arena[7], arena[2], arena[0], arena[8], arena[9], me ? t.greeting : "Hi!",
-			me ? t.darkness_record : o == null ? 0 : DarknessRecord(o), 0, "c", Json.List(0, 50), 0, ((List<object>)party[0])[1], Json.List(20, 1, 0));
+			me ? t.darkness_record : o == null ? 0 : DarknessRecord(o), 0, "c", Json.List(0, 50), 0, me ? t.profile_card : ((List<object>)party[0])[1],
+			Json.List(20, 1, 0));
+		// a member's support card is the one he chose (Qprofile_support); a made-up player's is his leader
+		UserState.CardRec support = me ? t.Card(t.support_card) : null;
 		return R("Ruserinfo", "useruid", who, "verbosity", Json.I(q, "verbosity", 2), "userinfo", info, "title", me ? t.title : 0,
-			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0), "support", party[0]);
+			"selectparty", party.Select(c => ((List<object>)c)[1]).ToList(), "raid_info", Json.List(0, 0, 0, 0),
+			"support", support != null ? UserState.CardRow(support) : party[0]);
 	}
 
 	Dictionary<string, object> Qsetuserinfo(UserState u, Dictionary<string, object> q)

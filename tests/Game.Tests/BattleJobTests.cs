@@ -1,6 +1,6 @@
 using Xunit;
 
-// J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil
+// J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil, in the card list
 public class BattleJobTests : IClassFixture<SeededServerFixture>
 {
 	readonly ServerFixture server;
@@ -31,6 +31,13 @@ public class BattleJobTests : IClassFixture<SeededServerFixture>
 			Assert.Contains("dlg_card_front [GoCard]", win);
 			p.Tap("pnl_battle_result_win/pnl_bottom/grp_button/btn_ok");
 			p.WaitFor("screen", "pnl_dungeon [ScDungeon]\n");
+			// out of the dungeon, the devil is in the card list at once
+			p.Tap("pnl_dungeon/pnl_bottom/grp_button/btn_exit");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			p.WaitFor("screen", "screens:\n  pnl_explore");
+			p.Tap("pnl_explore/pnl_bottom/grp_button/btn_back");
+			p.WaitFor("dump pnl_main_management/pnl_mid/btn_card_total", "lbl_card_now [UILabel] \"6\"");
 		}
 	}
 }

@@ -23,6 +23,7 @@ public class DungeonJobTests : IClassFixture<ServerFixture>
 	{
 		p.Tap("pnl_main_explore/pnl_bottom/grp_button/btn_explore");
 		p.WaitFor("screen", "pnl_explore");
+		p.WaitFor("dump pnl_explore", "pnl_explore(Clone) [ScExplore]");	// the screen's script, which binds the area buttons, comes once it has loaded
 		p.Tap("btn_dungeon_1");
 		Assert.Contains("lbl_cost [UILabel] \"4\"", p.WaitFor("dump grp_dungeon_list", "Forest Gate"));
 		p.Tap("itm_dungeon_0");

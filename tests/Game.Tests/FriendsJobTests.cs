@@ -1,6 +1,6 @@
 using Xunit;
 
-// J20 friends: find a player, ask to be friends (the made-up players accept at once), see the friend list and the friend's profile
+// J20 friends: find a player, ask to be friends (the made-up players accept at once), see the friend list and the friend's profile, test-battle him
 public class FriendsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
@@ -32,6 +32,13 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 			string info = p.WaitFor("dump pnl_user_info/grp_detail_info_top", "\"Ren\"");
 			Assert.Contains("lbl_level [UILabel] \"Lv.25\"", info);
 			Assert.Contains("lbl_rank_info [UILabel] \"1500\"", p.Run("dump grp_arena_info"));	// Ren's own rating, as the arena ranking has it
+			// a test battle: Ren's leader on top, the player's own at the bottom
+			p.Tap("pnl_user_info/pnl_bottom/grp_button/btn_test_battle");
+			p.WaitFor("screen", "dlg_select");
+			p.Tap("dlg_select/btn_ok");
+			string start = p.WaitFor("dump pnl_battle_start_arena_replay", "ani_touch_screen");
+			Assert.Contains("dspr_user_top [UISprite] (2_character_image)", start);
+			Assert.Contains("dspr_user_bot [UISprite] (1_character_image)", start);
 		}
 	}
 

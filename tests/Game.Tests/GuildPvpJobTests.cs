@@ -51,6 +51,7 @@ public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFi
 			GuildJobTests.Tap(p, "pnl_guild/pnl_bottom/grp_button/btn_back");
 			p.Tap("pnl_main_explore/pnl_bottom/grp_button/btn_explore");
 			p.WaitFor("screen", "pnl_explore");
+			p.WaitFor("dump pnl_explore", "pnl_explore(Clone) [ScExplore]");	// the screen's script, which binds the area buttons, comes once it has loaded
 			p.Tap("btn_dungeon_1");
 			p.WaitFor("dump grp_dungeon_list", "Forest Stronghold");
 			p.Tap("itm_dungeon_2");

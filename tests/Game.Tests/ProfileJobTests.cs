@@ -1,6 +1,6 @@
 using Xunit;
 
-// J24 profile and options: the greeting is saved on the server, forbidden words hidden; the support card is chosen; the quiet hours of the push
+// J24 profile and options: the greeting is saved on the server, forbidden words hidden; the support and profile cards are chosen; the quiet hours of the push
 // notices are edited, switched on and saved
 public class ProfileJobTests : IClassFixture<ServerFixture>
 {
@@ -15,7 +15,7 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 	public void GreetingAndPushTimesAreSaved()
 	{
 		long member = server.NewMember();
-		using (PlayerSession p = new PlayerSession(server, member))
+		using (PlayerSession p = new PlayerSession(server, member, "Yuna"))
 		{
 			p.StartToLobby();
 			p.Run("click btn_myinfo");
@@ -27,6 +27,14 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("screen", "pnl_own_card_list");
 			p.Tap("itm_own_card_list_1");
 			Assert.Contains("\"settype\":2", p.Tap("itm_own_card_list_1"));
+			p.WaitFor("dump dlg_confirm", "\"Change complete\"");
+			p.Tap("dlg_confirm");
+			p.Tap("btn_edit_profile_card");
+			p.WaitFor("screen", "pnl_all_card_list");
+			p.Tap("itm_all_card_list_4");
+			p.Tap("pnl_all_card_list/pnl_bottom/grp_button/btn_decision");
+			p.WaitFor("screen", "dlg_edit_profile");
+			p.Tap("dlg_edit_profile/btn_ok");
 			p.WaitFor("dump dlg_confirm", "\"Change complete\"");
 			p.Tap("dlg_confirm");
 			p.Tap("pnl_my_info/pnl_bottom/grp_button/btn_back");
@@ -55,10 +63,15 @@ public class ProfileJobTests : IClassFixture<ServerFixture>
 			Assert.Contains("\"starttime\":\"20:00:00\",\"endtime\":\"08:00:00\",\"switch\":true", p.Run("click pnl_option/pnl_bottom/grp_button/btn_back"));
 			p.WaitFor("screen", "screens:\n  pnl_menu");
 		}
-		// signed in again, the member finds the greeting and the times the server kept
+		// signed in again, the member finds the greeting and the times the server kept; another player sees his chosen cards
 		using (PlayerSession p = new PlayerSession(server, member))
+		using (PlayerSession other = new PlayerSession(server))
 		{
 			p.StartToLobby();
+			other.StartToLobby();
+			MailJobTests.OpenProfile(other, "Yuna");
+			Assert.Contains("(5_thumbnail_image)", other.Run("dump pnl_user_info/btn_edit_profile_card"));
+			Assert.Contains("(4_thumbnail_image)", other.Run("dump pnl_user_info/btn_edit_support_card"));
 			p.Run("click btn_myinfo");
 			Assert.Contains("lbl_msg [UILabel] \"Hello **** test\"", p.WaitFor("dump pnl_my_info/pnl_msg", "lbl_msg"));
 			Assert.Contains("(4_thumbnail_image)", p.Run("dump pnl_my_info/btn_edit_support_card"));

@@ -458,8 +458,8 @@ public class ScUserInfo : MonoBehaviour
 		col.center = new Vector3(0, 0, -100);
 		col.size = new Vector3(2000, 2000, 1);
 		var t = pref.FGetComp<GoArenaBattleStart>();
-		t.InvalidateData(dst_party_leader_id, 
-						 src_party_leader_id, 
+		t.InvalidateData(src_party_leader_id, 
+						 dst_party_leader_id, 
 		                 m_user.user_info.Get_nickname(), 
 		                 m_user.user_info.Get_lvl(), 
 		                 m_user.user_info.Get_greeting(), 
