@@ -1014,10 +1014,8 @@ public partial class Commands
 		for (int col = 2; col <= 5; col++)
 			foreach (KeyValuePair<string, object> kv in data.Cell("MINI_ALBUM", id, col) as Dictionary<string, object> ?? new Dictionary<string, object>())
 				u.Add(kv.Key, Convert.ToInt32(kv.Value));
-		// Ralbumreward reads only the wallet: the card comes in its "card" (My.SetWallet adds it to the card list)
-		Dictionary<string, object> wallet = u.Wallet();
-		if (got != null) wallet["card"] = UserState.CardRow(got);
-		return Ok(u, q, "wallet", wallet, "echo", id);
+		// Ralbumreward reads only the wallet: the card comes in its "card"
+		return Ok(u, q, "wallet", u.Wallet(got), "echo", id);
 	}
 
 	// the luck gauge: each draw fills it (a cash draw's card 2500, a friend-point draw's 250), full at 10000; it empties when the

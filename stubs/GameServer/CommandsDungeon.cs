@@ -86,16 +86,8 @@ public partial class Commands
 		bool mission = MissionMet(u);
 		List<object> party_rows = RunParty(u);
 		if (clear) ClearDungeon(u, new Dictionary<string, object>());
-		return Ok(u, q, "wallet", WonWallet(u, won), "levelup", u.level > level, "missionclear", mission, "clear", clear, "echo", won,
+		return Ok(u, q, "wallet", u.Wallet(won ? u.dun_drop : null), "levelup", u.level > level, "missionclear", mission, "clear", clear, "echo", won,
 			"src_party", party_rows);
-	}
-
-	// the wallet after a cell; a won battle's recruit in its "card", which My.SetWallet adds to the card list
-	Dictionary<string, object> WonWallet(UserState u, bool won_battle)
-	{
-		Dictionary<string, object> wallet = u.Wallet();
-		if (won_battle) wallet["card"] = UserState.CardRow(u.dun_drop);
-		return wallet;
 	}
 
 	void WinCell(UserState u, bool battle)

@@ -246,7 +246,7 @@ public partial class Commands
 		Dictionary<string, object> point = new Dictionary<string, object>();
 		if (clear) CrewClearPoint(u, point);
 		List<object> first = clear ? ClearDungeon(u, point) : null;
-		return R("Rresultcell", "wallet", WonWallet(u, won && battle), "missionclear", mission, "clear", clear, "levelup", u.level > level,
+		return R("Rresultcell", "wallet", u.Wallet(won && battle ? u.dun_drop : null), "missionclear", mission, "clear", clear, "levelup", u.level > level,
 			"boost_item", new List<object>(), "clear_point", point, "first_clear", first != null, "clear_reward", first,
 			"src_party", party);
 	}

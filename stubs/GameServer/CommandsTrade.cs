@@ -105,8 +105,7 @@ public partial class Commands
 			moved.exp = c.exp; moved.ap = c.ap; moved.dp = c.dp; moved.hp = c.hp; moved.power = c.power; moved.skills = c.skills; moved.opts = c.opts;
 			from.RemoveCards(new[] { c.uid });
 		}
-		Dictionary<string, object> wallet = u.Wallet();
-		if (moved != null) wallet["card"] = UserState.CardRow(moved);
+		Dictionary<string, object> wallet = u.Wallet(moved);
 		t.token = t.status == 3 ? t.r : null;
 		t.status = ACCEPTED;
 		if (t.token == null) trades.Remove(t);

@@ -186,14 +186,15 @@ public class UserState
 		return l;
 	}
 
-	// My.SetWallet's keys
-	public Dictionary<string, object> Wallet()
+	// My.SetWallet's keys; a card the player just got in its "card", which My.SetWallet adds to the card list
+	public Dictionary<string, object> Wallet(CardRec card = null)
 	{
 		Dictionary<string, object> w = new Dictionary<string, object> {
 			{ "coin", coin }, { "cash", cash }, { "fp", fp }, { "en", Json.List(energy, energy_time) }, { "exp", exp },
 			{ "up", up }, { "fm", fm }, { "ec", ec }, { "s", sticker }, { "expc", expc },
 			{ "bgi", Json.List(bonus_count, bonus_gauge, 0) } };
 		foreach (string k in item_keys) w[k] = Item(k);
+		if (card != null) w["card"] = CardRow(card);
 		return w;
 	}
 
