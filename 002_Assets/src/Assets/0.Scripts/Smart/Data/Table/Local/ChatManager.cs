@@ -191,7 +191,7 @@ public class ChannelManager
     public CHANNEL_INFO AddChannelInfo(string ch_id)
     {
         CHANNEL_INFO ch_info = new CHANNEL_INFO();
-        ch_info.Init(ch_id, GetCurCH_URL(), GetCurCH_MSG_LIMIT());
+        ch_info.Init(ch_id, GetCurCH_URL(), m_CurChannel != null ? GetCurCH_MSG_LIMIT() : ch_info.GetLimit());
         if (!m_Channel_lst.ContainsKey(ch_id))
         {
             m_Channel_lst.Add(ch_id, ch_info);
