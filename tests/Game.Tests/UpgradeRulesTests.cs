@@ -51,6 +51,10 @@ public class UpgradeRulesTests
 		um.SetSelectedSlotCard(NewCard(1, 1, 1, Def.RARITY.common, Def.KIND.devildom));
 		Assert.False(um.CheckEnableUpgade());		// none of the 3 materials
 		for (int i = 0; i < 3; i++) App.my.cardlist.Add(NewCard(10 + i, 10, 1, Def.RARITY.common, Def.KIND.outer));
+		App.my.cardlist[0].status = Def.CARD_STATE.IN_PARTY;	// a party card is not given up as a material
+		um.SetSelectedSlotCard(um.base_card);
+		Assert.False(um.CheckEnableUpgade());
+		App.my.cardlist[0].status = Def.CARD_STATE.NORMAL;
 		um.SetSelectedSlotCard(um.base_card);
 		Assert.True(um.CheckEnableUpgade());
 		App.my.wallet_info.Set_upgradepoint(299);

@@ -285,7 +285,7 @@ public class CardUpgradeManager
             upgrade_info.upgrade_point = App.db.Get<int>(DATA_DB.DT.CARD_UPGRADE, DATA_DB.CARD_UPGRADE.need_point, upgrade_info.table_id);
 
             //보유한 강화 재료 리스트
-            own_meterial_list = App.my.cardlist.FindAll(m_card => m_card.id == upgrade_info.meterial_id);
+            own_meterial_list = App.my.cardlist.FindAll(m_card => m_card.id == upgrade_info.meterial_id && m_card.status != Def.CARD_STATE.IN_PARTY);
             own_meterial_list.Sort((x, y) => { return x.level - y.level; });
 
             switch (base_card.rarity)
