@@ -38,7 +38,7 @@ public class GuiGuildRankReward : MonoBehaviour
         scroll_lst.Clear();
 
         // REWELCOME때와 번호 달라서 하드코딩
-        List<int> keyList = App.db.GetKeys(DATA_DB.DT.CREW_USER_POINT_REWARD).ConvertAll(o => Convert.ToInt32(o));
+        List<int> keyList = App.db.GetKeys(DATA_DB.DT.CREW_RANK_REWARD).ConvertAll(o => Convert.ToInt32(o));
 
         keyList.Sort();
         foreach(int key in keyList)
