@@ -1231,6 +1231,17 @@ public class ScExplore : UnityEngine.MonoBehaviour
 	{
 		ItmDungeon itm = obj as ItmDungeon;
 
+		// 보유카드조합 체크
+		List<System.Object> admission_condition_list = App.db.Get<List<System.Object>>(DATA_DB.DT.DUNGEON_DATA, DATA_DB.DUNGEON_DATA.enter_condition, itm.id);
+		if( admission_condition_list != null 
+		   && admission_condition_list.Count != 0 
+		   && !SpecialAdmissionCheck( itm.id ) )
+		{
+			// 부족차종 조합 알림
+			App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.ADMISSION_LIMIT_CHECK));
+			return;
+		}
+
 		int id			= itm.id;
 		int fp			= itm.fp;
 		int coin		= itm.coin;
