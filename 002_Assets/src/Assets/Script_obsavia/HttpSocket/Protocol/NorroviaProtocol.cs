@@ -179,7 +179,7 @@ public partial class NorroviaProtocol : HttpCaller {
 		{
 			CDebug.LogError( " supportcard is null !!  No last_card_dna_val" );
 		}
-		int supportcard_id_final = card_support.id;
+		int supportcard_id_final = card_support != null ? card_support.id : supportcard_id;
 		App.my.SetSupportCardID(supportcard_id_final);
 		App.my.SetProfileCardID(profilecard_id);
 		MY.user_info.Init(
