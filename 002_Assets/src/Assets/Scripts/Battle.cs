@@ -557,7 +557,8 @@ public class Card
 			{
 				int _coupleType = App.db.Get<int>(DT.CARD_ITEM_LIST, CARD_ITEM_LIST.req_couple, equiped_item[index].id);
 				int _couple_id = App.db.Get<int>(DT.CARD_ITEM_LIST, CARD_ITEM_LIST.couple_opt_id, equiped_item[index].id);
-				List<int> couple_itms = App.db.Get<List<object> >(DT.CARD_ITEM_LIST, CARD_ITEM_LIST.couple_itms, equiped_item[index].id).ConvertAll(o=>Convert.ToInt32(o));
+				List<object> couple_objs = App.db.Get<List<object> >(DT.CARD_ITEM_LIST, CARD_ITEM_LIST.couple_itms, equiped_item[index].id);
+				List<int> couple_itms = couple_objs == null ? null : couple_objs.ConvertAll(o=>Convert.ToInt32(o));
 				
 				// null check(해당 id가 정의되지 않은 곳이 있음)
 				if(couple_itms != null)
