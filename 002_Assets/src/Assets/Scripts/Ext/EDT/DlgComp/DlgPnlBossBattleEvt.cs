@@ -321,8 +321,11 @@ public class DlgPnlBossBattleEvt : DlgComp
 
             if( App.my.asset_info.Get_fp() < select_cost )
             {
+                m_dungeon.supporters.Clear();
                 DlgComp dlg = App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_FP), -40f);
                 dlg.AddOutEndEvent(ButtonEnable);
+                button_locked = true;
+                return;
             }
             else
             {
@@ -364,8 +367,11 @@ public class DlgPnlBossBattleEvt : DlgComp
 
             if (App.my.asset_info.Get_fp() < select_cost)
             {
+                m_dungeon.supporters.Clear();
                 DlgComp dlg = App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NOT_ENOUGH_FP), -40f);
                 dlg.AddOutEndEvent(ButtonEnable);
+                button_locked = true;
+                return;
             }
             else
             {
