@@ -38,6 +38,7 @@ public class ResolutionFixForGal2 : MonoBehaviour
         else
         {
             //HACK: 스크립트 제거.
+            this.enabled = false;
             Destroy(this);
         }
     }
