@@ -784,10 +784,15 @@ public class GuiTutoMainSlide : MonoBehaviour
 		ts = Tutostat.TUTOSSMOVEMANAGE;
 		
 		EUIImageButton btn = null;
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_explore/btn_explore", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_request/btn_request", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_gacha/btn_gacha", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_menu/btn_menu", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_explore/btn_explore", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_request/btn_request", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_gacha/btn_gacha", "BtnTutorialConfirm");
+		if(App.conf.country_code != Conf.LOCALE_COUNTRY.China) {
+			btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_menu/btn_menu", "BtnTutorialConfirm");
+		}
+		else {
+			btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_edit_party/btn_edit_party", "BtnTutorialConfirm");
+		}
 		
 		List<GoGrpCardParty> comps = new List<GoGrpCardParty>();
 		for(int i = 1 ; i < 7 ; i++) {
@@ -858,10 +863,15 @@ public class GuiTutoMainSlide : MonoBehaviour
 		ts = Tutostat.TUTOARENAMOVECOM;
 		
 		EUIImageButton btn = null;
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_explore/btn_explore", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_request/btn_request", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_gacha/btn_gacha", "BtnTutorialConfirm");
-		btn.AddEvent(this, "grid/pnl_main_explore/pnl_bottom/grp_button/grp_z_menu/btn_menu", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_explore/btn_explore", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_request/btn_request", "BtnTutorialConfirm");
+		btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_gacha/btn_gacha", "BtnTutorialConfirm");
+		if(App.conf.country_code != Conf.LOCALE_COUNTRY.China) {
+			btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_menu/btn_menu", "BtnTutorialConfirm");
+		}
+		else {
+			btn.AddEvent(this, "grid/pnl_main_explore/" + btn_path + "grp_z_edit_party/btn_edit_party", "BtnTutorialConfirm");
+		}
 	}
 	
 	public void ArenaBtnActive()
