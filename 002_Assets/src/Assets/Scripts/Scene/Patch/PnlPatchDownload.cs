@@ -396,6 +396,8 @@ public class PnlPatchDownload : MonoBehaviour
 			int read = responseStream.EndRead( asyncResult );
 			if(read > 0)
 			{ 
+				if(rs._RecvSize + read > rs.recv_buffer.Length)
+					Array.Resize(ref rs.recv_buffer, Math.Max(rs.recv_buffer.Length * 2, rs._RecvSize + read));
 				Array.Copy(rs.BufferRead, 0, rs.recv_buffer, rs._RecvSize, read); 
 				rs._RecvSize += read;
 				responseStream.BeginRead( rs.BufferRead, 0, RequestState.BUFFER_SIZE, new AsyncCallback( ReadCallBack ), rs);
@@ -405,14 +407,14 @@ public class PnlPatchDownload : MonoBehaviour
 			rs.isDone = true;
 			DebugEmptyLogger.Log("ReadCallBack : download complite!!!!!!!!!!! ");
 		} 
-		catch(WebException e)
+		catch(Exception e)
 		{
 			RequestState rs = (RequestState)asyncResult.AsyncState;
 			rs.isError = true;
 			FileWrite( rs );
 			DebugEmptyLogger.Log("\nReadCallBack Exception raised!");
 			DebugEmptyLogger.Log("\nMessage:" + e.Message);
-			DebugEmptyLogger.Log("\nStatus:" + e.Status);
+			DebugEmptyLogger.Log("\nStatus:" + (e is WebException ? ((WebException)e).Status.ToString() : string.Empty));
 			DebugEmptyLogger.Log(string.Format("\nException raised! => Write file ( {0} : {1} Byte ) ", rs.gFS.Name, rs.gFS.Length));
 		}
 	}
