@@ -126,7 +126,8 @@ public class FriendsJobTests : IClassFixture<ServerFixture>
 
 			bo.Tap("dlg_confirm");
 			bo.Tap("btn_trade_box");
-			bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "lbl_user_name [UILabel] \"Aki\"");
+			string box = bo.WaitFor("dump pnl_mail_list/pnl_mid/grp_grid", "lbl_user_name [UILabel] \"Aki\"");
+			Assert.Contains("dspr_card_thumbnail_me [UISprite] (thumbnail_icon_coin)", box);	// Bo's side is coins
 			bo.Tap("itm_trade_box_0");
 			bo.Tap("grp_button_get_2/btn_decision");
 			bo.WaitFor("dump pnl_trade_user/pnl_mid/grp_user_trade_card", "lbl_card_level");

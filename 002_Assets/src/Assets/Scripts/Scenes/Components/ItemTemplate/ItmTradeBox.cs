@@ -110,6 +110,7 @@ public class ItmTradeBox : NScrollItem
         m_wgoods_type        = Extensions.Get<string>(item, index++);
         m_wqty               = Extensions.Get<int>(item, index++);
         List<object> get_card = Extensions.Get<List<object>>(item, index++);
+        m_wcard = null;
         if (get_card.Count > 0)
         {
             m_wcard = App.fn.GetCard(get_card);
@@ -123,6 +124,7 @@ public class ItmTradeBox : NScrollItem
         m_rgoods_type        = Extensions.Get<string>(item, index++);
         m_rqty               = Extensions.Get<int>(item, index++);
         get_card = Extensions.Get<List<object>>(item, index++);
+        m_rcard = null;
         if (get_card.Count > 0)
         {
             m_rcard = App.fn.GetCard(get_card);
@@ -176,7 +178,7 @@ public class ItmTradeBox : NScrollItem
         }
         else
         {
-            AppTools.ChangeUIThumnail(dspr_card_thumbnail_user, "coin", false);
+            AppTools.ChangeUIThumnail(dspr_card_thumbnail_me, "coin", false);
             lbl_item_left.SetText(GetMyTradeItemQty().ToString());
             if (GetUserTradeCard() != null)
             {
