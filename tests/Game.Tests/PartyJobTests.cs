@@ -58,4 +58,23 @@ public class PartyJobTests : IClassFixture<ServerFixture>
 			p.WaitFor("dump pnl_info", "lbl_cash [UILabel] \"280\"");
 		}
 	}
+
+	// the second deck is empty: a card put in its second slot, with the leader's slot left empty, is saved
+	[Fact]
+	public void CardInTheSecondSlotOfAnEmptyDeckIsSaved()
+	{
+		using (PlayerSession p = new PlayerSession(server))
+		{
+			p.StartToLobby();
+			Tap(p, "btn_edit_party");
+			Tap(p, "btn_deck_2");
+			Tap(p, "pnl_edit_party/pnl_mid/grp_top/grp_card/card_2");
+			p.WaitFor("screen", "pnl_own_card_list [ScPnlOwnCardList]");
+			p.Tap("itm_own_card_list_0");
+			p.WaitFor("screen", "screens:\n  pnl_edit_party".Replace("\n", System.Environment.NewLine));
+			Tap(p, "pnl_edit_party/pnl_bottom/grp_button/btn_decision");
+			Tap(p, "dlg_confirm_party_info/btn_ok");
+			p.WaitFor("dump dlg_confirm", "\"Save party\"");
+		}
+	}
 }

@@ -422,6 +422,10 @@ public class ScEditParty : MonoBehaviour {
         }
 
         App.mdm.Pop();
+        if (cs.Count == 0) {
+            App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.EMPTY_PARTY), -40f);
+            return;
+        }
 
         pre_total_Strength = strength;
         pre_total_ap = 0;
@@ -484,7 +488,7 @@ public class ScEditParty : MonoBehaviour {
             App.my.user_info.RemoveWishList(uid);         // 카드를 파티에 편성할 경우 클래스체인지 후보 리스트에서 제외.
         }
 
-        App.my.user_info.Set_party_leader(edit_cards[0].id);
+        App.my.user_info.Set_party_leader(edit_cards.Where(c => c != null).Select(c => c.id).FirstOrDefault());
         App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.SAVE_PARTY), -40f);
 
         App.sm.SetCTX(new Dictionary<string, object> { { "edit_cards", edit_cards.OfType<Card>().ToList() } });
