@@ -9,6 +9,7 @@ public class RequestDlgManager
 	private Dictionary<RequestSequence.TARGET_POS, GameObject> dlgs = new Dictionary<RequestSequence.TARGET_POS, GameObject>();
 	private UILabel typing_lbl;
 	private string typing_text;
+	private int typing_gen;
 
 	private GameObject Slot(RequestSequence.TARGET_POS pos)
 	{
@@ -43,17 +44,19 @@ public class RequestDlgManager
 		QuickActEnd();
 		typing_lbl = go.FGetComp<UILabel>("lbl_text");
 		typing_text = line is string ? (string)line : App.db.GetLocale(LOCALE_DB.LT.UI_LOCALE, System.Convert.ToInt32(line));
+		typing_gen++;
 		App.sm.PeekComp<ScRequest>().StartCoroutine(CoType(typing_lbl, typing_text));
 	}
 
 	IEnumerator CoType(UILabel lbl, string text)
 	{
-		for (int i = 1; i <= text.Length && typing_lbl == lbl; i++)
+		int gen = typing_gen;
+		for (int i = 1; i <= text.Length && typing_lbl == lbl && typing_gen == gen; i++)
 		{
 			lbl.SetText(text.Substring(0, i));
 			yield return new WaitForSeconds(0.03f);
 		}
-		if (typing_lbl == lbl)
+		if (typing_lbl == lbl && typing_gen == gen)
 			typing_lbl = null;
 	}
 
