@@ -21,6 +21,9 @@ public class TCPNetwork
     private Queue<PACKET_DATA> m_qSend_Queue = new Queue<PACKET_DATA>();
     private Queue<PACKET_DATA> m_qRecieve_Queue = new Queue<PACKET_DATA>();
 
+    private readonly object m_Lock = new object();
+    private bool m_bSending = false;
+
     public TCPNetwork()
     {
         ConnectListenner = null;
@@ -28,32 +31,32 @@ public class TCPNetwork
 
     public int GetCount_SendQ()
     {
-        return m_qSend_Queue.Count;
+        lock (m_Lock) return m_qSend_Queue.Count;
     }
 
     public int GetCount_ReceiveQ()
     {
-        return m_qRecieve_Queue.Count;
+        lock (m_Lock) return m_qRecieve_Queue.Count;
     }
 
 	public PACKET_DATA Peek_SendQ()
 	{
-		return m_qSend_Queue.Peek();
+		lock (m_Lock) return m_qSend_Queue.Peek();
 	}
 
     public PACKET_DATA Peek_ReceiveQ()
     {
-        return m_qRecieve_Queue.Peek();
+        lock (m_Lock) return m_qRecieve_Queue.Peek();
     }
 
     public void Dequeue_SendQ()
     {
-        m_qSend_Queue.Dequeue();  
+        lock (m_Lock) m_qSend_Queue.Dequeue();  
     }
 
     public void Dequeue_ReceiveQ()
     {
-        m_qRecieve_Queue.Dequeue();
+        lock (m_Lock) m_qRecieve_Queue.Dequeue();
     }
 
     public void SendMsg(string str_data, string key)
@@ -61,12 +64,12 @@ public class TCPNetwork
         PACKET_DATA _data = new PACKET_DATA(str_data);
         _data.key = key;
 
-        m_qSend_Queue.Enqueue(_data);
+        lock (m_Lock) m_qSend_Queue.Enqueue(_data);
     }
 
     public void Enqueue_SendQ( PACKET_DATA _data)
     {
-        m_qSend_Queue.Enqueue(_data);
+        lock (m_Lock) m_qSend_Queue.Enqueue(_data);
     }
 
     public void AddConnectListenner(VoidFunction listener)
@@ -83,7 +86,9 @@ public class TCPNetwork
     {
         string key = string.Format("{0}:{1}", url, port);
 
-        if (m_Soket_lst.ContainsKey(key))
+        bool exists;
+        lock (m_Lock) exists = m_Soket_lst.ContainsKey(key);
+        if (exists)
         {
             ConnectListenner(true);
             DebugEmptyLogger.Log("Connect() : 이미 연결된 소켓입니다! => " + key);
@@ -114,6 +119,10 @@ public class TCPNetwork
 
     public void Send()
     {
+        lock (m_Lock)
+        {
+        if (m_bSending)
+            return;
         int count = m_qSend_Queue.Count;
         if( count == 0 )
             return;
@@ -138,10 +147,12 @@ public class TCPNetwork
                     socketArgs.SetBuffer(_data.GetBytes(), 0, _data.GetTotalLength());
                     socketArgs.Completed += SendCallBack;
 
+                    m_bSending = true;
                     if (!socket.SendAsync(socketArgs)) SendCallBack(socket, socketArgs);
                 }
                 catch (Exception e)
                 {
+                    m_bSending = false;
                     UT._TRACE(e.ToString());
                 }
             }
@@ -156,7 +167,7 @@ public class TCPNetwork
 
             UT._TRACE("{0} Key not found", _data.key);
         }
-
+        }
     }
 
     private void ConnectCallBack(object sender, SocketAsyncEventArgs e)
@@ -177,7 +188,7 @@ public class TCPNetwork
 
 
                 string key = socket.RemoteEndPoint.ToString();
-                m_Soket_lst.Add(key, socket);
+                lock (m_Lock) m_Soket_lst.Add(key, socket);
 
                 ConnectListenner(true);
 
@@ -198,7 +209,11 @@ public class TCPNetwork
 
     private void SendCallBack(object sender, SocketAsyncEventArgs e)
     {
-        m_qSend_Queue.Dequeue();
+        lock (m_Lock)
+        {
+            m_bSending = false;
+            m_qSend_Queue.Dequeue();
+        }
 
         byte[] buffer = e.Buffer;
 
@@ -221,8 +236,15 @@ public class TCPNetwork
                 _data.SetSize(e.Buffer);
                 _data.InitData();
 
-                socket.Receive(_data.m_Data, _data.m_Header, 0);
-                m_qRecieve_Queue.Enqueue(_data);
+                int _recv = 0;
+                while (_recv < _data.m_Header)
+                {
+                    int _n = socket.Receive(_data.m_Data, _recv, _data.m_Header - _recv, SocketFlags.None);
+                    if (_n <= 0)
+                        throw new SocketException((int)SocketError.ConnectionReset);
+                    _recv += _n;
+                }
+                lock (m_Lock) m_qRecieve_Queue.Enqueue(_data);
 
                 if (!socket.ReceiveAsync(e)) RecieveCallBack(socket, e);
             }
@@ -268,6 +290,8 @@ public class TCPNetwork
 
     public void Connect_Close_All()
     {
+        lock (m_Lock)
+        {
         foreach (KeyValuePair<string, Socket> value in m_Soket_lst)
         {
             Socket socket = value.Value;
@@ -282,10 +306,12 @@ public class TCPNetwork
         m_Soket_lst.Clear();
         m_qSend_Queue.Clear();
         m_qRecieve_Queue.Clear();
+        }
     }
 
     public void Connect_Close(string key)
     {
+        lock (m_Lock)
         if (m_Soket_lst.ContainsKey(key))
         {
             Socket socket = m_Soket_lst[key];
