@@ -93,6 +93,9 @@ public class ScreenManager
 		if( pnl_name_cur == ConvPN( pnl_name ) )
 			return m_screen_stack.Peek();
 
+		if( m_screen_stack.Count <= 1 )
+			return Peek();
+
 		ScreenItem from = m_screen_stack.Pop();
 		while( m_screen_stack.Count > 1 ) {
 			pnl_name_cur = ConvPN( GetCurScreenName() );
