@@ -84,4 +84,18 @@ public class BattleRulesTests
 		Assert.Equal(dp, bc.DP);
 		Assert.Equal(hp, bc.HP);
 	}
+
+	[Theory]
+	[InlineData(1000)]		// raised past the limits
+	[InlineData(-1000)]		// lowered past them
+	public void BattleCard_party_bonus_reverted_gives_the_card_its_own_AP_and_DP_back(int bonus)
+	{
+		BattleCard bc = new BattleCard(NewCard(1, 1, 100, 100, 1000));
+		bc.UpdatePartyBonus(bonus, bonus, bonus / 2, null, null, null);
+		bc.ApplyPartyBonus();
+		bc.RevertPartyBonus();
+
+		Assert.Equal(100, bc.AP);
+		Assert.Equal(100, bc.DP);
+	}
 }

@@ -205,6 +205,8 @@ public class BattleCard : Card
             ap = 0;
             dp = 0;
             hp = 0;
+            want_revert_HP = Math.Min(want_revert_HP, backuped_hp);
+            backuped_hp = 0;
             skl_rate = skl_rate - skill_rate;
             cri_rate = cri_rate - critical_rate;
             cri_dmg = cri_dmg - critical_dmg;
@@ -761,6 +763,8 @@ public class BattleCard : Card
         int _ap = AP;
         int _dp = DP;
         long _hp = HP;
+        int ap_before = AP;
+        int dp_before = DP;
 
         party_bonus.ApplyPartyBonus(ref _ap, ref _dp, ref _hp , ref skill_operating_rate ,ref critical_rate, ref critical_amount_damage);
         
@@ -775,6 +779,8 @@ public class BattleCard : Card
 
 
         HP = (_hp >= hp ? hp : _hp);   //체력은 HP 최대치 이상 올라가지 못한다.
+        party_bonus.ap = AP - ap_before;   // what the limits let through is what the revert takes back
+        party_bonus.dp = DP - dp_before;
         
         _ap = _dp = 0;
         _hp = 0;
@@ -795,6 +801,8 @@ public class BattleCard : Card
             return;
         }
 
+        AP = Math.Max(AP - this.party_bonus.ap, 0);
+        DP = Math.Max(DP - this.party_bonus.dp, 0);
         long set_one = this.HP;
         this.party_bonus.RevertPartyBonus(ref set_one , ref skill_operating_rate, ref critical_rate, ref critical_amount_damage);
         this.HP = set_one;
