@@ -329,12 +329,12 @@ public class HttpCaller
 
                     object obj = Json.Deserialize(jstr);
 
-                    rep_queue.Enqueue(new RepInfo { packet_id = 1, json_obj = obj });
+                    lock (rep_queue) rep_queue.Enqueue(new RepInfo { packet_id = 1, json_obj = obj });
                     DebugEmptyLogger.Log(DateTime.Now + " : HttpCaller>async : " + jstr);
                 }
                 else
                 {
-                    rep_queue.Enqueue(new RepInfo());
+                    lock (rep_queue) rep_queue.Enqueue(new RepInfo());
                     DebugEmptyLogger.Log("body value is 0");
                 }
 
@@ -507,18 +507,21 @@ public class HttpCaller
             App.loading.Off();
         }
 
-        if (rep_queue.Count == 0)
+        int rep_count;
+        lock (rep_queue) rep_count = rep_queue.Count;
+        if (rep_count == 0)
         {
             return;
         }
 
         if (time_out)
         {
-            var json = rep_queue.Peek().json_obj;
+            object json;
+            lock (rep_queue) json = rep_queue.Peek().json_obj;
 
             var reqs = json as List<object>;
 
-            foreach (var req in reqs)
+            foreach (var req in reqs ?? new List<object>())
             {
                 var reqDic = req as Dictionary<string, object>;
                 string res_cmd = reqDic.Get<string>("cmd");
@@ -533,7 +536,7 @@ public class HttpCaller
                 if (res_head_cmd == req_head_cmd)
                 {
                     timeout_packet.url = string.Empty;
-                    rep_queue.Dequeue();
+                    lock (rep_queue) rep_queue.Dequeue();
                     time_out = false;
 
                     return;
@@ -546,7 +549,8 @@ public class HttpCaller
         }
 
         App.loading.Off();
-        var info = rep_queue.Dequeue();
+        RepInfo info;
+        lock (rep_queue) info = rep_queue.Dequeue();
 
         ReceiveFailureRetry = 0;
 
@@ -649,7 +653,7 @@ public class HttpCaller
     private void Cleanup()
     {
         req_queue.Clear();
-        rep_queue.Clear();
+        lock (rep_queue) rep_queue.Clear();
         // DispatchTime을 강제로 리셋한다. 이렇게 하지 않으면 새 메세지를 보낼 때 Update에서 req_queue.Count가 1이상일 때 받을 수 있다.
         m_dt_last_sent = DateTime.MinValue;
 
