@@ -439,7 +439,7 @@ public class ScFriendSearch : MonoBehaviour
     private void OnBtnTrade()
     {
         stat = StatInfo();
-        if (stat.item == true)
+        if (stat.item == true && stat.selected.GetComp<ItmFriend>() != null)
         {
             Dictionary<string, object> ctx = new Dictionary<string, object>
             {
