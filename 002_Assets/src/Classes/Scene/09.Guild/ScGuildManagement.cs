@@ -466,6 +466,11 @@ public class ScGuildManagement : MonoBehaviour
 
     void AcceptOk() {
         select_itm = this.grp_guild_join_list.GetLatestSelectedItem<ItmMailBox>();
+        if (select_itm == null) {
+            App.mdm.Pop();
+            App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NO_SELECTED_ITEM), -40f);
+            return;
+        }
 
         int mailuid = select_itm.mailuid;
         App.lp.ReqCrewAcceptJoin(mailuid);
@@ -493,6 +498,11 @@ public class ScGuildManagement : MonoBehaviour
 
     void DenyOk() {
         select_itm = this.grp_guild_join_list.GetLatestSelectedItem<ItmMailBox>();
+        if (select_itm == null) {
+            App.mdm.Pop();
+            App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.NO_SELECTED_ITEM), -40f);
+            return;
+        }
 
         int mailuid = select_itm.mailuid;
         App.lp.ReqCrewRefuseJoin(mailuid);
