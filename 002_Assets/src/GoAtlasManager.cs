@@ -263,7 +263,7 @@ public class GoAtlasManager : MonoBehaviour {
 		
 		Material mat	= new Material(trans_shader);
 		
-		if(!HasBundleInfo(img_name)) yield return StartCoroutine(CoUpdateImgBundleInfo(img_name));
+		if(!HasBundleInfo(img_name) || GetBundleInfo(img_name).state == BundleState.Empty) yield return StartCoroutine(CoUpdateImgBundleInfo(img_name));
 		
 		BundleInfo bi	= GetBundleInfo(img_name);
 		
@@ -272,6 +272,9 @@ public class GoAtlasManager : MonoBehaviour {
 			if(bi.state == BundleState.Error)
 			{
 				DebugEmptyLogger.LogError("BundleState.Error : " + bi.name);
+				if(HasAtlasInfo(img_name) && GetAtlasInfo(img_name) == ai) dic_atlas.Remove(img_name);
+				Destroy(go);
+				Destroy(mat);
 				yield break;
 			}
 			yield return 0;
@@ -377,10 +380,15 @@ public class GoAtlasManager : MonoBehaviour {
 	IEnumerator CoLinkAtlas(UISprite sprite, string img_name, string sprite_name)
 	{
 		if(!HasAtlasInfo(img_name)) yield return StartCoroutine(CoUpdateAtlasInfo(img_name));
+		if(!HasAtlasInfo(img_name)) yield break;
 		
 		AtlasInfo ai = GetAtlasInfo(img_name);
 		
-		while(ai.atlas == null) yield return 0; 
+		while(ai.atlas == null)
+		{
+			if(!HasAtlasInfo(img_name) || GetAtlasInfo(img_name) != ai) yield break;
+			yield return 0;
+		}
 		
 		if(sprite != null)
 		{
@@ -409,13 +417,14 @@ public class GoAtlasManager : MonoBehaviour {
 			}
 		}else
 		{
-			foreach(KeyValuePair<string, AtlasInfo> p in dic_atlas)
+			foreach(KeyValuePair<string, AtlasInfo> p in new List<KeyValuePair<string, AtlasInfo>>(dic_atlas))
 			{
 				string name 	= p.Key;
 				AtlasInfo ai 	= p.Value;
 				
 				yield return StartCoroutine(CoRefreshBundleInfo(name));
 				
+				if(ai.atlas == null || !HasBundleInfo(name)) continue;
 				BundleInfo bi = GetBundleInfo(name);
  				ai.atlas.spriteMaterial.mainTexture = bi.GetTexture();
 			}
