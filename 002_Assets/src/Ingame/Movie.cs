@@ -99,12 +99,13 @@ public class Movie
 			}
 		}
 		
-		if(callback_fn != null)
-		{
-			callback_fn();
-			callback_fn			= null;
-		}
-		
 		is_playing		= false;
+
+		GoMovie.VoidFn		fn				= callback_fn;
+		callback_fn			= null;
+		if(fn != null)
+		{
+			fn();
+		}
 	}
 }
