@@ -167,8 +167,8 @@ public class Patch {
 		DebugEmptyLogger.Log("before save bytes file");
 
 		string full_path = string.Format("{0}/{1}", PATCH_LOCAL, name);
-		string temp_path = string.Format("{0}/{1}{2}", PATCH_LOCAL, "temp_", name);
-		string backup_path = string.Format("{0}/{1}{2}", PATCH_LOCAL, "backup_", name);		
+		string temp_path = string.Format("{0}/{1}{2}", Path.GetDirectoryName(full_path), "temp_", Path.GetFileName(full_path));
+		string backup_path = string.Format("{0}/{1}{2}", Path.GetDirectoryName(full_path), "backup_", Path.GetFileName(full_path));		
 
 		if (!IsUnderLocalDir(full_path) || !IsUnderLocalDir(temp_path) || !IsUnderLocalDir(backup_path))
 		{
