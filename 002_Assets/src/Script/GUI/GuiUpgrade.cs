@@ -366,8 +366,6 @@ public class GuiUpgrade : MonoBehaviour {
         int ri = App.um.GetResultFusionCardId();
         if (ri >= 0) {
             Extensions.SetActiveR(dspr_result_thumbnail, true);
-            Extensions.SetActiveR(lbl_option_1, true);
-            Extensions.SetActiveR(lbl_option_2, true);
             Extensions.SetActiveR(lbl_result_name, true);
 
             AppTools.ChangeCardSpriteAtlas(dspr_result_thumbnail, ri, Def.SPRITE_SUBSET._thumbnail_image, true);
