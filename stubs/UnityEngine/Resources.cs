@@ -154,9 +154,10 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		internal List<AnimationEvent> added_events = new List<AnimationEvent>();
 		public float length { get; set; }
-		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+		public AnimationEvent[] events { get { return added_events.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { added_events.Add(evt); }
 	}
 
 	public sealed class AnimationEvent

@@ -103,7 +103,11 @@ public class FENVIVIABattleStartEffectBoss : MonoBehaviour
 		shakeEvent.functionName= function_name;
 		
 		// Add the event to the clip
-		ani[ani_clip_name].clip.AddEvent(shakeEvent);
+		AnimationClip clip = ani[ani_clip_name].clip;
+		if (!System.Array.Exists(clip.events, e => e.functionName == function_name))
+		{
+			clip.AddEvent(shakeEvent);
+		}
 
 		_shake_end_func = endfunc;
 	}
