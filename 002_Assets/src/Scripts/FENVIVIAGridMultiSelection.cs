@@ -272,6 +272,7 @@ public class FENVIVIAGridMultiSelection : MonoBehaviour
             if (contens.ButtonCheck)
                 contens.ButtonCheck = false;
         }
+        check_count = 0;
     }
 
 
@@ -347,7 +348,7 @@ public class FENVIVIAGridMultiSelection : MonoBehaviour
             }
             else if (mDrag.scale.x != 0f && mDrag.scale.y == 0f) // 横
             {
-                targetLocalPos.x += clip.w * 0.5f;
+                targetLocalPos.x += clip.z * 0.5f;
                 targetLocalPos.x -= grid.transform.GetChild(0).GetComponent<BoxCollider>().size.x * 0.5f;
                 targetLocalPos.x -= grid.cellWidth * center_slot; // 中心アイテム位置
             }
