@@ -79,7 +79,7 @@ public class FENVIVIAGridSelection : MonoBehaviour
     {
         GameObject.Destroy(go);
 
-        item_selected = null;
+        if (item_selected == go) item_selected = null;
         grid.Reposition();
         pnl_parent.Refresh();
     }
@@ -249,7 +249,7 @@ public class FENVIVIAGridSelection : MonoBehaviour
             }
             else if (mDrag.scale.x != 0f && mDrag.scale.y == 0f) // 横
             {
-                targetLocalPos.x += clip.w * 0.5f;
+                targetLocalPos.x += clip.z * 0.5f;
                 targetLocalPos.x -= grid.transform.GetChild(0).GetComponent<BoxCollider>().size.x * 0.5f;
                 targetLocalPos.x -= grid.cellWidth * center_slot; // 中心アイテム位置
             }
