@@ -1636,7 +1636,7 @@ public class BattleLogic
 
                             if (target_cards_idx.Count > 0)
                             {
-                                target_list.Clear();
+                                target_list = new List<BattleCard>();
 
                                 foreach (int item2 in target_cards_idx)
                                 {
@@ -2175,7 +2175,7 @@ public class BattleLogic
 
                             if (target_cards_idx.Count > 0)
                             {
-                                target_cards.Clear();
+                                target_cards = new List<BattleCard>();
                                 foreach (int item2 in target_cards_idx)
                                 {
                                     if (srcc.id == item2)
