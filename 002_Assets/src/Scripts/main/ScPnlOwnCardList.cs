@@ -110,8 +110,8 @@ public class ScPnlOwnCardList : MonoBehaviour
 
             card_lst = new List<Card>(App.my.cardlist);
 
-            List<int> except_uids = ctx.ContainsKey("except_uids") ? ctx.Get<List<int>>("except_uids") : null;
-            selected_uid = ctx.ContainsKey("selected_uids") ? ctx.Get<List<int>>("selected_uids") : null;
+            List<int> except_uids = ctx != null && ctx.ContainsKey("except_uids") ? ctx.Get<List<int>>("except_uids") : null;
+            selected_uid = ctx != null && ctx.ContainsKey("selected_uids") ? ctx.Get<List<int>>("selected_uids") : null;
 
             if (except_uids != null)
             {
@@ -668,7 +668,10 @@ public class ScPnlOwnCardList : MonoBehaviour
         Card origin = App.my.cardlist.Find(c => (c.status_detail & Def.CARD_STATE_DETAIL.SUPPORT) != Def.CARD_STATE_DETAIL.NORMAL);
         ItmOwnCardList itm = scroll_lst.GetLatestSelectedItem().GetComponent<ItmOwnCardList>();
         Card card = itm.card;
-        origin.status_detail &= (~Def.CARD_STATE_DETAIL.SUPPORT);
+        if (origin != null)
+        {
+            origin.status_detail &= (~Def.CARD_STATE_DETAIL.SUPPORT);
+        }
         card.status_detail |= Def.CARD_STATE_DETAIL.SUPPORT;
         App.my.SetSupportCardID(card.id);
     }
