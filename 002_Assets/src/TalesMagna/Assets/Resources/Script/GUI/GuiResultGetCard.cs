@@ -8,6 +8,7 @@ public class GuiResultGetCard : MonoBehaviour {
 	EUIImageButton m_btn_decision;
 	GameObject m_dlg_card_front;
 	VoidFn ok_fn;
+	bool m_decided = false;
 
 	Card card;
 
@@ -68,6 +69,8 @@ public class GuiResultGetCard : MonoBehaviour {
 	}
 
 	void Decision() {
+		if (m_decided) return;
+		m_decided = true;
 
 		// 韓国版以外の時だけメッセージを表示
 		if (App.conf.country_code != Conf.LOCALE_COUNTRY.Korean){
