@@ -1074,9 +1074,9 @@ public class Fn
         {
             Card support_card = App.my.cardlist.Find(o => (o.status_detail & Def.CARD_STATE_DETAIL.SUPPORT) != 0);
 
-            int _uid = support_card.carduid;
+            int _uid = (support_card != null) ? support_card.carduid : 0;
 
-            if (_uids.Any(uid => uid == _uid) == false)
+            if (support_card != null && _uids.Any(uid => uid == _uid) == false)
             {
                 _uids.Add(_uid);
             }
