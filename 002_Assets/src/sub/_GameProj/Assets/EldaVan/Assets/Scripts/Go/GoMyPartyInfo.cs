@@ -64,10 +64,10 @@ public class GoMyPartyInfo : MonoBehaviour {
 		int				current_pp			= 0;
 		
 		for (int i = 0; i < li_my_party.Count; i++)
-			total_party_ap += App.fm.GetPartyStrength( li_my_party[i] );
+			if (li_my_party[i] != null) total_party_ap += App.fm.GetPartyStrength( li_my_party[i] );
 		
 		for (int i = 0; i < li_my_party.Count; i++)
-			current_pp += li_my_party[i].cost;
+			if (li_my_party[i] != null) current_pp += li_my_party[i].cost;
 		
 		// 하나 조정 현재값.
 		Extensions.SetText(m_lbl_pp_now, "" + current_pp); // pp total은 total
