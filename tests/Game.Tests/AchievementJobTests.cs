@@ -1,6 +1,6 @@
 using Xunit;
 
-// J23 achievements and titles: the start achievement's reward is a title, which the player then wears
+// achievements and titles: the start achievement's reward is a title, which the player then wears
 public class AchievementJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

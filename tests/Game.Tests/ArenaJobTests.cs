@@ -1,6 +1,6 @@
 using Xunit;
 
-// J16 arena and PvP, as a player runs them from the lobby's community page
+// arena and PvP, as a player runs them from the lobby's community page
 public class ArenaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J09 battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil, in the card list
+// battle: a dungeon's battle cell, simulated by the client and played back, won: its rewards and the recruited devil, in the card list
 public class BattleJobTests : IClassFixture<SeededServerFixture>
 {
 	readonly ServerFixture server;

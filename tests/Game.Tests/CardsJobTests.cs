@@ -1,6 +1,6 @@
 using Xunit;
 
-// J03 card collection: own card list, card detail, move to the storage
+// card collection: own card list, card detail, move to the storage
 public class CardsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J18 chat: the ticker opens the chat window, which joins a channel of the chat server; a line said there comes back to it;
+// chat: the ticker opens the chat window, which joins a channel of the chat server; a line said there comes back to it;
 // leaving the chat (disconnect) and opening it again joins anew
 public class ChatJobTests : IClassFixture<ServerFixture>
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J17 dark explore: a card away on a timed expedition, skipped with gold, its rewards sent to the gift box
+// dark explore: a card away on a timed expedition, skipped with gold, its rewards sent to the gift box
 public class DarkExploreJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J08 dungeon exploration: world map, an area's dungeon list, entering (energy paid), steps through the cells
+// dungeon exploration: world map, an area's dungeon list, entering (energy paid), steps through the cells
 public class DungeonJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J04 card enhancement (Devil Work): merge a card out of the party into a party card; the server's result matches the preview
+// card enhancement (Devil Work): merge a card out of the party into a party card; the server's result matches the preview
 public class EnhancementJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J20 friends: find a player, ask to be friends (the made-up players accept at once), see the friend list and the friend's profile, test-battle him
+// friends: find a player, ask to be friends (the made-up players accept at once), see the friend list and the friend's profile, test-battle him
 public class FriendsJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

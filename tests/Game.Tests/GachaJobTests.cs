@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J06 card gacha: a friend-point draw, an event draw and its one-more question, and a premium group draw, their result screens, the new counts and the full luck gauge on pnl_gacha
+// card gacha: a friend-point draw, an event draw and its one-more question, and a premium group draw, their result screens, the new counts and the full luck gauge on pnl_gacha
 public class GachaJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

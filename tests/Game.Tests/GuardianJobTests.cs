@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J13 guild guardian devils: a guild member looks at the guild's guardian cards and the one that leads
+// guild guardian devils: a guild member looks at the guild's guardian cards and the one that leads
 public class GuardianJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

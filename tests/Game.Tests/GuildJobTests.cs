@@ -1,6 +1,6 @@
 using Xunit;
 
-// J12 guild (crew) membership and management, as a player without a guild runs it
+// guild (crew) membership and management, as a player without a guild runs it
 public class GuildJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J14 guild PvP (crew battlefield): a guild leader asks for an area on a request day, and takes the rank reward; on Sunday evening
+// guild PvP (crew battlefield): a guild leader asks for an area on a request day, and takes the rank reward; on Sunday evening
 // a member fights the guild that occupies an area in its occupied dungeon
 public class GuildPvpJobTests : IClassFixture<RequestDayServerFixture>, IClassFixture<FightWindowServerFixture>
 {

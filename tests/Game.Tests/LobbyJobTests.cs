@@ -1,6 +1,6 @@
 using Xunit;
 
-// J02 lobby: the day's login reward, the navigator of things to do, the menu and back to the lobby
+// lobby: the day's login reward, the navigator of things to do, the menu and back to the lobby
 public class LobbyJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

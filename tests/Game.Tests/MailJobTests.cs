@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J19 mail: the gift box (accept one, accept all: the wallet grows) and the letters' mail box
+// mail: the gift box (accept one, accept all: the wallet grows) and the letters' mail box
 public class MailJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

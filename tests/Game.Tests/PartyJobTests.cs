@@ -1,6 +1,6 @@
 using Xunit;
 
-// J07 party editing, as a player runs it from the lobby
+// party editing, as a player runs it from the lobby
 public class PartyJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

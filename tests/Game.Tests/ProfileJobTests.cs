@@ -1,6 +1,6 @@
 using Xunit;
 
-// J24 profile and options: the greeting is saved on the server, forbidden words hidden; the support and profile cards are chosen; the quiet hours of the push
+// profile and options: the greeting is saved on the server, forbidden words hidden; the support and profile cards are chosen; the quiet hours of the push
 // notices are edited, switched on and saved
 public class ProfileJobTests : IClassFixture<ServerFixture>
 {

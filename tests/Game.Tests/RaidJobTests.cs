@@ -1,6 +1,6 @@
 using Xunit;
 
-// J15 raids: the finder raid from the lobby, as a player runs it
+// raids: the finder raid from the lobby, as a player runs it
 public class RaidJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

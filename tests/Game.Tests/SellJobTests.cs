@@ -1,6 +1,6 @@
 using Xunit;
 
-// J05 card sell: pick cards in the own card list, sell them for coins
+// card sell: pick cards in the own card list, sell them for coins
 public class SellJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

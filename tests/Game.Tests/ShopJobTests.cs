@@ -1,6 +1,6 @@
 using Xunit;
 
-// J22 shop: an item bought with cash is paid from the wallet, one bought with fame from PvP in the honor shop; a real-money
+// shop: an item bought with cash is paid from the wallet, one bought with fame from PvP in the honor shop; a real-money
 // purchase that the store did not pay is cancelled
 public class ShopJobTests : IClassFixture<ServerFixture>
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J21 SNS ranking: the friend ranking lists the player's friends, a signed-in one with his darkness dungeon record, and the player; a
+// SNS ranking: the friend ranking lists the player's friends, a signed-in one with his darkness dungeon record, and the player; a
 // heart is sent to that friend; the all ranking lists another player whose darkness dungeon walk set a record; a heart sent from the all
 // ranking gives its fp
 public class SnsJobTests : IClassFixture<ServerFixture>

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J01 start-up, patch and login, as a new player runs it
+// start-up, patch and login, as a new player runs it
 public class StartupJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

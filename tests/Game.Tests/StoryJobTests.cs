@@ -1,6 +1,6 @@
 using Xunit;
 
-// J10 requests (story quests): the request list, a story played to its clear, its rewards, the next request opened
+// requests (story quests): the request list, a story played to its clear, its rewards, the next request opened
 public class StoryJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J11 the first-run tutorial: a brand-new member (the server's tutorial range) plays stories 0, 1 and 10000, then reaches the lobby
+// the first-run tutorial: a brand-new member (the server's tutorial range) plays stories 0, 1 and 10000, then reaches the lobby
 public class TutorialJobTests : IClassFixture<ServerFixture>
 {
 	readonly ServerFixture server;
