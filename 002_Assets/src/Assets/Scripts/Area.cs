@@ -152,7 +152,7 @@ public class Area
     {
         var db = App.db.GetTable(DATA_DB.DT.DUNGEON_DATA);
 
-        int min = int.MinValue;
+        int max = int.MinValue;
 
         for (int i = 0; i < db.Count; i++)
         {
@@ -160,11 +160,11 @@ public class Area
 
             if (area_id == (int)table[(int)DATA_DB.DUNGEON_DATA.area_name])
             {
-                min = Math.Max(min, (int)table[(int)DATA_DB.DUNGEON_DATA.max_user_level]);
+                max = Math.Max(max, (int)table[(int)DATA_DB.DUNGEON_DATA.max_user_level]);
             }
         }
 
-        return min;
+        return max;
     }
     #endregion
 }
