@@ -1187,17 +1187,6 @@ public class ScExplore : UnityEngine.MonoBehaviour
 			}
 		}
 
-		// 보유카드조합 체크
-		List<System.Object> admission_condition_list = App.db.Get<List<System.Object>>(DATA_DB.DT.DUNGEON_DATA, DATA_DB.DUNGEON_DATA.enter_condition, itm.id);
-		if( admission_condition_list != null 
-		   && admission_condition_list.Count != 0 
-		   && !SpecialAdmissionCheck( itm.id ) )
-		{
-			// 부족차종 조합 알림
-			App.mdm.Confirm(App.db.GetLocale(LOCALE_DB.UI_LOCALE.ADMISSION_LIMIT_CHECK));
-			return;
-		}
-
 		EnterDungeon (itm);
 	}
 
