@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 // BattleLogic (a whole battle: winner, turn limit) and BattleCard's party bonus limits
@@ -57,15 +58,19 @@ public class BattleRulesTests
 		Assert.Equal(0, Count(bl.battle_seq, BattleSequence.opcode.STEP_FORWARD_CARD));
 	}
 
-	[Fact]
-	public void Battle_pvp_that_nobody_wins_ends_at_the_turn_limit_for_the_player()
+	[Theory]
+	[InlineData(true, BATTLE_WINNER.PLAYER)]	// pvp: for the player
+	[InlineData(false, BATTLE_WINNER.ENEMY)]	// a monster that the party can't hurt: lost
+	public void Battle_that_nobody_wins_ends_at_the_turn_limit(bool pvp, BATTLE_WINNER winner)
 	{
 		App.rand.ResetSeed(3);
 		BattleLogic bl = new BattleLogic();
-		bl.InitBattle(Side(1, 1, 1000, 1000000), Side(11, 1, 1000, 1000000), false, false, true);
+		bl.InitBattle(Side(1, 1, 1000, 1000000), Side(11, 1, 1000, 1000000), false, false, pvp);
 
-		Assert.True(bl.StepAll());
-		Assert.Equal(BATTLE_WINNER.PLAYER, bl.Winner);
+		Task<bool> battle = Task.Run(() => bl.StepAll());
+		Assert.True(battle.Wait(60000), "the battle never ends");
+		Assert.Equal(pvp, battle.Result);
+		Assert.Equal(winner, bl.Winner);
 		Assert.Equal(30, Def.BATTLE_TURN_LIMIT);
 		Assert.Equal(Def.BATTLE_TURN_LIMIT - 1, Count(bl.battle_seq, BattleSequence.opcode.RELOCATION));
 		Assert.All(bl.PlayerCards.Concat(bl.EnemyCards), c => Assert.False(c.isDeath));

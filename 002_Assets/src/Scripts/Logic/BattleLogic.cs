@@ -677,9 +677,9 @@ public class BattleLogic
                             battle_seq.AddBossRaidBerserker();
                         }
 
-                        if(is_pvp && _turn >= Def.BATTLE_TURN_LIMIT)
+                        if(_turn >= Def.BATTLE_TURN_LIMIT)
                         {
-                            winner = BATTLE_WINNER.PLAYER;
+                            winner = is_pvp ? BATTLE_WINNER.PLAYER : BATTLE_WINNER.ENEMY;
                         }
 
                         battle_seq.AddReLocation();
